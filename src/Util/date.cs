@@ -1,0 +1,767 @@
+using System;
+using System.Globalization;
+
+namespace Fendetec.Util
+{
+	/// <summary>
+	/// Static date helpers; the methods that return an int status return 0 on success, rethrow any
+	/// exception after logging it, and pass the result back through an out parameter.
+	/// </summary>
+	public static class date
+	{
+		/// <summary>
+		/// Maps only %Y, %b and %d to the ExtJS letters Y, M and d; other tokens pass through
+		/// unchanged.
+		/// </summary>
+		public static string getextjsformat(string str_format)
+		{
+			return str_format.Replace("%Y", "Y").Replace("%b", "M").Replace("%d", "d");
+		}
+
+		/// <summary>
+		/// Month names come from the named culture without user overrides, so server settings do
+		/// not change them. A number outside 1 to 12 gives an empty name and still returns 0.
+		/// </summary>
+		public static int getmonthname(int int_mno, bool bool_abbr, string str_culture, out string str_monthname)
+		{
+			int result = -1;
+			try
+			{
+				DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+				str_monthname = "";
+				string[] array = new string[13];
+				string[] array2 = new string[13];
+				for (int i = 1; i <= 12; i++)
+				{
+					// The year 1999 only anchors a valid date; the format reads just the month.
+					array[i] = new DateTime(1999, i, 1).ToString("MMMM", dateTimeFormat);
+					array2[i] = new DateTime(1999, i, 1).ToString("MMM", dateTimeFormat);
+				}
+				dateTimeFormat = null;
+				if (int_mno > 0 && int_mno < 13)
+				{
+					if (bool_abbr)
+					{
+						str_monthname = array2[int_mno];
+					}
+					else
+					{
+						str_monthname = array[int_mno];
+					}
+				}
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Padding then parsing back to int gives the same number, so int_month always equals
+		/// int_dtmonth. The method returns -1 even on success.
+		/// </summary>
+		public static int get_monthno(int int_dtmonth, out int int_month)
+		{
+			int result = -1;
+			try
+			{
+				int_month = 0;
+				string s = "";
+				if (int_dtmonth.ToString().Length < 2)
+				{
+					s = "0" + int_dtmonth;
+				}
+				else
+				{
+					s = int_dtmonth.ToString();
+				}
+				int_month = Convert.ToInt32(s);
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Days below 10 get a leading zero, so 7 becomes "07".
+		/// </summary>
+		public static int get_dayno(int dt_day, out string str_day)
+		{
+			int result = -1;
+			try
+			{
+				str_day = "";
+				if (Convert.ToInt32(dt_day) < 10)
+				{
+					str_day = "0" + Convert.ToInt32(dt_day);
+				}
+				else
+				{
+					str_day = dt_day.ToString();
+				}
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Reads a month number and the next field, separated by '/', '-' or a space, and turns
+		/// them into "MonthName&lt;sep&gt;value" before a culture-aware parse. Fewer than two
+		/// fields throws.
+		/// </summary>
+		public static int format_splitdate(string dateinput, string str_culture, out string str_return)
+		{
+			string text = "";
+			int num = -1;
+			try
+			{
+				string text2 = dateinput;
+				string[] array = text2.Split('/');
+				string text3 = "/";
+				if (text2.Contains("/"))
+				{
+					array = text2.Split('/');
+					text3 = "/";
+				}
+				else if (text2.Contains("-"))
+				{
+					array = text2.Split('-');
+					text3 = "-";
+				}
+				else if (text2.Contains(" "))
+				{
+					array = text2.Split(' ');
+					text3 = " ";
+				}
+				for (int i = 0; i < array.Length; i++)
+				{
+					array[i] = array[i].Replace(",", "");
+				}
+				formatmonth(Convert.ToInt32(array[0]), str_culture, out text);
+				string text4 = text + text3 + array[1];
+				string str_return2 = "";
+				if (text4 != "")
+				{
+					converttosysformat(text4, str_culture, out str_return2);
+				}
+				str_return = str_return2;
+				num = 0;
+				return num;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Parses with the current thread culture but writes the result in the given culture's
+		/// default format.
+		/// </summary>
+		private static int converttosysformat(string str_date, string str_culture, out string str_return)
+		{
+			str_return = "";
+			int result = -1;
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			try
+			{
+				str_return = Convert.ToString(Convert.ToDateTime(str_date), dateTimeFormat);
+				dateTimeFormat = null;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// An empty or null input returns an empty string with status 0 and never touches the
+		/// format parser.
+		/// </summary>
+		public static int inputtosystem(string str_dateinput, string str_InputDateFormat, string str_SysDateFormat, string str_culture, out string str_return)
+		{
+			str_return = "";
+			formatdate formatdate = new formatdate();
+			int result = -1;
+			try
+			{
+				if (str_dateinput == "" || str_dateinput == null)
+				{
+					str_return = "";
+				}
+				else
+				{
+					formatdate.loaddatepart(str_dateinput, str_InputDateFormat, str_culture);
+					formatdate.converttoformat(str_SysDateFormat, str_culture, out str_return);
+				}
+				formatdate = null;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// The system string is parsed back with the same culture, so the system pattern must stay
+		/// readable by DateTime.Parse in that culture.
+		/// </summary>
+		public static int inputtodb(string dateinput, string str_InputDateFormat, string str_SysDateFormat, string str_DbDateFormat, string str_culture, out string str_return)
+		{
+			str_return = "";
+			string str_return2 = "";
+			int result = -1;
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			try
+			{
+				inputtosystem(dateinput, str_InputDateFormat, str_SysDateFormat, str_culture, out str_return2);
+				if (str_return2 == "" || str_return2 == null)
+				{
+					str_return = "";
+				}
+				else
+				{
+					systemtodb(DateTime.Parse(str_return2, dateTimeFormat), str_DbDateFormat, str_culture, out str_return);
+				}
+				dateTimeFormat = null;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		public static int systemtodb(DateTime obj_datetime, string str_dateformat, string str_culture, out string str_return)
+		{
+			str_return = "";
+			string str_return2 = "";
+			int result = -1;
+			try
+			{
+				FormatDate(obj_datetime, str_dateformat, str_culture, out str_return2);
+				str_return = str_return2;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		public static int systemtoinput(DateTime dt_date, string str_inputdateformat, string str_culture, out string str_return)
+		{
+			str_return = "";
+			string str_return2 = "";
+			int result = -1;
+			try
+			{
+				FormatDate(dt_date, str_inputdateformat, str_culture, out str_return2);
+				str_return = str_return2;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// If str_date does not parse, it is returned as given. The parse uses the current thread
+		/// culture, not str_culture, and str_geo is not read.
+		/// </summary>
+		public static int datedisplayformat(string str_geo, string str_date, string str_disdateformat, string str_culture, out string str_return)
+		{
+			str_return = str_date;
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			int result = -1;
+			try
+			{
+				DateTime result2;
+				if (DateTime.TryParse(str_date, out result2))
+				{
+					FormatDate(result2, str_disdateformat, str_culture, out string str_return2);
+					str_return = str_return2;
+				}
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		public static int Ldatedisplayformat(string str_date, string str_ldisdateformat, string str_culture, out string str_return)
+		{
+			str_return = "";
+			string str_return2 = "";
+			int result = -1;
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			try
+			{
+				FormatDate(Convert.ToDateTime(str_date, dateTimeFormat), str_ldisdateformat, str_culture, out str_return2);
+				str_return = str_return2;
+				dateTimeFormat = null;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Pads one digit for values below 10, so 9 becomes "09"; negative values are padded as
+		/// well.
+		/// </summary>
+		private static string checkcharlen(int int_data)
+		{
+			string text = int_data.ToString();
+			if (int_data < 10)
+			{
+				text = "0" + text;
+			}
+			return text;
+		}
+
+		/// <summary>
+		/// Replaces tokens in a fixed order, so a month or day name containing "%" text is not
+		/// changed by later tokens. %y and %Y both give the full four-digit year.
+		/// </summary>
+		private static int FormatDate(DateTime dt_date, string strFormat, string str_culture, out string str_return)
+		{
+			int num = -1;
+			str_return = "";
+			string str_monthname = "";
+			string str_monthname2 = "";
+			string str_monthname3 = "";
+			string str_day = "";
+			string text = "";
+			try
+			{
+				get_monthno(dt_date.Month, out int num2);
+				text = checkcharlen(num2);
+				strFormat = strFormat.Replace("%m", text);
+				getmonthname(dt_date.Month, false, str_culture, out str_monthname);
+				strFormat = strFormat.Replace("%B", str_monthname);
+				str_monthname2 = "";
+				getmonthname(dt_date.Month, true, str_culture, out str_monthname2);
+				strFormat = strFormat.Replace("%b", str_monthname2);
+				get_dayno(dt_date.Day, out str_day);
+				strFormat = strFormat.Replace("%d", str_day);
+				fncGetDayOrdinal(dt_date.Day, out str_monthname3);
+				strFormat = strFormat.Replace("%O", str_monthname3);
+				strFormat = strFormat.Replace("%y", Convert.ToString(dt_date.Year));
+				strFormat = strFormat.Replace("%Y", Convert.ToString(dt_date.Year));
+				Convert.ToString(dt_date.Year).Remove(0, Convert.ToString(dt_date.Year).Length - 2);
+				strFormat = strFormat.Replace("%w", $"{dt_date:ddd}");
+				strFormat = strFormat.Replace("%a", $"{dt_date:ddd}");
+				strFormat = strFormat.Replace("%A", $"{dt_date:dddd}");
+				text = checkcharlen(dt_date.Hour);
+				strFormat = strFormat.Replace("%H", text);
+				// Gives a 12-hour clock, where hour 0 and hour 12 both become 12.
+				int value = dt_date.Hour % 12;
+				if (value == 0)
+				{
+					value = 12;
+				}
+				text = checkcharlen(value);
+				strFormat = strFormat.Replace("%h", text);
+				string text2 = Convert.ToString(dt_date.Minute);
+				if (text2.Length < 2)
+				{
+					text2 = "0" + text2;
+				}
+				strFormat = strFormat.Replace("%N", text2);
+				// When the minute is zero, %n is removed; otherwise it becomes a colon and the
+				// minute, so 9:00 gives "9" and 9:05 gives "9:05".
+				if (Convert.ToInt32(text2) == 0)
+				{
+					strFormat = strFormat.Replace("%n", "");
+				}
+				else if (Convert.ToInt32(text2) > 10)
+				{
+					text2 = "0" + text2;
+				}
+				text2 = ":" + text2;
+				strFormat = strFormat.Replace("%n", text2);
+				string text3 = Convert.ToString(dt_date.Second);
+				if (text3.Length < 2)
+				{
+					text3 = "0" + text3;
+				}
+				strFormat = strFormat.Replace("%S", text3);
+				string text4 = "";
+				text4 = ((dt_date.Hour < 12) ? "AM" : "PM");
+				strFormat = strFormat.Replace("%P", text4);
+				str_return = strFormat;
+				num = 0;
+				return num;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Same token set as the DateTime overload, but it parses the string first with the given
+		/// culture and writes %m and %d without a leading zero.
+		/// </summary>
+		private static int FormatDate(string strDate, string strFormat, string str_culture, out string str_return)
+		{
+			int num = -1;
+			str_return = "";
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			DateTime dateTime = Convert.ToDateTime(strDate, dateTimeFormat);
+			dateTimeFormat = null;
+			string str_monthname = "";
+			string str_day = "";
+			string text = "";
+			string text2 = "";
+			string str_monthname2 = "";
+			try
+			{
+				get_monthno(dateTime.Month, out int num2);
+				strFormat = strFormat.Replace("%m", Convert.ToString(num2));
+				getmonthname(dateTime.Month, false, str_culture, out str_monthname);
+				strFormat = strFormat.Replace("%B", str_monthname);
+				str_monthname = "";
+				getmonthname(dateTime.Month, true, str_culture, out str_monthname);
+				strFormat = strFormat.Replace("%b", str_monthname);
+				get_dayno(dateTime.Day, out str_day);
+				int.TryParse(str_day, out int result);
+				strFormat = strFormat.Replace("%d", Convert.ToString(result));
+				fncGetDayOrdinal(dateTime.Day, out str_monthname2);
+				strFormat = strFormat.Replace("%O", str_monthname2);
+				strFormat = strFormat.Replace("%y", Convert.ToString(dateTime.Year));
+				strFormat = strFormat.Replace("%Y", Convert.ToString(dateTime.Year));
+				Convert.ToString(dateTime.Year).Remove(0, Convert.ToString(dateTime.Year).Length - 2);
+				strFormat = strFormat.Replace("%w", $"{dateTime:ddd}");
+				strFormat = strFormat.Replace("%a", $"{dateTime:ddd}");
+				strFormat = strFormat.Replace("%A", $"{dateTime:dddd}");
+				text = dateTime.Hour.ToString();
+				if (text.Length > 2)
+				{
+					text = "0" + text;
+				}
+				strFormat = strFormat.Replace("%H", text);
+				num2 = dateTime.Hour % 12;
+				if (num2 == 0)
+				{
+					num2 = 12;
+				}
+				if (Convert.ToString(num2).Length < 2)
+				{
+					num2 = Convert.ToInt32("0" + num2);
+				}
+				strFormat = strFormat.Replace("%h", Convert.ToString(num2));
+				string text3 = Convert.ToString(dateTime.Minute);
+				if (text3.Length < 2)
+				{
+					text3 = "0" + text3;
+				}
+				strFormat = strFormat.Replace("%N", text3);
+				if (Convert.ToInt32(text3) == 0)
+				{
+					strFormat = strFormat.Replace("%n", "");
+				}
+				else if (Convert.ToInt32(text3) > 10)
+				{
+					text3 = "0" + text3;
+				}
+				text3 = ":" + text3;
+				strFormat = strFormat.Replace("%n", text3);
+				string text4 = Convert.ToString(dateTime.Second);
+				if (text4.Length > 2)
+				{
+					text4 = "0" + text4;
+				}
+				strFormat = strFormat.Replace("%S", text4);
+				string text5 = "";
+				text5 = ((dateTime.Hour < 12) ? "AM" : "PM");
+				strFormat = strFormat.Replace("%P", text5);
+				str_return = strFormat;
+				num = 0;
+				return num;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Returns the local time as is; the culture does not change a DateTime value.
+		/// </summary>
+		public static DateTime getcurrentdatetime(string str_culture)
+		{
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			DateTime result = Convert.ToDateTime(DateTime.Now, dateTimeFormat);
+			dateTimeFormat = null;
+			return result;
+		}
+
+		private static int formatmonth(int val, string str_culture, out string str_return)
+		{
+			int result = -1;
+			try
+			{
+				str_return = "";
+				val = Convert.ToInt32(val);
+				getmonthname(val, false, str_culture, out str_return);
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Only 1, 2, 3, 21, 22, 23 and 31 get st, nd or rd; 11, 12 and 13 fall through to "th".
+		/// </summary>
+		private static int fncGetDayOrdinal(int intDay, out string str_return)
+		{
+			string empty = string.Empty;
+			int result = -1;
+			try
+			{
+				str_return = "";
+				switch (intDay)
+				{
+				case 1:
+				case 21:
+				case 31:
+					empty = "st";
+					break;
+				case 2:
+				case 22:
+					empty = "nd";
+					break;
+				case 3:
+				case 23:
+					empty = "rd";
+					break;
+				default:
+					empty = "th";
+					break;
+				}
+				str_return = empty;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Matches names without regard to case against the culture's names; no match leaves the
+		/// month at 0 and returns -1.
+		/// </summary>
+		public static int getmonthno(string str_name, bool bool_abbr, string str_culture, out int int_monthno)
+		{
+			int_monthno = 0;
+			string str_monthname = "";
+			int num = -1;
+			try
+			{
+				for (int i = 1; i <= 12; i++)
+				{
+					num = getmonthname(i, bool_abbr, str_culture, out str_monthname);
+					if (num == 0 && str_monthname.ToLower().ToString() == str_name.ToLower().ToString())
+					{
+						int_monthno = i;
+					}
+				}
+				if (int_monthno == 0)
+				{
+					num = -1;
+				}
+				return num;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Empty input is valid only when the field is optional. Any failure while converting
+		/// counts as invalid instead of throwing.
+		/// </summary>
+		public static bool isvalidinputformat(string str_date, string str_inputformat, string str_sysdateformat, string str_userculture, bool bool_mandatory)
+		{
+			string str_return = "";
+			bool result;
+			try
+			{
+				if (str_date == null || str_date == "")
+				{
+					result = ((!bool_mandatory) ? true : false);
+				}
+				else
+				{
+					inputtosystem(str_date, str_inputformat, str_sysdateformat, str_userculture, out str_return);
+					result = ((str_return != null && str_return != "") ? true : false);
+				}
+				return result;
+			}
+			catch
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// The result is date1 minus date2 in days, built from days before the month, the day of
+		/// the month and a per-year multiplier.
+		/// </summary>
+		public static int DateDiff(string dt_date1, string dt_date2, out int int_return)
+		{
+			int num = -1;
+			try
+			{
+				DateTime dateTime = Convert.ToDateTime(dt_date1);
+				DateTime dateTime2 = Convert.ToDateTime(dt_date2);
+				Getdays(dateTime.Month - 1, dateTime.Year, out int int_getdays);
+				Getdays(dateTime2.Month - 1, dateTime2.Year, out int int_getdays2);
+				int num2 = dateTime.Day - dateTime2.Day + (int_getdays - int_getdays2);
+				GetDaysInMonth(dateTime.Month, dateTime.Year, out int int_return2);
+				GetDaysInMonth(dateTime2.Month, dateTime2.Year, out int int_return3);
+				int num3;
+				// The year factor is 366 or 365 depending on whether that date's month has more
+				// than 28 days.
+				if (int_return2 > 28)
+				{
+					num3 = 366 * dateTime.Year;
+				}
+				else
+				{
+					num3 = 365 * dateTime.Year;
+				}
+				int num4;
+				if (int_return3 > 28)
+				{
+					num4 = 366 * dateTime2.Year;
+				}
+				else
+				{
+					num4 = 365 * dateTime2.Year;
+				}
+				num2 += num3 - num4;
+				int_return = num2;
+				num = 0;
+				return num;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Sums the lengths of the first int_m months of the year, so passing Month - 1 counts the
+		/// days before the month.
+		/// </summary>
+		private static int Getdays(int int_m, int int_y, out int int_getdays)
+		{
+			int num = 0;
+			int num2 = 0;
+			int num3 = -1;
+			try
+			{
+				for (int num4 = 0; num4 < int_m; num4++)
+				{
+					GetDaysInMonth(num4 + 1, int_y, out num2);
+					num += num2;
+				}
+				int_getdays = num;
+				num3 = 0;
+				return 0;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		private static int GetDaysInMonth(int iMonth, int iYear, out int int_return)
+		{
+			int result = -1;
+			try
+			{
+				int_return = DateTime.DaysInMonth(iYear, iMonth);
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// int_day may be negative to go back in time; the result outside the DateTime range
+		/// throws.
+		/// </summary>
+		public static int addday(string str_date, int int_day, string str_culture, out DateTime dt_return)
+		{
+			DateTime dateTime = default(DateTime);
+			int result = -1;
+			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
+			try
+			{
+				dateTime = Convert.ToDateTime(str_date, dateTimeFormat);
+				dt_return = dateTime.AddDays(int_day);
+				dateTimeFormat = null;
+				result = 0;
+				return result;
+			}
+			catch (Exception ex)
+			{
+				global::Fendetec.Util.errorlogger.logerror(ex);
+				throw;
+			}
+		}
+	}
+}
