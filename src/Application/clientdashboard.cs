@@ -6,7 +6,6 @@ using System.Security.Principal;
 using System.Security.Permissions;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.Language;
 
 namespace Fendetec.Application
 {

@@ -1,5 +1,4 @@
 using Fendetec.Util;
-using Fendetec.Interface;
 using Fendetec.Security;
 
 namespace Fendetec.Application

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Fendetec.Util;
-using Fendetec.Interface;
 using Fendetec.Security;
 using System.Data;
 

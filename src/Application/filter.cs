@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Fendetec.Util;
 using Fendetec.Security;
-using Microsoft.Reporting.WebForms;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
 using System.Data.OleDb;

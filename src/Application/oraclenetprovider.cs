@@ -4,7 +4,6 @@ using System.Data;
 
 using System.Linq;
 using System.Xml;
-using FendetecOracleProvider;
 using Fendetec.Util;
 using Fendetec.Global;
 using Fendetec.Security;

@@ -10,7 +10,6 @@ using System.Data.OleDb;
 using Fendetec.Global;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.Service;
 using Fendetec.Application.Rdlc;
 
 using System.Resources;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Fendetec.Util;
-using Fendetec.BusinessRule;
 using System.Xml;
 using System.Collections;
 using Fendetec.Security;

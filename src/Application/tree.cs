@@ -6,11 +6,8 @@ using System.Web;
 using System.Web.UI;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.Object;
 using Fendetec.Global;
-using Fendetec.Attachment;
 using Fendetec.Messaging;
-using Fendetec.Report;
 
 using System.Resources;       
 #endregion

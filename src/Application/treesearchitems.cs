@@ -8,12 +8,8 @@ using Fendetec.Security;
 using Fendetec.DMS;
 using Fendetec.DMS.SqlStorage;
 using Fendetec.Forms;
-using Fendetec.Reports;
-using Fendetec.BPA;
 using Fendetec.Workflow;
-using Fendetec.Archive;
 using Fendetec.Global;
-using Fendetec.Multilogin;
 namespace Fendetec.Application
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using Fendetec.Global;
 using Fendetec.Util;
-using Fendetec.Database;
 using Fendetec.Messaging;
 using Fendetec.Security;
 

@@ -1,5 +1,4 @@
 using System.Web;
-using SAPJobScheduler.MobileWebIntig;
 
 namespace Fendetec.Artwork
 {

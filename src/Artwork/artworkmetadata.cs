@@ -5,10 +5,8 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Fendetec.General;
 using Fendetec.Security;
 using Fendetec.Util;
-using Fendetec.Link;
 using System.Collections.Generic;
 namespace Fendetec.Artwork
 { 

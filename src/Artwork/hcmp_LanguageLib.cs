@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Web;
-using SAPJobScheduler.MobileWebIntig;
-using Fendetec.Common;
 
 namespace Fendetec.Artwork
 {

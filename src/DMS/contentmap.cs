@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.lang;
 
 namespace Fendetec.DMS
 {

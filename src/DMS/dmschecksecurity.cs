@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.Encryption;
 using Fendetec.Global;
 
 namespace Fendetec.DMS

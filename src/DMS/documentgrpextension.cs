@@ -1,10 +1,7 @@
 using System;
 using System.Data;
 using Fendetec.Util;
-using Fendetec.Misc;
 using Fendetec.Security;
-using Fendetec.lang;
-using Fendetec.Archive;
 
 
 namespace Fendetec.DMS

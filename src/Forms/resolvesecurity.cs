@@ -7,7 +7,6 @@ using System.Web;
 using System.Xml.Schema;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Microsoft.Reporting.WebForms;
 
 
 namespace Fendetec.Forms

@@ -7,7 +7,6 @@ using Fendetec.Workflow;
 using Fendetec.DMS;
 using Fendetec.Application;
 using Fendetec.Messaging;
-using Fendetec.Messaging.Channels;
 using Fendetec.Security;
 using Fendetec.Global;
 using Fendetec.Application.Screen;

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 
 using Fendetec.Util;
-using Fendetec.Logging;
 using Fendetec.Messaging;
 using Fendetec.Security;
 

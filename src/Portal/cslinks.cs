@@ -1,12 +1,7 @@
 using System.Data.SqlClient;
 using System.Management;
 using System.Security;
-using Parameter;
-using Utility;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using Newtonsoft.Json;
-using SAP.Middleware.Connector;
 
 namespace Fendetec.Portal
 {

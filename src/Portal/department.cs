@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Fendetec.Messaging;
-using Fendetec.Logging;
 using Fendetec.Security;
 using Fendetec.Util;
 

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Fendetec.Util;
-using Fendetec.Logging;
 using Fendetec.Security;
 
 namespace Fendetec.Portal

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using Fendetec.Security;
 using Fendetec.Util;
-using Fendetec.Common;
-using Fendetec.Data;
 namespace Fendetec.Search
 {
     /// <summary>

@@ -9,7 +9,6 @@ using System.Web.UI;
 using Fendetec;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.Settings;
 using Fendetec.Workflow;
 
 namespace Fendetec.Workflow

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Security.Cryptography;
 using Fendetec.Util;
-using Fendetec.Security.Cryptography;
 using Fendetec.Security;
 namespace Fendetec.DMS.SqlStorage
 {

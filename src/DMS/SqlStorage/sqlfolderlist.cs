@@ -12,7 +12,6 @@ using Fendetec.Security;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Principal;
 
-using Fendetec.Security.LDAPSync;
 
 namespace Fendetec.DMS.SqlStorage
 {

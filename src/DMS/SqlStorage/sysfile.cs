@@ -1,4 +1,3 @@
-using Fendetec.Rendition;
 using Fendetec.Security;
 using Fendetec.Util;
 using System;

@@ -90,7 +90,7 @@ namespace Fendetec.DMS.SqlStorage
 		/// <summary>
 		/// viewer settings
 		/// </summary>
-		private Fendetec.DMS.SqlStorage.viewersetting obj_viewersetting;
+		private Fendetec.DMS.viewersetting obj_viewersetting;
 	
 		/// <summary>
 		/// object id
@@ -529,7 +529,7 @@ namespace Fendetec.DMS.SqlStorage
 		/// <summary>
 		/// viewersetting
 		/// </summary>
-		public Fendetec.DMS.SqlStorage.viewersetting viewersetting
+		public Fendetec.DMS.viewersetting viewersetting
 		{
 			get
 			{

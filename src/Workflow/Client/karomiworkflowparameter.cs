@@ -1,5 +1,4 @@
 using Fendetec.Util;
-using Fendetec.LantaNia;
 using Fendetec.Workflow;
 using System;
 using System.Data;
@@ -336,7 +335,7 @@ namespace Fendetec.Workflow.Client
                 {                    
                     str_form = this.formname;
                     str_element = this.elementid;
-                    Fendetec.LantaNia.form objForm = obj_scripts.formbyname(str_form, "", "");
+                    LantaNia.form objForm = obj_scripts.formbyname(str_form, "", "");
                     str_value = objForm.elements[str_element].xml;
                 }
                 return str_value;

@@ -9,8 +9,6 @@ using System.Data;
 using Fendetec.Util;
 using System.Diagnostics;
 using LantaNia;
-using Fendetec.Business;
-using Fendetec.Reporting;
 
 
 namespace Fendetec.Workflow.Client

@@ -8,8 +8,6 @@ namespace Fendetec.Workflow.Client
     using Fendetec.Security;
     using Fendetec.Util;
     using Fendetec;
-    using Fendetec.Crypto;
-    using Fendetec.Images;
     using Microsoft.CSharp;
     using System.CodeDom.Compiler;
     using System.Xml.XPath;

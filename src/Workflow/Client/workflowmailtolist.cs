@@ -5,10 +5,6 @@ using Fendetec;
 using Fendetec.Util;
 using Fendetec.Security;
 using LantaNia;
-using Fendetec.DataControl;
-using Fendetec.BPR.Ontology;
-using Fendetec.BPR.Metadata;
-using Fendetec.News;
 
 #pragma warning disable 162,219,78,414
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Xml;
 using LantaNia;
-using Fendetec.Service.DataAccess;
 using Fendetec.Util;
 using Fendetec.Security;
 

@@ -1,17 +1,13 @@
 using System;
 using System.IO;
 using Fendetec.Util;
-using Fendetec.Logging;
 using Fendetec.Security;
-using Fendetec.Database;
 using System.Management;
 using LantaNia;
 using System.Data.SqlClient;
-using Fendetec.Lib;
 using System.Reflection;
 using System.Xml.XPath;
 using System.Xml.Serialization;
-using ExtendedXmlSerializerNamespace;
 
 
 namespace Fendetec.Workflow.Client

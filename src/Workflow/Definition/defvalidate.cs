@@ -4,8 +4,6 @@ using System.Security;
 
 using Fendetec.Security;
 using Fendetec.Util;
-using Fendetec.Common;
-using Fendetec.Data;
 
 namespace Fendetec.Workflow.Definition
 {

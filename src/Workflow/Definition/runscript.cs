@@ -3,8 +3,6 @@ using System.Xml;
 
 using Fendetec.Security;
 using Fendetec.Util;
-using Fendetec.Common;
-using Fendetec.Data;
 
 namespace Fendetec.Workflow.Definition
 {
