@@ -150,7 +150,7 @@ namespace Fendetec.Portal
         }
         private String gettenantcondition()
         {
-            return (" ((portal_views.tenant_id='" + obj_db.tenantid + "') or (portal_views.access_type in ("+ ((int)Fendetec.Core.accesstype.ALLTENANTS).ToString() + "," + ((int)Fendetec.Core.accesstype.MULTITENANT).ToString() + ")))");
+            return (" ((portal_views.tenant_id='" + obj_db.tenantid + "') or (portal_views.access_type in ("+ ((int)Fendetec.accesstype.All_Tenants).ToString() + "," + ((int)Fendetec.accesstype.Selected_Application).ToString() + ")))");
         }
         public int getitems(string str_search, out DataSet obj_dataset)
         {

@@ -893,7 +893,7 @@ namespace Fendetec.Portal
 		private string gettenantcondition()
 		{
 			string tenantcondition = "";
-			if(obj_db.tenanttype == (int)tenanttype.Application)
+			if(obj_db.tenanttype == globalconstants.TENANT_TYPE_PUBLIC)
 			{
 				tenantcondition =  "((portal_views.tenant_id='" + obj_db.tenantid + "') or access_type=" + (int)Fendetec.accesstype.All_Tenants + ")";
 			}
