@@ -407,10 +407,6 @@ namespace Fendetec.Util
 				{
 					strFormat = strFormat.Replace("%n", "");
 				}
-				else if (Convert.ToInt32(text2) > 10)
-				{
-					text2 = "0" + text2;
-				}
 				text2 = ":" + text2;
 				strFormat = strFormat.Replace("%n", text2);
 				string text3 = Convert.ToString(dt_date.Second);
