@@ -764,7 +764,7 @@ namespace Fendetec.Workflow.Client
                             }
 
                             //instead of removing the node, mark the element as processed
-                            Fendetec.Util.xmlutil.setattribute((System.Web.UI.WebControls.Panel)null, obj_element, "Update", "0");
+                            Fendetec.Util.xmlutil.setattribute(null, obj_element, "Update", "0");
                             this.bool_changed = true;
                         }
                     }
@@ -941,7 +941,7 @@ namespace Fendetec.Workflow.Client
                     // for each node before that node's flagged elements are scanned.
                     this.bool_changed = false;
 
-                    Fendetec.Util.xmlutil.getattribute((Panel)null, obj_element, "id", out str_id);
+                    Fendetec.Util.xmlutil.getattribute(null, obj_element, "id", out str_id);
                     if (str_id == "workitem")
                     {
                         i_return = this.getkey(obj_element, "workitemid", out str_instanceid);
@@ -1114,7 +1114,7 @@ namespace Fendetec.Workflow.Client
                 }
 
                 //remove update attribute
-                Fendetec.Util.xmlutil.removeattribute((Panel)null, obj_element, "Update");
+                Fendetec.Util.xmlutil.removeattribute(null, obj_element, "Update");
             }
 
             return i_return;
@@ -1132,7 +1132,7 @@ namespace Fendetec.Workflow.Client
 
             try
             {
-                Fendetec.Util.xmlutil.getattribute((Panel)null, obj_element, "id", out str_id);
+                Fendetec.Util.xmlutil.getattribute(null, obj_element, "id", out str_id);
 
                 // For an insert, every child element is offered as a column, not only those
                 // flagged Update.
@@ -1233,9 +1233,9 @@ namespace Fendetec.Workflow.Client
                 if (bool_remove)
                 {
                     //remove "Add" attribute
-                    Fendetec.Util.xmlutil.removeattribute((Panel)null, obj_element, "Add");
+                    Fendetec.Util.xmlutil.removeattribute(null, obj_element, "Add");
                     //remove "Update" attribute
-                    Fendetec.Util.xmlutil.removeattribute((Panel)null, obj_element, "Update");
+                    Fendetec.Util.xmlutil.removeattribute(null, obj_element, "Update");
 
                 }
 

@@ -57,6 +57,9 @@ namespace Fendetec.Workflow.Client
        int int_dontsave = 0;
 
        int int_insactivated = 0;
+       // wf_instance.instance_status, and what instance_activate is asked to do next.
+       public enum WorkflowStatus { Running = wfconstants.STATUS_ACTIVE }
+       public enum InstanceActivateType { Next = wfconstants.ACTIVATE_ACTIVITY, Complete = wfconstants.ACTIVATE_INSTANCE }
        
       public workflowinstance()
       {

@@ -27,6 +27,8 @@ namespace Fendetec.Workflow.Client
 		private user obj_user;
 
 		private workfunction obj_workfunction;
+		// wf_defver_appl_parameter.parameter_mode.
+		public enum parametermode { InOut = wfconstants.MODE_INOUT, In = wfconstants.MODE_IN, Out = wfconstants.MODE_OUT }
 
 		/// <summary>
 		/// Appends the XML only when no node under the parent matches the path, so a repeated

@@ -31,6 +31,8 @@ namespace Fendetec.Workflow.Client
 
 		private bool bool_functioninit;
 		private bool bool_scriptinit;
+		// wf_package.package_status (update_status: 1 started, 2 completed).
+		public enum PackageStatus { Active = wfconstants.STATUS_ACTIVE, Running = wfconstants.STATUS_ACTIVE, Completed = wfconstants.STATUS_COMPLETE }
 
 		public workflowpackage()
 		{

@@ -24,6 +24,8 @@ namespace Fendetec.Workflow.Client
         user obj_user;
         string str_participantinstanceid = "";
         private bool IsDisposed;
+        // wf_participant.participant_type of group participants and of the users they resolve to.
+        public enum usertype { Group = wfconstants.ORGANIZATIONAL_UNIT_TYPE, Queue = wfconstants.HUMAN_TYPE }
         workfunction obj_workfunction;
         workflowscripts obj_scripts;
         /// <summary>
@@ -805,7 +807,7 @@ namespace Fendetec.Workflow.Client
                     {
                         throw (new Exception("Source: workflowparticipant.complete().Description: The workitem cannot be submitted, the logged in user and the participant are different"));
                     }
-                    if (obj_workitem.instance.package.package_status != (int)PackageStatus.Active)
+                    if (obj_workitem.instance.package.package_status != (int)workflowpackage.PackageStatus.Active)
                     {
                         throw (new Exception("Source: workflowparticipant.complete().Description: Unable to submit the workitem,the package is currently inactive"));
                     }

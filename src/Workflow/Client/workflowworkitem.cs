@@ -4906,7 +4906,7 @@ namespace Fendetec.Workflow.Client
             try
             {
                 // Only relative deadlines tied to the given event id are returned.
-                str_sql = "select deadline_instance_id from " + obj_db.datadb + "wf_deadline " + obj_db.nolock + "  where workitem_id='" + sqlsafe(workitem_id) + "' and deadline_type=" + (int)workflowdeadline.deadlinetype.Relative + " and deadline_relative='" + sqlsafe(event_id) + "'";
+                str_sql = "select deadline_instance_id from " + obj_db.datadb + "wf_deadline " + obj_db.nolock + "  where workitem_id='" + sqlsafe(workitem_id) + "' and deadline_type=" + wfconstants.DEADLINE_RELATIVE + " and deadline_relative='" + sqlsafe(event_id) + "'";
                 int_return = obj_db.GetDataSet(str_sql, out obj_ds);
 
             }

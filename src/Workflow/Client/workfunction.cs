@@ -57,7 +57,7 @@ namespace Fendetec.Workflow.Client
 		/// Writes to both the general error log and the database log. obj_db must be set, or
 		/// logging itself throws.
 		/// </summary>
-		internal void logerror(Exception ex,string str_functionname)
+		internal void logerror(Exception ex,string str_functionname="")
 		{
 			errorlogger.logerror(ex);
 			obj_db.logerror(ex,str_functionname,"");

@@ -1,0 +1,98 @@
+using System.Data;
+using System.Xml;
+using Fendetec.Util;
+using Fendetec.Workflow;
+using Fendetec.Workflow.Client;
+using LantaNia;
+using Xunit;
+
+namespace Fendetec.Tests
+{
+    public class WorkflowClientTests
+    {
+        private static XmlDocument load(string str_xml)
+        {
+            XmlDocument obj_doc = new XmlDocument();
+            obj_doc.LoadXml(str_xml);
+            return obj_doc;
+        }
+
+        [Fact]
+        public void appendxml_replaces_instances_of_the_target_model_by_the_source_ones()
+        {
+            string str_out;
+            using (workflowworkitem obj_workitem = new workflowworkitem())
+            {
+                obj_workitem.appendXML(
+                    "<model><instance id='order' no='0'><qty>5</qty></instance><instance id='extra'><x>1</x></instance></model>",
+                    "<model><instance id='order' no='0'><qty>1</qty></instance><instance id='customer'><name>Ann</name></instance></model>",
+                    out str_out);
+            }
+            XmlDocument obj_doc = load(str_out);
+            // The source copy replaces the target's and is appended after the untouched ones;
+            // instances the target does not have are not brought in.
+            XmlNodeList obj_instances = obj_doc.SelectNodes("/model/instance");
+            Assert.Equal(2, obj_instances.Count);
+            Assert.Equal("customer", obj_instances[0].Attributes["id"].Value);
+            Assert.Equal("order", obj_instances[1].Attributes["id"].Value);
+            Assert.Equal("5", obj_doc.SelectSingleNode("/model/instance[@id='order']/qty").InnerText);
+            Assert.Equal("Ann", obj_doc.SelectSingleNode("/model/instance[@id='customer']/name").InnerText);
+        }
+
+        [Fact]
+        public void setreadonly_restores_readonly_and_dontupdate_elements_from_the_old_xml()
+        {
+            DataSet obj_readonly = new DataSet();
+            DataTable obj_table = obj_readonly.Tables.Add();
+            obj_table.Columns.Add("form_name");
+            obj_table.Columns.Add("element_id");
+            obj_table.Rows.Add("order", "price");
+            string str_new = "<model><instance id='order'><price>1</price><qty>5</qty><note dontupdate='1'>changed</note>"
+                + "<lines><row id='0' dontupdate='1'>a-new</row><row id='1'>b-new</row></lines></instance></model>";
+            string str_old = "<model><instance id='order'><price>9</price><qty>4</qty><note dontupdate='1'>kept</note>"
+                + "<lines><row id='0' dontupdate='1'>a-old</row><row id='1'>b-old</row></lines></instance></model>";
+            string str_out;
+            using (checkdbparemeter obj_check = new checkdbparemeter())
+            {
+                obj_check.setreadonly(obj_readonly, str_new, str_old, out str_out);
+                XmlDocument obj_doc = load(str_out);
+                Assert.Equal("9", obj_doc.SelectSingleNode("//instance[@id='order']/price").InnerText);
+                Assert.Equal("5", obj_doc.SelectSingleNode("//instance[@id='order']/qty").InnerText);
+                Assert.Equal("kept", obj_doc.SelectSingleNode("//instance[@id='order']/note").InnerText);
+                // A restored repeat row keeps its place in front of the next row.
+                XmlNodeList obj_rows = obj_doc.SelectNodes("//instance[@id='order']/lines/row");
+                Assert.Equal(2, obj_rows.Count);
+                Assert.Equal("a-old", obj_rows[0].InnerText);
+                Assert.Equal("b-new", obj_rows[1].InnerText);
+
+                // With no read-only rows nothing is restored, dontupdate elements included.
+                obj_table.Rows.Clear();
+                obj_check.setreadonly(obj_readonly, str_new, str_old, out str_out);
+                Assert.Equal(str_new, str_out);
+            }
+        }
+
+        [Fact]
+        public void scripts_query_the_loaded_package_model_by_module_key_and_value()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (workflowscripts obj_scripts = new workflowscripts("nodefinition", "noversion"))
+            {
+                workfunction obj_functions = new workfunction();
+                obj_functions.db = obj_db;
+                obj_scripts.db = obj_db;
+                obj_scripts.functions = obj_functions;
+                Assert.Equal("", obj_scripts.model_xml);
+                // No workflowscripts.dll exists for this definition, so only the model is loaded.
+                Assert.Equal(0, obj_scripts.loadxml("<model><instance id='workflow' no='0'><name>Leave</name><status>1</status></instance>"
+                    + "<instance id='workitem' no='0'><workitemid>w1</workitemid><status>0</status></instance>"
+                    + "<instance id='workitem' no='0'><workitemid>w2</workitemid><status>1</status></instance></model>"));
+                form obj_workitem = obj_scripts.formbyname("workitem", "workitemid", "w2");
+                Assert.Equal("1", obj_workitem.elements["status"].value);
+                Assert.Equal("Leave", obj_scripts.formbyname("workflow", "", "").elements["name"].value);
+                Assert.Null(obj_scripts.formbyname("workitem", "workitemid", "w3"));
+                Assert.Contains("<workitemid>w1</workitemid>", obj_scripts.model_xml);
+            }
+        }
+    }
+}
