@@ -1,4 +1,7 @@
+using System;
+using System.CodeDom.Compiler;
 using System.Data;
+using System.IO;
 using System.Xml;
 using Fendetec.Util;
 using Fendetec.Workflow;
@@ -92,6 +95,42 @@ namespace Fendetec.Tests
                 Assert.Equal("Leave", obj_scripts.formbyname("workflow", "", "").elements["name"].value);
                 Assert.Null(obj_scripts.formbyname("workitem", "workitemid", "w3"));
                 Assert.Contains("<workitemid>w1</workitemid>", obj_scripts.model_xml);
+            }
+        }
+
+        [Fact]
+        public void loadxml_hands_the_model_to_the_definition_version_scripts_library()
+        {
+            // A temporary installation whose storage holds a compiled scripts library for
+            // definition d1, version v1, at the path the published definition writes it to.
+            string str_dir = Path.Combine(Path.GetTempPath(), "wfscripts" + Guid.NewGuid().ToString("N"));
+            string str_lib = Path.Combine(str_dir, "storage", "definition", "d1", "Release", "v1");
+            Directory.CreateDirectory(Path.Combine(str_dir, "config"));
+            Directory.CreateDirectory(str_lib);
+            try
+            {
+                File.WriteAllText(Path.Combine(str_dir, "config", "server.xml"), "<server><karomienterprise>" + str_dir
+                    + "</karomienterprise><company id='demo'><locale>en-GB</locale></company></server>");
+                CompilerParameters obj_params = new CompilerParameters();
+                obj_params.OutputAssembly = Path.Combine(str_lib, "workflowscripts.dll");
+                CompilerResults obj_results = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(obj_params,
+                    "public class systemscript : System.IDisposable { public object setdocument { set { System.AppDomain.CurrentDomain.SetData(\"wfscripts.document\", value); } }"
+                    + " public object setcustomscript { set { } } public object db { get; set; } public object loggedinuser { get; set; } public void Dispose() { } }");
+                Assert.Empty(obj_results.Errors);
+                using (karomidb obj_db = new karomidb("demo", str_dir))
+                using (workflowscripts obj_scripts = new workflowscripts("d1", "v1"))
+                {
+                    workfunction obj_functions = new workfunction();
+                    obj_functions.db = obj_db;
+                    obj_scripts.db = obj_db;
+                    obj_scripts.functions = obj_functions;
+                    Assert.Equal(0, obj_scripts.loadxml("<model/>"));
+                    Assert.Same(obj_scripts.getdocument, AppDomain.CurrentDomain.GetData("wfscripts.document"));
+                }
+            }
+            finally
+            {
+                Directory.Delete(str_dir, true);
             }
         }
     }

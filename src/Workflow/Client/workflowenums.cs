@@ -46,8 +46,12 @@ namespace Fendetec.Workflow.Client
     /// <summary>wf_workitem.workitem_join_transition.</summary>
     public enum IncomingTransition { AllIncome = wfconstants.JOIN_AND_TYPE, SingleIncome = wfconstants.JOIN_XOR_TYPE }
 
-    /// <summary>wf_workitem.workitem_startmode and workitem_endmode.</summary>
-    public enum ActivityMode { ManualOperation = wfconstants.ACTIVITY_MANUAL, AutomaticOperation = wfconstants.ACTIVITY_AUTOMATIC }
+    /// <summary>
+    /// wf_workitem.workitem_startmode and workitem_endmode. Only ManualOperation lets a transition
+    /// activate a step, and defprocess.createstartactivity gives the End step start mode 2, so
+    /// Manual is 2 (wfconstants' unused ACTIVITY_MANUAL/ACTIVITY_AUTOMATIC pair reads the other way).
+    /// </summary>
+    public enum ActivityMode { AutomaticOperation = 1, ManualOperation = 2 }
 
     /// <summary>wf_workitem.workitem_implementation (1 participants, 3 subflow: loadby_workitem).</summary>
     public enum Implementation { Resolved = wfconstants.IMPLEMENTATION_NO, Tool = wfconstants.IMPLEMENTATION_TOOL, Subflow = wfconstants.IMPLEMENTATION_SUBFLOW, Package = wfconstants.IMPLEMENTATION_WORKFLOW, InternalExcelLink = wfconstants.IMPLEMENTATION_EXCELUPLOAD }
