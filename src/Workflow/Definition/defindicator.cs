@@ -30,8 +30,8 @@ namespace Fendetec.Workflow.Definition
     /// <summary>Data types of form and system parameters (form_parameter.parameter_datatype).</summary>
     public enum eunion { int_32 = 1, varchar = 2, boolean = 3, datetime = 4, currency = 30 }
 
-    /// <summary>Parameter modes; a missing Mode reads as NAMED.</summary>
-    public enum epm { NAMED = 0, IN = 1, OUT = 2, INOUT = 3 }
+    /// <summary>Parameter modes (defapplication adds inputs as 2, outputs as 3, and both as 1); a missing Mode reads as NAMED.</summary>
+    public enum epm { NAMED = 0, INOUT = 1, IN = 2, OUT = 3 }
 
     public enum param_subflowexecution { synchr = 1, asynchr = 2 }
 
