@@ -1,0 +1,75 @@
+using System.Xml;
+using Fendetec.Util;
+using Fendetec.Workflow.Definition;
+using Xunit;
+
+namespace Fendetec.Tests
+{
+    public class WorkflowDefinitionTests
+    {
+        // A definition whose one process has a start, an end and a task activity, and no forms.
+        const string str_definition =
+            "<Package id=\"D1\" name=\"Leave\"><PackageHeader/><DataFields/><WorkflowProcesses>" +
+            "<WorkflowProcess Id=\"D1\" Name=\"Leave\" AccessLevel=\"PUBLIC\"><Activities>" +
+            "<Activity Id=\"1\" Name=\"Start\"><Implementation><No/></Implementation></Activity>" +
+            "<Activity Id=\"2\" Name=\"End\"><Implementation><No/></Implementation></Activity>" +
+            "<Activity Id=\"3\" Name=\"Approve\"><Implementation><No/></Implementation></Activity>" +
+            "</Activities><Transitions/></WorkflowProcess></WorkflowProcesses></Package>";
+
+        // The document is handed over as a string, the way definitionpackage.savedefinition_xmlstring
+        // does. The sample company's karomidb is never opened, so nothing is written (-1).
+        static deffunction shared(karomidb obj_db, string str_xml)
+        {
+            deffunction obj_function = new deffunction { db = obj_db, definitionid = "D1" };
+            Assert.Equal(-1, obj_function.definition_save_xmlstring(str_xml));
+            return obj_function;
+        }
+
+        [Fact]
+        public void validation_rejects_a_process_without_forms()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_definition))
+            using (defvalidate obj_validate = new defvalidate { db = obj_db, definitionid = "D1", functions = obj_function })
+            {
+                bool bool_valid;
+                Assert.Equal(903901, obj_validate.definition_validate(out bool_valid));
+                Assert.False(bool_valid);
+            }
+        }
+
+        [Fact]
+        public void wrappers_edit_the_shared_document()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_definition))
+            using (definitionpackage obj_package = new definitionpackage { db = obj_db, definitionid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_package.load());
+                // Setting a value twice replaces the element instead of adding a second one.
+                obj_package.category = "HR";
+                obj_package.category = "Finance";
+                Assert.Equal("Finance", obj_package.category);
+                // A data field id that exists already is not added again.
+                Assert.NotNull(obj_package.adddatafield("amount", 1, "workflow", false));
+                Assert.Null(obj_package.adddatafield("amount", 1, "workflow", false));
+
+                XmlNodeList obj_nodes;
+                obj_function.parsexml_collection("/Package/DataFields/DataField[@Id='amount']", out obj_nodes);
+                Assert.Equal(1, obj_nodes.Count);
+                obj_function.parsexml_collection("/Package/PackageHeader/Category", out obj_nodes);
+                Assert.Equal(1, obj_nodes.Count);
+            }
+        }
+
+        [Fact]
+        public void shape_size_of_an_image_and_of_other_shapes()
+        {
+            using (defutil obj_util = new defutil { db = new karomidb() })
+            {
+                Assert.Equal("<table pixelLeft=\"30\" pixelTop=\"30\" shape=\"Image\" image=\"a.png\" width=\"51\" height=\"40\" />", obj_util.getshape_size("Image", "red", "a.png"));
+                Assert.Equal("<table pixelLeft=\"30\" pixelTop=\"30\" shape=\"oval\" color=\"red\" width=\"0\" height=\"0\" />", obj_util.getshape_size("oval", "red", "a.png"));
+            }
+        }
+    }
+}
