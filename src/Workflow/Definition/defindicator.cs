@@ -25,7 +25,7 @@ namespace Fendetec.Workflow.Definition
     }
 
     /// <summary>Participant types of the ParticipantType Type attribute.</summary>
-    public enum eparticipanttype { Human = 1, OrganizationalUnit = 2, ResourceSet = 3, Resource = 4, Role = 5, System = 6, Mailid = 7 }
+    public enum eparticipanttype { ResourceSet = wfconstants.RESOURCE_SET_TYPE, Resource = wfconstants.RESOURCE_TYPE, Role = wfconstants.ROLE_TYPE, OrganizationalUnit = wfconstants.ORGANIZATIONAL_UNIT_TYPE, Human = wfconstants.HUMAN_TYPE, System = wfconstants.SYSTEM_TYPE, Mailid = wfconstants.MAIL_TYPE }
 
     /// <summary>Data types of form and system parameters (form_parameter.parameter_datatype).</summary>
     public enum eunion { int_32 = 1, varchar = 2, boolean = 3, datetime = 4, currency = 30 }
