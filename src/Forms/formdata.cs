@@ -1121,7 +1121,7 @@ namespace Fendetec.Forms
                            string elementval = nodelist[counter].InnerText;
                            if (elementval != null && elementval != "" )
                            {
-                               if (elementval.IndexOf("<script") > 0)
+                               if (elementval.IndexOf("<script") >= 0)
                                {
                                    
                                    string updatedelementval = System.Text.RegularExpressions.Regex.Replace(elementval, "<[^>]*>[^>]*>", string.Empty);

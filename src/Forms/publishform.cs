@@ -3013,7 +3013,7 @@ namespace Fendetec.Forms
             return errorcode;
         }
 
-        private int adddataset(string str_formversionid, string str_formid, ref XmlDocument obj_xmldoc)
+        private int adddataset(string str_formid, string str_formversionid, ref XmlDocument obj_xmldoc)
         {
             int errorcode = -1;
             try

@@ -89,7 +89,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.add");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.add", "");
             }
             finally
             {
@@ -124,7 +124,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.add");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.add", "");
             }
             finally
             {
@@ -167,7 +167,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.add");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.add", "");
             }
             finally
             {
@@ -203,7 +203,7 @@ namespace Fendetec.Forms
             catch (Exception e)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                obj_db.logerror(e, "Fendetec.Forms.updateform.addrepeat");
+                obj_db.logerror(e, "Fendetec.Forms.updateform.addrepeat", "");
             }
             finally
             {
@@ -338,7 +338,7 @@ namespace Fendetec.Forms
                                 int_dberr = 0;
                             else
                             {
-                                obj_db.logerror(172505.ToString(), "Fendetec.Forms.updateform.getelementvalue", "Element Name :" + str_elementname + " Value is :" + str_elementvalue);
+                                obj_db.logerror(172505.ToString(), "Fendetec.Forms.updateform.getelementvalue", "Element Name :" + str_elementname + " Value is :" + str_elementvalue, "");
                                 return 172505;
                             }
                         }
@@ -349,7 +349,7 @@ namespace Fendetec.Forms
                                 int_dberr = 0;
                             else
                             {
-                                obj_db.logerror(172505.ToString(), "Fendetec.Forms.updateform.getelementvalue", "Element Name :" + str_elementname + " Value is :" + str_elementvalue);
+                                obj_db.logerror(172505.ToString(), "Fendetec.Forms.updateform.getelementvalue", "Element Name :" + str_elementname + " Value is :" + str_elementvalue, "");
                                 return 172505;
                             }
                         }
@@ -366,7 +366,7 @@ namespace Fendetec.Forms
                             }
                             else
                             {
-                                obj_db.logerror(172506.ToString(), "Fendetec.Forms.updateform.getelementvalue", "Element Name :" + str_elementname + " Value is :" + str_elementvalue);
+                                obj_db.logerror(172506.ToString(), "Fendetec.Forms.updateform.getelementvalue", "Element Name :" + str_elementname + " Value is :" + str_elementvalue, "");
                                 return 172506;
                             }
                         }
@@ -391,7 +391,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.getelementvalue" + str_elementname);
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.getelementvalue" + str_elementname, "");
             }
             return int_dberr;
         }
@@ -411,7 +411,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.setelementvalue" + str_elementname);
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.setelementvalue" + str_elementname, "");
             }
             return int_dberr;
         }
@@ -515,7 +515,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.getnormaltablename");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.getnormaltablename", "");
             }
             return int_dberr;
         }
@@ -567,7 +567,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.update");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.update", "");
             }
             finally
             {
@@ -613,7 +613,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.update");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.update", "");
             }
             finally
             {
@@ -853,7 +853,7 @@ namespace Fendetec.Forms
             catch (Exception ex)
             {
                 if (int_dberr == 0) int_dberr = -1;
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.checkexist");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.checkexist", "");
             }
             finally
             {
@@ -924,7 +924,7 @@ namespace Fendetec.Forms
             }
             catch (Exception ex)
             {
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.checkexist");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.checkexist", "");
             }
             return int_dberr;
         }
@@ -954,7 +954,7 @@ namespace Fendetec.Forms
             }
             catch (Exception ex)
             {
-                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.checkuniquevaluefromdb");
+                this.obj_db.logerror(ex, "Fendetec.Forms.updateform.checkuniquevaluefromdb", "");
             }
             return int_dberr;
         }
