@@ -98,8 +98,8 @@ namespace Fendetec.Messaging
 								"<model>" + str_eventxml + "</model>" +
 							"</source>" +
 						"</Event>";
-				Fendetec.Util.eventms obj_event=null;
-				Fendetec.Util.eventms obj_eventms = new Fendetec.Util.eventms();
+				Fendetec.Messaging.eventms obj_event=null;
+				Fendetec.Messaging.eventms obj_eventms = new Fendetec.Messaging.eventms();
 				obj_eventms.db =obj_db;
 				obj_eventms.loggedinuser =obj_user;
 				int_retval = obj_eventms.addevent("22",id,"2201",str_actionid,3,"",str_source,out obj_event,out bool_isdestsave);

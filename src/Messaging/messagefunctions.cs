@@ -198,7 +198,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getitems");
+                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getitems", "");
             }
             return r;
         }
@@ -240,7 +240,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getitems");
+                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getitems", "");
             }
             return r;
         }
@@ -284,7 +284,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getitems");
+                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getitems", "");
             }
             return r;
         }
@@ -323,7 +323,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getbysources()");
+                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getbysources()", "");
             }
             return r;
         }
@@ -393,7 +393,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getbysources()");
+                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getbysources()", "");
             }
             return r;
         }
@@ -462,7 +462,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getbysources()");
+                obj_db.logerror(ex, "Fendetec.Messaging.objecteventlist.getbysources()", "");
             }
             return r;
         }
@@ -840,7 +840,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.receivingqueue.add");
+                obj_db.logerror(ex, "Fendetec.Messaging.receivingqueue.add", "");
             }
             return intRetVal;
         }
@@ -1127,7 +1127,7 @@ namespace Fendetec.Messaging
             catch (Exception ex)
             {
                 // log error
-                obj_db.logerror(ex, "Fendetec.Messaging.receivingqueueattachment.getcontent");
+                obj_db.logerror(ex, "Fendetec.Messaging.receivingqueueattachment.getcontent", "");
             }
             return bytRetval;
         }
@@ -1220,7 +1220,7 @@ namespace Fendetec.Messaging
             }
             catch (Exception ex)
             {
-                obj_db.logerror(ex, "Fendetec.Messaging.receivingqueueattachment.add");
+                obj_db.logerror(ex, "Fendetec.Messaging.receivingqueueattachment.add", "");
             }
             return intRetVal;
         }
