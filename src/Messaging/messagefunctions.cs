@@ -955,7 +955,7 @@ namespace Fendetec.Messaging
             {
                 str_uuid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 str_sql = "insert into " + obj_db.datadb + "msg_ext_recqueuehistory " + obj_db.rowlock + " (" + selectedcolumns
-                            + ") select '" + str_uuid + "',sender,sub,data,getdate(),isattachment from "
+                            + ") select '" + str_uuid + "',sender,sub,data,comments,getdate(),isemail,isattachment from "
                             + obj_db.datadb + "msg_ext_recqueue " + obj_db.nolock + " where receivedid = '" + (this.id ?? "").Replace("'", "''") + "'";
                 intRetVal = obj_db.Execute(str_sql);
                 if (intRetVal != (int)enumresponse.rsp_success)

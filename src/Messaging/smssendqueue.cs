@@ -146,7 +146,7 @@ namespace Fendetec.Messaging
             {
                 // Doubling single quotes keeps the id inside the SQL literal. The result is
                 // GetDataSet's return value, or -1 when an exception is logged.
-                str_query1 = "select " + selectedcolumns + " from " + obj_db.datadb + "sms_sendqueue " + obj_db.nolock + " where sendqueueid = '" + str_sendqueueid.Replace("'", "''") + "'";
+                str_query1 = "select " + selectedcolumns + " from " + obj_db.datadb + "sms_sendqueue " + obj_db.nolock + " where sendid = '" + str_sendqueueid.Replace("'", "''") + "'";
                 wl_functionreturn_ = obj_db.GetDataSet(str_query1, out obj_dataset);
             }
             catch (System.Exception ex)
