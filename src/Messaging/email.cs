@@ -27,10 +27,7 @@ namespace Fendetec.Messaging
 
         private bool ifexists { get { return obj_dataset != null && obj_dataset.Tables[0].Rows.Count > 0; } }
 
-        public string selectedcolumns
-        {
-            get { return "mail_id,mail_to,mail_subject,mail_body,mail_from,mail_cc,mail_bcc,mail_xml,added_date,tenant_id"; }
-        }
+        private const string selectedcolumns = "mail_id,mail_to,mail_subject,mail_body,mail_from,mail_cc,mail_bcc,mail_xml,added_date,tenant_id";
 
         public int load(string str_mailid)
         {
