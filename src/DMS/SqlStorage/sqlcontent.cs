@@ -407,10 +407,9 @@ public class sqlcontent:IDisposable, IFileContent  {
                 }
                 if (DataFilePath != "" && DataFilePath != null)
                 {
-                IntPtr pathHandle = NativeSqlClient.GetSqlFilestreamHandle(DataFilePath, NativeSqlClient.DesiredAccess.Read, TransactionContext);
                 FileAccess FileAccess = FileAccess.Read;
                 string contenttype = this.contenttype;
-                using (FileStream streamHandle = new FileStream(pathHandle, FileAccess))
+                using (Stream streamHandle = new System.Data.SqlTypes.SqlFileStream(DataFilePath, TransactionContext, FileAccess))
                 {
                     fileContent = new byte[actualcontentlength];
                     int offset = 0;
