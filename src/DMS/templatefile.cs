@@ -554,7 +554,7 @@ namespace Fendetec.DMS
 			}
 			catch(Exception ex_error)
 			{
-                obj_db.logerror(ex_error, "Fendetec.DMS.templatefile.updatecontent");
+                obj_db.logerror(ex_error, "Fendetec.DMS.templatefile.updatecontent", "");
 				int_flag=-1;
 			}
 			finally

@@ -112,7 +112,7 @@ namespace Fendetec.DMS
             }
             catch (Exception ex_error)
             {
-                obj_db.logerror(ex_error, "Fendetec.DMS.templatefilelist.getitems");
+                obj_db.logerror(ex_error, "Fendetec.DMS.templatefilelist.getitems", "");
                 int_flag = -1;
             }
             finally
@@ -157,7 +157,7 @@ namespace Fendetec.DMS
             }
             catch (Exception ex_error)
             {
-                obj_db.logerror(ex_error, "Fendetec.DMS.templatefilelist.getitems(out str_xml)");
+                obj_db.logerror(ex_error, "Fendetec.DMS.templatefilelist.getitems(out str_xml)", "");
                 int_flag = -1;
             }
             finally
@@ -249,7 +249,7 @@ namespace Fendetec.DMS
 			}
 			catch (Exception ex_error)
 			{
-                obj_db.logerror(ex_error, "Fendetec.DMS.templatefilelist.getall");
+                obj_db.logerror(ex_error, "Fendetec.DMS.templatefilelist.getall", "");
 				int_flag=-1;
 			}
 			finally

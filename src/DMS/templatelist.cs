@@ -102,7 +102,7 @@ namespace Fendetec.DMS
             }
             catch (Exception ex_error)
             {
-                obj_db.logerror(ex_error, "Fendetec.DMS.templatelist.getitems");
+                obj_db.logerror(ex_error, "Fendetec.DMS.templatelist.getitems", "");
                 int_flag = -1;
             }
             finally
@@ -146,7 +146,7 @@ namespace Fendetec.DMS
             }
             catch (Exception ex_error)
             {
-                obj_db.logerror(ex_error, "Fendetec.DMS.templatelist.getitems(out str_xml)");
+                obj_db.logerror(ex_error, "Fendetec.DMS.templatelist.getitems(out str_xml)", "");
                 int_flag = -1;
             }
             finally

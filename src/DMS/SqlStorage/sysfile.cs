@@ -475,11 +475,11 @@ namespace Fendetec.DMS.SqlStorage
                 byte[] bx_content = null;
 
                 // Any storagetype other than FileSystem or DataBase returns null.
-                if (storagetype == ((int)Fendetec.KarDmsConstants.StorageType.FileSystem))
+                if (storagetype == ((int)storageconstants.storagetype.filesystem))
                 {
                     bx_content = getfilesystemcontent();
                 }
-                else if (storagetype == ((int)Fendetec.KarDmsConstants.StorageType.DataBase))
+                else if (storagetype == ((int)storageconstants.storagetype.database))
                 {
                     bx_content = getdbcontent();
                 }
@@ -709,7 +709,7 @@ namespace Fendetec.DMS.SqlStorage
             try
             {
                 str_extension = glbfunctions.getFileExtension(str_filename);
-                if (storagetype == ((int)Fendetec.KarDmsConstants.StorageType.FileSystem))
+                if (storagetype == ((int)storageconstants.storagetype.filesystem))
                 {
                     //create folder if it doesnt exist
                     str_foldername = filestoragepath;
@@ -816,7 +816,7 @@ namespace Fendetec.DMS.SqlStorage
                     if (int_rowcount == 0)
                     {
 
-                        if (storagetype == ((int)Fendetec.KarDmsConstants.StorageType.DataBase))
+                        if (storagetype == ((int)storageconstants.storagetype.database))
                         {
                             str_query = "insert into " + obj_db.datadb + "kb_sysfiles " + obj_db.rowlock +
                                 " (object_id,object_type,file_name,folder_id,extension,task_status,contentguid) values " +
