@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Fendetec.DMS;
 using Fendetec.DMS.SqlStorage;
+using Fendetec.Global;
 using Fendetec.Util;
 using Xunit;
 
@@ -72,11 +73,11 @@ namespace Fendetec.Tests
         {
             using (sqlfile obj_file = new sqlfile())
             {
-                Assert.Equal(205007, obj_file.checkin(""));
+                Assert.Equal(errorconstants.DMS_FILENOTEXIST, obj_file.checkin(""));
                 fillrow(obj_file, table("fileid,title,current_state,binflag,doc_type,inherit_sec", "f1", "plan.docx", dmsconstants.DMS_PUBLISH, 0, dmsconstants.CONTENTTYPE_DATA_UPLOADFILE, 1));
                 Assert.Equal("f1", obj_file.id);
                 // A published file is not checked out, so it cannot be checked in.
-                Assert.Equal(205009, obj_file.checkin(""));
+                Assert.Equal(errorconstants.DMS_FILEALREADYPUBLISHED, obj_file.checkin(""));
                 // No rights were loaded for the file: every guarded action is refused.
                 sqlfileversion obj_version;
                 Assert.Equal((int)errorcode.AccessDenied, obj_file.checkout("", out obj_version));
@@ -90,7 +91,7 @@ namespace Fendetec.Tests
             {
                 fillrow(obj_file, table("fileid,current_state,binflag,doc_type,inherit_sec", "f2", dmsconstants.DMS_CHECKIN, 1, dmsconstants.CONTENTTYPE_DATA_RECORD, 0));
                 // Already in the bin.
-                Assert.Equal(205007, obj_file.trash());
+                Assert.Equal(errorconstants.DMS_FILENOTEXIST, obj_file.trash());
                 Assert.Equal(1, obj_file.localsecurity);
                 Assert.Equal("/dms/filemanager/file/viewrecord.aspx", obj_file.viewurl);
             }

@@ -44,11 +44,20 @@ namespace Fendetec.DMS.SqlStorage
         }
         public int load(string str_folderid)
         {
-            return sqlfile.select(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_folder folder" + obj_db.nolock +
-                " inner join " + obj_db.datadb + "kb_box kb_box" + obj_db.nolock + " on folder.folderid=? and folder.binflag=1 and folder.box_id=kb_box.box_id and kb_box.tenant_id=?" +
-                " inner join " + obj_db.configdb + "kb_repository kb_repository" + obj_db.nolock + " on folder.repository_id=kb_repository.repository_id" +
-                " inner join " + obj_db.datadb + "kb_bin kb_bin" + obj_db.nolock + " on folder.binid=kb_bin.bin_id and folder.box_id=kb_bin.box_id",
-                out obj_dataset, str_folderid, obj_db.tenantid);
+            try
+            {
+                return sqlfolder.dbquery(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_folder folder" + obj_db.nolock +
+                    " inner join " + obj_db.datadb + "kb_box kb_box" + obj_db.nolock + " on folder.folderid=? and folder.binflag=1 and folder.box_id=kb_box.box_id and kb_box.tenant_id=?" +
+                    " inner join " + obj_db.configdb + "kb_repository kb_repository" + obj_db.nolock + " on folder.repository_id=kb_repository.repository_id" +
+                    " inner join " + obj_db.datadb + "kb_bin kb_bin" + obj_db.nolock + " on folder.binid=kb_bin.bin_id and folder.box_id=kb_bin.box_id",
+                    out obj_dataset, str_folderid, obj_db.tenantid);
+            }
+            catch (Exception e)
+            {
+                obj_db.logerror(e, "Fendetec.DMS.SqlStorage.recyclefolder.load", "");
+                obj_dataset = null;
+                return -1;
+            }
         }
         /// <summary>Page config of the folder's repository and the security helper, each loaded only when missing.</summary>
         public int loadassociated()

@@ -1,10 +1,10 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Util;
 using Fendetec.Security;
 using Fendetec.Messaging;
 using Fendetec.Search;
+using Fendetec.Global;
 
 namespace Fendetec.DMS.SqlStorage
 {
@@ -13,10 +13,10 @@ namespace Fendetec.DMS.SqlStorage
     /// life cycle. current_state holds dmsconstants.DMS_NEWDOC (1), DMS_CHECKOUT (2), DMS_CHECKIN (3)
     /// or DMS_PUBLISH (4); while a workflow decides on a requested action it holds that action + 5,
     /// and the commit* calls of dmslistener finish or undo the action. Version numbers are stored
-    /// packed as major * 512 + minor. Methods return 0 on success, 205007 when no row is loaded,
-    /// 205009 when the file's state does not allow the action, or -1 after logging an exception.
+    /// packed as major * 512 + minor. Methods return 0 on success, an errorconstants code (e.g.
+    /// DMS_FILENOTEXIST when no row is loaded), or -1 after logging an exception.
     /// </summary>
-    public class sqlfile : IDisposable, Fendetec.Global.IFendetecDataObject
+    public class sqlfile : IDisposable, IFendetecDataObject
     {
         karomidb obj_db;
         user obj_user;
@@ -105,11 +105,20 @@ namespace Fendetec.DMS.SqlStorage
             obj_all[0] = obj_db.tenantid;
             obj_values.CopyTo(obj_all, 1);
             if (obj_dataset != null) obj_dataset.Dispose();
-            return select(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_file kb_file" + obj_db.nolock +
-                " inner join " + obj_db.datadb + "kb_folder kb_folder" + obj_db.nolock + " on kb_file.folderid=kb_folder.folderid" +
-                " inner join " + obj_db.datadb + "kb_box kb_box" + obj_db.nolock + " on kb_box.box_id=kb_folder.box_id and kb_box.tenant_id=?" +
-                " inner join " + obj_db.configdb + "kb_repository kb_repository" + obj_db.nolock + " on kb_repository.repository_id=kb_box.repository_id" +
-                " left outer join " + obj_db.sessiondb + "portal_user au" + obj_db.nolock + " on kb_file.addedby=au.user_kid where " + str_where, out obj_dataset, obj_all);
+            try
+            {
+                return sqlfolder.dbquery(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_file kb_file" + obj_db.nolock +
+                    " inner join " + obj_db.datadb + "kb_folder kb_folder" + obj_db.nolock + " on kb_file.folderid=kb_folder.folderid" +
+                    " inner join " + obj_db.datadb + "kb_box kb_box" + obj_db.nolock + " on kb_box.box_id=kb_folder.box_id and kb_box.tenant_id=?" +
+                    " inner join " + obj_db.configdb + "kb_repository kb_repository" + obj_db.nolock + " on kb_repository.repository_id=kb_box.repository_id" +
+                    " left outer join " + obj_db.sessiondb + "portal_user au" + obj_db.nolock + " on kb_file.addedby=au.user_kid where " + str_where, out obj_dataset, obj_all);
+            }
+            catch (Exception e)
+            {
+                obj_db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.query", str_where);
+                obj_dataset = null;
+                return -1;
+            }
         }
         int refresh()
         {
@@ -203,17 +212,6 @@ namespace Fendetec.DMS.SqlStorage
                 using (sqlfileversion obj_version = getversion(int_versionno)) return obj_version.ifexists ? obj_version.content : null;
             }
         }
-        /// <summary>Major and minor versions of the file in one list; the caller disposes it.</summary>
-        sqlfileversionlist versions()
-        {
-            sqlfileversionlist obj_list = new sqlfileversionlist();
-            obj_list.db = obj_db;
-            obj_list.loggedinuser = obj_user;
-            obj_list.dmsassociated = obj_associated;
-            obj_list.getminorversions(id);
-            obj_list.getmajorversions(id);
-            return obj_list;
-        }
         /// <summary>Adds a version row and gives it content: a copy of the current version's, or a new empty record.</summary>
         int addversion(int int_versionno, int int_status, string str_comment)
         {
@@ -221,7 +219,7 @@ namespace Fendetec.DMS.SqlStorage
             string str_sourceguid = "";
             if (currentversionno > 0)
                 using (sqlfileversion obj_current = currentversion) str_sourceguid = obj_current.contentguid;
-            int ret = execute(obj_db, "insert into " + obj_db.datadb + "kb_version " + obj_db.rowlock +
+            int ret = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_version " + obj_db.rowlock +
                 " (versionid,fileid,version_no,contentguid,status,user_kid,checkedout_date,checkedoutcomment) values (?,?,?,?,?,?,getdate(),?)",
                 str_versionid, id, int_versionno, Guid.NewGuid().ToString(), int_status, obj_user.user_kid, str_comment);
             if (ret != 0) return ret;
@@ -242,11 +240,11 @@ namespace Fendetec.DMS.SqlStorage
             int ret = -1;
             try
             {
-                if (!ifexists) return 205007;
-                if ((state != dmsconstants.DMS_NEWDOC && state != dmsconstants.DMS_CHECKOUT) || col("lastcheckedoutby") != obj_user.user_kid) return 205009;
+                ret = refusal(dmsconstants.DMS_CHECKIN);
+                if (ret != 0) return ret;
                 using (sqlcontent obj_content = nativecontent)
                 {
-                    if (obj_content == null) return 205009;
+                    if (obj_content == null) return errorconstants.DMS_FILENOCONTENT;
                     ret = obj_content.update(ref byt_content, long_contentlength, str_contenttype, extension);
                 }
                 // thumb_create 1 puts the file in sqlfilelist.getthumbitems for a new thumbnail.
@@ -279,10 +277,10 @@ namespace Fendetec.DMS.SqlStorage
             obj_content.loadbyextension(str_extension, id, "2002");
             return obj_content;
         }
-        /// <summary>Overwrites an existing hidden rendition; 202009 when the folder has none for this file.</summary>
+        /// <summary>Overwrites an existing hidden rendition; DMS_FOLDERNOTEXIST when the folder has none for this file.</summary>
         public int updatehidden(string str_foldername, byte[] byt_content)
         {
-            int ret = 202009;
+            int ret = errorconstants.DMS_FOLDERNOTEXIST;
             using (sysfile obj_content = hiddenfile())
             {
                 obj_content.loadbyname(str_foldername, id, "2002");
@@ -306,13 +304,18 @@ namespace Fendetec.DMS.SqlStorage
         {
             DataSet obj_ds;
             bool_supported = false;
-            int ret = select(obj_db, "select count(*) from " + obj_db.defaultdb + "kb_contentmap kb_contentmap" + obj_db.nolock + " where extension=?", out obj_ds, str_extension);
-            if (ret == 0)
+            try
             {
+                sqlfolder.dbquery(obj_db, "select count(*) from " + obj_db.defaultdb + "kb_contentmap kb_contentmap" + obj_db.nolock + " where extension=?", out obj_ds, str_extension);
                 bool_supported = Convert.ToInt32(obj_ds.Tables[0].Rows[0][0]) > 0;
                 obj_ds.Dispose();
+                return 0;
             }
-            return ret;
+            catch (Exception e)
+            {
+                obj_db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.issupportedextension", "");
+                return -1;
+            }
         }
         #endregion
 
@@ -338,7 +341,7 @@ namespace Fendetec.DMS.SqlStorage
         }
         public int updatemetadata(string str_metadata)
         {
-            if (!ifexists) return 205007;
+            if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
             if (!hasaccess(dmsconstants.DMS_SECURITY_WRITEPROP)) return (int)errorcode.AccessDenied;
             return savemetadata(str_metadata);
         }
@@ -353,35 +356,36 @@ namespace Fendetec.DMS.SqlStorage
                 using (metadata obj_md = filemetadata()) return str_model + obj_md.datainstancexml;
             }
         }
-        /// <summary>An Object element for the file holding the export of each version.</summary>
+        /// <summary>
+        /// The file as sqlfolder.importfile reads it: a File element with its properties and folder
+        /// vpath, its metadata model and the current version's content in base64.
+        /// </summary>
         public int exportxml(out string str_xml)
         {
             str_xml = "";
-            string str_version;
-            int ret = 0;
+            string str_content = "";
+            string str_contenttype = "";
             try
             {
-                if (!ifexists) return 205007;
-                str_xml = "<Object id=\"" + glbfunctions.encodexml(id) + "\" type=\"2002\" title=\"" + glbfunctions.encodexml(title) + "\" description=\"" + glbfunctions.encodexml(col("description")) +
-                    "\" vpath=\"" + glbfunctions.encodexml(col("vpath")) + "\" contenttypeid=\"" + glbfunctions.encodexml(contenttypeid) + "\" >";
-                using (sqlfileversionlist obj_list = versions())
-                    foreach (sqlfileversion obj_version in obj_list.items)
+                if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
+                using (sqlcontent obj_content = nativecontent)
+                    if (obj_content != null && obj_content.ifexists)
                     {
-                        if (ret == 0)
-                        {
-                            ret = obj_version.export(out str_version);
-                            str_xml += str_version;
-                        }
-                        obj_version.Dispose();
+                        byte[] byt_content = obj_content.content;
+                        str_content = byt_content == null ? "" : Convert.ToBase64String(byt_content);
+                        str_contenttype = obj_content.contenttype;
                     }
-                str_xml += "</Object>";
+                using (metadata obj_md = filemetadata())
+                    str_xml = "<File title=\"" + glbfunctions.encodexml(title) + "\" description=\"" + glbfunctions.encodexml(col("description")) + "\" contenttypeid=\"" + glbfunctions.encodexml(contenttypeid) +
+                        "\" doctype=\"" + col("doc_type") + "\" extension=\"" + glbfunctions.encodexml(extension) + "\" foldervpath=\"" + glbfunctions.encodexml(col("foldervpath")) +
+                        "\" contenttype=\"" + glbfunctions.encodexml(str_contenttype) + "\"><Metadata>" + obj_md.dataxml + "</Metadata><Content>" + str_content + "</Content></File>";
             }
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.exportxml", "");
-                ret = -1;
+                return -1;
             }
-            return ret;
+            return 0;
         }
         #endregion
 
@@ -448,7 +452,7 @@ namespace Fendetec.DMS.SqlStorage
         /// <summary>true: the file follows its folder's rights; false: its own (local) rights.</summary>
         public int change_inheritance(bool bool_inherit)
         {
-            return ifexists ? updaterow("inherit_sec=?", bool_inherit ? 1 : 0) : 205007;
+            return ifexists ? updaterow("inherit_sec=?", bool_inherit ? 1 : 0) : errorconstants.DMS_FILENOTEXIST;
         }
         public int addrefconfig(string str_configid, int int_inherit)
         {
@@ -456,7 +460,7 @@ namespace Fendetec.DMS.SqlStorage
         }
         public int updatecustomstatus(string str_status)
         {
-            return ifexists ? updaterow("custom_status=?", str_status) : 205007;
+            return ifexists ? updaterow("custom_status=?", str_status) : errorconstants.DMS_FILENOTEXIST;
         }
         #endregion
 
@@ -472,7 +476,7 @@ namespace Fendetec.DMS.SqlStorage
             try
             {
                 string str_fileid = glbfunctions.getuniquenumber(obj_user.user_kid);
-                ret = execute(obj_db, "insert into " + obj_db.datadb + "kb_file " + obj_db.rowlock +
+                ret = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_file " + obj_db.rowlock +
                     " (fileid,folderid,vpath,title,description,extension,addedby,added_date,owner_id,current_state,ispublished,currentversion,lastcheckedinversion," +
                     "lastpublishedversion,lastcheckedoutby,content_typeid,doc_type,inherit_sec,binflag,thumb_create) values (?,?,?,?,?,?,?,getdate(),?,?,0,0,0,0,?,?,?,1,0,0)",
                     str_fileid, str_folderid, str_vpath, str_title, str_description ?? "", (glbfunctions.getFileExtension(str_title) ?? "").ToLower(), obj_user.user_kid,
@@ -503,26 +507,25 @@ namespace Fendetec.DMS.SqlStorage
         public int checkout(string str_comment, out sqlfileversion obj_version)
         {
             obj_version = null;
-            if (!ifexists) return 205007;
+            if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
             if (!hasaccess(dmsconstants.DMS_SECURITY_UPDATECONTENT)) return (int)errorcode.AccessDenied;
-            if (state != dmsconstants.DMS_CHECKIN && state != dmsconstants.DMS_PUBLISH) return 205009;
-            int ret = request(dmsconstants.DMS_CHECKOUT, str_comment);
+            int ret = refusal(dmsconstants.DMS_CHECKOUT);
+            if (ret == 0) ret = request(dmsconstants.DMS_CHECKOUT, str_comment);
             if (ret == 0 && state == dmsconstants.DMS_CHECKOUT) obj_version = currentversion;
             return ret;
         }
         public int checkin(string str_comment)
         {
-            if (!ifexists) return 205007;
-            if ((state != dmsconstants.DMS_NEWDOC && state != dmsconstants.DMS_CHECKOUT) || col("lastcheckedoutby") != obj_user.user_kid) return 205009;
-            return request(dmsconstants.DMS_CHECKIN, str_comment);
+            int ret = refusal(dmsconstants.DMS_CHECKIN);
+            return ret != 0 ? ret : request(dmsconstants.DMS_CHECKIN, str_comment);
         }
         /// <summary>Makes the checked-in version the next major version (e.g. 0.2 becomes 1, 1.3 becomes 2).</summary>
         public int publish(string str_comment)
         {
-            if (!ifexists) return 205007;
+            if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
             if (!hasaccess(dmsconstants.DMS_SECURITY_PUBLISHCHECKOUT)) return (int)errorcode.AccessDenied;
-            if (state != dmsconstants.DMS_CHECKIN) return 205009;
-            return request(dmsconstants.DMS_PUBLISH, str_comment);
+            int ret = refusal(dmsconstants.DMS_PUBLISH);
+            return ret != 0 ? ret : request(dmsconstants.DMS_PUBLISH, str_comment);
         }
         public int commitnewdocument(string str_packageid, int int_statusid, string str_statustext)
         {
@@ -539,6 +542,22 @@ namespace Fendetec.DMS.SqlStorage
         public int commitpublish(string str_packageid, int int_statusid, string str_statustext)
         {
             return commit(dmsconstants.DMS_PUBLISH, str_packageid, int_statusid, str_statustext);
+        }
+        /// <summary>
+        /// 0 when the file's state allows the action, else the errorconstants code saying why.
+        /// Check-in and content updates need the new or checked-out version and the user holding it.
+        /// </summary>
+        int refusal(int int_action)
+        {
+            if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
+            if (int_action == dmsconstants.DMS_CHECKOUT && (state == dmsconstants.DMS_CHECKIN || state == dmsconstants.DMS_PUBLISH)) return 0;
+            if (int_action == dmsconstants.DMS_PUBLISH && state == dmsconstants.DMS_CHECKIN) return 0;
+            if (int_action == dmsconstants.DMS_CHECKIN && (state == dmsconstants.DMS_NEWDOC || state == dmsconstants.DMS_CHECKOUT))
+                return col("lastcheckedoutby") == obj_user.user_kid ? 0 : errorconstants.DMS_FILECHECKEDOUTBYANOTHERUSER;
+            if (state == dmsconstants.DMS_CHECKOUT) return errorconstants.DMS_FILEALREADYCHECKEDOUT;
+            if (state == dmsconstants.DMS_CHECKIN) return errorconstants.DMS_FILEALREADYCHECKEDIN;
+            if (state == dmsconstants.DMS_PUBLISH) return errorconstants.DMS_FILEALREADYPUBLISHED;
+            return errorconstants.DMS_FILEINVALIDOPERATION;
         }
         static string[] requestevents = { "", globalconstants.DMS_EVENT_ADDFILE, globalconstants.DMS_EVENT_CHECKOUT, globalconstants.DMS_EVENT_CHECKIN, globalconstants.DMS_EVENT_PUBLISH };
         static string[] doneevents = { "", globalconstants.DMS_EVENT_ADDEDFILE, globalconstants.DMS_EVENT_CHECKEDOUT, globalconstants.DMS_EVENT_CHECKEDIN, globalconstants.DMS_EVENT_PUBLISHED };
@@ -574,7 +593,7 @@ namespace Fendetec.DMS.SqlStorage
             int ret = -1;
             try
             {
-                if (!ifexists) return 205007;
+                if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
                 using (approval obj_approval = new approval())
                 {
                     obj_approval.db = obj_db;
@@ -622,7 +641,7 @@ namespace Fendetec.DMS.SqlStorage
                 else if (int_action == dmsconstants.DMS_PUBLISH)
                 {
                     int int_major = (int_versionno / 512 + 1) * 512;
-                    ret = execute(obj_db, "update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set version_no=?,status=?,published_date=getdate() where fileid=? and version_no=?",
+                    ret = sqlfolder.dbexecute(obj_db, "update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set version_no=?,status=?,published_date=getdate() where fileid=? and version_no=?",
                         int_major, dmsconstants.DMS_PUBLISH, id, int_versionno);
                     if (ret == 0) ret = updaterow("current_state=?,ispublished=1,lastpublishedby=?,lastpublisheddate=getdate(),lastpublishedversion=?,lastcheckedinversion=?,currentversion=?,temp_comment=?",
                         dmsconstants.DMS_PUBLISH, obj_user.user_kid, int_major, int_major, int_major, "");
@@ -641,7 +660,7 @@ namespace Fendetec.DMS.SqlStorage
         /// <summary>Moves the file to the recycle bin, from where recyclefile restores or purges it.</summary>
         public int trash()
         {
-            if (!ifexists || num("binflag") != 0) return 205007;
+            if (!ifexists || num("binflag") != 0) return errorconstants.DMS_FILENOTEXIST;
             if (!hasaccess(dmsconstants.DMS_SECURITY_DELETECONTENT)) return (int)errorcode.AccessDenied;
             return movetobin();
         }
@@ -688,12 +707,19 @@ namespace Fendetec.DMS.SqlStorage
             obj_fileoperation.loggedinuser = obj_user;
             int ret = obj_fileoperation.createpath(str_path);
             obj_fileoperation.Dispose();
-            using (sqlfileversionlist obj_list = versions())
-                foreach (sqlfileversion obj_version in obj_list.items)
+            using (sqlfileversionlist obj_versions = new sqlfileversionlist())
+            {
+                obj_versions.db = obj_db;
+                obj_versions.loggedinuser = obj_user;
+                obj_versions.dmsassociated = obj_associated;
+                obj_versions.getminorversions(id);
+                obj_versions.getmajorversions(id);
+                foreach (sqlfileversion obj_version in obj_versions.items)
                 {
                     if (ret == 0) ret = obj_version.moveto(str_path);
                     obj_version.Dispose();
                 }
+            }
             sysfilelist obj_hidden = new sysfilelist();
             obj_hidden.db = obj_db;
             obj_hidden.loggedinuser = obj_user;
@@ -736,75 +762,56 @@ namespace Fendetec.DMS.SqlStorage
             object[] obj_all = new object[obj_values.Length + 1];
             obj_values.CopyTo(obj_all, 0);
             obj_all[obj_values.Length] = id;
-            int ret = execute(obj_db, "update " + obj_db.datadb + "kb_file " + obj_db.rowlock + " set " + str_set + " where fileid=?", obj_all);
-            return ret != 0 ? ret : refresh();
+            try
+            {
+                sqlfolder.dbexecute(obj_db, "update " + obj_db.datadb + "kb_file " + obj_db.rowlock + " set " + str_set + " where fileid=?", obj_all);
+            }
+            catch (Exception e)
+            {
+                obj_db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.updaterow", str_set);
+                return -1;
+            }
+            return refresh();
         }
         #endregion
 
-        #region shared SQL (also used by sqlfolder, sqlbox and recyclefolder)
-        /// <summary>A command on db's connection and transaction, with the values bound in order to the ? markers.</summary>
-        static OleDbCommand command(karomidb db, string str_sql, object[] obj_values)
-        {
-            OleDbCommand obj_command = db.connection.CreateCommand();
-            db.assigntransaction(ref obj_command);
-            obj_command.CommandText = str_sql;
-            for (int i = 0; i < obj_values.Length; i++)
-                obj_command.Parameters.AddWithValue("p" + i, obj_values[i] ?? "");
-            return obj_command;
-        }
-        internal static int execute(karomidb db, string str_sql, params object[] obj_values)
-        {
-            try
-            {
-                using (OleDbCommand obj_command = command(db, str_sql, obj_values)) obj_command.ExecuteNonQuery();
-                return 0;
-            }
-            catch (Exception e)
-            {
-                db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.execute", str_sql);
-                return -1;
-            }
-        }
-        internal static int select(karomidb db, string str_sql, out DataSet obj_dataset, params object[] obj_values)
-        {
-            obj_dataset = null;
-            try
-            {
-                using (OleDbCommand obj_command = command(db, str_sql, obj_values))
-                using (OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command))
-                {
-                    obj_dataset = new DataSet();
-                    obj_adapter.Fill(obj_dataset);
-                }
-                return 0;
-            }
-            catch (Exception e)
-            {
-                db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.select", str_sql);
-                return -1;
-            }
-        }
+        #region shared SQL (also used by sqlfolder and sqlbox)
         /// <summary>Links an object to a versioning config (kb_ref_config), as sqlrepository.addrefconfig does for repositories.</summary>
         internal static int saverefconfig(karomidb db, string str_configid, string str_objectid, string str_objecttype, int int_inherit)
         {
             DataSet obj_ds;
-            int ret = select(db, "select configid from " + db.datadb + "kb_ref_config" + db.nolock + " where configid=?", out obj_ds, str_configid);
-            if (ret != 0) return ret;
-            bool bool_exists = obj_ds.Tables[0].Rows.Count > 0;
-            obj_ds.Dispose();
-            if (bool_exists)
-                return execute(db, "update " + db.datadb + "kb_ref_config " + db.rowlock + " set inherit=? where configid=?", int_inherit, str_configid);
-            return execute(db, "insert into " + db.datadb + "kb_ref_config " + db.rowlock + " (configid,objectid,objecttype,inherit) values (?,?,?,?)", str_configid, str_objectid, str_objecttype, int_inherit);
+            try
+            {
+                sqlfolder.dbquery(db, "select configid from " + db.datadb + "kb_ref_config" + db.nolock + " where configid=?", out obj_ds, str_configid);
+                bool bool_exists = obj_ds.Tables[0].Rows.Count > 0;
+                obj_ds.Dispose();
+                if (bool_exists)
+                    return sqlfolder.dbexecute(db, "update " + db.datadb + "kb_ref_config " + db.rowlock + " set inherit=? where configid=?", int_inherit, str_configid);
+                return sqlfolder.dbexecute(db, "insert into " + db.datadb + "kb_ref_config " + db.rowlock + " (configid,objectid,objecttype,inherit) values (?,?,?,?)", str_configid, str_objectid, str_objecttype, int_inherit);
+            }
+            catch (Exception e)
+            {
+                db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.saverefconfig", "");
+                return -1;
+            }
         }
         /// <summary>Replaces an object's local rights (kb_rights, inherit 0) by the comma-separated security ids.</summary>
         internal static int savelocalrights(karomidb db, string str_boxid, string str_objectid, string str_objecttype, string str_securityids)
         {
-            int ret = execute(db, "delete from " + db.datadb + "kb_rights " + db.rowlock + " where object_id=? and object_type=? and inherit=0 and tenant_id=?", str_objectid, str_objecttype, db.tenantid);
-            foreach (string str_securityid in (str_securityids ?? "").Split(','))
-                if (ret == 0 && str_securityid.Trim() != "")
-                    ret = execute(db, "insert into " + db.datadb + "kb_rights " + db.rowlock + " (box_id,object_id,object_type,security_id,inherit,tenant_id) values (?,?,?,?,0,?)",
-                        str_boxid, str_objectid, str_objecttype, str_securityid.Trim(), db.tenantid);
-            return ret;
+            try
+            {
+                sqlfolder.dbexecute(db, "delete from " + db.datadb + "kb_rights " + db.rowlock + " where object_id=? and object_type=? and inherit=0 and tenant_id=?", str_objectid, str_objecttype, db.tenantid);
+                foreach (string str_securityid in (str_securityids ?? "").Split(','))
+                    if (str_securityid.Trim() != "")
+                        sqlfolder.dbexecute(db, "insert into " + db.datadb + "kb_rights " + db.rowlock + " (box_id,object_id,object_type,security_id,inherit,tenant_id) values (?,?,?,?,0,?)",
+                            str_boxid, str_objectid, str_objecttype, str_securityid.Trim(), db.tenantid);
+                return 0;
+            }
+            catch (Exception e)
+            {
+                db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.savelocalrights", "");
+                return -1;
+            }
         }
         #endregion
 
