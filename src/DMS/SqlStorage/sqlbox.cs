@@ -93,8 +93,11 @@ namespace Fendetec.DMS.SqlStorage
             try
             {
                 str_sql = "select " + selectedcolumns + " from " + obj_db.datadb + "kb_box kb_box " + obj_db.nolock + " inner join " + obj_db.configdb + "kb_repository kb_repository " + obj_db.nolock +
-                    " on kb_repository.repository_id=kb_box.repository_id where kb_box.tenant_id='" + obj_db.tenantid + "' and " + str_condition;
-                int_result = sqlfolder.dbquery(obj_db, str_sql, out obj_dataset, arr_values);
+                    " on kb_repository.repository_id=kb_box.repository_id where kb_box.tenant_id=? and " + str_condition;
+                object[] arr_all = new object[arr_values.Length + 1];
+                arr_all[0] = obj_db.tenantid;
+                arr_values.CopyTo(arr_all, 1);
+                int_result = sqlfolder.dbquery(obj_db, str_sql, out obj_dataset, arr_all);
                 if (int_result == 0 && ifexists)
                 {
                     int_result = loadassociated();
@@ -262,7 +265,11 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return errorconstants.DMS_FOLDERNOTEXIST;
                 }
-                string str_rest = (str_vpath ?? "").StartsWith(str_path) ? str_vpath.Substring(str_path.Length) : (str_vpath ?? "");
+                string str_rest = str_vpath ?? "";
+                if (str_rest == str_path || str_rest.StartsWith(str_path + "/"))
+                {
+                    str_rest = str_rest.Substring(str_path.Length);
+                }
                 int_result = 0;
                 foreach (string str_name in str_rest.Split('/'))
                 {

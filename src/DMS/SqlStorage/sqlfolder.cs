@@ -144,8 +144,11 @@ namespace Fendetec.DMS.SqlStorage
             try
             {
                 str_sql = "select " + selectedcolumns + " from " + obj_db.datadb + "kb_folder folder " + obj_db.nolock + " inner join " + obj_db.datadb + "kb_box kb_box " + obj_db.nolock +
-                    " on kb_box.box_id=folder.box_id and kb_box.tenant_id='" + obj_db.tenantid + "' where folder.binflag=0 and " + str_condition;
-                int_result = dbquery(obj_db, str_sql, out obj_dataset, arr_values);
+                    " on kb_box.box_id=folder.box_id and kb_box.tenant_id=? where folder.binflag=0 and " + str_condition;
+                object[] arr_all = new object[arr_values.Length + 1];
+                arr_all[0] = obj_db.tenantid;
+                arr_values.CopyTo(arr_all, 1);
+                int_result = dbquery(obj_db, str_sql, out obj_dataset, arr_all);
                 if (int_result == 0 && ifexists)
                 {
                     int_result = loadassociated();
