@@ -212,16 +212,18 @@ namespace Fendetec.DMS.SqlStorage
                 using (sqlfileversion obj_version = getversion(int_versionno)) return obj_version.ifexists ? obj_version.content : null;
             }
         }
-        /// <summary>Adds a version row and gives it content: a copy of the current version's, or a new empty record.</summary>
+        /// <summary>
+        /// Adds a version row for the user holding the file (lastcheckedoutby) and gives it content:
+        /// a copy of the current version's, or a new empty record.
+        /// </summary>
         int addversion(int int_versionno, int int_status, string str_comment)
         {
             string str_versionid = glbfunctions.getuniquenumber(obj_user.user_kid);
-            string str_sourceguid = "";
-            if (currentversionno > 0)
-                using (sqlfileversion obj_current = currentversion) str_sourceguid = obj_current.contentguid;
+            string str_sourceguid;
+            using (sqlfileversion obj_current = currentversion) str_sourceguid = obj_current.contentguid;
             int ret = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_version " + obj_db.rowlock +
                 " (versionid,fileid,version_no,contentguid,status,user_kid,checkedout_date,checkedoutcomment) values (?,?,?,?,?,?,getdate(),?)",
-                str_versionid, id, int_versionno, Guid.NewGuid().ToString(), int_status, obj_user.user_kid, str_comment);
+                str_versionid, id, int_versionno, Guid.NewGuid().ToString(), int_status, col("lastcheckedoutby"), str_comment);
             if (ret != 0) return ret;
             using (sqlfileversion obj_version = new sqlfileversion())
             {
@@ -230,7 +232,7 @@ namespace Fendetec.DMS.SqlStorage
                 obj_version.dmsassociated = obj_associated;
                 ret = obj_version.load(str_versionid);
                 if (ret == 0)
-                    ret = str_sourceguid == "" ? obj_version.checkcontent(obj_version.contentguid) : obj_version.copydata(str_sourceguid);
+                    ret = string.IsNullOrEmpty(str_sourceguid) ? obj_version.checkcontent(obj_version.contentguid) : obj_version.copydata(str_sourceguid);
             }
             return ret;
         }
@@ -478,13 +480,12 @@ namespace Fendetec.DMS.SqlStorage
                 string str_fileid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 ret = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_file " + obj_db.rowlock +
                     " (fileid,folderid,vpath,title,description,extension,addedby,added_date,owner_id,current_state,ispublished,currentversion,lastcheckedinversion," +
-                    "lastpublishedversion,lastcheckedoutby,content_typeid,doc_type,inherit_sec,binflag,thumb_create) values (?,?,?,?,?,?,?,getdate(),?,?,0,0,0,0,?,?,?,1,0,0)",
+                    "lastpublishedversion,lastcheckedoutby,content_typeid,doc_type,inherit_sec,binflag,thumb_create) values (?,?,?,?,?,?,?,getdate(),?,?,0,1,0,0,?,?,?,1,0,0)",
                     str_fileid, str_folderid, str_vpath, str_title, str_description ?? "", (glbfunctions.getFileExtension(str_title) ?? "").ToLower(), obj_user.user_kid,
                     obj_user.user_kid, dmsconstants.DMS_NEWDOC, obj_user.user_kid, str_contenttypeid ?? "", int_doctype);
                 if (ret == 0) ret = query("kb_file.fileid=?", str_fileid);
                 if (ret == 0) ret = loadassociated();
                 if (ret == 0) ret = addversion(1, dmsconstants.DMS_NEWDOC, "");
-                if (ret == 0) ret = updaterow("currentversion=1");
                 if (ret == 0 && storagetype == dmsconstants.DMS_STORAGE_FILESYSTEM)
                 {
                     fileoperation obj_fileoperation = new fileoperation();
@@ -510,6 +511,8 @@ namespace Fendetec.DMS.SqlStorage
             if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
             if (!hasaccess(dmsconstants.DMS_SECURITY_UPDATECONTENT)) return (int)errorcode.AccessDenied;
             int ret = refusal(dmsconstants.DMS_CHECKOUT);
+            // The user is recorded as holder at once, so a checkout a workflow approves later is his.
+            if (ret == 0) ret = updaterow("lastcheckedoutby=?", obj_user.user_kid);
             if (ret == 0) ret = request(dmsconstants.DMS_CHECKOUT, str_comment);
             if (ret == 0 && state == dmsconstants.DMS_CHECKOUT) obj_version = currentversion;
             return ret;
@@ -628,13 +631,13 @@ namespace Fendetec.DMS.SqlStorage
                 else if (int_action == dmsconstants.DMS_CHECKOUT)
                 {
                     ret = addversion(int_versionno + 1, dmsconstants.DMS_CHECKOUT, str_comment ?? "");
-                    if (ret == 0) ret = updaterow("current_state=?,currentversion=?,lastcheckedoutby=?,temp_comment=?", dmsconstants.DMS_CHECKOUT, int_versionno + 1, obj_user.user_kid, "");
+                    if (ret == 0) ret = updaterow("current_state=?,currentversion=?,temp_comment=?", dmsconstants.DMS_CHECKOUT, int_versionno + 1, "");
                     if (ret == 0) using (metadata obj_md = filemetadata()) ret = obj_md.checkout();
                 }
                 else if (int_action == dmsconstants.DMS_CHECKIN)
                 {
                     using (sqlfileversion obj_version = currentversion) ret = obj_version.update(dmsconstants.DMS_CHECKIN, str_comment ?? "");
-                    if (ret == 0) ret = updaterow("current_state=?,lastcheckedinby=?,lastcheckedindate=getdate(),lastcheckedinversion=currentversion,temp_comment=?", dmsconstants.DMS_CHECKIN, obj_user.user_kid, "");
+                    if (ret == 0) ret = updaterow("current_state=?,lastcheckedinby=lastcheckedoutby,lastcheckedindate=getdate(),lastcheckedinversion=currentversion,temp_comment=?", dmsconstants.DMS_CHECKIN, "");
                     if (ret == 0) using (metadata obj_md = filemetadata()) ret = obj_md.checkin();
                     if (ret == 0) ret = addtosearchqueue((int)indexaction.add);
                 }
