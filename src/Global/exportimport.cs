@@ -1017,7 +1017,7 @@ namespace Fendetec.Global
             try
             {
                 bool ifexists;
-                Fendetec.Portal.role obj_role = new Portal.role();
+                Fendetec.Security.role obj_role = new Security.role();
                 obj_role.db = this.obj_db;
                 obj_role.loggedinuser = obj_user;
                 int_ret = obj_role.load(str_objectid);
@@ -1103,7 +1103,7 @@ namespace Fendetec.Global
             int int_ret = 0;
             try
             {
-                Fendetec.Portal.role obj_role = new Fendetec.Portal.role();
+                Fendetec.Security.role obj_role = new Fendetec.Security.role();
                 obj_role.db = this.db;
                 obj_role.loggedinuser = obj_user;
                 int_ret = obj_role.import(str_xml);

@@ -530,7 +530,28 @@ namespace Fendetec.Security
         {
             get
             {
-                return  " role_id,role_name,role_full_name ";
+                return  " role_id,role_name,role_full_name,leafnode ";
+            }
+        }
+
+        public string id
+        {
+            get { return roleid; }
+        }
+
+        /// <summary>
+        /// 1 when nodes of this role take no child nodes.
+        /// </summary>
+        public int leafnode
+        {
+            get
+            {
+                int int_leafnode = 0;
+                if (ifexists == true)
+                {
+                    int.TryParse(obj_dataset.Tables[0].Rows[0][3].ToString(), out int_leafnode);
+                }
+                return int_leafnode;
             }
         }
 
@@ -743,6 +764,56 @@ namespace Fendetec.Security
             return int_ret;
 
         }
+        public int updateroleforuser(string str_roleids, string str_userkid)
+        {
+            return updateparamforuser(str_roleids, str_userkid);
+        }
+
+        /// <summary>
+        /// The loaded role as &lt;Object id type="0008"&gt;&lt;Role rolename rolefullname leafnode/&gt;&lt;/Object&gt;.
+        /// </summary>
+        public int export(out string str_xml)
+        {
+            str_xml = "";
+            if (ifexists == false)
+            {
+                return -1;
+            }
+            str_xml = "<Object id=\"" + Fendetec.Util.glbfunctions.encodexml(roleid) + "\" type=\"0008\"><Role rolename=\"" + Fendetec.Util.glbfunctions.encodexml(rolename) +
+                "\" rolefullname=\"" + Fendetec.Util.glbfunctions.encodexml(obj_dataset.Tables[0].Rows[0][2].ToString()) + "\" leafnode=\"" + leafnode + "\"/></Object>";
+            return 0;
+        }
+
+        /// <summary>
+        /// Adds the role of an exported xml, replacing a role of the same id.
+        /// </summary>
+        public int import(string str_xml)
+        {
+            int int_ret = -1;
+            try
+            {
+                System.Xml.XmlDocument obj_xmldoc = new System.Xml.XmlDocument();
+                obj_xmldoc.XmlResolver = null;
+                obj_xmldoc.LoadXml(str_xml);
+                System.Xml.XmlElement obj_object = (System.Xml.XmlElement)obj_xmldoc.SelectSingleNode("//Object");
+                System.Xml.XmlElement obj_role = (System.Xml.XmlElement)obj_object.SelectSingleNode("Role");
+                int int_leafnode = 0;
+                int.TryParse(obj_role.GetAttribute("leafnode"), out int_leafnode);
+                int_ret = paramsql.run(obj_db, "delete from " + obj_db.datadb + "portal_role_master " + obj_db.rowlock + " where role_id=? and tenant_id=?", obj_object.GetAttribute("id"), obj_db.tenantid);
+                if (int_ret == 0)
+                {
+                    int_ret = paramsql.run(obj_db, "insert into " + obj_db.datadb + "portal_role_master " + obj_db.rowlock + " (role_id,role_name,role_full_name,leafnode,tenant_id) values (?,?,?,?,?)",
+                        obj_object.GetAttribute("id"), obj_role.GetAttribute("rolename"), obj_role.GetAttribute("rolefullname"), int_leafnode, obj_db.tenantid);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                obj_db.logerror(ex, "Fendetec.Security.role.import", "");
+                int_ret = -1;
+            }
+            return int_ret;
+        }
+
         #region disposing
         public void Dispose()
         {

@@ -2226,7 +2226,7 @@ namespace Fendetec.Security
         {
             usermodules obj_usermodules = null;
 
-            Fendetec.Portal.role obj_role = null;
+            role obj_role = null;
             
             int int_rowsaffected = -1;
 
@@ -2254,7 +2254,7 @@ namespace Fendetec.Security
                 obj_usermodules.Dispose();
                 obj_usermodules = null;
 
-                obj_role = new Fendetec.Portal.role();
+                obj_role = new role();
                 obj_role.db = obj_db;
                 int_rowsaffected = obj_role.updateroleforuser(str_roleid, str_userkid);
                 obj_role.Dispose();
@@ -3098,7 +3098,7 @@ namespace Fendetec.Security
             }
             return int_rowaffected;
         }
-        private void role_sql(bool bool_getcount, string str_userid, string str_roleid, string location_id, string department_id, DataSet arr_rolecond, out string str_sql)
+        internal void role_sql(bool bool_getcount, string str_userid, string str_roleid, string location_id, string department_id, DataSet arr_rolecond, out string str_sql)
         {
             str_sql = "";
             string str_location = "";

@@ -310,6 +310,7 @@ namespace Fendetec.Global.TemplateParser
                 obj_xmlmodelparser.TemplateBlock = _strTemplateBlock.Substring(int_prev, BlockEndBlockindex - int_prev);
                 this._Blocks.Add(BlockName, obj_xmlmodelparser);
                 _strTemplateBlock = _strTemplateBlock.Remove(int_b, BlockEndBlockindex - int_b + BlockClosingTag.Length);
+                _strTemplateBlock = _strTemplateBlock.Insert(int_b, VariableTagBegin + BlockName + VariableTagEnd);
                 int_prev = int_b;
             }
         }
@@ -770,7 +771,7 @@ namespace Fendetec.Global.TemplateParser
         /// <summary>
         /// Apply modificator to template.
         /// </summary>
-        private void ApplyModificator(ref string Value, string Modificator)
+        internal void ApplyModificator(ref string Value, string Modificator)
         {
             string modstring = "";
             string modparam = "";
@@ -798,8 +799,8 @@ namespace Fendetec.Global.TemplateParser
 
             try
             {
-                System.Type type = System.Type.GetType("TemplateParser.Modificators." + modstring);
-                if (type.IsSubclassOf(System.Type.GetType("TemplateParser.Modificators.Modificator")))
+                System.Type type = System.Type.GetType("Fendetec.Global.TemplateParser.Modificators." + modstring);
+                if (type.IsSubclassOf(System.Type.GetType("Fendetec.Global.TemplateParser.Modificators.Modificator")))
                 {
                     Fendetec.Global.TemplateParser.Modificators.Modificator result = (Fendetec.Global.TemplateParser.Modificators.Modificator)Activator.CreateInstance(type);
                     result.Apply(ref Value, prms);

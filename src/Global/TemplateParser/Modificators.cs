@@ -1,0 +1,52 @@
+using System;
+
+namespace Fendetec.Global.TemplateParser.Modificators
+{
+    /// <summary>
+    /// A modifier written after a template variable, as in {inst.name:UPPER} or
+    /// {inst.name:DEFAULT(none)}. xmlmodelparser finds it by its upper-case class name.
+    /// </summary>
+    public abstract class Modificator
+    {
+        public abstract void Apply(ref string Value, params string[] Parameters);
+    }
+
+    public class UPPER : Modificator
+    {
+        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.ToUpper(); }
+    }
+
+    public class LOWER : Modificator
+    {
+        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.ToLower(); }
+    }
+
+    public class TRIM : Modificator
+    {
+        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.Trim(); }
+    }
+
+    /// <summary>
+    /// Encodes the value for html, so data shows as text in an html mail.
+    /// </summary>
+    public class HTMLENCODE : Modificator
+    {
+        public override void Apply(ref string Value, params string[] Parameters) { Value = System.Web.HttpUtility.HtmlEncode(Value); }
+    }
+
+    /// <summary>
+    /// Turns line breaks into html breaks.
+    /// </summary>
+    public class NL2BR : Modificator
+    {
+        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.Replace("\r\n", "<br/>").Replace("\n", "<br/>"); }
+    }
+
+    /// <summary>
+    /// DEFAULT(text) gives text when the value is empty.
+    /// </summary>
+    public class DEFAULT : Modificator
+    {
+        public override void Apply(ref string Value, params string[] Parameters) { if (Value == "" && Parameters.Length > 0) Value = Parameters[0]; }
+    }
+}
