@@ -536,7 +536,7 @@ namespace Fendetec.Application
         {
             str_formattedsql = "";
             int retvalue = 0;
-            Messaging.placeholder obj_placeholder = new placeholder();
+            placeholder obj_placeholder = new placeholder();
             obj_placeholder.loggedinuser = obj_user;
             obj_placeholder.db = obj_db;
             retvalue = obj_placeholder.formatsql(str_sql, out str_formattedsql);
@@ -583,7 +583,7 @@ namespace Fendetec.Application
                 {
                     if (sourceobjecttype == "2101")
                     {//View
-                        Fendetec.Queries.clientview obj_view = new Fendetec.Queries.clientview();
+                        clientview obj_view = new clientview();
                         obj_view.loggedinuser = obj_user;
                         obj_view.db = obj_db;
                         obj_view.load(sourceobjectid);
@@ -867,7 +867,7 @@ namespace Fendetec.Application
         private string getviewsql()
         {
             string viewsql = "";
-            Fendetec.Queries.clientview obj_view = new Fendetec.Queries.clientview();
+            clientview obj_view = new clientview();
             obj_view.db = obj_db;
             obj_view.loggedinuser = obj_user;
             obj_view.load(sourceobjectid);

@@ -10,6 +10,7 @@ using System.Web;
 using System.Web.Security;
 using Fendetec.Util;
 using Fendetec.Security;
+using Fendetec.Application;
 using Fendetec.Messaging;
 using System.Management;
 using System.Web.UI;
