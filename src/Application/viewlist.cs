@@ -1,60 +1,19 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using Fendetec.Util;
 using Fendetec.Security;
 
 namespace Fendetec.Application
 {
     /// <summary>
     /// The views (portal_sys_views) of an application version, or those of an object that the
-    /// user may see. versionid, moduleid and objectid narrow the list when they are not empty;
-    /// each filled view gets this list's db and loggedinuser.
+    /// user may see.
     /// </summary>
-    public class viewlist : CollectionBase, IDisposable
+    public class viewlist : versionobjectlist
     {
-        private karomidb obj_db;
-        private user obj_user;
-        private string str_versionid = "";
-        private string str_moduleid = "";
-        private string str_objectid = "";
-
-        public karomidb db
-        {
-            get { return obj_db; }
-            set { obj_db = value; }
-        }
-
-        public user loggedinuser
-        {
-            get { return obj_user; }
-            set { obj_user = value; }
-        }
-
-        public string versionid
-        {
-            set { str_versionid = value; }
-        }
-
-        public string moduleid
-        {
-            set { str_moduleid = value; }
-        }
-
-        public string objectid
-        {
-            set { str_objectid = value; }
-        }
-
         public view this[int index]
         {
             get { return (view)List[index]; }
-        }
-
-        public ICollection items
-        {
-            get { return List; }
         }
 
         /// <summary>
@@ -80,7 +39,7 @@ namespace Fendetec.Application
         public int getauthorisedviews(string str_userid)
         {
             string str_views = "";
-            DataSet obj_dataset = null;
+            DataSet obj_dataset;
             usermodules obj_modules = new usermodules();
             obj_modules.db = obj_db;
             obj_modules.loggedinuser = obj_user;
@@ -112,30 +71,18 @@ namespace Fendetec.Application
                 " inner join " + obj_db.sessiondb + "portal_user portal_user " + obj_db.nolock + " on portal_user.user_kid=portal_sys_views.created_by and portal_sys_views.view_id in (" + str_ids + ") order by portal_sys_views.view_name", lst_values, out obj_viewds);
         }
 
-        /// <summary>
-        /// With a versionid only views linked to that version through appl_link_data are read.
-        /// </summary>
         private int select(string str_search, string str_condition, out DataSet obj_dataset)
         {
             List<object> lst_values = new List<object>();
             view obj_view = new view();
-            string str_sql = "select " + obj_view.selectedcolumns + " from " + obj_db.configdb + "portal_sys_views portal_sys_views " + obj_db.nolock;
+            string str_sql = "select " + obj_view.selectedcolumns + " from " + obj_db.configdb + "portal_sys_views portal_sys_views " + obj_db.nolock + versionjoin("portal_sys_views.view_id", lst_values) +
+                applsql.where(obj_db, "portal_sys_views", "view_name", str_moduleid, str_search, str_objectid, lst_values) + str_condition + " order by portal_sys_views.display_name";
             obj_view.Dispose();
-            if (!string.IsNullOrEmpty(str_versionid))
-            {
-                str_sql = str_sql + " inner join " + obj_db.configdb + "appl_link_data appl_link_data " + obj_db.nolock + " on appl_link_data.version_id=? and appl_link_data.link_data=portal_sys_views.view_id";
-                lst_values.Add(str_versionid);
-            }
-            str_sql = str_sql + applsql.where(obj_db, "portal_sys_views", "view_name", str_moduleid, str_search, str_objectid, lst_values) + str_condition + " order by portal_sys_views.display_name";
             return applsql.getdataset(obj_db, str_sql, lst_values, out obj_dataset);
         }
 
         private void fill(DataSet obj_dataset)
         {
-            if (obj_dataset == null)
-            {
-                return;
-            }
             foreach (DataRow obj_row in obj_dataset.Tables[0].Rows)
             {
                 DataRow obj_item = obj_row;
@@ -146,16 +93,6 @@ namespace Fendetec.Application
                 List.Add(obj_view);
             }
             obj_dataset.Dispose();
-        }
-
-        /// <summary>
-        /// Empties the list and drops db and user; the views themselves are not disposed.
-        /// </summary>
-        public void Dispose()
-        {
-            List.Clear();
-            obj_db = null;
-            obj_user = null;
         }
     }
 }

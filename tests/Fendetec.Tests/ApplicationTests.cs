@@ -1,0 +1,323 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Fendetec.Application;
+using Fendetec.Application.Rdlc;
+using Fendetec.Artwork;
+using Xunit;
+
+namespace Fendetec.Tests
+{
+    public class ApplicationTests
+    {
+        private const string RDL = "http://schemas.microsoft.com/sqlserver/reporting/2005/01/reportdefinition";
+
+        // Two rows of a view and its column names, as clientview hands them to the exporters.
+        private static void viewdata(out DataSet obj_data, out DataSet obj_properties)
+        {
+            obj_data = new DataSet();
+            DataTable obj_rows = obj_data.Tables.Add();
+            obj_rows.Columns.Add("a");
+            obj_rows.Columns.Add("b");
+            obj_rows.Rows.Add("1", "Smith & Sons");
+            obj_rows.Rows.Add("2", "<none>");
+            obj_properties = new DataSet();
+            DataTable obj_names = obj_properties.Tables.Add();
+            obj_names.Columns.Add("parameter_id");
+            obj_names.Rows.Add("order.id");
+            obj_names.Rows.Add("customer");
+        }
+
+        [Fact]
+        public void rdlc_definition_is_built_saved_and_read_back()
+        {
+            string str_path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".rdlc");
+            try
+            {
+                using (rdlcreport obj_rdlc = new rdlcreport())
+                {
+                    obj_rdlc.add();
+                    obj_rdlc.language = "en-GB";
+                    datasource obj_source;
+                    obj_rdlc.adddatasource("Datasource1", out obj_source);
+                    dataset obj_dataset;
+                    obj_rdlc.adddataset("Dataset1", out obj_dataset);
+                    obj_dataset.addfield("Region", "Region", "System.String");
+                    obj_dataset.addfield("Amount", "Amount", "System.Decimal");
+
+                    reportitems obj_items = obj_rdlc.body.reportitems;
+                    table obj_table;
+                    obj_items.addtable("table1", out obj_table);
+                    obj_table.DatasetName = "Dataset1";
+
+                    // The header row: one cell per column, as renderrdlc.assigntablerows adds them.
+                    tablerows obj_rows = obj_table.getheader.gettablerows;
+                    foreach (string str_caption in new[] { "Region", "Amount" })
+                    {
+                        tablerow obj_row = obj_rows.gettablerow;
+                        obj_row.Height = "0.25in";
+                        textbox obj_textbox;
+                        obj_row.gettablecells.gettablecell.getreportitems.addtextbox("hdr_" + str_caption, out obj_textbox);
+                        obj_textbox.value = str_caption;
+                        obj_textbox.zindex = "1";
+                        obj_textbox.cangrow = true;
+                        Assert.True(obj_textbox.cangrow);
+                    }
+                    for (int i = 0; i < 2; i++)
+                    {
+                        tablecolumn obj_column;
+                        obj_table.gettablecolumns.addtablecolumn(out obj_column);
+                        obj_column.width = "2in";
+                    }
+                    tablegroup obj_group;
+                    obj_table.gettablegroups.addtablegroup("Table_Grouping_0", out obj_group);
+                    obj_group.getgrouping.getgrpngexprsns.GroupExpression = "=Fields!Region.Value";
+                    obj_group.getsorting.getsortby.sortexpression = "=Fields!Region.Value";
+                    obj_group.getheader.gettablerows.addtablerow.Height = "0.3in";
+
+                    chart obj_chart;
+                    obj_items.addchart("chart1", out obj_chart);
+                    obj_chart.gettitle.caption = "Sales";
+                    obj_chart.axistagname = "CategoryAxis";
+                    obj_chart.XYAxis.getAxis.gettitle.caption = "Region";
+                    obj_chart.axistagname = "ValueAxis";
+                    obj_chart.XYAxis.getAxis.Min = "0";
+                    threedproperties obj_3d = obj_chart.threedproperties;
+                    obj_3d.enabled = true;
+                    obj_3d.rotation = "30";
+                    obj_3d.drawingstyle = "Cylinder";
+
+                    obj_rdlc.setnamespace();
+                    obj_rdlc.savetofile(str_path);
+                }
+
+                XmlDocument obj_doc = new XmlDocument();
+                obj_doc.Load(str_path);
+                XmlNamespaceManager obj_ns = new XmlNamespaceManager(obj_doc.NameTable);
+                obj_ns.AddNamespace("r", RDL);
+                Func<string, XmlNodeList> nodes = str_xpath => obj_doc.SelectNodes(str_xpath, obj_ns);
+                Assert.Equal("en-GB", nodes("/r:Report/r:Language")[0].InnerText);
+                Assert.Equal("SQL", nodes("/r:Report/r:DataSources/r:DataSource[@Name='Datasource1']/r:ConnectionProperties/r:DataProvider")[0].InnerText);
+                Assert.Equal(2, nodes("/r:Report/r:DataSets/r:DataSet[@Name='Dataset1']/r:Fields/r:Field").Count);
+
+                string str_table = "/r:Report/r:Body/r:ReportItems/r:Table[@Name='table1']";
+                Assert.Equal("Dataset1", nodes(str_table + "/r:DataSetName")[0].InnerText);
+                Assert.Equal(1, nodes(str_table + "/r:Header/r:TableRows/r:TableRow").Count);
+                XmlNodeList obj_cells = nodes(str_table + "/r:Header/r:TableRows/r:TableRow/r:TableCells/r:TableCell");
+                Assert.Equal(2, obj_cells.Count);
+                Assert.Equal("Amount", obj_cells[1].SelectSingleNode("r:ReportItems/r:Textbox[@Name='hdr_Amount']/r:Value", obj_ns).InnerText);
+                Assert.Equal("true", obj_cells[0].SelectSingleNode("r:ReportItems/r:Textbox/r:CanGrow", obj_ns).InnerText);
+                Assert.Equal(new[] { "2in", "2in" }, nodes(str_table + "/r:TableColumns/r:TableColumn/r:Width").Cast<XmlNode>().Select(n => n.InnerText));
+                string str_group = str_table + "/r:TableGroups/r:TableGroup[r:Grouping/@Name='Table_Grouping_0']";
+                Assert.Equal("=Fields!Region.Value", nodes(str_group + "/r:Grouping/r:GroupExpressions/r:GroupExpression")[0].InnerText);
+                Assert.Equal(1, nodes(str_group + "/r:Sorting/r:SortBy").Count);
+                Assert.Equal("0.3in", nodes(str_group + "/r:Header/r:TableRows/r:TableRow/r:Height")[0].InnerText);
+
+                string str_chart = "/r:Report/r:Body/r:ReportItems/r:Chart[@Name='chart1']";
+                Assert.Equal("Sales", nodes(str_chart + "/r:Title/r:Caption")[0].InnerText);
+                Assert.Equal("Region", nodes(str_chart + "/r:CategoryAxis/r:Axis/r:Title/r:Caption")[0].InnerText);
+                Assert.Equal("0", nodes(str_chart + "/r:ValueAxis/r:Axis/r:Min")[0].InnerText);
+                Assert.Equal("true", nodes(str_chart + "/r:ThreeDProperties/r:Enabled")[0].InnerText);
+                Assert.Equal("30", nodes(str_chart + "/r:ThreeDProperties/r:Rotation")[0].InnerText);
+                Assert.Equal("Cylinder", nodes(str_chart + "/r:ThreeDProperties/r:DrawingStyle")[0].InnerText);
+            }
+            finally
+            {
+                File.Delete(str_path);
+            }
+        }
+
+        [Fact]
+        public void view_rows_export_as_lookup_xml_and_as_xml_elements()
+        {
+            DataSet obj_data, obj_properties;
+            viewdata(out obj_data, out obj_properties);
+            string str_xml;
+            using (lookupxml obj_lookup = new lookupxml { data = obj_data, properties = obj_properties, formatparameters = true })
+            {
+                obj_lookup.getdata("Orders", "V1", out str_xml);
+            }
+            XmlDocument obj_doc = new XmlDocument();
+            obj_doc.LoadXml(str_xml);
+            Assert.Equal("Orders", obj_doc.DocumentElement.GetAttribute("name"));
+            Assert.Equal("2", obj_doc.SelectSingleNode("/xml/totalItems").InnerText);
+            XmlElement obj_row = (XmlElement)obj_doc.SelectSingleNode("/xml/row[2]");
+            Assert.Equal("2", obj_row.GetAttribute("order_id"));
+            Assert.Equal("<none>", obj_row.GetAttribute("customer"));
+
+            viewdata(out obj_data, out obj_properties);
+            using (xmldata obj_xmldata = new xmldata { data = obj_data, properties = obj_properties })
+            {
+                obj_xmldata.getdata("Orders", "V1", out str_xml);
+            }
+            obj_doc.LoadXml(str_xml);
+            Assert.Equal("V1", obj_doc.DocumentElement.GetAttribute("id"));
+            Assert.Equal("2", obj_doc.SelectSingleNode("/xml/totalItems").InnerText);
+            Assert.Equal("Smith & Sons", obj_doc.SelectSingleNode("/xml/row[1]/customer").InnerText);
+            Assert.Equal("1", obj_doc.SelectSingleNode("/xml/row[1]/order.id").InnerText);
+
+            using (lookupxml obj_lookup = new lookupxml())
+            {
+                obj_lookup.getdata("Empty", "V2", out str_xml);
+            }
+            Assert.Equal("<xml id='V2' name = 'Empty'><totalItems>0</totalItems></xml>", str_xml);
+        }
+
+        [Fact]
+        public void condition_sql_for_a_text_and_a_number_column()
+        {
+            using (conditionsql obj_condition = new conditionsql())
+            {
+                string str_sql;
+                obj_condition.getconditionsql("customer.name", "eq", "custom", "O'Brien", 2, "", "", out str_sql);
+                Assert.Equal("customer.name = N'O''Brien'", str_sql);
+                obj_condition.getconditionsql("customer.name", "eq", "custom", "", 2, "", "", out str_sql);
+                Assert.Equal("( customer.name is null or customer.name = '')", str_sql);
+                obj_condition.getconditionsql("orders.amount", "gt", "custom", "100", 1, "", "", out str_sql);
+                Assert.Equal("orders.amount > 100", str_sql);
+                obj_condition.getconditionsql("orders.amount", "le", "custom", "5.5", 30, "", "", out str_sql);
+                Assert.Equal("orders.amount <= '5.5'", str_sql);
+            }
+        }
+
+        [Fact]
+        public void placeholders_are_replaced_from_the_variable_table()
+        {
+            using (placeholder obj_placeholder = new placeholder())
+            {
+                string str_sql;
+                obj_placeholder.replacehashtable("select * from t where id={id}", out str_sql);
+                Assert.Equal("select * from t where id={id}", str_sql);
+
+                Hashtable obj_table = new Hashtable();
+                obj_table["id"] = "42";
+                obj_table["region"] = "North";
+                obj_placeholder.variabletable = obj_table;
+                obj_placeholder.replacehashtable("select * from t where id={id} and region='{region}' and x={other}", out str_sql);
+                Assert.Equal("select * from t where id=42 and region='North' and x={other}", str_sql);
+            }
+        }
+
+        [Fact]
+        public void filter_options_for_number_checkbox_and_date_fields()
+        {
+            Func<DataTable, string, string[]> column = (obj_table, str_column) => obj_table.Rows.Cast<DataRow>().Select(r => r[str_column].ToString()).ToArray();
+            using (filter obj_filter = new filter { filtertype = 2 })
+            {
+                DataSet obj_options;
+                Assert.Equal(0, obj_filter.get_filter("1", out obj_options));
+                Assert.Equal(3, obj_options.Tables.Count);
+                Assert.Equal(new[] { "custom", "sql", "col" }, column(obj_options.Tables[0], "Value"));
+                Assert.Contains("in", column(obj_options.Tables[1], "oprValue"));
+
+                obj_filter.get_filter("3", out obj_options);
+                Assert.Equal(new[] { "col", "true", "false" }, column(obj_options.Tables[0], "Value"));
+
+                obj_filter.get_filter("4", out obj_options);
+                Assert.Contains("today", column(obj_options.Tables[0], "Value"));
+            }
+            using (filter obj_filter = new filter())
+            {
+                DataSet obj_options;
+                obj_filter.get_filter("30", out obj_options);
+                Assert.Equal(new[] { "custom", "sql", "variable" }, column(obj_options.Tables[0], "Value"));
+            }
+        }
+
+        [Fact]
+        public void report_and_dashboard_skeleton_xml()
+        {
+            XmlDocument obj_doc = new XmlDocument();
+            using (report obj_report = new report())
+            {
+                obj_doc.LoadXml(obj_report.initialxml("Sales & costs", "R1", "By region", "F1", "1702", "", 2, "", ""));
+            }
+            Assert.Equal("Sales & costs", obj_doc.DocumentElement.GetAttribute("name"));
+            Assert.Equal("F1", obj_doc.SelectSingleNode("/Report/ReportHeader/ObjectId").InnerText);
+            Assert.Equal("2", obj_doc.SelectSingleNode("/Report/ReportHeader/Type/@id").Value);
+            Assert.Equal("4", obj_doc.SelectSingleNode("/Report/ReportData/Reporttype/Style").InnerText);
+            Assert.NotNull(obj_doc.SelectSingleNode("/Report/ReportData/Groupings"));
+
+            using (dashboard obj_dashboard = new dashboard())
+            {
+                obj_doc.LoadXml(obj_dashboard.initialxml("D1", "Board", "F1", "1702", "REL1", 1, "/x?a=1&b=2"));
+            }
+            Assert.Equal("D1", obj_doc.DocumentElement.GetAttribute("id"));
+            Assert.Equal("REL1", obj_doc.SelectSingleNode("/Dashboard/Header/RelationshipId").InnerText);
+            Assert.Equal("/x?a=1&b=2", obj_doc.SelectSingleNode("/Dashboard/Header/Type/CustomURL").InnerText);
+            Assert.NotNull(obj_doc.SelectSingleNode("/Dashboard/DashboardData/Charts"));
+        }
+
+        [Fact]
+        public void column_list_from_a_view_model_casts_numbers_to_their_scale()
+        {
+            XmlDocument obj_model = new XmlDocument();
+            obj_model.LoadXml("<model><Fields>" +
+                "<Field><DataField>name</DataField><Type>String</Type></Field>" +
+                "<Field><DataField>amount</DataField><Type>Money</Type><Scale>2</Scale></Field>" +
+                "<Field><DataField>qty</DataField><Type>Int32</Type></Field>" +
+                "<Field><DataField>rate</DataField><Type>Decimal</Type><Scale>x</Scale></Field>" +
+                "</Fields></model>");
+            using (sqlsvrprovider obj_provider = new sqlsvrprovider())
+            {
+                Assert.Equal("name,cast(amount as decimal(13,2)) amount,cast(qty as decimal(13,0)) qty,cast(rate as decimal(13,0)) rate", obj_provider.getcolumnsql(obj_model));
+            }
+        }
+
+        [Fact]
+        public void chart_grouping_rows_become_groupcol_and_aggcol_columns()
+        {
+            DataTable obj_source = new DataTable();
+            obj_source.Columns.Add("Region");
+            obj_source.Columns.Add("Year", typeof(int));
+            obj_source.Columns.Add("Amount", typeof(decimal));
+            obj_source.Rows.Add("North", 2023, 5m);
+            obj_source.Rows.Add("North", 2023, 5m);
+            obj_source.Rows.Add("South", 2024, 7m);
+            var obj_groups = from row in obj_source.AsEnumerable()
+                             group row by new { F1 = row.Field<object>("Region"), F2 = row.Field<object>("Year") } into g
+                             select new { F1 = g.Key.F1, F2 = g.Key.F2, Sum = g.Sum(r => r.Field<decimal>("Amount")) };
+            DataTable obj_result = obj_groups.ToDataTable("Multi");
+            Assert.Equal(new[] { "GroupCol1", "GroupCol2", "AggCol" }, obj_result.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(typeof(int), obj_result.Columns["GroupCol2"].DataType);
+            Assert.Equal(10m, obj_result.Select("GroupCol1='North' and GroupCol2='2023'")[0]["AggCol"]);
+            Assert.Equal("South", obj_result.Select("", "GroupCol2 desc")[0]["GroupCol1"]);
+        }
+
+        [Fact]
+        public void artwork_field_type_settings_keep_four_lists()
+        {
+            FieldTypeSettings obj_settings = new FieldTypeSettings();
+            Assert.True(obj_settings.AddField(FieldTypeSettings.FieldType.Mandatory, "Title"));
+            Assert.False(obj_settings.AddField(FieldTypeSettings.FieldType.Mandatory, "  "));
+            Assert.True(obj_settings.IsField(FieldTypeSettings.FieldType.Mandatory, "title"));
+            Assert.False(obj_settings.IsField(FieldTypeSettings.FieldType.Unique, "Title"));
+            Assert.True(obj_settings.DeleteField(FieldTypeSettings.FieldType.Mandatory, "TITLE"));
+            Assert.False(obj_settings.DeleteField(FieldTypeSettings.FieldType.Mandatory, "Title"));
+
+            obj_settings.AddField(FieldTypeSettings.FieldType.Hidden, "Code");
+            obj_settings.ClearAll();
+            Assert.True(obj_settings.IsField(FieldTypeSettings.FieldType.Hidden, "Code"));
+            Assert.False(obj_settings.IsField(FieldTypeSettings.FieldType.Display, "Code"));
+            Assert.False(obj_settings.AddField(FieldTypeSettings.FieldType.Display, "Code"));
+        }
+
+        [Fact]
+        public void artwork_viewer_script_block_declares_the_viewer_safely()
+        {
+            ViewerData obj_viewer = new ViewerData { file_id = "F1", filename = "</script><b>x.pdf", viewer_type = ViewerType.Standalone };
+            string str_script = obj_viewer.GetScriptBlock(obj_viewer);
+            Assert.StartsWith("<script type=\"text/javascript\">\nvar viewer = ", str_script);
+            Assert.EndsWith("\n</script>", str_script);
+            Assert.Equal(1, str_script.Split(new[] { "</script>" }, StringSplitOptions.None).Length - 1);
+            string str_json = str_script.Substring(str_script.IndexOf('{'), str_script.LastIndexOf('}') - str_script.IndexOf('{') + 1);
+            Newtonsoft.Json.Linq.JObject obj_json = Newtonsoft.Json.Linq.JObject.Parse(str_json);
+            Assert.Equal("F1", (string)obj_json["file_id"]);
+            Assert.Equal("</script><b>x.pdf", (string)obj_json["filename"]);
+            Assert.Equal("", obj_viewer.GetScriptBlock(null));
+        }
+    }
+}
