@@ -61,12 +61,11 @@ namespace Fendetec.Application
     }
 
     /// <summary>
-    /// Object type codes: 26 a connection in application exports, 2002 a DMS file.
+    /// Object type code of a connection in application exports.
     /// </summary>
     public enum objecttype
     {
-        connection = 26,
-        file = 2002
+        connection = 26
     }
 
     /// <summary>

@@ -152,7 +152,7 @@ namespace Fendetec.Tests
         {
             Directory.CreateDirectory(Path.Combine(str_dir, "config"));
             File.WriteAllText(Path.Combine(str_dir, "config", "server.xml"),
-                "<server><karomienterprise>" + str_dir + "</karomienterprise></server>");
+                "<server><karomienterprise>" + str_dir + "</karomienterprise><company id=\"none\" /></server>");
             string str_kept = Path.Combine(str_dir, "kept.txt");
             string str_gone = Path.Combine(str_dir, "gone.txt");
             File.WriteAllText(str_kept, "k");

@@ -48,6 +48,14 @@ namespace Fendetec.DMS.SqlStorage
         pendingread = 3
     }
 
+    /// <summary>
+    /// The object type a DMS file is logged under.
+    /// </summary>
+    public enum objecttype
+    {
+        file = 2002
+    }
+
     public class storageconstants
     {
         /// <summary>
