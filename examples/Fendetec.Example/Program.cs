@@ -1,10 +1,12 @@
 using System;
 using Fendetec.Util;
+using Fendetec.Application.Rdlc;
 
 namespace Fendetec.Example
 {
-    // Creates the library's classes on the installation named by App.config and prints what needs
-    // no database: the company's settings and its date formats.
+    // Creates the library's classes on the installation named by App.config and runs what needs no
+    // database: the company's settings and date formats, a template filled from instance XML, the
+    // next run of an alert schedule, the forum formatter and an RDLC report definition.
     public static class Program
     {
         public static int Main(string[] args)
@@ -30,6 +32,39 @@ namespace Fendetec.Example
                 string str_dbdate;
                 date.inputtodb("15/03/2024", obj_db.InputDateFormat, obj_db.SysDateFormat, obj_db.DbDateFormat, obj_db.locale, out str_dbdate);
                 Console.WriteLine("15/03/2024 in the database: " + str_dbdate);
+
+                string str_text;
+                karomidb obj_templatedb = obj_db;
+                new Fendetec.Global.mergetemplate().xmlreplace(ref obj_templatedb, null, "<model><instance id=\"company\"><name>" + glbfunctions.encodexml(obj_config.companyname) + "</name></instance></model>", "Template:       {company.name:UPPER}", out str_text);
+                Console.WriteLine(str_text);
+
+                using (Fendetec.Messaging.scheduledate obj_alert = new Fendetec.Messaging.scheduledate { db = obj_db, repeattype = Fendetec.Messaging.messagingconstants.SCHEDULE_CALENDAR_DAILY, specifiedhourinaday = 9 })
+                {
+                    DateTime obj_next;
+                    bool bool_next;
+                    obj_alert.process(new DateTime(2024, 3, 15, 10, 0, 0), out obj_next, out bool_next);
+                    Console.WriteLine("A daily 09:00 alert after 15/03/2024 10:00 runs next on " + obj_next.ToString("dd/MM/yyyy HH:mm"));
+                }
+
+                Console.WriteLine("Forum text:     " + new JalvoLia.Forums.FormatText().ConvertToHTML("See http://localhost/help if 1 < 2"));
+
+                string str_rdlc = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example.rdlc");
+                using (rdlcreport obj_rdlc = new rdlcreport())
+                {
+                    obj_rdlc.add();
+                    obj_rdlc.language = obj_db.locale;
+                    datasource obj_source;
+                    obj_rdlc.adddatasource("Datasource1", out obj_source);
+                    dataset obj_set;
+                    obj_rdlc.adddataset("Dataset1", out obj_set);
+                    obj_set.addfield("Region", "Region", "System.String");
+                    textbox obj_title;
+                    obj_rdlc.body.reportitems.addtextbox("title", out obj_title);
+                    obj_title.value = obj_config.companyname;
+                    obj_rdlc.setnamespace();
+                    obj_rdlc.savetofile(str_rdlc);
+                }
+                Console.WriteLine("RDLC definition written to " + str_rdlc);
             }
             return 0;
         }
