@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Util;
 
 namespace Fendetec.Application
@@ -14,31 +13,20 @@ namespace Fendetec.Application
     internal static class applsql
     {
         /// <summary>
-        /// Runs str_sql on db.connection in the current transaction. Returns 0, or logs and rethrows
-        /// like karomidb.GetDataSet.
+        /// Runs str_sql through dbparameters with the values of lst_values. Returns 0, or logs and
+        /// rethrows like karomidb.GetDataSet.
         /// </summary>
         internal static int getdataset(karomidb obj_db, string str_sql, List<object> lst_values, out DataSet obj_dataset)
         {
-            obj_dataset = new DataSet();
-            OleDbCommand obj_command = command(obj_db, str_sql, lst_values);
             try
             {
-                using (OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command))
-                {
-                    obj_adapter.Fill(obj_dataset);
-                }
+                return dbparameters.getdataset(obj_db, str_sql, out obj_dataset, lst_values.ToArray());
             }
             catch (Exception e)
             {
-                obj_dataset = null;
                 obj_db.logerror(e, "Fendetec.Application.applsql.getdataset", str_sql);
                 throw;
             }
-            finally
-            {
-                obj_command.Dispose();
-            }
-            return 0;
         }
 
         /// <summary>
@@ -46,37 +34,15 @@ namespace Fendetec.Application
         /// </summary>
         internal static int execute(karomidb obj_db, string str_sql, List<object> lst_values)
         {
-            OleDbCommand obj_command = command(obj_db, str_sql, lst_values);
             try
             {
-                obj_command.ExecuteNonQuery();
+                return dbparameters.execute(obj_db, str_sql, lst_values.ToArray());
             }
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.Application.applsql.execute", str_sql);
                 throw;
             }
-            finally
-            {
-                obj_command.Dispose();
-            }
-            return 0;
-        }
-
-        private static OleDbCommand command(karomidb obj_db, string str_sql, List<object> lst_values)
-        {
-            if (obj_db.connection.State == ConnectionState.Closed)
-            {
-                obj_db.connection.Open();
-            }
-            OleDbCommand obj_command = obj_db.connection.CreateCommand();
-            obj_db.assigntransaction(ref obj_command);
-            obj_command.CommandText = str_sql;
-            for (int i = 0; i < lst_values.Count; i++)
-            {
-                obj_command.Parameters.AddWithValue("p" + i, lst_values[i] ?? "");
-            }
-            return obj_command;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Util;
 using Fendetec.Security;
 
@@ -46,13 +45,7 @@ namespace Fendetec.Forms
             try
             {
                 str_sql = "select form_id,version_id,view_id,load_status from " + obj_db.configdb + "form_view form_view " + obj_db.nolock + " where form_id=?";
-                OleDbCommand obj_command = command(str_sql);
-                obj_dataset = new DataSet();
-                OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command);
-                obj_adapter.Fill(obj_dataset);
-                obj_adapter.Dispose();
-                obj_command.Dispose();
-                int_retval = 0;
+                int_retval = dbparameters.getdataset(obj_db, str_sql, out obj_dataset, str_formid);
             }
             catch (Exception e)
             {
@@ -68,13 +61,7 @@ namespace Fendetec.Forms
             try
             {
                 str_sql = "insert into " + obj_db.configdb + "form_view " + obj_db.rowlock + " (form_id,version_id,view_id,load_status) values (?,?,?,?)";
-                OleDbCommand obj_command = command(str_sql);
-                obj_command.Parameters.AddWithValue("version_id", str_formversionid ?? "");
-                obj_command.Parameters.AddWithValue("view_id", str_viewid ?? "");
-                obj_command.Parameters.AddWithValue("load_status", int_loadstatus);
-                obj_command.ExecuteNonQuery();
-                obj_command.Dispose();
-                int_retval = 0;
+                int_retval = dbparameters.execute(obj_db, str_sql, str_formid, str_formversionid, str_viewid, int_loadstatus);
             }
             catch (Exception e)
             {
@@ -93,26 +80,13 @@ namespace Fendetec.Forms
             try
             {
                 str_sql = "delete from " + obj_db.configdb + "form_view " + obj_db.rowlock + " where form_id=?";
-                OleDbCommand obj_command = command(str_sql);
-                obj_command.ExecuteNonQuery();
-                obj_command.Dispose();
-                int_retval = 0;
+                int_retval = dbparameters.execute(obj_db, str_sql, str_formid);
             }
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.Forms.formview.truncate", str_sql);
             }
             return int_retval;
-        }
-
-        // A command on the connection, in its open transaction, with the form id as first ? value.
-        private OleDbCommand command(string str_sql)
-        {
-            OleDbCommand obj_command = obj_db.connection.CreateCommand();
-            obj_db.assigntransaction(ref obj_command);
-            obj_command.CommandText = str_sql;
-            obj_command.Parameters.AddWithValue("form_id", str_formid ?? "");
-            return obj_command;
         }
 
         protected virtual void Dispose(bool disposedStatus)

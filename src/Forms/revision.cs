@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Util;
 using Fendetec.Security;
 
@@ -74,11 +73,11 @@ namespace Fendetec.Forms
             {
                 str_sql = "insert into " + obj_db.configdb + "form_revision " + obj_db.rowlock + " (form_version_id,revision_no,comments,user_id)"
                     + " select ?,coalesce(max(revision_no),0)+1,?,? from " + obj_db.configdb + "form_revision where form_version_id=?";
-                execute(str_sql, str_formversionid, str_comment, str_userid, str_formversionid);
+                dbparameters.execute(obj_db, str_sql, str_formversionid, str_comment, str_userid, str_formversionid);
 
                 str_sql = "update " + obj_db.configdb + "form_version " + obj_db.rowlock + " set revision_no=(select max(revision_no) from "
                     + obj_db.configdb + "form_revision where form_version_id=?) where version_id=?";
-                execute(str_sql, str_formversionid, str_formversionid);
+                dbparameters.execute(obj_db, str_sql, str_formversionid, str_formversionid);
                 int_retval = 0;
             }
             catch (Exception e)
@@ -98,7 +97,7 @@ namespace Fendetec.Forms
             try
             {
                 str_sql = "delete from " + obj_db.configdb + "form_revision " + obj_db.rowlock + " where form_version_id=?";
-                execute(str_sql, str_formversionid);
+                dbparameters.execute(obj_db, str_sql, str_formversionid);
                 int_retval = 0;
             }
             catch (Exception e)
@@ -106,21 +105,6 @@ namespace Fendetec.Forms
                 obj_db.logerror(e, "Fendetec.Forms.revision.delete", str_sql);
             }
             return int_retval;
-        }
-
-        // Runs the SQL in the connection's open transaction, binding the values to its ? markers
-        // in order.
-        private void execute(string str_sql, params string[] arr_values)
-        {
-            OleDbCommand obj_command = obj_db.connection.CreateCommand();
-            obj_db.assigntransaction(ref obj_command);
-            obj_command.CommandText = str_sql;
-            for (int i = 0; i < arr_values.Length; i++)
-            {
-                obj_command.Parameters.AddWithValue("p" + i, arr_values[i] ?? "");
-            }
-            obj_command.ExecuteNonQuery();
-            obj_command.Dispose();
         }
 
         protected virtual void Dispose(bool disposedStatus)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Util;
 using Fendetec.Security;
 
@@ -51,19 +50,12 @@ namespace Fendetec.Forms
         {
             int int_retval = -1;
             string str_sql = "";
-            DataSet obj_dataset = new DataSet();
+            DataSet obj_dataset = null;
             try
             {
                 str_sql = "select " + revision.selectedcolumns + " from " + obj_db.configdb + "form_revision form_revision " + obj_db.nolock
                     + " where form_revision.form_version_id=? order by form_revision.revision_no";
-                OleDbCommand obj_command = obj_db.connection.CreateCommand();
-                obj_db.assigntransaction(ref obj_command);
-                obj_command.CommandText = str_sql;
-                obj_command.Parameters.AddWithValue("form_version_id", str_formversionid ?? "");
-                OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command);
-                obj_adapter.Fill(obj_dataset);
-                obj_adapter.Dispose();
-                obj_command.Dispose();
+                dbparameters.getdataset(obj_db, str_sql, out obj_dataset, str_formversionid);
 
                 for (int i = 0; i < obj_dataset.Tables[0].Rows.Count; i++)
                 {

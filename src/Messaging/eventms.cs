@@ -111,7 +111,7 @@ namespace Fendetec.Messaging
             {
                 str_sessionid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 string str_eventid = glbfunctions.getuniquenumber(obj_user.user_kid);
-                using (OleDbCommand obj_command = command(obj_db, obj_db.datadb + "msg_addevent", str_eventid, str_actionid, str_objectid, str_objecttype, obj_user.user_kid, int_sourcetype, str_logstring, str_eventxml, str_moduleid, "", "", 0, obj_db.tenantid))
+                using (OleDbCommand obj_command = dbparameters.command(obj_db, obj_db.datadb + "msg_addevent", str_eventid, str_actionid, str_objectid, str_objecttype, obj_user.user_kid, int_sourcetype, str_logstring, str_eventxml, str_moduleid, "", "", 0, obj_db.tenantid))
                 {
                     obj_command.CommandType = CommandType.StoredProcedure;
                     obj_command.ExecuteNonQuery();
@@ -143,7 +143,7 @@ namespace Fendetec.Messaging
                     return messagingconstants.EVENT_NOTEXISTS;
                 }
                 str_sql = "insert into " + obj_db.datadb + "msg_event_objects " + obj_db.rowlock + " (event_id,object_id,object_type) values (?,?,?)";
-                using (OleDbCommand obj_command = command(obj_db, str_sql, field(1), str_objectid, str_objecttype))
+                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, field(1), str_objectid, str_objecttype))
                 {
                     obj_command.ExecuteNonQuery();
                 }
@@ -173,14 +173,14 @@ namespace Fendetec.Messaging
                 }
                 string str_columns = "event_id,action_id,object_id,object_type,performed_by,priority,event_date,event_isprocessed,event_log_string,event_xml,module_id,event_status,check_xml,tenant_id";
                 str_sql = "insert into " + obj_db.logdb + "msg_event_history " + obj_db.rowlock + " (" + str_columns + ") select " + str_columns.Replace("event_isprocessed", "?") + " from " + obj_db.datadb + "msg_event_master " + obj_db.nolock + " where event_id = ?";
-                using (OleDbCommand obj_command = command(obj_db, str_sql, int_status, field(1)))
+                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, int_status, field(1)))
                 {
                     obj_command.ExecuteNonQuery();
                 }
                 foreach (string str_table in new string[] { "msg_event_objects", "msg_event_master" })
                 {
                     str_sql = "delete from " + obj_db.datadb + str_table + " " + obj_db.rowlock + " where event_id = ?";
-                    using (OleDbCommand obj_command = command(obj_db, str_sql, field(1)))
+                    using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, field(1)))
                     {
                         obj_command.ExecuteNonQuery();
                     }
@@ -192,22 +192,6 @@ namespace Fendetec.Messaging
                 obj_db.logerror(e, "Fendetec.Messaging.eventms.delete", str_sql);
             }
             return int_return;
-        }
-
-        /// <summary>
-        /// A command on the open connection, in its transaction if one runs, with the values bound
-        /// by position to the ? markers (or the procedure's parameters). email uses it too.
-        /// </summary>
-        internal static OleDbCommand command(karomidb obj_db, string str_sql, params object[] arr_values)
-        {
-            OleDbCommand obj_command = obj_db.connection.CreateCommand();
-            obj_db.assigntransaction(ref obj_command);
-            obj_command.CommandText = str_sql;
-            foreach (object obj_value in arr_values)
-            {
-                obj_command.Parameters.AddWithValue("p" + obj_command.Parameters.Count, obj_value ?? "");
-            }
-            return obj_command;
         }
 
         protected virtual void Dispose(bool disposedStatus)

@@ -460,23 +460,11 @@ namespace Fendetec.Security
 	/// </summary>
 	internal static class paramsql
 	{
-		private static OleDbCommand command(karomidb obj_db, string str_sql, object[] arr_values)
-		{
-			OleDbCommand obj_command = obj_db.connection.CreateCommand();
-			obj_db.assigntransaction(ref obj_command);
-			obj_command.CommandText = str_sql;
-			for (int int_i = 0; int_i < arr_values.Length; int_i++)
-				obj_command.Parameters.AddWithValue("p" + int_i, arr_values[int_i] ?? "");
-			return obj_command;
-		}
-
 		internal static int run(karomidb obj_db, string str_sql, params object[] arr_values)
 		{
 			try
 			{
-				using (OleDbCommand obj_command = command(obj_db, str_sql, arr_values))
-					obj_command.ExecuteNonQuery();
-				return 0;
+				return dbparameters.execute(obj_db, str_sql, arr_values);
 			}
 			catch (Exception e)
 			{
@@ -490,13 +478,7 @@ namespace Fendetec.Security
 			obj_dataset = null;
 			try
 			{
-				using (OleDbCommand obj_command = command(obj_db, str_sql, arr_values))
-				using (OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command))
-				{
-					obj_dataset = new DataSet();
-					obj_adapter.Fill(obj_dataset);
-				}
-				return 0;
+				return dbparameters.getdataset(obj_db, str_sql, out obj_dataset, arr_values);
 			}
 			catch (Exception e)
 			{

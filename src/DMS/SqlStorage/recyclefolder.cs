@@ -46,7 +46,7 @@ namespace Fendetec.DMS.SqlStorage
         {
             try
             {
-                return sqlfolder.dbquery(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_folder folder" + obj_db.nolock +
+                return dbparameters.getdataset(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_folder folder" + obj_db.nolock +
                     " inner join " + obj_db.datadb + "kb_box kb_box" + obj_db.nolock + " on folder.folderid=? and folder.binflag=1 and folder.box_id=kb_box.box_id and kb_box.tenant_id=?" +
                     " inner join " + obj_db.configdb + "kb_repository kb_repository" + obj_db.nolock + " on folder.repository_id=kb_repository.repository_id" +
                     " inner join " + obj_db.datadb + "kb_bin kb_bin" + obj_db.nolock + " on folder.binid=kb_bin.bin_id and folder.box_id=kb_bin.box_id",

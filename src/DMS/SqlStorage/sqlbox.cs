@@ -97,7 +97,7 @@ namespace Fendetec.DMS.SqlStorage
                 object[] arr_all = new object[arr_values.Length + 1];
                 arr_all[0] = obj_db.tenantid;
                 arr_values.CopyTo(arr_all, 1);
-                int_result = sqlfolder.dbquery(obj_db, str_sql, out obj_dataset, arr_all);
+                int_result = dbparameters.getdataset(obj_db, str_sql, out obj_dataset, arr_all);
                 if (int_result == 0 && ifexists)
                 {
                     int_result = loadassociated();
@@ -322,13 +322,13 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return errorconstants.DMS_BOXNOTEXIST;
                 }
-                int_result = sqlfolder.dbquery(obj_db, "select count(*) from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where box_id=? and (parent_folder is null or parent_folder='')", out obj_ds, id);
+                int_result = dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where box_id=? and (parent_folder is null or parent_folder='')", out obj_ds, id);
                 if (Convert.ToInt32(obj_ds.Tables[0].Rows[0][0]) > 0)
                 {
                     return 0;
                 }
                 str_folderid = glbfunctions.getuniquenumber(obj_user.user_kid);
-                int_result = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_folder " + obj_db.rowlock +
+                int_result = dbparameters.execute(obj_db, "insert into " + obj_db.datadb + "kb_folder " + obj_db.rowlock +
                     " (folderid,repository_id,box_id,lid,rid,folder_name,description,vpath,owner_id,security_folder,parent_folder,inherit_sec,inherit_approver,inherit_distribution,binflag)" +
                     " values (?,?,?,1,2,N'root',?,N'/root',?,?,'',1,0,0,0)",
                     str_folderid, field("repository_id"), id, str_desc ?? "", obj_user.user_kid, str_folderid);
@@ -464,7 +464,7 @@ namespace Fendetec.DMS.SqlStorage
             int int_result = -1;
             try
             {
-                int_result = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_ref_contenttype " + obj_db.rowlock + " (content_typeid,object_id,object_typeid,added_by,tenant_id)" +
+                int_result = dbparameters.execute(obj_db, "insert into " + obj_db.datadb + "kb_ref_contenttype " + obj_db.rowlock + " (content_typeid,object_id,object_typeid,added_by,tenant_id)" +
                     " select ref.content_typeid,folder.folderid,'2003',?,ref.tenant_id from " + obj_db.datadb + "kb_ref_contenttype ref " + obj_db.nolock +
                     " inner join " + obj_db.datadb + "kb_folder folder " + obj_db.nolock + " on folder.box_id=ref.object_id and folder.binflag=0" +
                     " where ref.object_id=? and ref.object_typeid='2024' and not exists (select 1 from " + obj_db.datadb + "kb_ref_contenttype own " + obj_db.nolock +
@@ -495,7 +495,7 @@ namespace Fendetec.DMS.SqlStorage
                     arr_ids[i] = obj_ds.Tables[0].Rows[i][0].ToString();
                     str_marks += (i == 0 ? "?" : ",?");
                 }
-                int_result = sqlfolder.dbquery(obj_db, "select kb_box.box_id \"primaryid\",kb_box.box_id \"objectid\",kb_box.box_name \"objectname\",kb_box.box_fullname \"displayname\"," +
+                int_result = dbparameters.getdataset(obj_db, "select kb_box.box_id \"primaryid\",kb_box.box_id \"objectid\",kb_box.box_name \"objectname\",kb_box.box_fullname \"displayname\"," +
                     "'' \"createdby\",kb_box.created_date \"createddate\",0 \"mode\",cast(2 as int) \"module_linked\",cast('2024' as varchar(20)) \"objecttype\",cast('2' as varchar(20)) \"moduleid\"" +
                     " from " + obj_db.datadb + "kb_box kb_box " + obj_db.nolock + " where kb_box.box_id in (" + str_marks + ") order by box_name", out obj_boxds, arr_ids);
             }
@@ -524,14 +524,14 @@ namespace Fendetec.DMS.SqlStorage
                 }
                 str_xml = "<Box boxid=\"" + glbfunctions.encodexml(id) + "\" boxname=\"" + glbfunctions.encodexml(field("box_name")) + "\" storagepath=\"" + glbfunctions.encodexml(field("storage_path")) +
                     "\" storagelocation=\"" + glbfunctions.encodexml(field("storage_location")) + "\"><Contenttypes>";
-                int_result = sqlfolder.dbquery(obj_db, "select content_typeid from " + obj_db.datadb + "kb_ref_contenttype " + obj_db.nolock + " where object_id=? and object_typeid='2024'", out obj_ds, id);
+                int_result = dbparameters.getdataset(obj_db, "select content_typeid from " + obj_db.datadb + "kb_ref_contenttype " + obj_db.nolock + " where object_id=? and object_typeid='2024'", out obj_ds, id);
                 foreach (DataRow obj_row in obj_ds.Tables[0].Rows)
                 {
                     str_xml += "<Contenttype id=\"" + glbfunctions.encodexml(obj_row[0].ToString()) + "\"/>";
                 }
                 obj_ds.Dispose();
                 str_xml += "</Contenttypes><Subscribers>";
-                int_result = sqlfolder.dbquery(obj_db, "select user_group_id,user_type,instance_id,module_id,object_type,event_id from " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.nolock +
+                int_result = dbparameters.getdataset(obj_db, "select user_group_id,user_type,instance_id,module_id,object_type,event_id from " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.nolock +
                     " where object_id=? and object_type='2024'", out obj_ds, id);
                 foreach (DataRow obj_row in obj_ds.Tables[0].Rows)
                 {
@@ -572,11 +572,11 @@ namespace Fendetec.DMS.SqlStorage
                     return errorconstants.DMS_BOXNOTEXIST;
                 }
                 string str_folders = "select folderid from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where box_id=?";
-                int_result = sqlfolder.dbexecute(obj_db, "delete from " + obj_db.datadb + "kb_rights_user " + obj_db.rowlock + " where security_id in (select security_id from " + obj_db.datadb + "kb_rights " + obj_db.nolock + " where box_id=? and inherit=0)", id);
-                int_result = sqlfolder.dbexecute(obj_db, "delete from " + obj_db.datadb + "kb_rights " + obj_db.rowlock + " where box_id=?", id);
-                int_result = sqlfolder.dbexecute(obj_db, "delete from " + obj_db.datadb + "kb_ref_contenttype " + obj_db.rowlock + " where (object_id=? and object_typeid='2024') or (object_typeid='2003' and object_id in (" + str_folders + "))", id, id);
-                int_result = sqlfolder.dbexecute(obj_db, "delete from " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " where box_id=?", id);
-                int_result = sqlfolder.dbexecute(obj_db, "delete from " + obj_db.datadb + "kb_box " + obj_db.rowlock + " where box_id=?", id);
+                int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + "kb_rights_user " + obj_db.rowlock + " where security_id in (select security_id from " + obj_db.datadb + "kb_rights " + obj_db.nolock + " where box_id=? and inherit=0)", id);
+                int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + "kb_rights " + obj_db.rowlock + " where box_id=?", id);
+                int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + "kb_ref_contenttype " + obj_db.rowlock + " where (object_id=? and object_typeid='2024') or (object_typeid='2003' and object_id in (" + str_folders + "))", id, id);
+                int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " where box_id=?", id);
+                int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + "kb_box " + obj_db.rowlock + " where box_id=?", id);
             }
             catch (Exception e)
             {

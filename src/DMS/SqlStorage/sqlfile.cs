@@ -107,7 +107,7 @@ namespace Fendetec.DMS.SqlStorage
             if (obj_dataset != null) obj_dataset.Dispose();
             try
             {
-                return sqlfolder.dbquery(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_file kb_file" + obj_db.nolock +
+                return dbparameters.getdataset(obj_db, "select " + selectedcolumns + " from " + obj_db.datadb + "kb_file kb_file" + obj_db.nolock +
                     " inner join " + obj_db.datadb + "kb_folder kb_folder" + obj_db.nolock + " on kb_file.folderid=kb_folder.folderid" +
                     " inner join " + obj_db.datadb + "kb_box kb_box" + obj_db.nolock + " on kb_box.box_id=kb_folder.box_id and kb_box.tenant_id=?" +
                     " inner join " + obj_db.configdb + "kb_repository kb_repository" + obj_db.nolock + " on kb_repository.repository_id=kb_box.repository_id" +
@@ -221,7 +221,7 @@ namespace Fendetec.DMS.SqlStorage
             string str_versionid = glbfunctions.getuniquenumber(obj_user.user_kid);
             string str_sourceguid;
             using (sqlfileversion obj_current = currentversion) str_sourceguid = obj_current.contentguid;
-            int ret = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_version " + obj_db.rowlock +
+            int ret = dbparameters.execute(obj_db, "insert into " + obj_db.datadb + "kb_version " + obj_db.rowlock +
                 " (versionid,fileid,version_no,contentguid,status,user_kid,checkedout_date,checkedoutcomment) values (?,?,?,?,?,?,getdate(),?)",
                 str_versionid, id, int_versionno, Guid.NewGuid().ToString(), int_status, col("lastcheckedoutby"), str_comment);
             if (ret != 0) return ret;
@@ -308,7 +308,7 @@ namespace Fendetec.DMS.SqlStorage
             bool_supported = false;
             try
             {
-                sqlfolder.dbquery(obj_db, "select count(*) from " + obj_db.defaultdb + "kb_contentmap kb_contentmap" + obj_db.nolock + " where extension=?", out obj_ds, str_extension);
+                dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.defaultdb + "kb_contentmap kb_contentmap" + obj_db.nolock + " where extension=?", out obj_ds, str_extension);
                 bool_supported = Convert.ToInt32(obj_ds.Tables[0].Rows[0][0]) > 0;
                 obj_ds.Dispose();
                 return 0;
@@ -478,7 +478,7 @@ namespace Fendetec.DMS.SqlStorage
             try
             {
                 string str_fileid = glbfunctions.getuniquenumber(obj_user.user_kid);
-                ret = sqlfolder.dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_file " + obj_db.rowlock +
+                ret = dbparameters.execute(obj_db, "insert into " + obj_db.datadb + "kb_file " + obj_db.rowlock +
                     " (fileid,folderid,vpath,title,description,extension,addedby,added_date,owner_id,current_state,ispublished,currentversion,lastcheckedinversion," +
                     "lastpublishedversion,lastcheckedoutby,content_typeid,doc_type,inherit_sec,binflag,thumb_create) values (?,?,?,?,?,?,?,getdate(),?,?,0,1,0,0,?,?,?,1,0,0)",
                     str_fileid, str_folderid, str_vpath, str_title, str_description ?? "", (glbfunctions.getFileExtension(str_title) ?? "").ToLower(), obj_user.user_kid,
@@ -644,7 +644,7 @@ namespace Fendetec.DMS.SqlStorage
                 else if (int_action == dmsconstants.DMS_PUBLISH)
                 {
                     int int_major = (int_versionno / 512 + 1) * 512;
-                    ret = sqlfolder.dbexecute(obj_db, "update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set version_no=?,status=?,published_date=getdate() where fileid=? and version_no=?",
+                    ret = dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set version_no=?,status=?,published_date=getdate() where fileid=? and version_no=?",
                         int_major, dmsconstants.DMS_PUBLISH, id, int_versionno);
                     if (ret == 0) ret = updaterow("current_state=?,ispublished=1,lastpublishedby=?,lastpublisheddate=getdate(),lastpublishedversion=?,lastcheckedinversion=?,currentversion=?,temp_comment=?",
                         dmsconstants.DMS_PUBLISH, obj_user.user_kid, int_major, int_major, int_major, "");
@@ -767,7 +767,7 @@ namespace Fendetec.DMS.SqlStorage
             obj_all[obj_values.Length] = id;
             try
             {
-                sqlfolder.dbexecute(obj_db, "update " + obj_db.datadb + "kb_file " + obj_db.rowlock + " set " + str_set + " where fileid=?", obj_all);
+                dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_file " + obj_db.rowlock + " set " + str_set + " where fileid=?", obj_all);
             }
             catch (Exception e)
             {
@@ -785,12 +785,12 @@ namespace Fendetec.DMS.SqlStorage
             DataSet obj_ds;
             try
             {
-                sqlfolder.dbquery(db, "select configid from " + db.datadb + "kb_ref_config" + db.nolock + " where configid=?", out obj_ds, str_configid);
+                dbparameters.getdataset(db, "select configid from " + db.datadb + "kb_ref_config" + db.nolock + " where configid=?", out obj_ds, str_configid);
                 bool bool_exists = obj_ds.Tables[0].Rows.Count > 0;
                 obj_ds.Dispose();
                 if (bool_exists)
-                    return sqlfolder.dbexecute(db, "update " + db.datadb + "kb_ref_config " + db.rowlock + " set inherit=? where configid=?", int_inherit, str_configid);
-                return sqlfolder.dbexecute(db, "insert into " + db.datadb + "kb_ref_config " + db.rowlock + " (configid,objectid,objecttype,inherit) values (?,?,?,?)", str_configid, str_objectid, str_objecttype, int_inherit);
+                    return dbparameters.execute(db, "update " + db.datadb + "kb_ref_config " + db.rowlock + " set inherit=? where configid=?", int_inherit, str_configid);
+                return dbparameters.execute(db, "insert into " + db.datadb + "kb_ref_config " + db.rowlock + " (configid,objectid,objecttype,inherit) values (?,?,?,?)", str_configid, str_objectid, str_objecttype, int_inherit);
             }
             catch (Exception e)
             {
@@ -803,10 +803,10 @@ namespace Fendetec.DMS.SqlStorage
         {
             try
             {
-                sqlfolder.dbexecute(db, "delete from " + db.datadb + "kb_rights " + db.rowlock + " where object_id=? and object_type=? and inherit=0 and tenant_id=?", str_objectid, str_objecttype, db.tenantid);
+                dbparameters.execute(db, "delete from " + db.datadb + "kb_rights " + db.rowlock + " where object_id=? and object_type=? and inherit=0 and tenant_id=?", str_objectid, str_objecttype, db.tenantid);
                 foreach (string str_securityid in (str_securityids ?? "").Split(','))
                     if (str_securityid.Trim() != "")
-                        sqlfolder.dbexecute(db, "insert into " + db.datadb + "kb_rights " + db.rowlock + " (box_id,object_id,object_type,security_id,inherit,tenant_id) values (?,?,?,?,0,?)",
+                        dbparameters.execute(db, "insert into " + db.datadb + "kb_rights " + db.rowlock + " (box_id,object_id,object_type,security_id,inherit,tenant_id) values (?,?,?,?,0,?)",
                             str_boxid, str_objectid, str_objecttype, str_securityid.Trim(), db.tenantid);
                 return 0;
             }

@@ -148,7 +148,7 @@ namespace Fendetec.DMS.SqlStorage
                 object[] arr_all = new object[arr_values.Length + 1];
                 arr_all[0] = obj_db.tenantid;
                 arr_values.CopyTo(arr_all, 1);
-                int_result = dbquery(obj_db, str_sql, out obj_dataset, arr_all);
+                int_result = dbparameters.getdataset(obj_db, str_sql, out obj_dataset, arr_all);
                 if (int_result == 0 && ifexists)
                 {
                     int_result = loadassociated();
@@ -238,14 +238,14 @@ namespace Fendetec.DMS.SqlStorage
                     return errorconstants.DMS_FOLDERDESCINVLALID;
                 }
                 str_vpath = vpath + "/" + str_foldername;
-                int_result = dbquery(obj_db, "select count(*) from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where box_id=? and vpath=? and binflag=0", out obj_ds, boxid, str_vpath);
+                int_result = dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where box_id=? and vpath=? and binflag=0", out obj_ds, boxid, str_vpath);
                 if (Convert.ToInt32(obj_ds.Tables[0].Rows[0][0]) > 0)
                 {
                     return errorconstants.DMS_FOLDERNAMEEXIST;
                 }
                 // The new folder takes its rights from where its parent takes them, and inherits all.
                 str_folderid = glbfunctions.getuniquenumber(obj_user.user_kid);
-                int_result = dbexecute(obj_db, "insert into " + obj_db.datadb + "kb_folder " + obj_db.rowlock +
+                int_result = dbparameters.execute(obj_db, "insert into " + obj_db.datadb + "kb_folder " + obj_db.rowlock +
                     " (folderid,repository_id,box_id,lid,rid,folder_name,description,vpath,owner_id,security_folder,parent_folder,inherit_sec,inherit_approver,inherit_distribution,binflag)" +
                     " values (?,?,?,0,0,?,?,?,?,?,?,1,1,1,0)",
                     str_folderid, field("repository_id"), boxid, str_foldername, str_desc ?? "", str_vpath, obj_user.user_kid, securityfolder, id);
@@ -320,7 +320,7 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return errorconstants.DMS_FILETITLEINVALID;
                 }
-                int_result = dbquery(obj_db, "select count(*) from " + obj_db.datadb + "kb_file " + obj_db.nolock + " where folderid=? and title=? and binflag=0", out obj_ds, id, str_title);
+                int_result = dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "kb_file " + obj_db.nolock + " where folderid=? and title=? and binflag=0", out obj_ds, id, str_title);
                 if (Convert.ToInt32(obj_ds.Tables[0].Rows[0][0]) > 0)
                 {
                     return errorconstants.DMS_FILENAMEEXIST;
@@ -378,9 +378,9 @@ namespace Fendetec.DMS.SqlStorage
                     return int_result;
                 }
                 string str_tree = " box_id=? and binflag=0 and (folderid=? or vpath like ?)";
-                int_result = dbexecute(obj_db, "update " + obj_db.datadb + "kb_file " + obj_db.rowlock + " set binflag=1,binid=? where binflag=0 and folderid in (select folderid from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where" + str_tree + ")",
+                int_result = dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_file " + obj_db.rowlock + " set binflag=1,binid=? where binflag=0 and folderid in (select folderid from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where" + str_tree + ")",
                     obj_bin.id, boxid, id, vpath + "/%");
-                int_result = dbexecute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set binflag=1,binid=? where" + str_tree, obj_bin.id, boxid, id, vpath + "/%");
+                int_result = dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set binflag=1,binid=? where" + str_tree, obj_bin.id, boxid, id, vpath + "/%");
                 int_result = raisevent(Fendetec.globalconstants.DMS_EVENT_DELETEFOLDER);
             }
             catch (Exception e)
@@ -414,7 +414,7 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return errorconstants.DMS_ERROR_SETOWNER;
                 }
-                int_result = dbexecute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set owner_id=? where box_id=? and (folderid=? or vpath like ?)", str_userkid, boxid, id, vpath + "/%");
+                int_result = dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set owner_id=? where box_id=? and (folderid=? or vpath like ?)", str_userkid, boxid, id, vpath + "/%");
                 obj_dataset.Tables[0].Rows[0]["owner_id"] = str_userkid;
                 int_result = raisevent(Fendetec.globalconstants.DMS_EVENT_UPDATEFOLDEROWNER);
             }
@@ -703,7 +703,7 @@ namespace Fendetec.DMS.SqlStorage
             {
                 return errorconstants.DMS_FOLDERNOTEXIST;
             }
-            int int_result = dbexecute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set " + str_column + "=? where folderid=?", obj_value, id);
+            int int_result = dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set " + str_column + "=? where folderid=?", obj_value, id);
             obj_dataset.Tables[0].Rows[0][str_column] = obj_value;
             return int_result;
         }
@@ -727,7 +727,7 @@ namespace Fendetec.DMS.SqlStorage
                 return 0;
             }
             DataSet obj_ds;
-            int int_result = dbquery(obj_db, "select security_folder from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where folderid=?", out obj_ds, str_sourceid);
+            int int_result = dbparameters.getdataset(obj_db, "select security_folder from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where folderid=?", out obj_ds, str_sourceid);
             str_sourceid = obj_ds.Tables[0].Rows.Count > 0 ? obj_ds.Tables[0].Rows[0][0].ToString() : "";
             obj_ds.Dispose();
             return int_result;
@@ -741,7 +741,7 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return 0;
                 }
-                return dbexecute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set security_folder=? where folderid=?", str_sourceid, str_folderid);
+                return dbparameters.execute(obj_db, "update " + obj_db.datadb + "kb_folder " + obj_db.rowlock + " set security_folder=? where folderid=?", str_sourceid, str_folderid);
             }
             return copyinherited(arr_rights, str_folderid, int_inherit == 1 ? str_sourceid : "", str_sourcetype);
         }
@@ -751,11 +751,11 @@ namespace Fendetec.DMS.SqlStorage
         /// </summary>
         int copyinherited(string[] arr_spec, string str_folderid, string str_sourceid, string str_sourcetype)
         {
-            int int_result = dbexecute(obj_db, "delete from " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " where object_id=? and object_type='2003' and inherit=1", str_folderid);
+            int int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " where object_id=? and object_type='2003' and inherit=1", str_folderid);
             if (int_result == 0 && str_sourceid != "")
             {
                 string str_columns = arr_spec[1] + arr_spec[2];
-                int_result = dbexecute(obj_db, "insert into " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " (object_id,object_type,inherit," + str_columns + ") select ?,'2003',1," + str_columns +
+                int_result = dbparameters.execute(obj_db, "insert into " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " (object_id,object_type,inherit," + str_columns + ") select ?,'2003',1," + str_columns +
                     " from " + obj_db.datadb + arr_spec[0] + " " + obj_db.nolock + " where object_id=? and object_type=?", str_folderid, str_sourceid, str_sourcetype);
             }
             return int_result;
@@ -770,7 +770,7 @@ namespace Fendetec.DMS.SqlStorage
             int int_result = -1;
             try
             {
-                int_result = dbquery(obj_db, "select folderid,parent_folder,security_folder," + arr_spec[3] + " from " + obj_db.datadb + "kb_folder " + obj_db.nolock +
+                int_result = dbparameters.getdataset(obj_db, "select folderid,parent_folder,security_folder," + arr_spec[3] + " from " + obj_db.datadb + "kb_folder " + obj_db.nolock +
                     " where box_id=? and binflag=0 and vpath like ? order by len(vpath)", out obj_ds, boxid, vpath + "/%");
                 Dictionary<string, string> obj_sources = new Dictionary<string, string>();
                 obj_sources[id] = arr_spec == arr_rights ? securityfolder : id;
@@ -828,7 +828,7 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return errorconstants.DMS_FOLDERNOTEXIST;
                 }
-                int_result = dbexecute(obj_db, "delete from " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " where object_id=? and object_type='2003'" +
+                int_result = dbparameters.execute(obj_db, "delete from " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " where object_id=? and object_type='2003'" +
                     (flag(arr_spec[3]) == 1 ? " and inherit=0" : ""), id);
                 foreach (string str_part in (str_ids ?? "").Split(','))
                 {
@@ -836,7 +836,7 @@ namespace Fendetec.DMS.SqlStorage
                     if (str_id != "")
                     {
                         string str_sql = "insert into " + obj_db.datadb + arr_spec[0] + " " + obj_db.rowlock + " (object_id,object_type,inherit," + arr_spec[1] + arr_spec[2] + ") values (?,'2003',0,?";
-                        int_result = arr_spec[2] == "" ? dbexecute(obj_db, str_sql + ")", id, str_id) : dbexecute(obj_db, str_sql + ",?)", id, str_id, obj_db.tenantid);
+                        int_result = arr_spec[2] == "" ? dbparameters.execute(obj_db, str_sql + ")", id, str_id) : dbparameters.execute(obj_db, str_sql + ",?)", id, str_id, obj_db.tenantid);
                     }
                 }
                 int_result = sink(arr_spec);
@@ -847,57 +847,6 @@ namespace Fendetec.DMS.SqlStorage
                 int_result = -1;
             }
             return int_result;
-        }
-
-        /// <summary>
-        /// Runs a statement with its values bound in order to the ? markers, inside the current
-        /// transaction. Returns 0; a failure throws, as karomidb.Execute does.
-        /// </summary>
-        internal static int dbexecute(karomidb obj_db, string str_sql, params object[] arr_values)
-        {
-            OleDbCommand obj_command = command(obj_db, str_sql, arr_values);
-            try
-            {
-                obj_command.ExecuteNonQuery();
-            }
-            finally
-            {
-                obj_command.Dispose();
-            }
-            return 0;
-        }
-
-        internal static int dbquery(karomidb obj_db, string str_sql, out DataSet obj_ds, params object[] arr_values)
-        {
-            obj_ds = new DataSet();
-            OleDbCommand obj_command = command(obj_db, str_sql, arr_values);
-            try
-            {
-                OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command);
-                obj_adapter.Fill(obj_ds);
-                obj_adapter.Dispose();
-            }
-            finally
-            {
-                obj_command.Dispose();
-            }
-            return 0;
-        }
-
-        static OleDbCommand command(karomidb obj_db, string str_sql, object[] arr_values)
-        {
-            if (obj_db.connection.State == ConnectionState.Closed)
-            {
-                obj_db.connection.Open();
-            }
-            OleDbCommand obj_command = obj_db.connection.CreateCommand();
-            obj_db.assigntransaction(ref obj_command);
-            obj_command.CommandText = str_sql;
-            foreach (object obj_value in arr_values)
-            {
-                obj_command.Parameters.AddWithValue("p" + obj_command.Parameters.Count, obj_value ?? "");
-            }
-            return obj_command;
         }
 
         public void Dispose()

@@ -489,30 +489,15 @@ namespace Fendetec.Workflow.Definition
         }
 
         /// <summary>
-        /// A command on the open connection, inside the current transaction, with the values as
-        /// OleDb parameters (null as empty text). Null when the karomidb has no open connection.
+        /// Runs a statement through dbparameters; -1 (and no OleDb object) when the karomidb has no
+        /// open connection, or after a logged failure.
         /// </summary>
-        private OleDbCommand command(string str_sql, object[] obj_values)
-        {
-            if (obj_db.connection == null) return null;
-            if (obj_db.connection.State == ConnectionState.Closed) obj_db.connection.Open();
-            OleDbCommand obj_command = new OleDbCommand(str_sql, obj_db.connection);
-            obj_db.assigntransaction(ref obj_command);
-            for (int i = 0; i < obj_values.Length; i++)
-                obj_command.Parameters.AddWithValue("@p" + i, obj_values[i] ?? "");
-            return obj_command;
-        }
-
         private int run(string str_sql, params object[] obj_values)
         {
+            if (obj_db.connection == null) return -1;
             try
             {
-                using (OleDbCommand obj_command = command(str_sql, obj_values))
-                {
-                    if (obj_command == null) return -1;
-                    obj_command.ExecuteNonQuery();
-                }
-                return 0;
+                return dbparameters.execute(obj_db, str_sql, obj_values);
             }
             catch (Exception e)
             {
@@ -524,15 +509,10 @@ namespace Fendetec.Workflow.Definition
         private int read(string str_sql, out DataSet obj_dataset, params object[] obj_values)
         {
             obj_dataset = null;
+            if (obj_db.connection == null) return -1;
             try
             {
-                using (OleDbCommand obj_command = command(str_sql, obj_values))
-                {
-                    if (obj_command == null) return -1;
-                    obj_dataset = new DataSet();
-                    using (OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command)) obj_adapter.Fill(obj_dataset);
-                }
-                return 0;
+                return dbparameters.getdataset(obj_db, str_sql, out obj_dataset, obj_values);
             }
             catch (Exception e)
             {

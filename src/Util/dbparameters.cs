@@ -1,17 +1,21 @@
 using System.Data;
 using System.Data.OleDb;
-using Fendetec.Util;
 
-namespace Fendetec.Portal
+namespace Fendetec.Util
 {
     /// <summary>
     /// Runs SQL whose values travel as OleDb ? parameters, bound by position in the order given,
-    /// on the karomidb connection and inside its open transaction.
+    /// on the karomidb connection (reopened when closed) and inside its open transaction. A failure
+    /// throws, as karomidb.Execute and GetDataSet do.
     /// </summary>
     internal static class dbparameters
     {
         internal static OleDbCommand command(karomidb obj_db, string str_sql, params object[] obj_values)
         {
+            if (obj_db.connection.State == ConnectionState.Closed)
+            {
+                obj_db.connection.Open();
+            }
             OleDbCommand obj_command = obj_db.connection.CreateCommand();
             obj_db.assigntransaction(ref obj_command);
             obj_command.CommandText = str_sql;
