@@ -96,7 +96,7 @@ namespace Fendetec.Application
         private string getkeyelement()
         {
             string str_return = "";
-            Fendetec.Application.viewutil viewutil = new Fendetec.Application.viewutil { loggedinuser = obj_user, db = obj_db };
+            viewutil viewutil = new viewutil { loggedinuser = obj_user, db = obj_db };
             viewutil.getkeyelement(str_objecttype, int_includeid, out str_return);
             viewutil.Dispose();
             return str_return;

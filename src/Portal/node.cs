@@ -10,7 +10,6 @@ using System.Web;
 using System.Web.Security;
 using Fendetec.Util;
 using Fendetec.Security;
-using Fendetec.Application;
 using Fendetec.Messaging;
 using System.Management;
 using System.Web.UI;
