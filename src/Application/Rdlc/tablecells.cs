@@ -24,11 +24,6 @@ namespace Fendetec.Application.Rdlc
             set { this.obj_ns = value; }
         }
 
-        public bool ifexists
-        {
-            get { return this.obj_tablecells != null; }
-        }
-
         public void load()
         {
             xmlutil.appendnode(this.obj_ns, this.obj_parent, "<TableCells/>", "TableCells", true, out this.obj_tablecells);

@@ -23,11 +23,6 @@ namespace Fendetec.Application.Rdlc
             set { this.obj_ns = value; }
         }
 
-        public bool ifexists
-        {
-            get { return this.obj_tablecolumns != null; }
-        }
-
         public void load()
         {
             xmlutil.appendnode(this.obj_ns, this.obj_parent, "<TableColumns/>", "TableColumns", true, out this.obj_tablecolumns);

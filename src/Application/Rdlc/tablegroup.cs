@@ -25,11 +25,6 @@ namespace Fendetec.Application.Rdlc
             set { this.obj_ns = value; }
         }
 
-        public bool ifexists
-        {
-            get { return this.obj_tablegroup != null; }
-        }
-
         /// <summary>
         /// Only looks up the TableGroup whose Grouping carries this Name; never appends one.
         /// </summary>

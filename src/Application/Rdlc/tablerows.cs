@@ -24,11 +24,6 @@ namespace Fendetec.Application.Rdlc
             set { this.obj_ns = value; }
         }
 
-        public bool ifexists
-        {
-            get { return this.obj_tablerows != null; }
-        }
-
         public void load()
         {
             xmlutil.appendnode(this.obj_ns, this.obj_parent, "<TableRows/>", "TableRows", true, out this.obj_tablerows);

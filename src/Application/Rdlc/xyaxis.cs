@@ -31,11 +31,6 @@ namespace Fendetec.Application.Rdlc
             set { this.str_tagname = value; }
         }
 
-        public bool ifexists
-        {
-            get { return this.obj_xyaxis != null; }
-        }
-
         public void load()
         {
             xmlutil.appendnode(this.obj_ns, this.obj_parent, "<" + this.str_tagname + "/>", this.str_tagname, true, out this.obj_xyaxis);
