@@ -4,6 +4,7 @@ using System.Data;
 
 using System.Linq;
 using System.Xml;
+using FendetecOracleProvider;
 using Fendetec.Util;
 using Fendetec.Global;
 using Fendetec.Security;
