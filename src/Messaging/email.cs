@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Security;
 using Fendetec.Util;
 
@@ -36,12 +35,7 @@ namespace Fendetec.Messaging
             try
             {
                 str_sql = "select " + selectedcolumns + " from " + obj_db.datadb + "msg_email_queue " + obj_db.nolock + " where mail_id = ?";
-                obj_dataset = new DataSet();
-                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, str_mailid))
-                using (OleDbDataAdapter obj_adapter = new OleDbDataAdapter(obj_command))
-                {
-                    obj_adapter.Fill(obj_dataset);
-                }
+                dbparameters.getdataset(obj_db, str_sql, out obj_dataset, str_mailid);
                 int_return = ifexists ? 0 : messagingconstants.EMAIL_NOT_EXISTS;
             }
             catch (Exception e)
@@ -64,10 +58,7 @@ namespace Fendetec.Messaging
             {
                 str_mailid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 str_sql = "insert into " + obj_db.datadb + "msg_email_queue " + obj_db.rowlock + " (" + selectedcolumns + ") values (?,?,?,?,?,?,?,?,getdate(),?)";
-                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, str_mailid, str_to, str_subject, str_body, str_from, str_cc, str_bcc, str_xmldata, obj_db.tenantid))
-                {
-                    obj_command.ExecuteNonQuery();
-                }
+                dbparameters.execute(obj_db, str_sql, str_mailid, str_to, str_subject, str_body, str_from, str_cc, str_bcc, str_xmldata, obj_db.tenantid);
                 int_return = load(str_mailid);
             }
             catch (Exception e)
@@ -93,11 +84,7 @@ namespace Fendetec.Messaging
                 }
                 str_attachid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 str_sql = "insert into " + obj_db.datadb + "msg_email_queueattach " + obj_db.rowlock + " (mail_id,attach_id,module_id,object_id,object_type) values (?,?,?,?,?)";
-                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, obj_dataset.Tables[0].Rows[0][0], str_attachid, str_moduleid, str_objectid, str_objecttype))
-                {
-                    obj_command.ExecuteNonQuery();
-                }
-                int_return = 0;
+                int_return = dbparameters.execute(obj_db, str_sql, obj_dataset.Tables[0].Rows[0][0], str_attachid, str_moduleid, str_objectid, str_objecttype);
             }
             catch (Exception e)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using Fendetec.Security;
 using Fendetec.Util;
 
@@ -111,11 +110,7 @@ namespace Fendetec.Messaging
             {
                 str_sessionid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 string str_eventid = glbfunctions.getuniquenumber(obj_user.user_kid);
-                using (OleDbCommand obj_command = dbparameters.command(obj_db, obj_db.datadb + "msg_addevent", str_eventid, str_actionid, str_objectid, str_objecttype, obj_user.user_kid, int_sourcetype, str_logstring, str_eventxml, str_moduleid, "", "", 0, obj_db.tenantid))
-                {
-                    obj_command.CommandType = CommandType.StoredProcedure;
-                    obj_command.ExecuteNonQuery();
-                }
+                dbparameters.execute(obj_db, obj_db.datadb + "msg_addevent ?,?,?,?,?,?,?,?,?,?,?,?,?", str_eventid, str_actionid, str_objectid, str_objecttype, obj_user.user_kid, int_sourcetype, str_logstring, str_eventxml, str_moduleid, "", "", 0, obj_db.tenantid);
                 obj_event = new eventms();
                 obj_event.db = obj_db;
                 obj_event.loggedinuser = obj_user;
@@ -143,11 +138,7 @@ namespace Fendetec.Messaging
                     return messagingconstants.EVENT_NOTEXISTS;
                 }
                 str_sql = "insert into " + obj_db.datadb + "msg_event_objects " + obj_db.rowlock + " (event_id,object_id,object_type) values (?,?,?)";
-                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, field(1), str_objectid, str_objecttype))
-                {
-                    obj_command.ExecuteNonQuery();
-                }
-                int_return = 0;
+                int_return = dbparameters.execute(obj_db, str_sql, field(1), str_objectid, str_objecttype);
             }
             catch (Exception e)
             {
@@ -173,17 +164,11 @@ namespace Fendetec.Messaging
                 }
                 string str_columns = "event_id,action_id,object_id,object_type,performed_by,priority,event_date,event_isprocessed,event_log_string,event_xml,module_id,event_status,check_xml,tenant_id";
                 str_sql = "insert into " + obj_db.logdb + "msg_event_history " + obj_db.rowlock + " (" + str_columns + ") select " + str_columns.Replace("event_isprocessed", "?") + " from " + obj_db.datadb + "msg_event_master " + obj_db.nolock + " where event_id = ?";
-                using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, int_status, field(1)))
-                {
-                    obj_command.ExecuteNonQuery();
-                }
+                dbparameters.execute(obj_db, str_sql, int_status, field(1));
                 foreach (string str_table in new string[] { "msg_event_objects", "msg_event_master" })
                 {
                     str_sql = "delete from " + obj_db.datadb + str_table + " " + obj_db.rowlock + " where event_id = ?";
-                    using (OleDbCommand obj_command = dbparameters.command(obj_db, str_sql, field(1)))
-                    {
-                        obj_command.ExecuteNonQuery();
-                    }
+                    dbparameters.execute(obj_db, str_sql, field(1));
                 }
                 int_return = 0;
             }

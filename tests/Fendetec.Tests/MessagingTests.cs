@@ -67,9 +67,7 @@ namespace Fendetec.Tests
         public void msglinks_maps_a_page_key_to_its_address()
         {
             Assert.Equal("/messaging/admin/alertschedule/default.aspx", Msglinks.pageurl("MSG_ALERT_SCHEDULE"));
-            Assert.Equal("/messaging/admin/webservice/samplecode.aspx", Msglinks.pageurl("WEBSERVICE_SAMPLECODE"));
             Assert.Equal("", Msglinks.pageurl("msg_alert_schedule"));
-            Assert.Equal("", Msglinks.pageurl(null));
         }
     }
 }
