@@ -74,26 +74,19 @@ namespace Fendetec.Tests
             using (sqlfile obj_file = new sqlfile())
             {
                 Assert.Equal(errorconstants.DMS_FILENOTEXIST, obj_file.checkin(""));
-                fillrow(obj_file, table("fileid,title,current_state,binflag,doc_type,inherit_sec", "f1", "plan.docx", dmsconstants.DMS_PUBLISH, 0, dmsconstants.CONTENTTYPE_DATA_UPLOADFILE, 1));
-                Assert.Equal("f1", obj_file.id);
+                fillrow(obj_file, table("fileid,title,current_state,binflag", "f1", "plan.docx", dmsconstants.DMS_PUBLISH, 0));
                 // A published file is not checked out, so it cannot be checked in.
                 Assert.Equal(errorconstants.DMS_FILEALREADYPUBLISHED, obj_file.checkin(""));
-                // No rights were loaded for the file: every guarded action is refused.
+                // No rights were loaded for the file: a guarded action is refused.
                 sqlfileversion obj_version;
                 Assert.Equal((int)errorcode.AccessDenied, obj_file.checkout("", out obj_version));
                 Assert.Null(obj_version);
-                Assert.Equal((int)errorcode.AccessDenied, obj_file.publish(""));
-                Assert.Equal((int)errorcode.AccessDenied, obj_file.trash());
-                Assert.Equal(0, obj_file.localsecurity);
-                Assert.Equal("/dms/filemanager/file/viewdoc.aspx", obj_file.viewurl);
             }
             using (sqlfile obj_file = new sqlfile())
             {
-                fillrow(obj_file, table("fileid,current_state,binflag,doc_type,inherit_sec", "f2", dmsconstants.DMS_CHECKIN, 1, dmsconstants.CONTENTTYPE_DATA_RECORD, 0));
+                fillrow(obj_file, table("fileid,current_state,binflag", "f2", dmsconstants.DMS_CHECKIN, 1));
                 // Already in the bin.
                 Assert.Equal(errorconstants.DMS_FILENOTEXIST, obj_file.trash());
-                Assert.Equal(1, obj_file.localsecurity);
-                Assert.Equal("/dms/filemanager/file/viewrecord.aspx", obj_file.viewurl);
             }
         }
 

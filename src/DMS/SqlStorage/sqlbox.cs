@@ -522,22 +522,26 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     return errorconstants.DMS_BOXNOTEXIST;
                 }
+                string str_contenttypes;
+                contenttypeassociation obj_contenttypes = new contenttypeassociation();
+                obj_contenttypes.db = obj_db;
+                obj_contenttypes.loggedinuser = obj_user;
+                int_result = obj_contenttypes.export(id, "2024", out str_contenttypes);
                 str_xml = "<Box boxid=\"" + glbfunctions.encodexml(id) + "\" boxname=\"" + glbfunctions.encodexml(field("box_name")) + "\" storagepath=\"" + glbfunctions.encodexml(field("storage_path")) +
-                    "\" storagelocation=\"" + glbfunctions.encodexml(field("storage_location")) + "\"><Contenttypes>";
-                int_result = dbparameters.getdataset(obj_db, "select content_typeid from " + obj_db.datadb + "kb_ref_contenttype " + obj_db.nolock + " where object_id=? and object_typeid='2024'", out obj_ds, id);
-                foreach (DataRow obj_row in obj_ds.Tables[0].Rows)
+                    "\" storagelocation=\"" + glbfunctions.encodexml(field("storage_location")) + "\"><Contenttypes>" + str_contenttypes + "</Contenttypes><Subscribers>";
+                using (subscribelist obj_subscribers = new subscribelist())
                 {
-                    str_xml += "<Contenttype id=\"" + glbfunctions.encodexml(obj_row[0].ToString()) + "\"/>";
+                    obj_subscribers.db = obj_db;
+                    obj_subscribers.loggedinuser = obj_user;
+                    obj_subscribers.objectid = id;
+                    obj_subscribers.objecttype = "2024";
+                    int_result = obj_subscribers.getallsubscribeuser(out obj_ds);
                 }
-                obj_ds.Dispose();
-                str_xml += "</Contenttypes><Subscribers>";
-                int_result = dbparameters.getdataset(obj_db, "select user_group_id,user_type,instance_id,module_id,object_type,event_id from " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.nolock +
-                    " where object_id=? and object_type='2024'", out obj_ds, id);
                 foreach (DataRow obj_row in obj_ds.Tables[0].Rows)
                 {
-                    str_xml += "<Subscriber usergroupid=\"" + glbfunctions.encodexml(obj_row[0].ToString()) + "\" usertype=\"" + glbfunctions.encodexml(obj_row[1].ToString()) +
-                        "\" instanceid=\"" + glbfunctions.encodexml(obj_row[2].ToString()) + "\" moduleid=\"" + glbfunctions.encodexml(obj_row[3].ToString()) +
-                        "\" objecttype=\"" + glbfunctions.encodexml(obj_row[4].ToString()) + "\" eventid=\"" + glbfunctions.encodexml(obj_row[5].ToString()) + "\"/>";
+                    str_xml += "<Subscriber usergroupid=\"" + glbfunctions.encodexml(obj_row["user_group_id"].ToString()) + "\" usertype=\"" + glbfunctions.encodexml(obj_row["user_type"].ToString()) +
+                        "\" instanceid=\"" + glbfunctions.encodexml(obj_row["instance_id"].ToString()) + "\" moduleid=\"" + glbfunctions.encodexml(obj_row["module_id"].ToString()) +
+                        "\" objecttype=\"" + glbfunctions.encodexml(obj_row["object_type"].ToString()) + "\" eventid=\"" + glbfunctions.encodexml(obj_row["event_id"].ToString()) + "\"/>";
                 }
                 string str_inheritxml, str_allowxml, str_denyxml;
                 obj_associated.dmssecurity.getsecurityxml(id, "2024", id, out str_inheritxml, out str_allowxml, out str_denyxml);

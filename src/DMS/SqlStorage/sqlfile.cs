@@ -177,10 +177,14 @@ namespace Fendetec.DMS.SqlStorage
         {
             return obj_rightsecurity != null && obj_rightsecurity.hasaccess(int_right);
         }
-        /// <summary>The user's rights level on the file, e.g. globalconstants.OBJECT_DOCUMENTS_READUSER ("2016").</summary>
+        /// <summary>
+        /// The user's rights level on the file as the user type callers compare with: sec_value 1
+        /// to 4 give globalconstants.OBJECT_DOCUMENTS_READUSER ("2016") to _FULLCONTROL ("2019").
+        /// </summary>
         public string usertype()
         {
-            return obj_rightsecurity == null ? "" : obj_rightsecurity.usertype().ToString();
+            int int_level = obj_rightsecurity == null ? 0 : obj_rightsecurity.usertype();
+            return int_level == 0 ? "" : (2015 + int_level).ToString();
         }
         #endregion
 
@@ -302,21 +306,16 @@ namespace Fendetec.DMS.SqlStorage
             obj_access.Dispose();
             return str_folder == "" || str_folder == null ? dmsconstants.DMS_VERSION_FOLDERNAME : str_folder;
         }
+        /// <summary>An extension is supported when kb_contentmap maps it (contentmap.load).</summary>
         public int issupportedextension(string str_extension, out bool bool_supported)
         {
-            DataSet obj_ds;
-            bool_supported = false;
-            try
+            using (contentmap obj_map = new contentmap())
             {
-                dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.defaultdb + "kb_contentmap kb_contentmap" + obj_db.nolock + " where extension=?", out obj_ds, str_extension);
-                bool_supported = Convert.ToInt32(obj_ds.Tables[0].Rows[0][0]) > 0;
-                obj_ds.Dispose();
-                return 0;
-            }
-            catch (Exception e)
-            {
-                obj_db.logerror(e, "Fendetec.DMS.SqlStorage.sqlfile.issupportedextension", "");
-                return -1;
+                obj_map.db = obj_db;
+                obj_map.loggedinuser = obj_user;
+                int ret = obj_map.load(str_extension);
+                bool_supported = obj_map.ifexists;
+                return ret;
             }
         }
         #endregion
