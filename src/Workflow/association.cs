@@ -425,7 +425,7 @@ namespace Fendetec.Workflow
                 if (Convert.ToInt32(str_op) > 0)
                 {
                     //duplicate record found
-                    return (int)glberror.Enumerrorcodes.ASSOCIATION_DUPLICATE;
+                    return (int)Fendetec.Util.glberror.Enumerrorcodes.ASSOCIATION_DUPLICATE;
                 }
 
                 // str_definitionId, str_confirmmsg and str_activityId must not be null here,
@@ -496,7 +496,7 @@ namespace Fendetec.Workflow
                 if (Convert.ToInt32(str_op) > 0)
                 {
                     //duplicate record found
-                    return (int)glberror.Enumerrorcodes.ASSOCIATION_DUPLICATE;
+                    return (int)Fendetec.Util.glberror.Enumerrorcodes.ASSOCIATION_DUPLICATE;
                 }
 
                 str_sqlupdate = " update " + obj_db.configdb + "wf_def_associations " + obj_db.rowlock + " set association_name=N'" + str_name.Replace("'", "''") + "',confirm_msg=N'" + str_confirmmsg.Replace("'", "''") + "',asoc_definitionid='" + str_asoctedDefId.Replace("'", "''") + "', param_mapping=" + int_paramMapping + ",activity_id='" + str_activityId.Replace("'", "''") + "',creator='" + int_creator + "',def_status =" + int_defstatus + ",custom_status=N'" + (str_customstatus ?? "").Replace("'", "''") + "' where association_id='" + id.Replace("'", "''") + "'";

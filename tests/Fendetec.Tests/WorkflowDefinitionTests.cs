@@ -1,5 +1,6 @@
 using System.Xml;
 using Fendetec.Util;
+using Fendetec.Workflow.Client;
 using Fendetec.Workflow.Definition;
 using Xunit;
 
@@ -59,6 +60,24 @@ namespace Fendetec.Tests
                 Assert.Equal(1, obj_nodes.Count);
                 obj_function.parsexml_collection("/Package/PackageHeader/Category", out obj_nodes);
                 Assert.Equal(1, obj_nodes.Count);
+            }
+        }
+
+        [Fact]
+        public void published_activity_codes_are_the_ones_the_run_time_compares_with()
+        {
+            string str_xml = str_definition.Replace("<Activity Id=\"3\" Name=\"Approve\">",
+                "<Activity Id=\"3\" Name=\"Approve\" Execution=\"ASYNCHR\"><StartMode><Manual/></StartMode><Performer Approve=\"All\">p1</Performer>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (defactivity obj_activity = new defactivity { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_activity.load("3"));
+                // wf_definition_activity columns as workflowworkitem reads them from wf_workitem.
+                Assert.Equal((int)ParticipantAction.AllMustComplete, obj_activity.approvaltype);
+                Assert.Equal((int)ActivityMode.ManualOperation, obj_activity.startmode);
+                // Only execution_type 1 starts the next step as soon as this one is activated.
+                Assert.Equal(1, obj_activity.execution_type);
             }
         }
 

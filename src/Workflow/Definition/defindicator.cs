@@ -12,9 +12,12 @@ namespace Fendetec.Workflow.Definition
         public enum enumactivity_accesslevel_type { PUBLIC = 1, PRIVATE = 2 }
         /// <summary>The units the deadline scheduler reads from deadline_condition_unit.</summary>
         public enum enumactivity_duration_type { HOURS = 1, DAYS = 2, WEEKS = 3, MINUTES = 4 }
-        public enum enumexec_mode { SYNCHRONOUS = 1, ASYNCHRONOUS = 2 }
+        /// <summary>wf_definition_activity.execution_type: the run time starts the next step at activation only for 1.</summary>
+        public enum enumexec_mode { ASYNCHRONOUS = wfconstants.ASYNCHRONOUS_TYPE, SYNCHRONOUS = wfconstants.SYNCHRONOUS_TYPE }
+        /// <summary>Start and finish modes as Client.ActivityMode reads them (the End step's mode 2 is Manual); wfconstants' ACTIVITY_MANUAL/ACTIVITY_AUTOMATIC pair, used nowhere, reads the other way.</summary>
         public enum enumactivity_mode { AUTOMATIC = 1, MANUAL = 2 }
-        public enum enumactivity_approval_type { ANYONE = 1, ALL = 2 }
+        /// <summary>wf_definition_activity.participant_action_type, read by the run time as ParticipantAction.</summary>
+        public enum enumactivity_approval_type { ALL = wfconstants.PARTICPANT_AND, ANYONE = wfconstants.PARTICIPANT_XOR }
         /// <summary>Join or split of an activity; the validation accepts only these two.</summary>
         public enum enumactivity_transition_type { AND_JOIN = 1, XOR_JOIN = 2 }
         public enum enumTransit_restriction_type { default_transition = 0, AND_JOIN_transition = 1, XOR_JOIN_transition = 2 }
@@ -33,7 +36,7 @@ namespace Fendetec.Workflow.Definition
     /// <summary>Parameter modes (defapplication adds inputs as 2, outputs as 3, and both as 1); a missing Mode reads as NAMED.</summary>
     public enum epm { NAMED = 0, INOUT = 1, IN = 2, OUT = 3 }
 
-    public enum param_subflowexecution { synchr = 1, asynchr = 2 }
+    public enum param_subflowexecution { asynchr = wfconstants.ASYNCHRONOUS_TYPE, synchr = wfconstants.SYNCHRONOUS_TYPE }
 
     /// <summary>Condition types of a transition (CONDITION, OTHERWISE, EXCEPTION, DEFAULTEXCEPTION).</summary>
     public enum transitioncondition { Primary = 1, Secondary = 2, Exception = 3, DefaultException = 4 }
