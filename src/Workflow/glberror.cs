@@ -1,6 +1,6 @@
 using Fendetec.Global;
 
-namespace Fendetec.Workflow
+namespace Fendetec.Util
 {
     /// <summary>The status codes the workflow classes return, as errorconstants numbers them.</summary>
     public class glberror
