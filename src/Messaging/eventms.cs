@@ -98,13 +98,13 @@ namespace Fendetec.Messaging
         /// <summary>
         /// Queues an event with msg_addevent, in the argument order workfunction.messaging_addevent
         /// uses, without the xml check (check_xml 0). On success obj_event holds the new event, for
-        /// linking further objects with addobjects. Nothing is processed here, so bool_processed
-        /// stays false.
+        /// linking further objects with addobjects. Nothing is processed here; bool_hastrigger tells
+        /// whether a subscription will answer the event with its callback event later.
         /// </summary>
-        public int addevent(string str_moduleid, string str_objectid, string str_objecttype, string str_actionid, int int_sourcetype, string str_logstring, string str_eventxml, out eventms obj_event, out bool bool_processed)
+        public int addevent(string str_moduleid, string str_objectid, string str_objecttype, string str_actionid, int int_sourcetype, string str_logstring, string str_eventxml, out eventms obj_event, out bool bool_hastrigger)
         {
             obj_event = null;
-            bool_processed = false;
+            bool_hastrigger = false;
             int int_return = -1;
             try
             {
@@ -115,12 +115,40 @@ namespace Fendetec.Messaging
                 obj_event.db = obj_db;
                 obj_event.loggedinuser = obj_user;
                 int_return = obj_event.load(str_eventid);
+                if (int_return == 0)
+                {
+                    int_return = hastrigger(str_objectid, str_objecttype, str_actionid, out bool_hastrigger);
+                }
             }
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.Messaging.eventms.addevent", "");
             }
             return int_return;
+        }
+
+        /// <summary>
+        /// True when a subscription of the object (or of every object) to the action has a callback
+        /// event: eventmscheck then waits for the listener's response, as it does in checkforobject.
+        /// </summary>
+        private int hastrigger(string str_objectid, string str_objecttype, string str_actionid, out bool bool_hastrigger)
+        {
+            bool_hastrigger = false;
+            using (objecteventlist obj_subscriptions = new objecteventlist())
+            {
+                obj_subscriptions.db = obj_db;
+                obj_subscriptions.loggedinuser = obj_user;
+                obj_subscriptions.sourceobjectid = str_objectid;
+                obj_subscriptions.sourceobjecttype = str_objecttype;
+                obj_subscriptions.sourceeventid = str_actionid;
+                int int_return = obj_subscriptions.getbysourcesoffline();
+                foreach (objectevent obj_subscription in obj_subscriptions.items)
+                {
+                    bool_hastrigger = bool_hastrigger || !string.IsNullOrEmpty(obj_subscription.callbackevent);
+                    obj_subscription.Dispose();
+                }
+                return int_return;
+            }
         }
 
         /// <summary>

@@ -551,14 +551,16 @@ namespace Fendetec.DMS.SqlStorage
         /// </summary>
         int refusal(int int_action)
         {
+            // A new document awaiting its approval stays its creator's to fill and check in.
+            int int_state = int_action == dmsconstants.DMS_CHECKIN && state == dmsconstants.DMS_NEWDOC + 5 ? dmsconstants.DMS_NEWDOC : state;
             if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
-            if (int_action == dmsconstants.DMS_CHECKOUT && (state == dmsconstants.DMS_CHECKIN || state == dmsconstants.DMS_PUBLISH)) return 0;
-            if (int_action == dmsconstants.DMS_PUBLISH && state == dmsconstants.DMS_CHECKIN) return 0;
-            if (int_action == dmsconstants.DMS_CHECKIN && (state == dmsconstants.DMS_NEWDOC || state == dmsconstants.DMS_CHECKOUT))
+            if (int_action == dmsconstants.DMS_CHECKOUT && (int_state == dmsconstants.DMS_CHECKIN || int_state == dmsconstants.DMS_PUBLISH)) return 0;
+            if (int_action == dmsconstants.DMS_PUBLISH && int_state == dmsconstants.DMS_CHECKIN) return 0;
+            if (int_action == dmsconstants.DMS_CHECKIN && (int_state == dmsconstants.DMS_NEWDOC || int_state == dmsconstants.DMS_CHECKOUT))
                 return col("lastcheckedoutby") == obj_user.user_kid ? 0 : errorconstants.DMS_FILECHECKEDOUTBYANOTHERUSER;
-            if (state == dmsconstants.DMS_CHECKOUT) return errorconstants.DMS_FILEALREADYCHECKEDOUT;
-            if (state == dmsconstants.DMS_CHECKIN) return errorconstants.DMS_FILEALREADYCHECKEDIN;
-            if (state == dmsconstants.DMS_PUBLISH) return errorconstants.DMS_FILEALREADYPUBLISHED;
+            if (int_state == dmsconstants.DMS_CHECKOUT) return errorconstants.DMS_FILEALREADYCHECKEDOUT;
+            if (int_state == dmsconstants.DMS_CHECKIN) return errorconstants.DMS_FILEALREADYCHECKEDIN;
+            if (int_state == dmsconstants.DMS_PUBLISH) return errorconstants.DMS_FILEALREADYPUBLISHED;
             return errorconstants.DMS_FILEINVALIDOPERATION;
         }
         static string[] requestevents = { "", globalconstants.DMS_EVENT_ADDFILE, globalconstants.DMS_EVENT_CHECKOUT, globalconstants.DMS_EVENT_CHECKIN, globalconstants.DMS_EVENT_PUBLISH };
