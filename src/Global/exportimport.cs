@@ -1025,11 +1025,11 @@ namespace Fendetec.Global
                 obj_role.export(out str_xml);
                 if (str_path != "")
                 {
-                    str_zipfolderpath = str_path + "\\role_" + obj_role.id + ".xml";
+                    str_zipfolderpath = str_path + "\\role_" + obj_role.roleid + ".xml";
                     addfile(str_zipfolderpath, str_xml, out ifexists);
                     if (obj_zipnode != null && ifexists == false)
                     {
-                        xmlutil.appendnode(null, obj_zipnode, "<Zip type=\"" + glbfunctions.encodexml("0006") + "\" filename=\"role_" + glbfunctions.encodexml(obj_role.id + ".xml") + "\"/>", "",false);
+                        xmlutil.appendnode(null, obj_zipnode, "<Zip type=\"" + glbfunctions.encodexml("0006") + "\" filename=\"role_" + glbfunctions.encodexml(obj_role.roleid + ".xml") + "\"/>", "",false);
                     }
                 }
                 obj_role.Dispose();

@@ -51,8 +51,8 @@ namespace Fendetec.Global
             if (string.IsNullOrEmpty(str_instanceid))
                 str_instanceid = glbfunctions.getuniquenumber(obj_user.user_kid);
             return paramsql.run(obj_db, "insert into " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.rowlock +
-                " (instance_id,user_group_id,user_type,module_id,object_id,object_type,event_id,created_date,tenant_id) values (?,?,?,?,?,?,?,getdate(),?)",
-                str_instanceid, str_usergroupid, str_usertype, str_moduleid, str_objectid, str_objecttype, str_eventid, obj_db.tenantid);
+                " (instance_id,user_group_id,user_type,module_id,object_id,object_type,event_id,created_date) values (?,?,?,?,?,?,?,getdate())",
+                str_instanceid, str_usergroupid, str_usertype, str_moduleid, str_objectid, str_objecttype, str_eventid);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Fendetec.Global
         /// </summary>
         public int deletebyobject(string str_objectid)
         {
-            return paramsql.run(obj_db, "delete from " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.rowlock + " where object_id=? and tenant_id=?", str_objectid, obj_db.tenantid);
+            return paramsql.run(obj_db, "delete from " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.rowlock + " where object_id=?", str_objectid);
         }
 
         protected virtual void Dispose(bool disposedStatus)

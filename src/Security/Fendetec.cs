@@ -534,11 +534,6 @@ namespace Fendetec.Security
             }
         }
 
-        public string id
-        {
-            get { return roleid; }
-        }
-
         /// <summary>
         /// 1 when nodes of this role take no child nodes.
         /// </summary>
@@ -764,11 +759,6 @@ namespace Fendetec.Security
             return int_ret;
 
         }
-        public int updateroleforuser(string str_roleids, string str_userkid)
-        {
-            return updateparamforuser(str_roleids, str_userkid);
-        }
-
         /// <summary>
         /// The loaded role as &lt;Object id type="0008"&gt;&lt;Role rolename rolefullname leafnode/&gt;&lt;/Object&gt;.
         /// </summary>

@@ -2256,7 +2256,7 @@ namespace Fendetec.Security
 
                 obj_role = new role();
                 obj_role.db = obj_db;
-                int_rowsaffected = obj_role.updateroleforuser(str_roleid, str_userkid);
+                int_rowsaffected = obj_role.updateparamforuser(str_roleid, str_userkid);
                 obj_role.Dispose();
 
                 int_rowsaffected = 0;  

@@ -332,24 +332,12 @@ namespace Fendetec.Security
 		}
 
 		/// <summary>
-		///		SQL of a user's role ("role.role_id") and module values ("parametername.column").
+		///		SQL of a user's role, as column "role.role_id" (what user.getroleid reads).
 		/// </summary>
 		public int userdata(string str_userkid, out string str_sql)
 		{
-			string str_columns = "portal_roleuser.role_id as \"role.role_id\"";
-			string str_joins = " left outer join " + obj_db.datadb + "portal_roleuser portal_roleuser " + obj_db.nolock + " on portal_roleuser.user_kid=portal_user.user_kid and portal_roleuser.tenant_id=portal_user.tenant_id";
-			usermodulelist obj_list = new usermodulelist();
-			obj_list.db = obj_db;
-			obj_list.loggedinuser = obj_user;
-			obj_list.getmodules();
-			foreach (usermodules obj_module in obj_list.items)
-			{
-				str_columns = str_columns + "," + obj_module.usertable + "." + obj_module.columnprimary + " as \"" + obj_module.parametername + "." + obj_module.columnprimary + "\"";
-				str_joins = str_joins + " left outer join " + obj_db.datadb + obj_module.usertable + " " + obj_module.usertable + " " + obj_db.nolock + " on " + obj_module.usertable + ".user_kid=portal_user.user_kid and " + obj_module.usertable + ".tenant_id=portal_user.tenant_id";
-			}
-			obj_list.Dispose();
-			str_sql = "select " + str_columns + " from " + obj_db.sessiondb + "portal_user portal_user " + obj_db.nolock + str_joins +
-				" where portal_user.user_kid='" + sqlvalue(str_userkid) + "' and portal_user.tenant_id='" + obj_db.tenantid + "'";
+			str_sql = "select portal_roleuser.role_id as \"role.role_id\" from " + obj_db.datadb + "portal_roleuser portal_roleuser " + obj_db.nolock +
+				" where portal_roleuser.user_kid='" + sqlvalue(str_userkid) + "' and portal_roleuser.tenant_id='" + obj_db.tenantid + "'";
 			return 0;
 		}
 		#endregion

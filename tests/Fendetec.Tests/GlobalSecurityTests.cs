@@ -29,17 +29,20 @@ namespace Fendetec.Tests
         }
 
         [Fact]
-        public void datasetparser_fills_columns_and_repeats_block_per_row()
+        public void mergetemplate_fills_columns_and_repeats_block_per_row_of_a_dataset()
         {
             DataSet obj_ds = new DataSet();
             obj_ds.Tables.Add();
             obj_ds.Tables[0].Columns.Add("name");
             obj_ds.Tables[0].Rows.Add("ann");
             obj_ds.Tables[0].Rows.Add("bob");
-            DatasetParser obj_parser = new DatasetParser(obj_ds);
-            obj_parser.SetTemplate("{name:UPPER}:{BlockBegin--r}<{name}>{BlockEnd--r}{missing:DEFAULT(none)}");
-            obj_parser.ParseBlock();
-            Assert.Equal("ANN:<ann><bob>none", obj_parser.Parse());
+            string str_text;
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            {
+                karomidb obj_ref = obj_db;
+                new mergetemplate().dsreplace(ref obj_ref, null, obj_ds, "{name:UPPER}:{BlockBegin--r}<{name}>{BlockEnd--r}{missing:DEFAULT(none)}", out str_text);
+            }
+            Assert.Equal("ANN:<ann><bob>none", str_text);
         }
 
         [Fact]

@@ -16,32 +16,6 @@ namespace Fendetec.Global.TemplateParser.Modificators
         public override void Apply(ref string Value, params string[] Parameters) { Value = Value.ToUpper(); }
     }
 
-    public class LOWER : Modificator
-    {
-        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.ToLower(); }
-    }
-
-    public class TRIM : Modificator
-    {
-        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.Trim(); }
-    }
-
-    /// <summary>
-    /// Encodes the value for html, so data shows as text in an html mail.
-    /// </summary>
-    public class HTMLENCODE : Modificator
-    {
-        public override void Apply(ref string Value, params string[] Parameters) { Value = System.Web.HttpUtility.HtmlEncode(Value); }
-    }
-
-    /// <summary>
-    /// Turns line breaks into html breaks.
-    /// </summary>
-    public class NL2BR : Modificator
-    {
-        public override void Apply(ref string Value, params string[] Parameters) { Value = Value.Replace("\r\n", "<br/>").Replace("\n", "<br/>"); }
-    }
-
     /// <summary>
     /// DEFAULT(text) gives text when the value is empty.
     /// </summary>
