@@ -1,5 +1,3 @@
-using System;
-
 namespace Fendetec.Global.TemplateParser.Modificators
 {
     /// <summary>
