@@ -18,9 +18,10 @@ namespace Fendetec.Util
         {
             string str_resourcefilename = "";
             str_resourcefilename = str_filename + "." + str_culture;
+            str_filepath = str_filepath.Replace('\\', Path.DirectorySeparatorChar);
             // For example, ("forms", "C:\res", "fr-FR") looks for C:\res\forms.fr-FR.resources.
             // When that file is missing the en-US file is used, and its presence is not checked.
-            if (!File.Exists(str_filepath + "\\" + str_resourcefilename + ".resources"))
+            if (!File.Exists(Path.Combine(str_filepath, str_resourcefilename + ".resources")))
             {
                 str_resourcefilename = str_filename + ".en-US";
             }
