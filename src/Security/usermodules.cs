@@ -207,11 +207,12 @@ namespace Fendetec.Security
 
 		/// <summary>
 		///		Files under the folders that str_folderfilter selects, each with the object its rights
-		///		come from: its own rights when it has any, else its folder's security folder.
+		///		come from: its own rights when it does not inherit (kb_file.inherit_sec 0), else its
+		///		folder's security folder.
 		/// </summary>
 		private string dmsfilesql(string str_folderfilter)
 		{
-			string str_own = "exists (select security_id from " + obj_db.datadb + "kb_rights " + obj_db.nolock + " where object_id=kb_file.fileid and object_type='2002')";
+			string str_own = "coalesce(kb_file.inherit_sec,0)=0";
 			string str_files = " from " + obj_db.datadb + "kb_file kb_file " + obj_db.nolock + " inner join " + obj_db.datadb + "kb_folder kb_folder " + obj_db.nolock +
 				" on kb_folder.folderid=kb_file.folderid and " + str_folderfilter + " where kb_file.binflag=0 and ";
 			return "select kb_file.fileid as object_id,kb_file.fileid as rights_id,'2002' as rights_type" + str_files + str_own +

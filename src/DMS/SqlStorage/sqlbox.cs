@@ -78,7 +78,7 @@ namespace Fendetec.DMS.SqlStorage
 
         public int load(string str_boxid)
         {
-            return load("kb_box.box_id=?", str_boxid);
+            return load("(kb_box.box_id=? or (kb_box.repository_id=? and kb_box.isdefault=1))", str_boxid, str_boxid);
         }
 
         public int loadbyname(string str_repositoryid, string str_boxname)
@@ -544,7 +544,12 @@ namespace Fendetec.DMS.SqlStorage
                         "\" objecttype=\"" + glbfunctions.encodexml(obj_row["object_type"].ToString()) + "\" eventid=\"" + glbfunctions.encodexml(obj_row["event_id"].ToString()) + "\"/>";
                 }
                 string str_inheritxml, str_allowxml, str_denyxml;
-                obj_associated.dmssecurity.getsecurityxml(id, "2024", id, out str_inheritxml, out str_allowxml, out str_denyxml);
+                using (dmssecurity obj_security = new dmssecurity())
+                {
+                    obj_security.db = obj_db;
+                    obj_security.loggedinuser = obj_user;
+                    obj_security.getsecurityxml(id, "2024", id, out str_inheritxml, out str_allowxml, out str_denyxml);
+                }
                 str_xml += "</Subscribers><Security><Allow>" + str_allowxml + "</Allow><Deny>" + str_denyxml + "</Deny></Security></Box>";
             }
             catch (Exception e)

@@ -669,8 +669,9 @@ namespace Fendetec.DMS.SqlStorage
             return movetobin();
         }
         /// <summary>
-        /// A kb_bin row, binflag 1, and for file-system storage the content of every version, the
-        /// hidden files and thumbnails moved to storagepath\bin\binid (where recyclefile looks).
+        /// A kb_bin row, binflag 1, and for file-system storage the content of the minor versions
+        /// (those recyclefile moves back), the hidden files and thumbnails moved to
+        /// storagepath\bin\binid (where recyclefile looks).
         /// </summary>
         int movetobin()
         {
@@ -689,7 +690,7 @@ namespace Fendetec.DMS.SqlStorage
                 ret = updaterow("binflag=1,binid=?", str_binid);
                 if (ret == 0 && storagetype == dmsconstants.DMS_STORAGE_FILESYSTEM)
                     ret = movecontent(col("storage_path") + "\\bin\\" + str_binid);
-                if (ret == 0) using (metadata obj_md = filemetadata()) ret = obj_md.trash();
+                if (ret == 0) using (metadata obj_md = filemetadata()) ret = obj_md.delete();
                 if (ret == 0) ret = addtosearchqueue((int)indexaction.delete);
                 if (ret == 0) ret = raisevent(globalconstants.DMS_EVENT_DELETEFILE);
             }
@@ -717,7 +718,6 @@ namespace Fendetec.DMS.SqlStorage
                 obj_versions.loggedinuser = obj_user;
                 obj_versions.dmsassociated = obj_associated;
                 obj_versions.getminorversions(id);
-                obj_versions.getmajorversions(id);
                 foreach (sqlfileversion obj_version in obj_versions.items)
                 {
                     if (ret == 0) ret = obj_version.moveto(str_path);
