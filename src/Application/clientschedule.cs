@@ -862,7 +862,7 @@ namespace Fendetec.Application
 
         /// <summary>
         /// Loads the view named by sourceobjectid and returns its complete data SQL for the
-        /// {viewsql} substitution.
+        /// {viewsql} substitution, less the view's order by, which a derived table may not hold.
         /// </summary>
         private string getviewsql()
         {
@@ -872,6 +872,9 @@ namespace Fendetec.Application
             obj_view.loggedinuser = obj_user;
             obj_view.load(sourceobjectid);
             obj_view.getcompletedatasql(out viewsql);
+            string str_order = " order by " + obj_view.ordersql;
+            if (viewsql.EndsWith(str_order))
+                viewsql = viewsql.Substring(0, viewsql.Length - str_order.Length);
             obj_view.Dispose();
             return viewsql;
         }

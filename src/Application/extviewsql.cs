@@ -409,14 +409,14 @@ namespace Fendetec.Application
                 if (sqltype == 2)
                 {
                     //To get Resultset from Stored Procedure
-                    obj_providers.getproceduredataset(obj_xmldoc, arr_inputvariables, str_wheresql, str_extraorder, out str_actualsql, out str_count, out obj_dataset, out str_msg);
+                    status = obj_providers.getproceduredataset(obj_xmldoc, arr_inputvariables, str_wheresql, str_extraorder, out str_actualsql, out str_count, out obj_dataset, out str_msg);
                     // The procedure path yields a single statement, so the formatted text and the
                     // actual text are the same.
                     str_formatsql = str_actualsql;
                 }
                 else
                 {
-                    obj_providers.getsqldataset(bool_paged, bool_showall, obj_xmldoc, int_startpage, int_endrecord, str_wheresql, str_extraorder, out obj_dataset, out str_msg, out str_actualsql, out str_formatsql, out str_count);
+                    status = obj_providers.getsqldataset(bool_enablepaging, bool_showall, obj_xmldoc, int_startpage, int_endrecord, str_wheresql, str_extraorder, out obj_dataset, out str_msg, out str_actualsql, out str_formatsql, out str_count);
                 }
 
                 obj_xmldoc = null;

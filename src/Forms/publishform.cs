@@ -547,7 +547,7 @@ namespace Fendetec.Forms
             {
                 if (str_name != "" && str_name != null)
                 {
-                    str_sql = "select form_master.form_name,form_master.form_id,form_master.form_createdate,form_master.form_mode,form_master.form_version,form_master.form_type,form_master.display_name,form_version.version_id,form_master.frm_creator,form_revision.revision_no,form_master.connection_id,form_master.table_name,form_master.form_localeid" +
+                    str_sql = "select form_master.form_name,form_master.form_id,form_master.form_createdate,form_master.form_mode,form_master.form_version,form_master.form_type,form_master.display_name,form_version.version_id,form_version.version_no,form_version.table_name,form_master.frm_creator,form_revision.revision_no,form_master.connection_id,form_master.table_name,form_master.form_localeid" +
                                 " from " + this.obj_db.configdb + "form_master "+this.obj_db.dbalias+" form_master "+this.obj_db.readcommit+" inner join " + this.obj_db.sessiondb
                                 + "portal_user " + this.obj_db.dbalias + " portal_user " + this.obj_db.readcommit
                                 + " on form_master.form_name='" + escapesql(str_name) + "' and form_master.tenant_id='" + this.obj_db.tenantid + "' and form_master.frm_creator=portal_user.user_kid left outer join " + this.obj_db.configdb + "form_version  "

@@ -78,14 +78,12 @@ namespace Fendetec.Handlers
                 }
                 else if (str_objecttype == "2403")
                 {                    
-                    // int_err is not set on this path, so the method returns -1 for "2403" and for
-                    // any other type.
                     objExternalWebservice = new externalwebservice() { db = this.obj_db,loggedinuser=this.obj_user };
                     objExternalWebservice.load(str_objectid);
 
                     Fendetec.Util.Log.Debug("External webservice : " + str_objectid + " has bee invoked");
 
-                    objExternalWebservice.invoke(true, str_xmldata);
+                    int_err = objExternalWebservice.invoke(true, str_xmldata);
 
                     objExternalWebservice.Dispose();
                 }

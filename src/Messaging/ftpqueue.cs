@@ -346,7 +346,7 @@ namespace Fendetec.Messaging
 
                 
                 str_strsql="select queue_id,dms_objectid,dms_objecttype,ftp_path from msg_ftpqueueitems where queue_id='" + id + "'"   ;
-                obj_db.GetDataSet(str_strsql,out obj_ds);
+                i_retval=obj_db.GetDataSet(str_strsql,out obj_ds);
 
 
             }

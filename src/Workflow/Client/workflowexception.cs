@@ -512,7 +512,7 @@ namespace Fendetec.Workflow.Client
                                 // Copies the performer's definition row with status 0. A performer
                                 // with no row in wf_defver_participant for this version inserts
                                 // nothing.
-                                str_sql = "insert into " + obj_db.datadb + "wf_participant " + obj_db.rowlock + " (workitem_id,participant_id,participant_name,participant_type,participant_description,location_id,department_id,participant_instance_id,participant_status) select '" + sqlvalue(workitem_id) + "',participant_id,participant_name,participant_type,participant_description,location_id,department_id,'" + str_instanceid + "',0 from " + obj_db.datadb + "wf_defver_participant where def_versionid='" + sqlvalue(this.curversionid) + "' and participant_id='" + sqlvalue(dset.Tables[0].Rows[int_a][0].ToString()) + "'";
+                                str_sql = "insert into " + obj_db.datadb + "wf_participant " + obj_db.rowlock + " (workitem_id,participant_id,participant_name,participant_type,participant_description,location_id,department_id,participant_instance_id,participant_status) select '" + sqlvalue(workitem_id) + "',participant_id,participant_name,participant_type,participant_description,location_id,department_id,'" + str_instanceid + "',0 from " + obj_db.configdb + "wf_defver_participant where def_versionid='" + sqlvalue(this.curversionid) + "' and participant_id='" + sqlvalue(dset.Tables[0].Rows[int_a][0].ToString()) + "'";
                                 int_retval = obj_db.Execute(str_sql);
                                 if (int_retval != 0)
                                 {

@@ -332,7 +332,7 @@ namespace Fendetec.Workflow.Definition
 
         public int def_addform(string str_processid, string str_formid, int int_index)
         {
-            return insert("wf_definition_form", "process_id,form_version_id,form_orderid", str_processid, str_formid, int_index);
+            return insert("wf_definition_form", "process_id,form_version_id,pform_orderid", str_processid, str_formid, int_index);
         }
 
         public int def_addparticipant(string str_processid, string str_participantid, string str_name, int int_type, string str_location, string str_description, string str_roleparameters)

@@ -177,7 +177,7 @@ namespace Fendetec.Workflow.Definition
                         if (deftracol.Count == 0)
                         {
                             obj_db.logmessage("Process name:" + obj_defprocess.name);
-                            int_error = 903909;//The activities are not interconnected;
+                            return 903909;//The activities are not interconnected;
                         }
                     }
                     #endregion
