@@ -1402,7 +1402,7 @@ namespace Fendetec.Global
             else if (int_status == WF_ERROR_INCOMINGTRANSITIONNOSET)
                 str_status = obj_lang.getvalue("WF_ERROR_TEXT_INCOMINGTRANSITIONNOSET");
             else if (int_status == WF_ERROR_OUTGOINGTRANSITIONNOSET)
-                str_status = obj_lang.getvalue("WF_ERROR_TEXT_OUTGOINGTRANSITIONNOSET ");
+                str_status = obj_lang.getvalue("WF_ERROR_TEXT_OUTGOINGTRANSITIONNOSET");
             else if (int_status == WF_ERROR_STARTACTIVITYGENERIC)
                 str_status = obj_lang.getvalue("WF_ERROR_TEXT_STARTACTIVITYGENERIC");
             else if (int_status == WF_ERROR_STARTACTIVITYNOIMPLEMENTATION)
