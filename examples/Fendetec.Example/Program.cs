@@ -5,7 +5,7 @@ using Fendetec.Application.Rdlc;
 namespace Fendetec.Example
 {
     // Creates the library's classes on the installation named by App.config and runs what needs no
-    // database: the company's settings and date formats, a template filled from instance XML, the
+    // database: the company's settings and date formats, a status text, a template filled from instance XML, the
     // next run of an alert schedule, the forum formatter and an RDLC report definition.
     public static class Program
     {
@@ -32,6 +32,12 @@ namespace Fendetec.Example
                 string str_dbdate;
                 date.inputtodb("15/03/2024", obj_db.InputDateFormat, obj_db.SysDateFormat, obj_db.DbDateFormat, obj_db.locale, out str_dbdate);
                 Console.WriteLine("15/03/2024 in the database: " + str_dbdate);
+
+                using (Fendetec.Global.errorconstants obj_err = new Fendetec.Global.errorconstants())
+                {
+                    obj_err.loadlanguage(obj_db.locale, obj_config.installdir);
+                    Console.WriteLine("Status " + Fendetec.Global.errorconstants.FORM_SECURITYIDINVALID + ":    " + obj_err.getstatustext(Fendetec.Global.errorconstants.FORM_SECURITYIDINVALID));
+                }
 
                 string str_text;
                 karomidb obj_templatedb = obj_db;

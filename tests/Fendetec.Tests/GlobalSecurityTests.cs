@@ -46,6 +46,19 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void errorconstants_reads_status_texts_from_the_installation_language_file()
+        {
+            // server.xml names the installation relative to the repository's root, and the runner
+            // starts in the test's bin folder.
+            using (errorconstants obj_err = new errorconstants())
+            {
+                obj_err.loadlanguage("en-GB", Path.Combine(UtilTests.sampledir(), "karomiweb"));
+                Assert.Equal("The security id is not valid.", obj_err.getstatustext(errorconstants.FORM_SECURITYIDINVALID));
+                Assert.Equal("", obj_err.getstatustext(0));
+            }
+        }
+
+        [Fact]
         public void password_decrypts_what_it_encrypted()
         {
             password obj_password = new password();
