@@ -34,3 +34,7 @@ create table portal_excelimport (
     created_date datetime not null,
     tenant_id varchar(50) not null
 );
+
+-- portal_role_master (data database): 1 when nodes of the role take no child nodes; role.leafnode
+-- reads it for Portal/node.cs, role.export and role.import carry it.
+alter table portal_role_master add leafnode int not null default 0;

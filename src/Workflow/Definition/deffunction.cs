@@ -265,7 +265,7 @@ namespace Fendetec.Workflow.Definition
                     new string[] { "wf_definition_attachment", "", "", scope("mail_id", "wf_definition_mail") },
                     new string[] { "wf_definition_escalate_performer", "wf_defver_escalate_performer", "exception_id,participant_id", scope("exception_id", "wf_definition_exception") },
                     new string[] { "wf_definition_exceptionmail", "wf_defver_exceptionmail", "exception_id,mail_id", scope("exception_id", "wf_definition_exception") },
-                    new string[] { "wf_definition_appl_parameter", "wf_defver_appl_parameter", "application_id,parameter_id,parameter_mode,parameter_datatype,parameter_index,ismultiple", scope("application_id", "wf_definition_application") },
+                    new string[] { "wf_definition_appl_parameter", "wf_defver_appl_parameter", "application_id,parameter_id,parameter_mode,parameter_datatype,param_index,ismultiple", scope("application_id", "wf_definition_application") },
                     new string[] { "wf_definition_participant", "wf_defver_participant", "process_id,participant_id,participant_name,participant_type,location_id,participant_description,department_id", processes },
                     new string[] { "wf_definition_mail", "wf_defver_mail", "process_id,mail_id,mail_subject,mail_body", processes },
                     new string[] { "wf_definition_exception", "wf_defver_exception", "process_id,activity_id,exception_id,exception_name,exception_desc", processes },
@@ -397,7 +397,7 @@ namespace Fendetec.Workflow.Definition
 
         public int def_appl_addparameter(string str_applicationid, string str_parameterid, int int_mode, int int_datatype, int int_index, int int_multiple)
         {
-            return insert("wf_definition_appl_parameter", "application_id,parameter_id,parameter_mode,parameter_datatype,parameter_index,ismultiple", str_applicationid, str_parameterid, int_mode, int_datatype, int_index, int_multiple);
+            return insert("wf_definition_appl_parameter", "application_id,parameter_id,parameter_mode,parameter_datatype,param_index,ismultiple", str_applicationid, str_parameterid, int_mode, int_datatype, int_index, int_multiple);
         }
 
         public int activity_addapplication(string str_processid, string str_activityid, string str_applicationid)
