@@ -34,7 +34,7 @@ namespace Fendetec.Global
 
         public string selectedcolumns
         {
-            get { return "portal_msg_subscribeuser.instance_id,portal_msg_subscribeuser.user_group_id,portal_msg_subscribeuser.user_type,portal_msg_subscribeuser.module_id,portal_msg_subscribeuser.object_id,portal_msg_subscribeuser.object_type,portal_msg_subscribeuser.event_id,portal_msg_subscribeuser.created_date"; }
+            get { return "portal_msg_subscribeuser.instance_id,portal_msg_subscribeuser.user_group_id,portal_msg_subscribeuser.user_type,portal_msg_subscribeuser.module_id,portal_msg_subscribeuser.object_id,portal_msg_subscribeuser.object_type,portal_msg_subscribeuser.event_id"; }
         }
 
         internal void datarow(ref DataSet obj_parentdataset, ref DataRow obj_row)
@@ -51,7 +51,7 @@ namespace Fendetec.Global
             if (string.IsNullOrEmpty(str_instanceid))
                 str_instanceid = glbfunctions.getuniquenumber(obj_user.user_kid);
             return paramsql.run(obj_db, "insert into " + obj_db.datadb + "portal_msg_subscribeuser " + obj_db.rowlock +
-                " (instance_id,user_group_id,user_type,module_id,object_id,object_type,event_id,created_date) values (?,?,?,?,?,?,?,getdate())",
+                " (instance_id,user_group_id,user_type,module_id,object_id,object_type,event_id) values (?,?,?,?,?,?,?)",
                 str_instanceid, str_usergroupid, str_usertype, str_moduleid, str_objectid, str_objecttype, str_eventid);
         }
 
