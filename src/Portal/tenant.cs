@@ -176,7 +176,7 @@ namespace Fendetec.Portal
             int int_flag = -1;
             try
             {
-                str_sql = "select " + selectedcolumns + " from " + obj_db.sessiondb + "tenant_master tenant_master" + obj_db.nolock + " inner join " + obj_db.sessiondb + "tenant_db tenant_db on tenant_master.tenant_id = '" + str_tenantid.Replace("'", "''") + "'";
+                str_sql = "select " + selectedcolumns + " from " + obj_db.sessiondb + "tenant_master tenant_master" + obj_db.nolock + " inner join " + obj_db.sessiondb + "tenant_db tenant_db on tenant_db.tenant_id = tenant_master.tenant_id and tenant_master.tenant_id = '" + str_tenantid.Replace("'", "''") + "'";
                 int_flag = obj_db.GetDataSet(str_sql, out obj_dataset);
             }
             catch (Exception ex)
@@ -608,7 +608,7 @@ namespace Fendetec.Portal
             string str_count = "";
             try
             {
-                str_sql = "select count(*) from " + obj_db.sessiondb + "tenant_master tenant_master " + obj_db.nolock + " where tenantid='" + str_tenantid.Replace("'", "''") + "'";
+                str_sql = "select count(*) from " + obj_db.sessiondb + "tenant_master tenant_master " + obj_db.nolock + " where tenant_id='" + str_tenantid.Replace("'", "''") + "'";
                 int_flag = obj_db.GetSingleValue(str_sql, 0, out str_count);
                 if (int_flag != 0)
                 {
@@ -618,7 +618,7 @@ namespace Fendetec.Portal
                 if (Convert.ToInt32(str_count) == 1)
                 {
                     str_sql = "update " + obj_db.sessiondb + "tenant_master " + obj_db.rowlock +
-                    " set tenant_isactivated = 0 where tenantid='" + str_tenantid.Replace("'", "''") + "'";
+                    " set tenant_isactivated = 0 where tenant_id='" + str_tenantid.Replace("'", "''") + "'";
                     int_flag = obj_db.Execute(str_sql);
                     if (int_flag != 0)
                     {
@@ -644,7 +644,7 @@ namespace Fendetec.Portal
             string str_count = "";
             try
             {
-                str_sql = "select count(*) from " + obj_db.sessiondb + "tenant_master tenant_master " + obj_db.nolock + " where tenantid='" + str_tenantid.Replace("'", "''") + "'";
+                str_sql = "select count(*) from " + obj_db.sessiondb + "tenant_master tenant_master " + obj_db.nolock + " where tenant_id='" + str_tenantid.Replace("'", "''") + "'";
                 int_flag = obj_db.GetSingleValue(str_sql, 0, out str_count);
                 if (int_flag != 0)
                 {
@@ -654,7 +654,7 @@ namespace Fendetec.Portal
                 if (Convert.ToInt32(str_count) == 1)
                 {
                     str_sql = "update " + obj_db.sessiondb + "tenant_master " + obj_db.rowlock +
-                    " set tenant_isactivated = 1 where tenantid='" + str_tenantid.Replace("'", "''") + "'";
+                    " set tenant_isactivated = 1 where tenant_id='" + str_tenantid.Replace("'", "''") + "'";
                     int_flag = obj_db.Execute(str_sql);
                     if (int_flag != 0)
                     {

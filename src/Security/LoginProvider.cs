@@ -19,11 +19,11 @@ namespace Fendetec.Security
 
     /// <summary>
     /// Signs a user in against the product's own user store: an active, unlocked portal_user row
-    /// with the login name (user_id_fendetec for database sign-in, else user_id_nt, whose password
-    /// the web server has already checked) and, for database sign-in, the password stored
-    /// encrypted by password. The licence must admit one more session. A signed-in user gets a
-    /// portal_session row and the cookie (named by the session id, with id and company) that
-    /// httpsession reads.
+    /// with the login name (user_id_fendetec for database sign-in, else user_id_nt). The password
+    /// is checked against the one stored encrypted by password for database sign-in, by the
+    /// installation's ILoginevents for custom sign-in, and by the web server for NTLM and BASIC.
+    /// The licence must admit one more session. A signed-in user gets a portal_session row and
+    /// the cookie (named by the session id, with id and company) that httpsession reads.
     /// </summary>
     public class LoginProvider
     {
@@ -69,6 +69,8 @@ namespace Fendetec.Security
                 obj_license.Dispose();
                 if (int_licence != 15)
                     return false;
+                if (obj_db.serverconfig.getauthenticationtype == "CUSTOM" && validatecustom(obj_db, str_username, str_password) != 0)
+                    return false;
 
                 string str_userkid = obj_row[0].ToString();
                 string str_session = glbfunctions.getuniquenumber(str_userkid);
@@ -96,6 +98,28 @@ namespace Fendetec.Security
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Custom sign-in: the installation's ILoginevents class (server.xml authtype, attributes
+        /// assemblypath and name) checks the password; 0 admits the user. LoadFrom throws when the
+        /// assembly is missing; a missing type gives -1.
+        /// </summary>
+        private int validatecustom(karomidb obj_db, string str_username, string str_password)
+        {
+            string str_path = "";
+            string str_message = "";
+            Fendetec.Application.placeholder obj_placeholder = new Fendetec.Application.placeholder();
+            obj_placeholder.db = obj_db;
+            obj_placeholder.formatassemblypath(obj_db.serverconfig.customassemblypath, out str_path);
+            obj_placeholder.Dispose();
+            ILoginevents obj_events = System.Reflection.Assembly.LoadFrom(str_path).CreateInstance(obj_db.serverconfig.customassemblyname) as ILoginevents;
+            if (obj_events == null)
+                return -1;
+            obj_events.db = obj_db;
+            int int_return = obj_events.validateuser(str_username, str_password ?? "", out str_message);
+            obj_events.Dispose();
+            return int_return;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Data.OleDb;
 using Fendetec.Util;
@@ -107,16 +108,21 @@ namespace Fendetec.Security
 
 		/// <summary>
 		///		Condition on the rights table str_alias that is true for the rows granting str_userkid.
+		///		With obj_values the user kid and tenant are ? markers whose values are added to
+		///		obj_values in order; without, they are written into the text.
 		/// </summary>
-		private string grantsql(string str_alias, string str_groupcol, string str_typecol, string str_userkid)
+		private string grantsql(string str_alias, string str_groupcol, string str_typecol, string str_userkid, ArrayList obj_values = null)
 		{
-			string str_kid = sqlvalue(str_userkid);
+			string str_kid = obj_values == null ? "'" + sqlvalue(str_userkid) + "'" : "?";
+			string str_tenant = obj_values == null ? "'" + obj_db.tenantid + "'" : "?";
 			string str_type = str_alias + "." + str_typecol;
 			string str_group = str_alias + "." + str_groupcol;
-			string str_sql = "((" + str_type + "='u' and " + str_group + "='" + str_kid + "')" +
-				" or (" + str_type + "='g' and " + str_group + " in (select group_id from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock + " where user_kid='" + str_kid + "'" +
-				" union select group_id from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.nolock + " where group_global=1 and tenant_id='" + obj_db.tenantid + "'))" +
-				" or (" + str_type + "='r' and " + str_group + " in (select role_id from " + obj_db.datadb + "portal_roleuser " + obj_db.nolock + " where user_kid='" + str_kid + "' and tenant_id='" + obj_db.tenantid + "')";
+			string str_sql = "((" + str_type + "='u' and " + str_group + "=" + str_kid + ")" +
+				" or (" + str_type + "='g' and " + str_group + " in (select group_id from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock + " where user_kid=" + str_kid +
+				" union select group_id from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.nolock + " where group_global=1 and tenant_id=" + str_tenant + "))" +
+				" or (" + str_type + "='r' and " + str_group + " in (select role_id from " + obj_db.datadb + "portal_roleuser " + obj_db.nolock + " where user_kid=" + str_kid + " and tenant_id=" + str_tenant + ")";
+			if (obj_values != null)
+				obj_values.AddRange(new object[] { str_userkid, str_userkid, obj_db.tenantid, str_userkid, obj_db.tenantid });
 			usermodulelist obj_list = new usermodulelist();
 			obj_list.db = obj_db;
 			obj_list.loggedinuser = obj_user;
@@ -124,7 +130,9 @@ namespace Fendetec.Security
 			foreach (usermodules obj_module in obj_list.items)
 			{
 				string str_column = str_alias + "." + obj_module.columnprimary;
-				str_sql = str_sql + " and (coalesce(" + str_column + ",'')='' or " + str_column + " in (select " + obj_module.columnprimary + " from " + obj_db.datadb + obj_module.usertable + " " + obj_db.nolock + " where user_kid='" + str_kid + "'))";
+				str_sql = str_sql + " and (coalesce(" + str_column + ",'')='' or " + str_column + " in (select " + obj_module.columnprimary + " from " + obj_db.datadb + obj_module.usertable + " " + obj_db.nolock + " where user_kid=" + str_kid + "))";
+				if (obj_values != null)
+					obj_values.Add(str_userkid);
 			}
 			obj_list.Dispose();
 			return str_sql + "))";
@@ -136,11 +144,19 @@ namespace Fendetec.Security
 		/// </summary>
 		public int securitysql(string str_userkid, string str_table, string str_column, string str_dbname, string str_groupcol, string str_typecol, string str_condition, out string str_sql)
 		{
+			return securitysql(str_userkid, str_table, str_column, str_dbname, str_groupcol, str_typecol, str_condition, null, out str_sql);
+		}
+
+		/// <summary>
+		///		As above; with obj_values the user kid and tenant are ? markers (see grantsql).
+		/// </summary>
+		private int securitysql(string str_userkid, string str_table, string str_column, string str_dbname, string str_groupcol, string str_typecol, string str_condition, ArrayList obj_values, out string str_sql)
+		{
 			str_sql = "";
 			try
 			{
 				str_sql = "select " + str_table + "." + str_column + " from " + str_dbname + str_table + " " + str_table + " " + obj_db.nolock + " where " +
-					(string.IsNullOrEmpty(str_condition) ? "" : "(" + str_condition + ") and ") + grantsql(str_table, str_groupcol, str_typecol, str_userkid);
+					(string.IsNullOrEmpty(str_condition) ? "" : "(" + str_condition + ") and ") + grantsql(str_table, str_groupcol, str_typecol, str_userkid, obj_values);
 				return 0;
 			}
 			catch (Exception e)
@@ -157,15 +173,15 @@ namespace Fendetec.Security
 		{
 			string str_sql;
 			DataSet obj_ds = null;
+			ArrayList obj_values = new ArrayList();
 			bool_access = false;
-			int int_ret = securitysql(str_userkid, str_table, str_column, str_dbname, str_groupcol, str_typecol, str_condition, out str_sql);
+			int int_ret = securitysql(str_userkid, str_table, str_column, str_dbname, str_groupcol, str_typecol, str_condition, obj_values, out str_sql);
 			if (int_ret == 0)
-				int_ret = obj_db.GetDataSet(str_sql, out obj_ds);
-			if (obj_ds != null)
-			{
+				int_ret = paramsql.fill(obj_db, str_sql, out obj_ds, obj_values.ToArray());
+			if (int_ret == 0)
 				bool_access = obj_ds.Tables[0].Rows.Count > 0;
+			if (obj_ds != null)
 				obj_ds.Dispose();
-			}
 			return int_ret;
 		}
 
@@ -300,10 +316,10 @@ namespace Fendetec.Security
 					" on " + str_mastertable + "." + str_idcolumn + "=" + str_rightstable + "." + str_idcolumn +
 					" left outer join " + obj_db.sessiondb + "portal_user portal_user " + obj_db.nolock + " on " + str_type + "='u' and portal_user.user_kid=" + str_group +
 					" left outer join " + obj_db.datadb + "portal_admin_ab_group portal_admin_ab_group " + obj_db.nolock + " on " + str_type + "='g' and portal_admin_ab_group.group_id=" + str_group +
-					" left outer join " + obj_db.datadb + "portal_role_master portal_role_master " + obj_db.nolock + " on " + str_type + "='r' and portal_role_master.role_id=" + str_group + " and portal_role_master.tenant_id='" + obj_db.tenantid + "'" +
-					" where 1=1" + (string.IsNullOrEmpty(str_id) ? "" : " and " + str_mastertable + "." + str_idcolumn + "='" + sqlvalue(str_id) + "'") +
+					" left outer join " + obj_db.datadb + "portal_role_master portal_role_master " + obj_db.nolock + " on " + str_type + "='r' and portal_role_master.role_id=" + str_group + " and portal_role_master.tenant_id=?" +
+					" where 1=1" + (string.IsNullOrEmpty(str_id) ? "" : " and " + str_mastertable + "." + str_idcolumn + "=?") +
 					(string.IsNullOrEmpty(str_condition) ? "" : " and (" + str_condition + ")");
-				int int_ret = obj_db.GetDataSet(str_sql, out obj_ds);
+				int int_ret = paramsql.fill(obj_db, str_sql, out obj_ds, string.IsNullOrEmpty(str_id) ? new object[] { obj_db.tenantid } : new object[] { obj_db.tenantid, str_id });
 				if (int_ret != 0)
 					return int_ret;
 				bool_exists = obj_ds.Tables[0].Rows.Count > 0;
@@ -378,14 +394,22 @@ namespace Fendetec.Security
 		public int resolvereportingto(string str_userkid, DataSet obj_reportusers, out DataSet obj_userds)
 		{
 			string str_users = "";
+			ArrayList obj_values = new ArrayList();
 			if (obj_reportusers != null)
 				foreach (DataRow obj_row in obj_reportusers.Tables[0].Rows)
-					str_users = str_users + (str_users == "" ? "'" : ",'") + sqlvalue(obj_row[0].ToString()) + "'";
+				{
+					str_users = str_users + (str_users == "" ? "?" : ",?");
+					obj_values.Add(obj_row[0].ToString());
+				}
 			if (str_users == "")
-				str_users = "'" + sqlvalue(str_userkid) + "'";
-			return obj_db.GetDataSet("select distinct c.user_kid from " + obj_db.datadb + "portal_nodeusers portal_nodeusers " + obj_db.nolock + " inner join " + obj_db.datadb + "portal_roles portal_roles " + obj_db.nolock +
-				" on portal_nodeusers.user_kid in (" + str_users + ") and portal_nodeusers.tenant_id='" + obj_db.tenantid + "' and portal_nodeusers.node_id=portal_roles.node_id inner join " + obj_db.datadb + "portal_roles b " + obj_db.nolock +
-				" on portal_roles.node_parentid=b.node_id and b.tenant_id='" + obj_db.tenantid + "' inner join " + obj_db.datadb + "portal_nodeusers c " + obj_db.nolock + " on b.node_id=c.node_id and c.tenant_id='" + obj_db.tenantid + "'", out obj_userds);
+			{
+				str_users = "?";
+				obj_values.Add(str_userkid);
+			}
+			obj_values.AddRange(new object[] { obj_db.tenantid, obj_db.tenantid, obj_db.tenantid });
+			return paramsql.fill(obj_db, "select distinct c.user_kid from " + obj_db.datadb + "portal_nodeusers portal_nodeusers " + obj_db.nolock + " inner join " + obj_db.datadb + "portal_roles portal_roles " + obj_db.nolock +
+				" on portal_nodeusers.user_kid in (" + str_users + ") and portal_nodeusers.tenant_id=? and portal_nodeusers.node_id=portal_roles.node_id inner join " + obj_db.datadb + "portal_roles b " + obj_db.nolock +
+				" on portal_roles.node_parentid=b.node_id and b.tenant_id=? inner join " + obj_db.datadb + "portal_nodeusers c " + obj_db.nolock + " on b.node_id=c.node_id and c.tenant_id=?", out obj_userds, obj_values.ToArray());
 		}
 
 		/// <summary>
@@ -419,9 +443,8 @@ namespace Fendetec.Security
 			{
 				if (disposedStatus)
 				{
-					if (obj_dataset != null)
-						obj_dataset.Dispose();
-					obj_dataset = null;
+					// The module's row stays: callers such as importdatatemplate read columnprimary of
+					// modules they have already disposed.
 					obj_user = null;
 					obj_db = null;
 					IsDisposed = true;

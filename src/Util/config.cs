@@ -775,7 +775,7 @@ namespace Fendetec.Util
                 string str_return_value = "";
                 if (this.ifexist)
                 {
-                    XmlNode obj_authtypenode = obj_node.SelectSingleNode("//authtype");
+                    XmlNode obj_authtypenode = obj_node.SelectSingleNode("authtype");
                     if (obj_authtypenode != null)
                     {
                         xmlutil.getattribute(null, obj_authtypenode, "assemblypath", out str_return_value);
@@ -793,7 +793,7 @@ namespace Fendetec.Util
                 string str_return_value = "";
                 if (this.ifexist)
                 {
-                    XmlNode obj_authtypenode = obj_node.SelectSingleNode("//authtype");
+                    XmlNode obj_authtypenode = obj_node.SelectSingleNode("authtype");
                     if (obj_authtypenode != null)
                     {
                         xmlutil.getattribute(null, obj_authtypenode, "name", out str_return_value);
