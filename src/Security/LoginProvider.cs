@@ -50,7 +50,8 @@ namespace Fendetec.Security
             {
                 obj_db = new karomidb(str_companyid, glbfunctions.karomienterprisedirectory());
                 obj_db.open(obj_db.sessionconn, obj_db.dbtype);
-                bool bool_database = obj_db.serverconfig.getauthenticationtype == "DATABASE";
+                string str_authtype = obj_db.serverconfig.getauthenticationtype;
+                bool bool_database = str_authtype == "DATABASE";
                 paramsql.fill(obj_db, "select user_kid,user_password,tenant_id from " + obj_db.sessiondb + "portal_user " + obj_db.nolock + " where " +
                     (bool_database ? "user_id_fendetec" : "user_id_nt") + "=? and user_isactivated=1 and user_locked=0", out obj_ds, str_username);
                 if (obj_ds == null || obj_ds.Tables[0].Rows.Count == 0)
@@ -69,7 +70,7 @@ namespace Fendetec.Security
                 obj_license.Dispose();
                 if (int_licence != 15)
                     return false;
-                if (obj_db.serverconfig.getauthenticationtype == "CUSTOM" && validatecustom(obj_db, str_username, str_password) != 0)
+                if (str_authtype == "CUSTOM" && validatecustom(obj_db, str_username, str_password) != 0)
                     return false;
 
                 string str_userkid = obj_row[0].ToString();
