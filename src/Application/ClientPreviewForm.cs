@@ -495,6 +495,10 @@ namespace Fendetec.Application
                 // directory.
                 processInfo.WorkingDirectory = str_workingdir;
                 proc = System.Diagnostics.Process.Start(processInfo);
+                // Both redirected streams are drained in the background so the tool never blocks
+                // on a full pipe while writing progress text.
+                proc.BeginOutputReadLine();
+                proc.BeginErrorReadLine();
                 // Closing standard input gives the tool end-of-input at once, so it does not wait
                 // for input.
                 input = proc.StandardInput;
