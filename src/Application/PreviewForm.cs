@@ -314,7 +314,7 @@ namespace Fendetec.Application
             {
                 if (!this.ifexists)
                 { return 1005; }
-                str_sql = " update " + obj_db.configdb + "appl_form_preview " + obj_db.rowlock + " set html_source=\'" + str_htmlsource.Replace("'", "''") + "\' where preview_id = \'" + this.id.Replace("'", "''") + "\'";
+                str_sql = " update " + obj_db.configdb + "appl_form_preview " + obj_db.rowlock + " set html_source=N\'" + str_htmlsource.Replace("'", "''") + "\' where preview_id = \'" + this.id.Replace("'", "''") + "\'";
                 tint_status = obj_db.Execute(str_sql);
             }
             catch (Exception tobj_error)
