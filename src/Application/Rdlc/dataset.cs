@@ -52,12 +52,12 @@ namespace Fendetec.Application.Rdlc
 
         #region Public Functions..
         /// <summary>
-        /// Binds obj_dataset to the DataSet child of the parent, then makes sure its Query child is
+        /// Binds obj_dataset to the DataSet child of the parent whose Name is str_name, then makes sure its Query child is
         /// loaded. The query wrapper is disposed at once, but the XML it touched stays.
         /// </summary>
         public void loadbyname(string str_name)
         {
-            xmlutil.getnode(obj_ns, obj_parent, "DataSet", out obj_dataset);
+            xmlutil.getnode(obj_ns, obj_parent, "DataSet[@Name=\"" + str_name + "\"]", out obj_dataset);
             query obj_qry = getquery;
             obj_qry.load();
             obj_qry.Dispose();
