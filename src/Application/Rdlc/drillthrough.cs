@@ -105,7 +105,7 @@ namespace Fendetec.Application.Rdlc
             if (obj_parameter != null)
             {
                 XmlNode obj_parameter_node = null;
-                string str_new_val = "<Parameter Name=\"" + str_name + "\"><Value>" + str_value + "</Value></Parameter>";
+                string str_new_val = "<Parameter Name=\"" + str_name + "\"><Value>" + System.Security.SecurityElement.Escape(str_value) + "</Value></Parameter>";
                 xmlutil.appendnode(obj_ns, obj_parameter, str_new_val, "Parameter[@Name=\"" + str_name + "\"]", true, out obj_parameter_node);
                 obj_parameter_node = null;
             }
