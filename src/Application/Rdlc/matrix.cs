@@ -171,7 +171,7 @@ namespace Fendetec.Application.Rdlc
             string s = "";
             if (ifexists)
             {
-                xmlutil.getvalue(this.obj_ns, this.obj_parent, str_name, out s);
+                xmlutil.getvalue(this.obj_ns, this.obj_matrixnode, str_name, out s);
             }
             return s;
         }
