@@ -565,7 +565,7 @@ namespace Fendetec.Application.Screen
                 }
 
                 // Names must be unique across the whole table, not only within this screen.
-                str_sql = "select count(parameter_name) from " + obj_db.configdb + "appl_screen_parameters " + obj_db.nolock + " where parameter_name = '" + str_paramname.Replace("'","''") + "'";
+                str_sql = "select count(parameter_name) from " + obj_db.configdb + "appl_screen_parameters " + obj_db.nolock + " where parameter_name = N'" + str_paramname.Replace("'","''") + "'";
                 int_retcode = obj_db.GetSingleValue(str_sql, (int)ExecuteSingleColumns.IntToStr, out str_val);
 
                 if (Convert.ToInt32(str_val) > 0)
@@ -664,7 +664,7 @@ namespace Fendetec.Application.Screen
 
                 // This row's own id is excluded, so saving a parameter under its current name is
                 // not a conflict.
-                str_sql = "select count(parameter_name) from " + obj_db.configdb + "appl_screen_parameters  " + obj_db.nolock + " where parameter_name = '" + str_paramname.Replace("'", "''") + "' and parameter_id != '" + this.id + "' ";
+                str_sql = "select count(parameter_name) from " + obj_db.configdb + "appl_screen_parameters  " + obj_db.nolock + " where parameter_name = N'" + str_paramname.Replace("'", "''") + "' and parameter_id != '" + this.id + "' ";
                 string str_val;
                 int_retcode = obj_db.GetSingleValue(str_sql, (int)ExecuteSingleColumns.IntToStr, out str_val);
 
@@ -677,7 +677,7 @@ namespace Fendetec.Application.Screen
 
                 // The update leaves screen_id unchanged. The in-memory row is not refreshed, so
                 // the getters return the old values until load is called again.
-                str_sql = "update " + obj_db.configdb + "appl_screen_parameters  " + obj_db.rowlock + "  set parameter_name = '" + str_paramname.Replace("'", "''") + "', data_type = '" + str_datatype.Replace("'", "''") + "',control_type = '" + str_controltype.Replace("'", "''") + "',default_value = N'" + str_defaultvalue.Replace("'", "''") + "',xpath = '" + str_xpath.Replace("'", "''") + "',mode = " + int_mode + ",isarray = " + int_isarray + " where parameter_id = '" + this.id + "' ";
+                str_sql = "update " + obj_db.configdb + "appl_screen_parameters  " + obj_db.rowlock + "  set parameter_name = N'" + str_paramname.Replace("'", "''") + "', data_type = '" + str_datatype.Replace("'", "''") + "',control_type = '" + str_controltype.Replace("'", "''") + "',default_value = N'" + str_defaultvalue.Replace("'", "''") + "',xpath = N'" + str_xpath.Replace("'", "''") + "',mode = " + int_mode + ",isarray = " + int_isarray + " where parameter_id = '" + this.id + "' ";
 
 
                 int_retcode = obj_db.Execute(str_sql);
@@ -781,6 +781,7 @@ namespace Fendetec.Application.Screen
                 str_temp.Append("</fields>");
 
                 str_xml = str_temp.ToString();
+                int_retcode = 0;
 
                 str_temp.Remove(0, str_temp.Length);
                 str_temp = null;
