@@ -694,8 +694,8 @@ namespace Fendetec.Application.Screen
                 {
                     if (obj_dataset.Tables[0].Rows.Count > 0)
                     {
-                        obj_sb.Append("<lang>" + obj_dataset.Tables[0].Rows[0][1].ToString() + "</lang>");
-                        obj_sb.Append("<code>" + obj_dataset.Tables[0].Rows[0][2].ToString() + "</code>");
+                        obj_sb.Append("<lang>" + System.Security.SecurityElement.Escape(obj_dataset.Tables[0].Rows[0][1].ToString()) + "</lang>");
+                        obj_sb.Append("<code>" + System.Security.SecurityElement.Escape(obj_dataset.Tables[0].Rows[0][2].ToString()) + "</code>");
                     }
 
                     obj_dataset.Clear();
@@ -745,8 +745,8 @@ namespace Fendetec.Application.Screen
                 {
                     if (obj_dataset.Tables[0].Rows.Count > 0)
                     {
-                        obj_sb.Append("<lang>" + obj_dataset.Tables[0].Rows[0][1].ToString() + "</lang>");
-                        obj_sb.Append("<code>" + obj_dataset.Tables[0].Rows[0][2].ToString() + "</code>");
+                        obj_sb.Append("<lang>" + System.Security.SecurityElement.Escape(obj_dataset.Tables[0].Rows[0][1].ToString()) + "</lang>");
+                        obj_sb.Append("<code>" + System.Security.SecurityElement.Escape(obj_dataset.Tables[0].Rows[0][2].ToString()) + "</code>");
                     }
 
                     obj_dataset.Clear();
