@@ -698,8 +698,9 @@ namespace Fendetec.Application
 					obj_ver.db = obj_db;
 					obj_ver.loggedinuser = obj_user;
 
-					// Only the last entry's code is returned. Earlier failures are overwritten
-					// unless they throw.
+					// A failed application entry stops the loop and its code is returned.
+					// Otherwise only the last entry's code is returned, and earlier failures are
+					// overwritten unless they throw.
 					foreach (System.Xml.XmlNode obj_xmlnode in obj_xmlnodelist)
 					{
 						xmlutil.getattribute(null, obj_xmlnode,"type",out str_objtype);				
@@ -716,6 +717,7 @@ namespace Fendetec.Application
 						if (str_objtype == "21")
 						{
 							int_errorcode=importapplication(str_xml,out str_versionid);
+							if (int_errorcode != 0) break;
 							obj_ver.load(str_versionid);
 						}
 						else	
