@@ -97,7 +97,7 @@ namespace Fendetec.Application
 
                 // If this query fails, obj_dataset stays null. The Rows access below then throws
                 // and the method returns -1.
-                int_return = this.getitems("", "", out obj_dataset);
+                int_return = this.getitems("", this.str_versionid ?? "", out obj_dataset);
 
                 if (obj_dataset.Tables[0].Rows.Count > 0)
                 {
