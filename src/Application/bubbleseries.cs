@@ -234,10 +234,13 @@ namespace Fendetec.Application
                     DataColumn obj_dc = new DataColumn();
                     str_tocolumn = str_fromcolumn + "_FC";
                     obj_dc.ColumnName = str_tocolumn;
-                    // The "_FC" column is added to the shared report table. It must not already
-                    // exist, because Columns.Add throws on a duplicate name. A new DataColumn has
+                    // The "_FC" column is added to the shared report table only when it is not
+                    // already there, because Columns.Add throws on a duplicate name. A new DataColumn has
                     // the string type, so every grouped value is stored as text.
-                    obj_reportds.Tables[0].Columns.Add(obj_dc);
+                    if (!obj_reportds.Tables[0].Columns.Contains(str_tocolumn))
+                    {
+                        obj_reportds.Tables[0].Columns.Add(obj_dc);
+                    }
                     obj_dc.Dispose();
                     obj_dc = null;
                     str_dataformat = str_groupdateby;
@@ -509,7 +512,7 @@ namespace Fendetec.Application
                                 string str_result = "0";
                                 string str_colvalue2 = crow[0].ToString();
 
-                                DataRow[] obj_resultrows = dt_result.Select("GroupCol1='" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "' and GroupCol2='" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "' and GroupCol3 ='" + Fendetec.Util.glbfunctions.encodexml(str_gdcvalue) + "'");
+                                DataRow[] obj_resultrows = dt_result.Select("GroupCol1='" + str_colvalue1.Replace("'", "''") + "' and GroupCol2='" + str_colvalue2.Replace("'", "''") + "' and GroupCol3 ='" + str_gdcvalue.Replace("'", "''") + "'");
                                 if (obj_resultrows.Length != 0)
                                 {
                                     str_result = obj_resultrows[0]["AggCol"].ToString();
@@ -545,7 +548,7 @@ namespace Fendetec.Application
                                             {
                                                 str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "</" + arr_datacolumnsname[0] + ">";
                                             }
-                                             str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1] + ">" + Fendetec.Util.glbfunctions.encodexml(str_result) + "</" + arr_datacolumnsname[1] + ">";
+                                             str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "</" + arr_datacolumnsname[1] + ">";
                                             str_drilldown = str_drilldown + "<" + str_aggcolumnname + ">" + Fendetec.Util.glbfunctions.encodexml(str_gdcvalue) + "</" + str_aggcolumnname + ">";
                                             str_drilldown = str_drilldown + "</Destination>";
                                             str_datasetxml = str_datasetxml + " link=\\\"javascript: grouping_drilldownfilter('" + Fendetec.Util.glbfunctions.encodexml(str_drilldown) + "')\\\"";
@@ -1097,8 +1100,8 @@ namespace Fendetec.Application
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "numberScaleValue", Fendetec.Util.glbfunctions.encodexml(str_numberscalevalue));
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "numberScaleUnit", Fendetec.Util.glbfunctions.encodexml(str_numberscaleunit));
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "caption", Fendetec.Util.glbfunctions.encodexml(obj_report.name));
-                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "xaxisname", Fendetec.Util.glbfunctions.encodexml(str_yAxisName));
-                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "yaxisname", Fendetec.Util.glbfunctions.encodexml(str_xAxisName));
+                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "xaxisname", Fendetec.Util.glbfunctions.encodexml(str_xAxisName));
+                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "yaxisname", Fendetec.Util.glbfunctions.encodexml(str_yAxisName));
                     
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "type", Fendetec.Util.glbfunctions.encodexml(str_charttype));
 
