@@ -892,6 +892,7 @@ namespace Fendetec.Application
             Forms.formdata obj_form = null;
             XmlDocument xmldoc_instance = null;
             bool bool_update = false;
+            bool bool_intran = false;
             try
             {
                 xmldoc_instance = new XmlDocument();
@@ -909,6 +910,7 @@ namespace Fendetec.Application
                         // Checkout, data update and checkin share one transaction. Any non-zero
                         // code from them rolls back all three.
                         obj_db.begintran();
+                        bool_intran = true;
                         retvalue = obj_form.checkout();
                         if (retvalue == 0)
                         {
@@ -936,6 +938,7 @@ namespace Fendetec.Application
                         {
                             obj_db.rollbacktran();
                         }
+                        bool_intran = false;
                     }
                     obj_form.Dispose();
                     obj_form = null;
@@ -945,6 +948,10 @@ namespace Fendetec.Application
             }
 	        catch (Exception ex)
 	        {
+                if (bool_intran)
+                {
+                    obj_db.rollbacktran();
+                }
                 obj_db.logerror(ex, "Fendetec.Application.clientschedule.updateparameter", "Schedule name : " + name);
 	        }
             finally{
