@@ -161,9 +161,10 @@ namespace Fendetec.Application
             }
             catch (Exception e)
             {
-                // If a row fails, the entries added before it stay in the list and the code from
-                // the load is still returned.
+                // If a row fails, the entries added before it stay in the list and -1 is
+                // returned.
                 obj_db.logerror(e, "Fendetec.Application.clientschedulelist.getitems()","");
+                counter = -1;
             }
             return counter;
         }
