@@ -1779,7 +1779,7 @@ namespace Fendetec.Application
                                                     if (str_operator == "in")
                                                     {
                                                         str_value = "";
-                                                        XmlNodeList oCheckedLIst = oPropertyNode.SelectNodes("//model/instance/" + str_parameterid + "/checkedvalue");
+                                                        XmlNodeList oCheckedLIst = oPropertyNode.SelectNodes("checkedvalue");
                                                         if (oCheckedLIst.Count > 0)
                                                         {
                                                             foreach (XmlNode oCheckedNode in oCheckedLIst)
@@ -2367,7 +2367,7 @@ namespace Fendetec.Application
             if (ifexists == true)
             {
                 formattedsql(str_columnname, str_extracondition, 2, out str_sql);
-                obj_db.GetDataSet(str_sql, out obj_dataset);
+                int_err = obj_db.GetDataSet(str_sql, out obj_dataset);
             }
             return int_err;
         }
