@@ -1307,6 +1307,7 @@ namespace Fendetec.Application
                     }
                 }
                 str_completesql = str_totalsql;
+                funcresult = 0;
             }
             catch (Exception err)
             {
@@ -1551,6 +1552,7 @@ namespace Fendetec.Application
                 }
                 else
                 {
+                    str_totalsql = str_totalsql.Replace("{S1}", columnplaceholder);
                     str_totalsql = str_totalsql.Replace("{S0}", getouterplaceholder());
                     str_totalsql = str_totalsql.Replace("{W0}", "");
                     str_totalsql = str_totalsql.Replace("{O0}", "");
@@ -2334,7 +2336,7 @@ namespace Fendetec.Application
             objview.loadview(id);
             if(objview.ifexists)
                 {
-                    objview.getaccessxml(out str_securityxml);
+                    funcresult = objview.getaccessxml(out str_securityxml);
                 }
             objview.Dispose();
             objview=null;
