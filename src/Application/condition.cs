@@ -166,7 +166,7 @@ namespace Fendetec.Application
                     return 808;
                 }
 
-                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_parameters " + obj_db.rowlock + " where event_id = '" + eventid + "'";
+                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_parameters " + obj_db.rowlock + " where event_id = '" + sqlescape(eventid) + "'";
 
                 int_errnum = obj_db.Execute(str_sqlstmt);
             }
@@ -221,7 +221,7 @@ namespace Fendetec.Application
                     return 808;
                 }
 
-                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_actions " + obj_db.rowlock + " where event_id = '" + eventid + "'";
+                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_actions " + obj_db.rowlock + " where event_id = '" + sqlescape(eventid) + "'";
 
                 int_errnum = obj_db.Execute(str_sqlstmt);
             }
@@ -252,7 +252,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "Select distinct(parameter_id) from " + obj_db.configdb + "portal_msg_rule_parameters "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "'";
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_ds);
             }
             catch (Exception e)
@@ -275,7 +275,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "Select distinct(columnindex) from " + obj_db.configdb + "portal_msg_rule_parameters ";
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "'";
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_ds);
             }
             catch (Exception e)
@@ -296,7 +296,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "Select event_id,parameter_id,condition,columnindex from " + obj_db.configdb + "portal_msg_rule_parameters "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "' and parameter_id = '" + sqlescape(str_parameterid) + "'";
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "' and parameter_id = '" + sqlescape(str_parameterid) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dsparams);
             }
             catch (Exception e)
@@ -318,7 +318,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "Select distinct(action_id) from " + obj_db.configdb + "portal_msg_rule_actions "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "'";
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_ds);
             }
             catch (Exception e)
@@ -340,7 +340,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "Select event_id,ischecked,action_id,columnindex from " + obj_db.configdb + "portal_msg_rule_actions "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "' and action_id = '" + sqlescape(str_actionid) + "'";
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "' and action_id = '" + sqlescape(str_actionid) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dsactions);
             }
             catch (Exception e)
@@ -384,7 +384,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "select parameter_id,condition,columnindex from " + obj_db.configdb + "portal_msg_rule_parameters "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "'"; 
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "'"; 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_condds);
 
             }
@@ -406,7 +406,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "select action_id,columnindex from " + obj_db.configdb + "portal_msg_rule_actions "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "' and ischecked='true' "; 
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "' and ischecked='true' "; 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_actiondds);
 
             }
@@ -429,7 +429,7 @@ namespace Fendetec.Application
             try
             {
                 str_sqlstmt = "Select event_id,ischecked,action_id,columnindex from " + obj_db.configdb + "portal_msg_rule_actions "; 
-                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + eventid + "'";
+                str_sqlstmt = str_sqlstmt + obj_db.nolock + " Where event_id = '" + sqlescape(eventid) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dsactions);
             }
             catch (Exception e)
