@@ -342,7 +342,7 @@ namespace Fendetec.Application
                 else
                 {
                     // user value comparision
-                    rep_customcondition(str_column, str_operator, str_customcond, int_displaytype, str_fromdate_dbformat, str_todate_dbformat, out str_return1);
+                    rep_customcondition(str_column, str_operator, str_customcond.Replace("'", "''"), int_displaytype, str_fromdate_dbformat, str_todate_dbformat, out str_return1);
                 }
             }
 
@@ -489,7 +489,7 @@ namespace Fendetec.Application
                 {
                     if (int_displaytype == 9)
                     {
-                        str_return1 = str_column + " like %" + str_value + "%";
+                        str_return1 = str_column + " like N'%" + str_value + "%'";
                     }
                     else if (int_displaytype == 10)
                     {
