@@ -298,22 +298,22 @@ namespace Fendetec.Application
             {
                 if (datatype == 9)
                 {
-                    str_return1 = str_column + "[ not like %" + str_value + "% " + str_cond + " ";
+                    str_return1 = str_column + "[ not like %" + str_value + "%] " + str_cond + " ";
                 }
                 else
                 {
-                    str_return1 = str_column + "[ not like '%" + str_value + "%' " + str_cond + " ";
+                    str_return1 = str_column + "[ not like '%" + str_value + "%'] " + str_cond + " ";
                 }
             }
             else if (str_operator == "sw")
             {
                 if (datatype == 9)
                 {
-                    str_return1 = str_column + "[ like %" + str_value + "] " + str_cond + " ";
+                    str_return1 = str_column + "[ like " + str_value + "%] " + str_cond + " ";
                 }
                 else
                 {
-                    str_return1 = str_column + "[ like '%" + str_value + "'] " + str_cond + " ";
+                    str_return1 = str_column + "[ like '" + str_value + "%'] " + str_cond + " ";
                 }
             }
             str_return = str_return1;
