@@ -556,6 +556,10 @@ namespace Fendetec.Application
                                  }
                              }
                             int_ret=connxmltodb(str_connid,obj_xmldoc);
+                            if (int_ret!=0 && ifexists)
+                            {
+                                addconnection(this.id,name,obj_dataset.Tables[0].Rows[0][2].ToString(),provider,createdby);
+                            }
                      }
                     obj_xmldoc=null;
                     obj_xmlnode=null;
