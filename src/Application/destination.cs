@@ -470,7 +470,7 @@ namespace Fendetec.Application
             try
             {
 
-                str_sqlstmt = "Select parameter_id,'',condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id = '" + id + "' order by condition_order";
+                str_sqlstmt = "Select source_parameterid,'',condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id = '" + id + "' order by order_id";
 
 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
