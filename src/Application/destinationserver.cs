@@ -48,6 +48,10 @@ namespace Fendetec.Application
 			{
 				// Logged through errorlogger because obj_db may not have been created yet.
 				errorlogger.logerror(e);
+				// The callers skip their Dispose when this throws, so the connection made here is
+				// closed before the error goes up.
+				Dispose();
+				throw;
 			}
 		}
 
@@ -131,6 +135,7 @@ namespace Fendetec.Application
 		{
 			int int_retval = -1;
 			formdata obj_data=null;
+			bool bln_tranopen=false;
 			try
 			{
 				formversion obj_version=new formversion();
@@ -140,6 +145,7 @@ namespace Fendetec.Application
 				// The form data is added inside a transaction on the destination connection. It is
 				// committed only on 0 and rolled back otherwise.
 				obj_db.begintran();
+				bln_tranopen=true;
 				int_retval=obj_version.add(str_dataxml,"0",true,out obj_data);
 				if (int_retval==0)  
 				{
@@ -149,6 +155,7 @@ namespace Fendetec.Application
 				{
 					obj_db.rollbacktran();
 				}
+				bln_tranopen=false;
 				if (obj_data!=null) 
 				{
 					obj_data.Dispose();
@@ -159,6 +166,10 @@ namespace Fendetec.Application
 			catch(Exception e)
 			{
 				obj_db.logerror(e,"Fendetec.Application.destinationserver.importformdata","");
+				if (bln_tranopen) 
+				{
+					obj_db.rollbacktran();
+				}
 			}
 			return int_retval;
         }
