@@ -363,7 +363,7 @@ namespace Fendetec.Application
 		}
 		private string formatdatabytype(DataRow obj_row,string str_value,int int_displaytype,int int_datatype,DateTimeFormatInfo obj_format)
 		{
-			string str_colvalue=glbfunctions.formatjson(str_value);
+			string str_colvalue=glbfunctions.formatjson(HttpUtility.HtmlEncode(str_value));
 			if(int_displaytype==21)
 			{
 				//Url..Check
@@ -454,7 +454,8 @@ namespace Fendetec.Application
 			}
 			catch(System.Exception)
 			{
-				obj_datevalue=DateTime.ParseExact(str_value,"yyyyMMdd",CultureInfo.InvariantCulture);
+				if(!DateTime.TryParseExact(str_value,"yyyyMMdd",CultureInfo.InvariantCulture,DateTimeStyles.None,out obj_datevalue))
+					return;
 			}
 			date.systemtoinput(obj_datevalue,obj_db.karomiextjsformat,obj_db.locale,out str_datevalue);
 		}
