@@ -860,6 +860,7 @@ namespace Fendetec.Application
 
                         if (obj_dataset.Tables[0].Rows[int_index][1].ToString().ToLower() == str_aliasname)
                         {
+                            str_sql = "";
                             if (Convert.ToInt32(obj_dataset.Tables[0].Rows[int_index][10].ToString()) == 2)
                             {
                                 if (str_wheresql != "")
