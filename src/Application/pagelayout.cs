@@ -166,7 +166,7 @@ namespace Fendetec.Application
             int int_return = -1;
             try
             {
-                string str_str = "select appl_objectlayout.robject_id,robject_type,order_id,portal_sys_views.display_name,portal_sys_views.item_id,portal_sys_views.relationship_id from " + obj_db.configdb + "appl_objectlayout appl_objectlayout " + obj_db.nolock + " inner join " + obj_db.configdb + "portal_sys_views portal_sys_views " + obj_db.nolock + " on appl_objectlayout.robject_id = portal_sys_views.view_id where  object_id='" + objectid.Replace("'", "''") + "' and appl_objectlayout.object_type='" + objecttype.Replace("'", "''") + "' order by order_id";
+                string str_str = "select appl_objectlayout.robject_id,robject_type,order_id,portal_sys_views.display_name,portal_sys_views.item_id,portal_sys_views.relationship_id from " + obj_db.configdb + "appl_objectlayout appl_objectlayout " + obj_db.nolock + " inner join " + obj_db.configdb + "portal_sys_views portal_sys_views " + obj_db.nolock + " on appl_objectlayout.robject_id = portal_sys_views.view_id where  appl_objectlayout.version_id='" + id.Replace("'", "''") + "' and object_id='" + objectid.Replace("'", "''") + "' and appl_objectlayout.object_type='" + objecttype.Replace("'", "''") + "' order by order_id";
                 int_return = obj_db.GetDataSet(str_str, out obj_dataset);
             }
             catch (Exception ex)
