@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Fendetec.Util;
 using Fendetec.DMS;
 using Fendetec.Forms;
@@ -468,8 +469,16 @@ namespace Fendetec.Application
                     if (resultvalue != 0)
                         return resultvalue;
 
+                    // An odd number of quotes before the tag puts it inside a string literal.
+                    bool bln_quoted = str_parsedblock.Substring(0, startindex).Split('\'').Length % 2 == 0;
+                    decimal dec_value;
+                    if (!bln_quoted && !decimal.TryParse(str_sql, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture, out dec_value))
+                    {
+                        str_sql = "NULL";
+                    }
+
                     str_sql = str_sql.Replace("'", "''");
-                    str_parsedblock = str_parsedblock.Replace(VariableTagBegin + str_tagvalue + VariableTagEnd, str_sql);
+                    str_parsedblock = str_parsedblock.Substring(0, startindex) + str_sql + str_parsedblock.Substring(endindex + VariableTagEnd.Length);
 
                     if (count > 20)
                         return resultvalue;
