@@ -128,8 +128,8 @@ namespace Fendetec.Application
         /// </returns>
         public int getcolumndetail(string str_sql, out string str_columnxml, out DataSet obj_dataset, out string str_msg)
         {
-            // Starts at 0, and the catch below neither logs nor changes it. The only sign of a
-            // failure is an empty str_columnxml and a null obj_dataset.
+            // Starts at 0. The catch below logs the error and sets -1, leaving an empty
+            // str_columnxml and a null obj_dataset.
             int int_return = 0;
             str_msg = "";
             str_columnxml = "";
@@ -141,8 +141,10 @@ namespace Fendetec.Application
                 // Assigned only after the connector returns, so a throw leaves obj_dataset null.
                 obj_dataset = obj_ds;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                int_return = -1;
+                obj_db.logerror(ex, "Fendetec.Application.providers.getcolumndetail", "");
             }
             return int_return;
         }
