@@ -267,6 +267,10 @@ namespace Fendetec.Application
                                      ",rel_desc = '" + str_reldesc.Replace("'", "''") + "',access_type=" + int_accesstype +
                                      " where relationship_id = '" + id.Replace("'", "''") + "'";
                         int_retval = obj_db.Execute(str_sql);
+                        if (int_retval != 0)
+                        {
+                            return int_retval;
+                        }
                         str_sql1 = "Update " + obj_db.configdb + "appl_relationship_node " + obj_db.rowlock + " set object_type = '" + str_objecttype.Replace("'", "''") + "'," +
                                     "display_name = N'" + str_relationshipname.Replace("'", "''") + "'" +
                                     " Where relationship_id = '" + id.Replace("'", "''") + "' and node_level = 1";
@@ -1214,6 +1218,7 @@ namespace Fendetec.Application
             }
             catch (Exception ex)
             {
+                int_retval = -1;
                 obj_db.logerror(ex, "Fendetec.Application.relation.relationshipxmltodb", "");
             }
             return int_retval;
@@ -1273,11 +1278,16 @@ namespace Fendetec.Application
                 int_retval = obj_version.addrelation(str_relationshipid, str_name, str_createdby, str_relationshipdescription, str_objectid, str_objecttype, str_nodedisplayname, str_nodeid, str_versionid, str_accesstype, out obj_relation);
                 obj_version.Dispose();
                 obj_version = null;
+                if (int_retval != 0)
+                {
+                    return int_retval;
+                }
                 int_retval = load(str_relationshipid);
 
             }
             catch (Exception ex)
             {
+                int_retval = -1;
                 obj_db.logerror(ex, "Fendetec.Application.version.masterxmltodb", "");
             }
             return int_retval;
@@ -1331,6 +1341,7 @@ namespace Fendetec.Application
             }
             catch (Exception ex)
             {
+                int_retval = -1;
                 obj_db.logerror(ex, "Fendetec.Application.version.parametersxmltodb", "");
             }
             return int_retval;
