@@ -811,8 +811,8 @@ namespace Fendetec.Application
             {
                 obj_3dprop.enabled = true;
                 
-                obj_3dprop.rotation = str_inclination; 
-                obj_3dprop.inclination = str_rotation;                
+                obj_3dprop.rotation = str_rotation; 
+                obj_3dprop.inclination = str_inclination;                
                 obj_3dprop.perspective = str_perspective; 
                 obj_3dprop.wallthickness = str_wallthickness;
 
