@@ -590,8 +590,11 @@ namespace Fendetec.Application
 					str_sql="delete from "+obj_db.configdb+"appl_link_data  "+obj_db.rowlock+"  where object_type='2102' and link_data ='"+this.id+"'";
 					int_ret = this.obj_db.Execute(str_sql);
 				}
-				str_sql="delete from "+obj_db.configdb+"portal_layout "+obj_db.rowlock+" where robject_id='"+this.id+"' and robject_type='2102'";
-				int_ret = this.obj_db.Execute(str_sql);
+				if(int_ret==0)
+				{
+					str_sql="delete from "+obj_db.configdb+"portal_layout "+obj_db.rowlock+" where robject_id='"+this.id+"' and robject_type='2102'";
+					int_ret = this.obj_db.Execute(str_sql);
+				}
 				if(int_ret!=0)
 				{
 					return int_ret;
@@ -995,7 +998,7 @@ namespace Fendetec.Application
 					else
 						str_sql=str_sql+",'"+(str_todate==null?str_todate:str_todate.Replace("'","''"))+"'";
 					str_sql=str_sql+",-1,"+int_searchable+")  ";
-					this.obj_db.Execute(str_sql);
+					int_ret = this.obj_db.Execute(str_sql);
 				}
 				
 			}
@@ -1028,7 +1031,7 @@ namespace Fendetec.Application
 					vwrwidth = 10;
 				}				
 				str_sql = "update "+this.obj_db.configdb+"portal_report_master  "+this.obj_db.rowlock+" set rptviewer_ht = '"+vwrheight+"' , rptviewer_wt = '"+str_viewerwidth.Replace("'","''")+"', portal_height = "+int_portalheight+" where report_id = '"+this.id+"'";
-				this.obj_db.Execute(str_sql);
+				int_ret = this.obj_db.Execute(str_sql);
 				
 			}
 			catch(Exception e)
@@ -1636,10 +1639,10 @@ namespace Fendetec.Application
 						str_isdefault = obj_dataset.Tables[0].Rows[int_cnt][9].ToString();
 						str_condsql = obj_dataset.Tables[0].Rows[int_cnt][10].ToString();
 						str_condoperator = obj_dataset.Tables[0].Rows[int_cnt][11].ToString();
-						str_conditionxml = str_conditionxml + "<Condition parameterid = \""+str_paramid+
-							"\" conditiontype = \""+str_condtype+ "\" conditiontext = \""+str_condtext+"\" conditionextend = \""+str_condextend+"\" conditionorder = \""+str_condorder+
-							"\" objecttype = \""+objecttype+"\" condexttype = \""+str_condexttype+"\" isdefault = \""+str_isdefault+"\" condsql = \""+glbfunctions.encodexml(str_condsql)+"\" condtype = \""+str_condoperator+"\" fromdate = \""+
-							str_fromdate+"\" todate = \""+str_todate+"\"  searchable = \""+str_searchable+"\"/>";
+						str_conditionxml = str_conditionxml + "<Condition parameterid = \""+glbfunctions.encodexml(str_paramid)+
+							"\" conditiontype = \""+glbfunctions.encodexml(str_condtype)+ "\" conditiontext = \""+glbfunctions.encodexml(str_condtext)+"\" conditionextend = \""+glbfunctions.encodexml(str_condextend)+"\" conditionorder = \""+str_condorder+
+							"\" objecttype = \""+objecttype+"\" condexttype = \""+glbfunctions.encodexml(str_condexttype)+"\" isdefault = \""+str_isdefault+"\" condsql = \""+glbfunctions.encodexml(str_condsql)+"\" condtype = \""+str_condoperator+"\" fromdate = \""+
+							glbfunctions.encodexml(str_fromdate)+"\" todate = \""+glbfunctions.encodexml(str_todate)+"\"  searchable = \""+str_searchable+"\"/>";
 					}
 				}
 				str_conditionxml = str_conditionxml + "</Conditions>";
