@@ -252,7 +252,7 @@ namespace Fendetec.Application
         /// <param name="int_endrecord">结束值</param>
         /// <param name="obj_dataset">结果集</param>
         /// <param name="str_msg">错误信息</param>
-        /// <returns>返回0</returns>
+        /// <returns>成功返回0，失败返回-1</returns>
         public int getpagingdataset(string str_sql, string str_xml, int int_start, int int_endrecord, out DataSet obj_dataset, out string str_msg)
         {
             obj_dataset = null;
@@ -270,8 +270,8 @@ namespace Fendetec.Application
             {
                 str_msg = ex.Message;
                 errorlogger.logerror(ex);
-                // Both paths return 0. A failure shows only as a non-empty str_msg.
-                int_return = 0;
+                // A failure returns -1 with the message in str_msg.
+                int_return = -1;
             }
             return int_return;
         }
@@ -498,12 +498,6 @@ namespace Fendetec.Application
                     foreach (XmlNode obj_node in obj_nodes)
                     {
                         str_option = obj_node.SelectSingleNode("option").InnerText;
-                        if (str_return != "")
-                        {
-                            // The first condition's option is never used. Each later option goes
-                            // before that condition's text, for example A EQ '1' OR B GT '2'.
-                            str_return = str_return + " " + str_option + " ";
-                        }
                         str_column = obj_node.SelectSingleNode("colname").InnerText;
                         str_operator = obj_node.SelectSingleNode("operator").InnerText;
                         str_condext = obj_node.SelectSingleNode("condext").InnerText;
@@ -516,7 +510,16 @@ namespace Fendetec.Application
                         {
                             getsapcondition(str_column, str_operator, str_condext, str_customext, int_type, "", "", out str_returncond);
                         }
-                        str_return += str_returncond;
+                        if (str_returncond != "")
+                        {
+                            if (str_return != "")
+                            {
+                                // The first condition's option is never used. Each later option goes
+                                // before that condition's text, for example A EQ '1' OR B GT '2'.
+                                str_return = str_return + " " + str_option + " ";
+                            }
+                            str_return += str_returncond;
+                        }
                     }
                 }
                 
