@@ -421,9 +421,12 @@ namespace Fendetec.Application
                     System.Data.DataColumn obj_dataco = new System.Data.DataColumn();
                     str_grcolumn = str_datacolumn + "_FC";
                     obj_dataco.ColumnName = str_grcolumn;
-                    // The table must not already hold a column with this name, because
+                    // A column with this name that is already in the table is reused, because
                     // DataColumnCollection.Add throws on a duplicate.
-                    obj_reportds.Tables[0].Columns.Add(obj_dataco);
+                    if (!obj_reportds.Tables[0].Columns.Contains(str_grcolumn))
+                    {
+                        obj_reportds.Tables[0].Columns.Add(obj_dataco);
+                    }
                     obj_dataco.Dispose();
                     obj_dataco = null;
                     str_dataformat = str_grpdtby;
@@ -557,6 +560,11 @@ namespace Fendetec.Application
                         str_value = xmlwriter;
                         getseriesvalue(str_groupdateby, str_value, str_groupcolumnname, ref obj_xmlelement, int_xdt, out str_seriesvalue, out str_xfromdate, out str_xtodate);
                     }
+                    else
+                    {
+                        getseriesvalue(str_groupdateby, str_value, str_groupcolumnname, ref obj_xmlelement, int_xdt, out str_seriesvalue, out str_xfromdate, out str_xtodate);
+                        str_value = str_seriesvalue;
+                    }
                     str_categoryxml = str_categoryxml + "<category label='" + Util.glbfunctions.encodexml(str_value) + "' x='" + Util.glbfunctions.encodexml(str_seriesvalue) + "' showverticalline='1'/>";
                     int_xdtby = int_xdtby + 100;
                 }
@@ -614,20 +622,19 @@ namespace Fendetec.Application
                         {
                             string str_aggformatvalue="0";
                             string str_value = obj_category[0].ToString();
-                            // The grouping also keys on the aggregate column's own value, so one
-                            // category and series pair can match several result rows. Only the
-                            // first row found is plotted.
+                            // The grouping keys on the category and series values only, so one
+                            // category and series pair matches at most one result row.
                             System.Data.DataRow[] arr_row = obj_resulttable.Select("GroupCol1='" + Util.glbfunctions.encodexml(str_value) + "' and GroupCol2 ='" + Util.glbfunctions.encodexml(str_groupdatedt) + "'");
                             if (arr_row.Length > 0)
                             {
                                 str_aggformatvalue = arr_row[0]["AggCol"].ToString();
                             }
                             arr_row = null;
-                            int int_aggvalue = 0; ;
-                            // int.TryParse takes whole numbers only, so an aggregate such as
-                            // "12.5" counts as 0. A pair with no result row keeps the "0" default.
-                            // With the check below, only whole values above zero become points.
-                            if (!int.TryParse(str_aggformatvalue, out int_aggvalue))
+                            decimal int_aggvalue = 0; ;
+                            // decimal.TryParse also takes fractional aggregates such as "12.5". A
+                            // pair with no result row keeps the "0" default. With the check below,
+                            // only values above zero become points.
+                            if (!decimal.TryParse(str_aggformatvalue, out int_aggvalue))
                             {
                                 int_aggvalue = 0;
                             }
@@ -638,18 +645,18 @@ namespace Fendetec.Application
                                 if (bool_isdrilldown)
                                 {
                                     string str_destination = "<Destination Reportid=\"" + str_targettreportid + "\" Otype=\"" + str_subreporttype + "\">";
+                                    str_destination = str_destination + "<" + arr_datacolumnsname[0] + ">" + Util.glbfunctions.encodexml(str_value) + "</" + arr_datacolumnsname[0] + ">";
                                     if (int_seriesdt == 4)
                                     {
-                                        // When the series parameter's datatype is 4, the first
+                                        // When the series parameter's datatype is 4, the series
                                         // element holds a dtfrom and dtto range in place of a
                                         // single value. The _FC suffix is stripped so the tag
                                         // names the source parameter and not the derived column.
-                                        str_destination = str_destination + "<" + arr_datacolumnsname[0].Replace("_FC", "") + " dtfrom=\"" + Util.glbfunctions.encodexml(str_seriesf) + "\"  dtto=\"" + Util.glbfunctions.encodexml(str_seriest) + "\" ></" + arr_datacolumnsname[0].Replace("_FC", "") + ">";
+                                        str_destination = str_destination + "<" + arr_datacolumnsname[1].Replace("_FC", "") + " dtfrom=\"" + Util.glbfunctions.encodexml(str_seriesf) + "\"  dtto=\"" + Util.glbfunctions.encodexml(str_seriest) + "\" ></" + arr_datacolumnsname[1].Replace("_FC", "") + ">";
                                     }
                                     else
                                     {
-                                        str_destination = str_destination + "<" + arr_datacolumnsname[0] + ">" + Util.glbfunctions.encodexml(str_value) + "</" + arr_datacolumnsname[0] + ">"; }
-                                    str_destination = str_destination + "<" + arr_datacolumnsname[1] + ">" + Util.glbfunctions.encodexml(str_groupdatedt) + "</" + arr_datacolumnsname[1] + ">";
+                                        str_destination = str_destination + "<" + arr_datacolumnsname[1] + ">" + Util.glbfunctions.encodexml(str_groupdatedt) + "</" + arr_datacolumnsname[1] + ">"; }
                                     str_destination = str_destination + "<" + str_aggcolumnname + ">" + Util.glbfunctions.encodexml(str_aggformatvalue) + "</" + str_aggcolumnname + ">";
                                     str_destination += "</Destination>";
                                     // The whole Destination is XML-encoded because it sits inside
@@ -708,10 +715,10 @@ namespace Fendetec.Application
             try
             {
                 // Sum, Average, Largest and Smallest read the column with Field<decimal>, which
-                // needs a decimal column. A string column is first copied to a decimal custom_
-                // column, and that name replaces str_aggcolumnname in the grouping below. Count
-                // works on any type. A method name other than the five below leaves obj_dt null.
-                if (obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() == "string")
+                // needs a decimal column. A column of any other type is first copied to a decimal
+                // custom_ column, and that name replaces str_aggcolumnname in the grouping below.
+                // Count works on any type. A method name other than the five below leaves obj_dt null.
+                if (obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() != "decimal")
                 {
                     columnconversion(ref obj_reportds, str_aggcolumnname, out str_aggcolumnname);
                 }
@@ -723,13 +730,12 @@ namespace Fendetec.Application
                                        {
                                            F1 = Order.Field<object>(arr_datacolumnsname[0].ToString()),
                                            F2 = Order.Field<object>(arr_datacolumnsname[1].ToString()),
-                                           F3 = Order.Field<object>(str_aggcolumnname),
                                        } into OrderGroup
                                        select new
                                        {
                                            F1 = OrderGroup.Key.F1,
                                            F2 = OrderGroup.Key.F2,
-                                           F3 = OrderGroup.Key.F3,
+                                           F3 = OrderGroup.First().Field<object>(str_aggcolumnname),
                                            count = OrderGroup.Count()
                                        };
 
@@ -737,21 +743,20 @@ namespace Fendetec.Application
                 }
                 else if (str_aggmethod == "Sum")
                 {
-                    // F3 is part of the key, so every row in a group has the same aggregate value,
-                    // and the sum is that value times the row count. Three rows with equal x,
-                    // series and amount 5 give one row with 15.
+                    // The key is the x and series values only, so all rows that share them form one
+                    // group. Three rows with equal x and series and amounts 5, 5 and 7 give one
+                    // row with 17.
                     var aggdatasum = from Order in obj_reportds.Tables[0].AsEnumerable()
                                      group Order by new
                                      {
                                          F1 = Order.Field<object>(arr_datacolumnsname[0].ToString()),
                                          F2 = Order.Field<object>(arr_datacolumnsname[1].ToString()),
-                                         F3 = Order.Field<object>(str_aggcolumnname)
                                      } into OrderGroup
                                      select new
                                      {
                                          F1 = OrderGroup.Key.F1,
                                          F2 = OrderGroup.Key.F2,
-                                         F3 = OrderGroup.Key.F3,
+                                         F3 = OrderGroup.First().Field<object>(str_aggcolumnname),
                                          count = OrderGroup.Sum(LE => LE.Field<decimal>(str_aggcolumnname))
                                      };
                     obj_dt = aggdatasum.ToDataTable("Multi");
@@ -763,13 +768,12 @@ namespace Fendetec.Application
                                      {
                                          F1 = Order.Field<object>(arr_datacolumnsname[0].ToString()),
                                          F2 = Order.Field<object>(arr_datacolumnsname[1].ToString()),
-                                         F3 = Order.Field<object>(str_aggcolumnname)
                                      } into OrderGroup
                                      select new
                                      {
                                          F1 = OrderGroup.Key.F1,
                                          F2 = OrderGroup.Key.F2,
-                                         F3 = OrderGroup.Key.F3,
+                                         F3 = OrderGroup.First().Field<object>(str_aggcolumnname),
                                          count = OrderGroup.Average(LE => LE.Field<decimal>(str_aggcolumnname))
                                      };
                     obj_dt = aggdataavg.ToDataTable("Multi");
@@ -781,13 +785,12 @@ namespace Fendetec.Application
                                               {
                                                   F1 = Order.Field<object>(arr_datacolumnsname[0].ToString()),
                                                   F2 = Order.Field<object>(arr_datacolumnsname[1].ToString()),
-                                                  F3 = Order.Field<object>(str_aggcolumnname)
                                               } into OrderGroup
                                               select new
                                               {
                                                   F1 = OrderGroup.Key.F1,
                                                   F2 = OrderGroup.Key.F2,
-                                                  F3 = OrderGroup.Key.F3,
+                                                  F3 = OrderGroup.First().Field<object>(str_aggcolumnname),
                                                   count = OrderGroup.Max(LE => LE.Field<decimal>(str_aggcolumnname))
                                               };
                     obj_dt = aggdatalargestvalue.ToDataTable("Multi");
@@ -799,13 +802,12 @@ namespace Fendetec.Application
                                           {
                                               F1 = Order.Field<object>(arr_datacolumnsname[0].ToString()),
                                               F2 = Order.Field<object>(arr_datacolumnsname[1].ToString()),
-                                              F3 = Order.Field<object>(str_aggcolumnname)
                                           } into OrderGroup
                                           select new
                                           {
                                               F1 = OrderGroup.Key.F1,
                                               F2 = OrderGroup.Key.F2,
-                                              F3 = OrderGroup.Key.F3,
+                                              F3 = OrderGroup.First().Field<object>(str_aggcolumnname),
                                               count = OrderGroup.Min(LE => LE.Field<decimal>(str_aggcolumnname))
                                           };
                     obj_dt = aggdatasmallest.ToDataTable("Multi");
