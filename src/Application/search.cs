@@ -1072,11 +1072,11 @@ namespace Fendetec.Application{
 
                     if (int_isgroupby == 1)
                     {
-                        updatesearchsql(str_searchsql, str_innercolumnholder, str_groupby, str_columnordersql, int_isgroupby, str_having);
+                        updatesearchsql(str_searchsql, str_innercolumnholder, str_outercolumnholder, keyfield, enablerownumber, str_columnordersql);
                     }
                     else
                     {
-                        updatesearchsql(str_viewsql, str_innercolumnholder, str_groupby, str_columnordersql, int_isgroupby, str_having);
+                        updatesearchsql(str_viewsql, str_innercolumnholder, str_outercolumnholder, keyfield, enablerownumber, str_columnordersql);
                     }
                 }
                 catch (Exception e)
@@ -1487,7 +1487,11 @@ namespace Fendetec.Application{
                     xmlutil.getattribute(null, obj_node, "columnholder", out str_columnholder);
                     xmlutil.getattribute(null, obj_node, "outercolumnholder", out str_outercolumnholder);
                     xmlutil.getattribute(null, obj_node, "key_field", out str_key_field);
-                    xmlutil.getattribute(null, obj_node, "enablepaging", out str_enablerownumber);
+                    xmlutil.getattribute(null, obj_node, "enablerownumber", out str_enablerownumber);
+                    if (string.IsNullOrEmpty(str_enablerownumber))
+                    {
+                        xmlutil.getattribute(null, obj_node, "enablepaging", out str_enablerownumber);
+                    }
                     xmlutil.getattribute(null, obj_node, "enableduplicate", out str_enableduplicate);
            
                     xmlutil.getattribute(null, obj_node, "accesstype", out str_accesstype);
@@ -1882,7 +1886,14 @@ namespace Fendetec.Application{
             string str_sql = "";
             int int_result = -1;
             try { 
-                str_sql= "delete from " + obj_db.configdb + "portal_sys_search_param " + obj_db.rowlock + " where search_id='" +id+ "' and parameter_id in (select parameter_id from " + obj_db.configdb + "portal_sys_search_param " + obj_db.nolock + " where search_id='" + id + "' and parameter_id not in(" + sqlinlist(str_selcommaparam) + "))";
+                if (string.IsNullOrEmpty(str_selcommaparam))
+                {
+                    str_sql = "delete from " + obj_db.configdb + "portal_sys_search_param " + obj_db.rowlock + " where search_id='" + id + "'";
+                }
+                else
+                {
+                    str_sql= "delete from " + obj_db.configdb + "portal_sys_search_param " + obj_db.rowlock + " where search_id='" +id+ "' and parameter_id in (select parameter_id from " + obj_db.configdb + "portal_sys_search_param " + obj_db.nolock + " where search_id='" + id + "' and parameter_id not in(" + sqlinlist(str_selcommaparam) + "))";
+                }
                 int_result = obj_db.Execute(str_sql);
             }
              catch (Exception e) {
