@@ -444,7 +444,10 @@ namespace Fendetec.Application
                     str_ordersql = str_ordersql.Replace("\"", "[");
                     DataSet new_obj_dataset;
                     int_opstatus = execproceduredataset(str_procedurequery, out new_obj_dataset, out str_msg);
-                    applyfilter(new_obj_dataset, str_wheresql, str_ordersql, out obj_dataset);
+                    if (applyfilter(new_obj_dataset, str_wheresql, str_ordersql, out obj_dataset) != 0)
+                    {
+                        int_opstatus = -1;
+                    }
                     if (new_obj_dataset != null)
                     {
                         new_obj_dataset.Dispose();
@@ -899,7 +902,7 @@ namespace Fendetec.Application
                     }
                     else
                     {
-                        int_op = getpagingdataset(strQuery, int_start, int_pagesize, out obj_dataset, out str_msg);
+                        int_op = getpagingdataset(strQuery, int_start, int_start + int_pagesize, out obj_dataset, out str_msg);
                         bool_paged = true;
                     }
                 }
