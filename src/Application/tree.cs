@@ -607,7 +607,7 @@ namespace Fendetec.Application
         {
             str_xml = "";
             int int_retval = 0;
-                str_xml = "<Tree id=\"" + id + "\" name=\"" + name + "\" createdby=\"" + createdby + "\" created_date=\"" + createddate + "\" homepageoid =\"" + homepageoid + "\" homepageotype =\"" + homepageotype + "\" accesstype =\"" + accesstype.ToString() + "\">";
+                str_xml = "<Tree id=\"" + glbfunctions.encodexml(id) + "\" name=\"" + glbfunctions.encodexml(name) + "\" createdby=\"" + glbfunctions.encodexml(createdby) + "\" created_date=\"" + glbfunctions.encodexml(createddate) + "\" homepageoid =\"" + glbfunctions.encodexml(homepageoid) + "\" homepageotype =\"" + glbfunctions.encodexml(homepageotype) + "\" accesstype =\"" + glbfunctions.encodexml(accesstype.ToString()) + "\">";
                 str_xml = str_xml + "</Tree>";
             return (int_retval);
         }
@@ -637,11 +637,12 @@ namespace Fendetec.Application
                 XmlNode obj_node = objXMLDoc.SelectSingleNode("//Object");
                 xmlutil.getattribute(null, obj_node, "id", out str_xmltreeid);
                 xmlutil.getattribute(null, obj_node, "versionid", out str_versionid);
-                // homepageoid, homepageotype and accesstype are read from the Object element. Each
+                // homepageoid, homepageotype and accesstype are read from the Tree element. Each
                 // is empty when that attribute is absent.
-                xmlutil.getattribute(null, obj_node, "homepageoid", out str_homepageoid);
-                xmlutil.getattribute(null, obj_node, "homepageotype", out str_homepageotype);
-                xmlutil.getattribute(null, obj_node, "accesstype", out str_accesstype);
+                XmlNode obj_treenode = objXMLDoc.SelectSingleNode("//Object/Tree") ?? obj_node;
+                xmlutil.getattribute(null, obj_treenode, "homepageoid", out str_homepageoid);
+                xmlutil.getattribute(null, obj_treenode, "homepageotype", out str_homepageotype);
+                xmlutil.getattribute(null, obj_treenode, "accesstype", out str_accesstype);
                 // A missing or non-numeric accesstype, or 0, is stored as 1.
                 if (!int.TryParse(str_accesstype, out int_accesstype))
                 { 
