@@ -1041,7 +1041,7 @@ namespace Fendetec.Application
       {
         // Example: <Label id="a" parent_labelid="p" lid="2" rid="3" level="1" text="Sales"
         // ><Labelitems>...</Labelitems></Label>.
-        str_xml = "<Label id=\"" + glbfunctions.encodexml(this.id) + "\" parent_labelid=\"" + this.parentid + "\" lid=\"" + this.lid + "\" rid=\"" + this.rid + "\" level=\"" + this.level + "\" text=\"" + this.text + "\" >";
+        str_xml = "<Label id=\"" + glbfunctions.encodexml(this.id) + "\" parent_labelid=\"" + glbfunctions.encodexml(this.parentid) + "\" lid=\"" + this.lid + "\" rid=\"" + this.rid + "\" level=\"" + this.level + "\" text=\"" + glbfunctions.encodexml(this.text) + "\" >";
         int_retval = getitemsxml(out str_xml_children);
         if (int_retval != 0)
         {
