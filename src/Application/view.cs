@@ -770,7 +770,10 @@ namespace Fendetec.Application
                     return 205;
                 }
                 int_retVal = deleteview();
-                int_retVal=raisevent("21E0085");                
+                if (int_retVal != 0)
+                {
+                    return int_retVal;
+                }
             }
             catch (Exception ex)
             {
@@ -2591,7 +2594,7 @@ namespace Fendetec.Application
                             int_searchable = 0;
                         else
                             int_searchable = Convert.ToInt32(str_searchable);
-                        int_retVal = this.add_viewcondition(str_paramid, str_condtype, str_condtext, str_andor, Convert.ToInt32(str_order), str_condextend, Convert.ToInt32(str_isdefault), str_condsql, Convert.ToInt32(str_condtype1) , int_searchable);
+                        int_retVal = this.add_viewcondition(str_paramid, str_condtype, str_condtext, str_condextend, Convert.ToInt32(str_order), str_andor, Convert.ToInt32(str_isdefault), str_condsql, Convert.ToInt32(str_condtype1) , int_searchable);
                     }
                 }
                 obj_nodelist = null;
