@@ -191,13 +191,15 @@ namespace Fendetec.Artwork
         }
 
         /// <summary>
-        /// Sets the display, mandatory and unique lists to null, not empty. Later calls on those
-        /// types throw inside their try blocks and return false. The hidden list is left as it is.
+        /// Empties all four lists: display, mandatory, unique and hidden.
         /// </summary>
         public bool ClearAll()
         {
 
-            DisplayFields = MandatoryFields = UniqueFields = null;
+            DisplayFields.Clear();
+            MandatoryFields.Clear();
+            UniqueFields.Clear();
+            HiddenFields.Clear();
             return true;
         }
 
