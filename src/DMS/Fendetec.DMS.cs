@@ -754,7 +754,7 @@ namespace Fendetec.DMS
     }
     /// <summary>
     /// The name must be unused within the repository. Nothing is written unless the count parses as
-    /// exactly 0. When a match exists, the result is whatever GetSingleValue returned.
+    /// exactly 0. When a match exists, the result is 209031.
     /// </summary>
     public int add(string str_accessid, string str_accessname, string str_repositoryid, string str_contenttypeid, string str_documentid, string str_documenttype, string str_usertype, string str_defaultfolder, string[] arr_sysfolders, string str_defaultviewer, string[] arr_sysviewers)
     {
@@ -767,6 +767,8 @@ namespace Fendetec.DMS
       {
         str_sql = "Select Count(*) from " + obj_db.datadb + "kb_file_access " + obj_db.nolock + " Where access_name='" + str_accessname.Replace("'", "''") + "' and repository_id='" + str_repositoryid.Replace("'", "''") + "'";
         int_retval = obj_db.GetSingleValue(str_sql, 0, out str_tmp1);
+        if (int.TryParse(str_tmp1, out int_tmp1) && (int_tmp1 > 0))
+          return 209031;
 
         if (int.TryParse(str_tmp1, out int_tmp1) && (int_tmp1 == 0))
         {
