@@ -261,6 +261,8 @@ namespace Fendetec.DMS
 				obj_db.begintran();
 			}
 			
+			try
+			{
 			if (str_eventid == "2E0630")
 			{
 				int_retval = obj_file.commitnewdocument(str_packageid,int_statusid,str_statustext);
@@ -298,9 +300,21 @@ namespace Fendetec.DMS
 					obj_db.rollbacktran();
 				}
 			}
-			obj_file.Dispose();
-			obj_file = null;
-			obj_repo.Dispose();
+			}
+			catch
+			{
+				if(bool_tranflag)
+				{
+					obj_db.rollbacktran();
+				}
+				throw;
+			}
+			finally
+			{
+				obj_file.Dispose();
+				obj_file = null;
+				obj_repo.Dispose();
+			}
 
 			return int_retval;
 		}
@@ -332,6 +346,7 @@ namespace Fendetec.DMS
 			catch(Exception e)
 			{
 				obj_db.logerror(e, "Fendetec.Messaging.msglistener.invoke", "");
+				int_retval = (int)Errors.ecode.eError;
 			}
 			
 			return (int_retval);
