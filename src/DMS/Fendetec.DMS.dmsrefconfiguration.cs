@@ -233,8 +233,9 @@ namespace Fendetec.DMS
 				str_configid = glbfunctions.getuniquenumber(this.obj_user.user_kid);
 				str_sql = "Insert into " + obj_db.configdb + "kb_config " + obj_db.rowlock + " (configid,version,majorversionno,minorversionno,draft,checkedout,versionhistory) Values ('" + str_configid + "'," + int_version + "," + int_majorverno + "," + int_minorverno + "," + int_draft + "," + int_chkout + "," + int_verhistory + ")";
 				int_retval = obj_db.Execute(str_sql);
-				// The link is written after the kb_config row with the same configid. The value
-				// returned is that of the link step.
+				if (int_retval != (int)Errors.ecode.eOK){return (int_retval);}
+				// The link is written after the kb_config row with the same configid. Once the
+				// insert succeeds, the value returned is that of the link step.
 				int_retval = torefconfig(str_repositoryid,str_configid,str_objectid,str_objecttype,int_inherit);
 			}
 			catch (Exception e)
@@ -253,6 +254,7 @@ namespace Fendetec.DMS
 			{
 				str_sql = "Update " + obj_db.configdb + "kb_config " + obj_db.rowlock + " set version = " + int_version + ",majorversionno = " + int_majorverno + ",minorversionno = " + int_minorverno + ",draft = " + int_draft + ",checkedout = " + int_chkout + ",versionhistory = " + int_verhistory + " Where configid = '" + this.configid + "'";
 				int_retval = obj_db.Execute(str_sql);
+				if (int_retval != (int)Errors.ecode.eOK){return (int_retval);}
 				int_retval = torefconfig(str_repositoryid,this.configid,str_objectid,str_objecttype,int_inherit);
 			}
 			catch (Exception e)
