@@ -245,13 +245,23 @@ namespace Fendetec.DMS
                 {
                     foreach (metadataobject obj_metaobj in obj_collection)
                     {
+                        // An item with no saved data has nothing to trash and gives -1; only an
+                        // item with data can fail.
+                        bool bool_hasdata = (obj_metaobj.itemtype == "2002" && obj_metaobj.masterid != "") || (obj_metaobj.itemtype == "2010" && obj_metaobj.versionid != "");
                         int_errorcode = obj_metaobj.trash();
                         obj_metaobj.Dispose();
+                        if (int_errorcode != 0 && bool_hasdata)
+                        {
+                            return int_errorcode;
+                        }
                     }
                     str_sql = "delete from " + obj_db.datadb + "kb_contentdatalink " + obj_db.rowlock + " where repository_id='" + sqlsafe(str_repositoryid) + "' and item_id='" + sqlsafe(str_objectid) + "' and item_type='" + sqlsafe(str_objecttype) + "'";
                     int_errorcode = obj_db.Execute(str_sql);
                 }
-                int_errorcode = 0;
+                else
+                {
+                    int_errorcode = 0;
+                }
                 obj_collection = null;
 
             }
@@ -272,8 +282,14 @@ namespace Fendetec.DMS
                 {
                     foreach (metadataobject mdo in obj_collection)
                     {
+                        // As in trash, an item with no saved form data has nothing to restore.
+                        bool bool_hasdata = (mdo.itemtype == "2002" && mdo.masterid != "");
                         int_errorcode = mdo.restore();
                         mdo.Dispose();
+                        if (int_errorcode != 0 && bool_hasdata)
+                        {
+                            return int_errorcode;
+                        }
                     }
                 }
                 int_errorcode = 0;
@@ -299,6 +315,10 @@ namespace Fendetec.DMS
                     {
                         int_errorcode = mdo.delete();
                         mdo.Dispose();
+                        if (int_errorcode != 0)
+                        {
+                            return int_errorcode;
+                        }
                     }
                 }
                 obj_collection = null;
