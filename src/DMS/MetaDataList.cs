@@ -170,6 +170,7 @@ namespace Fendetec.DMS
             int int_errorcode = -1;
             try
             {
+                int_errorcode = 0;
                 if (obj_dataset != null)
                 {
                     if (obj_dataset.Tables[0].Rows.Count > 0)
@@ -223,7 +224,8 @@ namespace Fendetec.DMS
                             obj_metadata.objecttype = str_objecttype;
                             obj_metadata.contenttypeid = str_contenttypeid;
                             obj_metadata.load();
-                            int_errorcode = obj_metadata.trash();
+                            int int_trashcode = obj_metadata.trash();
+                            if (int_trashcode != 0) { int_errorcode = int_trashcode; }
                             obj_metadata.Dispose();
                         }
                     }
