@@ -93,6 +93,10 @@ namespace Fendetec.DMS.SqlStorage
             }
             set
             {
+                if (obj_associated != value)
+                {
+                    initialisation = false;
+                }
                 obj_associated = value;
             }
         }
