@@ -944,6 +944,7 @@ public class sqlcontent:IDisposable, IFileContent  {
         catch (Exception ex)
         {
             obj_db.logerror(ex, "Fendetec.DMS.SqlStorage.sqlcontent.copydatafilesystem", "");
+            retval = -1;
             if (fo != null)
             {
                 fo.Dispose();
@@ -988,6 +989,10 @@ public class sqlcontent:IDisposable, IFileContent  {
                     retvalue = fo.renamefile(this.filefullpath , str_newpath, true);
                     fo.Dispose();
                     fo = null;
+                    if (retvalue != 0)
+                    {
+                        return retvalue;
+                    }
                 }
 
 
