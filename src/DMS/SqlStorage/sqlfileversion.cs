@@ -934,8 +934,8 @@ namespace Fendetec.DMS.SqlStorage
                     {
                         return ret;
                     }
+                    obj_content.Dispose();
                 }
-                obj_content.Dispose();
                 obj_content = null;
             }
             catch (Exception ex)
@@ -1008,10 +1008,15 @@ namespace Fendetec.DMS.SqlStorage
                     {
                         return ret;
                     }
+                    return ret;
                 }
                 else if (int_vstatus == 3)
                 {
                     str_sql = "Update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set status = " + int_vstatus + ",checkedincomment=N'" + str_comment.Replace("'", "''") + "',checkin_indate = getdate() where versionid = '" + sqlliteral(id) + "'";
+                }
+                else
+                {
+                    return ret;
                 }
                 ret = obj_db.Execute(str_sql);
                 if (ret != 0)
@@ -1038,7 +1043,10 @@ namespace Fendetec.DMS.SqlStorage
                 str_extension = Fendetec.Util.glbfunctions.getFileExtension(str_versionfilename);
                 // Lowercases the extension part of the name. For example, "Report.PDF" becomes
                 // "Report.pdf".
-                str_versionfilename = str_versionfilename.Replace(str_extension, str_extension.ToLower());
+                if (!string.IsNullOrEmpty(str_extension) && str_versionfilename.EndsWith(str_extension, StringComparison.Ordinal))
+                {
+                    str_versionfilename = str_versionfilename.Substring(0, str_versionfilename.Length - str_extension.Length) + str_extension.ToLower();
+                }
                 str_sql = "Update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set versiontitle=N'" + str_versionfilename.Replace("'", "''") + "' where versionid = '" + sqlliteral(id) + "'";
                 ret = obj_db.Execute(str_sql);
             }
@@ -1451,7 +1459,7 @@ namespace Fendetec.DMS.SqlStorage
             string str_sql = "";
             try
             {
-                str_sql = "Update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set dataxml = '" + str_dataxml.Replace("'", "''") + "' where fileid = '" + sqlliteral(this.id) + "'";
+                str_sql = "Update " + obj_db.datadb + "kb_version " + obj_db.rowlock + " set dataxml = '" + str_dataxml.Replace("'", "''") + "' where versionid = '" + sqlliteral(this.id) + "'";
                 ret = obj_db.Execute(str_sql);
             }
             catch (Exception e)
@@ -1643,7 +1651,13 @@ namespace Fendetec.DMS.SqlStorage
             // not as stored thumbnail bytes.
             if (obj_thumbnail.renderoriginal == 1)
             {
-                push_content = this.nativecontent.content;
+                using (sqlcontent obj_native = this.nativecontent)
+                {
+                    if (obj_native != null)
+                    {
+                        push_content = obj_native.content;
+                    }
+                }
             }
             else
             {
