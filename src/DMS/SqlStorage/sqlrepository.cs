@@ -2607,7 +2607,7 @@ namespace Fendetec.DMS.SqlStorage
                     // repository's content types (object type 2001) as box references (object type
                     // 2024). Types a box already has are skipped, so running it again adds only
                     // the missing ones.
-                    str_sql = "insert into " + obj_db.datadb + "kb_ref_contenttype " + obj_db.rowlock + " select content_typeid,box_id as object_id,'2024' as 'object_type','" + obj_user.user_kid + "',getdate()," + obj_db.tenantid +
+                    str_sql = "insert into " + obj_db.datadb + "kb_ref_contenttype " + obj_db.rowlock + " select content_typeid,box_id as object_id,'2024' as 'object_type','" + obj_user.user_kid + "',getdate(),'" + obj_db.tenantid + "'" +
                             " from " + obj_db.datadb + "kb_box kb_box " + obj_db.nolock +
                             "  inner join " + obj_db.configdb + "kb_rep_contenttype kb_rep_contenttype " + obj_db.nolock +
                             " on kb_box.repository_id='" + id + "' and kb_box.tenant_id='" + obj_db.tenantid + "' and kb_rep_contenttype.object_id='" + id + "'  and object_typeid='2001' and content_typeid not in (select content_typeid from " + obj_db.datadb + "kb_ref_contenttype kb_ref_contenttype " + obj_db.nolock + " where object_id=kb_box.box_id and object_typeid='2024')";
