@@ -240,7 +240,7 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     if (str_search == "")
                     {
-                        str_query = str_query + " and kb_repository.repository_id = '" + str_repositoryid.Replace("'", "''") + "'";
+                        str_query = str_query + " where kb_repository.repository_id = '" + str_repositoryid.Replace("'", "''") + "'";
 
                     }
                     else
