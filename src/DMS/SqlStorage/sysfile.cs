@@ -736,6 +736,10 @@ namespace Fendetec.DMS.SqlStorage
                     obj_fileoperation.trashfile(str_path, false);
                     int_queryStatus = obj_fileoperation.updatefile(str_path, ref byt_content);
                     obj_fileoperation.Dispose();
+                    if (int_queryStatus != 0)
+                    {
+                        return int_queryStatus;
+                    }
 
                     //insert a row into the sysfiles table if missing
                     int_queryStatus = checkhiddennotexist(str_objectid, str_objecttype, str_extension, "NULL");
@@ -1179,7 +1183,7 @@ namespace Fendetec.DMS.SqlStorage
             return int_queryStatus;
         }
         /// <summary>
-        /// Reads the bytes from filefullpath and Base64-encodes them, so bytes 1, 2, 3 become
+        /// Reads the stored bytes for the storage type and Base64-encodes them, so bytes 1, 2, 3 become
         /// "AQID". Any read failure is logged and gives -1.
         /// </summary>
         private int getcontentxml(out string str_contentxml)
@@ -1188,7 +1192,7 @@ namespace Fendetec.DMS.SqlStorage
             int int_queryStatus = 0;
             try
             {
-                byte[] byt_content = getfilesystemcontent();
+                byte[] byt_content = content;
                 string str_content = Convert.ToBase64String(byt_content, 0, byt_content.Length);
                 str_contentxml = "<Content content=\"" + glbfunctions.encodexml(str_content) +
                 "\" filename=\"" + glbfunctions.encodexml(filename) +
