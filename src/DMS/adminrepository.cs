@@ -737,6 +737,7 @@ namespace Fendetec.DMS
                             str_renditionxml = str_renditionxml
                                 + "<Fileaccess accessid=\"" + glbfunctions.encodexml(o.accessid) + "\" accessname=\"" + glbfunctions.encodexml(o.accessname) + "\" repositoryid=\"" + glbfunctions.encodexml(o.repositoryid) + "\" contenttypeid=\"" + glbfunctions.encodexml(o.contenttypeid) + "\" documentid=\"" + glbfunctions.encodexml(o.documentid) + "\" documenttype=\"" + glbfunctions.encodexml(o.documenttype) + "\" usertype=\"" + glbfunctions.encodexml(o.usertype) + "\" defaultfolder=\"" + glbfunctions.encodexml(o.defaultfolder) + "\" >";
 
+                            str_accessmapxml = "";
                             int_retval = o.getaccessmap(out obj_ds);
                             if (obj_ds != null)
                             {
@@ -1505,9 +1506,8 @@ namespace Fendetec.DMS
                     sqlrepository obj_repository = new sqlrepository();
                     obj_repository.db = obj_db;
                     obj_repository.loggedinuser = obj_user;
-                    // This uses the value last assigned through the id setter, not the id of the
-                    // loaded row.
-                    obj_repository.load(this.str_repositoryid);
+                    // This uses the id of the loaded row.
+                    obj_repository.load(this.id);
 
                     int_retval = obj_repository.adddefaultbox(this.name,this.storagepath, this.storagelocation, out obj_box);
                     obj_repository.Dispose();
@@ -1643,6 +1643,8 @@ namespace Fendetec.DMS
                     }
 
                 
+                if (int_retval != 0 || int_boxcount > 1 || int_foldercount > 1 || int_filecount != 0)
+                    return int_retval != 0 ? int_retval : -1;
                 // The row in obj_dataset is still held in memory after the delete, which is why
                 // raisevent can still build the event body here.
                 int_retval = raisevent("2E0005");
