@@ -160,6 +160,7 @@ namespace Fendetec.DMS
                 if (li != "")
                 {
                     int_rslt = addcontenttype(li, str_objectid, str_objecttype, obj_user.user_kid.ToString());
+                    if (int_rslt != 0) { return int_rslt; }
                     int_count++;
                     if (str_ids != "") { str_ids += ","; }
                     str_ids = str_ids + "'" + sqlvalue(li) + "'";
@@ -201,6 +202,7 @@ namespace Fendetec.DMS
                 if(li!="")
                 {
                     int_rslt = addcontenttype(li, str_objectid, str_objecttype, obj_user.user_kid.ToString());
+                    if (int_rslt != 0) { return int_rslt; }
                     int_count++;
                     if(str_ids!=""){str_ids+=",";}
                     str_ids =str_ids + "'" + sqlvalue(li) + "'";
@@ -339,7 +341,7 @@ namespace Fendetec.DMS
 
         public int import(string str_xml, string str_objectid, string str_objecttype)
         {
-            int				int_rslt=-1; string			str_item="";
+            int				int_rslt=0; string			str_item="";
 
 			try
 			{
