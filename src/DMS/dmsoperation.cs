@@ -120,6 +120,7 @@ namespace Fendetec.DMS
             catch (Exception ex)
             {
                 errorlogger.logerror(ex);
+                int_rslt = -1;
             }
 
             return int_rslt;
