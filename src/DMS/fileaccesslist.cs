@@ -186,7 +186,7 @@ namespace Fendetec.DMS
                 // Null and empty search text both skip the name filter.
                 if (str_search != "" && str_search!=null)
                 {
-                    str_sql = str_sql + " and access_name like N'%" + str_search.Replace("'", "''") + "'";
+                    str_sql = str_sql + " and access_name like N'%" + str_search.Replace("'", "''") + "%'";
                 }
                
                 i_result = obj_db.GetDataSet(str_sql, out obj_ds);
