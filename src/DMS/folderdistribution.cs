@@ -445,7 +445,7 @@ namespace Fendetec.DMS
                 str_sql_values += "";
 
                 //get the distribution list for the inherited ones
-                obj_db.GetDataSet("select distribution_id from " + obj_db.datadb + "kb_distribution kb_distribution " + obj_db.nolock + " where object_id='" + sqlquote(str_objectid) + "' and object_type='" + sqlquote(str_objecttype) + "' and inherit=1",
+                obj_db.GetDataSet("select distribution_id from " + obj_db.datadb + "kb_distribution kb_distribution " + obj_db.nolock + " where object_id='" + sqlquote(str_objectid) + "' and object_type='" + sqlquote(str_objecttype) + "' and inherit=1  and tenant_id='" + obj_db.tenantid + "'",
                 out dst_security_distribution);
                 if (dst_security_distribution.Tables[0].Rows.Count > 0)
                 {
@@ -455,7 +455,7 @@ namespace Fendetec.DMS
                         str_distributionid = glbfunctions.getuniquenumber(obj_user.user_kid);
 
                         str_parent_sql = str_sql_security + " select '" + sqlquote(str_distributionid) + "'," + str_sql_values + ",'" + obj_db.tenantid + "'" +
-                        " from " + obj_db.datadb + "kb_distribution_user kb_distribution_user " + obj_db.nolock + " where distribution_id='" + sqlquote(str_parent_distribution_id) + "'";
+                        " from " + obj_db.datadb + "kb_distribution_user kb_distribution_user " + obj_db.nolock + " where distribution_id='" + sqlquote(str_parent_distribution_id) + "' and tenant_id='" + obj_db.tenantid + "'";
                         obj_db.Execute(str_parent_sql);
                         if (str_distributionids != "")
                         {
