@@ -562,6 +562,8 @@ namespace Fendetec.DMS
                         if (struserid != "")
                         {
                             intreturn = addtempalerights(str);
+                            if(intreturn!=0)
+                                return(intreturn);
                         }
                     }//for loop
                 }// node>0
