@@ -156,7 +156,7 @@ namespace Fendetec.DMS {
 				str_viewerid=glbfunctions.getuniquenumber(obj_user.user_kid);
                 
 				/* insert a row in the kb_viewer */
-				str_sql="Insert into "+obj_db.defaultdb+"kb_viewer "+ obj_db.rowlock +" (viewer_name,viewer_id,viewer_url) Values ('"+str_viewername.Replace("'","''")+"'," +
+				str_sql="Insert into "+obj_db.defaultdb+"kb_viewer "+ obj_db.rowlock +" (viewer_name,viewer_id,viewer_url) Values (N'"+str_viewername.Replace("'","''")+"'," +
 				"'"+str_viewerid+"','"+str_viewerurl.Replace("'","''") +"')";
 				ret_val= obj_db.Execute(str_sql);	
 										
