@@ -177,7 +177,7 @@ namespace Fendetec.Forms{
 					int sec_action = 0;
 					// DBNull or non-numeric text parses to 0, so 0 means either nothing is loaded
 					// or the action is unreadable.
-					int.TryParse(obj_dataset.Tables[0].Rows[0][3].ToString(), out sec_action);
+					int.TryParse(obj_dataset.Tables[0].Rows[0]["sec_action"].ToString(), out sec_action);
 					return sec_action;
 				}
 				return 0;
@@ -192,9 +192,9 @@ namespace Fendetec.Forms{
 			get 
 			{	
 				// Position 7 is created_by only in the selectedcolumns order. Rows loaded by load
-				// or loadbytype have four columns, so this getter needs a row taken from the list
-				// query.
-				if (ifexists)
+				// or loadbytype have four columns, so this getter returns null unless the row was
+				// taken from the list query.
+				if (ifexists && obj_dataset.Tables[0].Columns.Count>7)
 					return obj_dataset.Tables[0].Rows[0][7].ToString();
 				return null;
 			}
@@ -236,6 +236,7 @@ namespace Fendetec.Forms{
                 str_sql = "insert into  " + obj_db.datadb + "form_data_secmaster " + obj_db.rowlock + " (security_id,security_name,form_version_id,created_by,created_date,sec_type,sec_action,tenant_id) " +
                           "values('" + (str_securityid ?? "").Replace("'", "''") + "','" + security_name.Replace("'", "''") + "','" + (form_versionid ?? "").Replace("'", "''") + "','" + cr_by.Replace("'", "''") + "' ,getdate()," + int_sectype + "," + int_secaction + ",'" + obj_db.tenantid + "')";
 				ret=obj_db.Execute(str_sql);
+				if (ret!=0) {return ret;}
 				
 				// The result is a fresh object reloaded by id, so it carries what the table holds
 				// rather than the arguments. It shares this object's db and user.
