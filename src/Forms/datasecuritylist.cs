@@ -80,7 +80,7 @@ namespace Fendetec.Forms{
 			// Rows come from the selectedcolumns query, so each item carries created_by at
 			// position 7 for creator and export.
 			getitemsbyitemid("",out obj_datasetitem);	
-			if (obj_datasetitem.Tables[0].Rows.Count>0)
+			if (obj_datasetitem!=null && obj_datasetitem.Tables[0].Rows.Count>0)
 			{
 				System.Data.DataRow obj_row;
 				datasecurity obj_item;
