@@ -141,7 +141,7 @@ namespace Fendetec.Forms
             {
                 str_sql = " select form_master.form_name,form_master.form_id,form_master.form_mode,form_master.form_version,coalesce(portal_tags.lang_" + obj_user.localeid + ",form_master.display_name) as 'display_name'," +
 					"form_version.version_no,form_version.version_id,form_version.form_xml,form_master.form_model,form_version.form_script,form_master.key_field,"+
-					"form_version.table_name from  " +obj_db.configdb + "form_version form_version " + obj_db.nolock + "  inner join " + obj_db.configdb + "form_master form_master " + obj_db.nolock + " on form_master.form_name= '" + str_name.Replace("'", "''") + "' and form_version.form_id=form_master.form_id and form_version.version_no=form_master.form_version "+
+					"form_version.table_name,form_master.connection_id,form_version.external_xml,form_master.table_name from  " +obj_db.configdb + "form_version form_version " + obj_db.nolock + "  inner join " + obj_db.configdb + "form_master form_master " + obj_db.nolock + " on form_master.form_name= '" + str_name.Replace("'", "''") + "' and form_version.form_id=form_master.form_id and form_version.version_no=form_master.form_version "+
 					" left outer join "+ obj_db.configdb + "portal_tags " + obj_db.dbalias + " portal_tags " + obj_db.nolock + " on portal_tags.object_id=form_master.form_id and portal_tags.tag_name='FORM_NAME'";
 
                 int_retval = obj_db.GetDataSet(str_sql, out obj_dataset);
@@ -167,7 +167,7 @@ namespace Fendetec.Forms
             {
 				str_sql=" select form_master.form_name,form_master.form_id,form_master.form_mode,form_master.form_version,coalesce(portal_tags.lang_" + obj_user.localeid + ",form_master.display_name) as 'display_name'," +
 					"form_version.version_no,form_version.version_id,form_version.form_xml,form_version.form_model,form_version.form_script,form_master.key_field,"+
-					"form_version.table_name  from  " + obj_db.configdb + "form_version form_version " + obj_db.nolock + "  inner join " + obj_db.configdb + "form_master form_master " + obj_db.nolock + " on form_version.form_id='" + sqltext(str_id) + "' and form_version.version_no="+int_versionno+"  and form_master.form_id = form_version.form_id "+
+					"form_version.table_name,form_master.connection_id,form_version.external_xml,form_master.table_name  from  " + obj_db.configdb + "form_version form_version " + obj_db.nolock + "  inner join " + obj_db.configdb + "form_master form_master " + obj_db.nolock + " on form_version.form_id='" + sqltext(str_id) + "' and form_version.version_no="+int_versionno+"  and form_master.form_id = form_version.form_id "+
 					" left outer join "+ obj_db.configdb + "portal_tags " + obj_db.dbalias + " portal_tags " + obj_db.nolock + " on portal_tags.object_id=form_master.form_id and portal_tags.tag_name='FORM_NAME'";
 
                 int_retval = obj_db.GetDataSet(str_sql, out obj_dataset);
@@ -452,6 +452,7 @@ namespace Fendetec.Forms
             catch (Exception err)
             {
                 obj_db.logerror(err, "Fendetec.Forms.formversion.addoredit", "");
+                int_retval = -1;
             }
             finally
             {
