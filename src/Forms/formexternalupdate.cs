@@ -86,6 +86,19 @@ namespace Fendetec.Forms
 		    {
 		     errorlogger.logerror(e);
 		    }
+			finally
+			{
+				if (obj_connection!=null)
+				{
+					obj_connection.Dispose();
+				}
+				obj_connection = null;
+				if(obj_provider!=null)
+				{
+					obj_provider.Dispose();
+				}
+				obj_provider = null;
+			}
 		}
 		int getexecprocedure(ref XmlDocument obj_dataxml, string str_tablename,string str_connectionid,ref DataSet obj_paramds,string str_externalxml,out string str_sql)
 		{
@@ -142,7 +155,11 @@ namespace Fendetec.Forms
 									    {
 										    str_updatequery +=",";
 									    }
-									    if (System.Convert.ToInt32(str_param_ddty)==datatype_nvarchar)
+									    if (str_actvalue==null)
+									    {
+										    str_updatequery += "NULL";
+									    }
+									    else if (System.Convert.ToInt32(str_param_ddty)==datatype_nvarchar)
 									    {
                                             str_updatequery += "N'" + str_actvalue.Replace("'", "''") + "'";
 									    }
@@ -150,6 +167,10 @@ namespace Fendetec.Forms
 									    {
                                             str_updatequery += "'" + str_actvalue.Replace("'", "''") + "'";
 									    }
+								    }
+								    else
+								    {
+									    break;
 								    }
 								}
 								obj_param=null;
