@@ -288,7 +288,7 @@ namespace Fendetec.Forms
                 {
                     if (obj_user.isadmin)
                     {
-                        SQLString = " select " + allobjectscolumn + " from " + this.db.configdb + "form_master form_master " + this.db.nolock + "  inner join " + this.db.configdb + "form_version form_version " + this.db.nolock + " on form_version.form_id = form_master.form_id  inner join " + this.db.sessiondb + "portal_user portal_user " + this.db.nolock + " on portal_user.user_kid = form_master.frm_creator  where form_version.version_id = '" + sqlsafe(str_objectid) + "'";
+                        SQLString = " select " + allobjectscolumn + " from " + this.db.configdb + "form_master form_master " + this.db.nolock + "  inner join " + this.db.configdb + "form_version form_version " + this.db.nolock + " on form_version.form_id = form_master.form_id  where form_version.version_id = '" + sqlsafe(str_objectid) + "'";
                     }
                     else
                     {
