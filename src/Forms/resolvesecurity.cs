@@ -465,7 +465,7 @@ namespace Fendetec.Forms
                     str_condcool = "";
                     // Joined rows can repeat when repeat tables have several rows, but only a
                     // count above zero is tested.
-                    str_generatedsql = "select count(*) from " + obj_db.datadb + str_b + " " + str_b + " " + obj_db.nolock + " inner join " + obj_db.datadb + "form_data_master " + str_parentaliasname + " " + obj_db.nolock + " on  " + str_parentaliasname + ".master_id='" + str_safemasterid + "' and " + str_parentaliasname + ".form_data_id=" + str_b + ".form_data_id " + str_condsql;
+                    str_generatedsql = "select count(*) from " + obj_db.datadb + str_b + " " + str_b + " " + obj_db.nolock + " inner join " + obj_db.datadb + "form_data_master " + str_parentaliasname + " " + obj_db.nolock + " on  " + str_parentaliasname + ".master_id='" + str_safemasterid + "' and " + str_parentaliasname + ".tenant_id='" + obj_db.tenantid + "' and " + str_parentaliasname + ".form_data_id=" + str_b + ".form_data_id " + str_condsql;
                     int_retval = getconditionsql(int_securitytype, out str_condcool);
                     if (int_retval != 0)
                     {
