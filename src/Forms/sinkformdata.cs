@@ -130,7 +130,7 @@ namespace Fendetec.Forms
 													return int_retval;
 												}			
 												str_sql="";
-												str_sql="update "+ obj_db.datadb+"form_data_version "+ obj_db.rowlock+" set model_xml='"+ xmldoc.OuterXml.Replace("'","''")+"' where master_id='"+ obj_dataset.Tables[0].Rows[c][0].ToString()+"'";
+												str_sql="update "+ obj_db.datadb+"form_data_version "+ obj_db.rowlock+" set model_xml='"+ xmldoc.OuterXml.Replace("'","''")+"' where master_id='"+ obj_dataset.Tables[0].Rows[c][0].ToString()+"' and version_no=(select current_versionno from "+ obj_db.datadb+"form_data_master where master_id='"+ obj_dataset.Tables[0].Rows[c][0].ToString()+"')";
 												int_retval=obj_db.Execute(str_sql);
 												if (int_retval!=0)
 												{
@@ -155,7 +155,7 @@ namespace Fendetec.Forms
 									return int_retval;
 								}			
 								str_sql="";
-								str_sql="update "+ obj_db.datadb+"form_data_version "+ obj_db.rowlock+" set model_xml='"+ str_modelxml.Replace("'","''")+"' where master_id='"+ obj_dataset.Tables[0].Rows[c][0].ToString()+"'";
+								str_sql="update "+ obj_db.datadb+"form_data_version "+ obj_db.rowlock+" set model_xml='"+ str_modelxml.Replace("'","''")+"' where master_id='"+ obj_dataset.Tables[0].Rows[c][0].ToString()+"' and version_no=(select current_versionno from "+ obj_db.datadb+"form_data_master where master_id='"+ obj_dataset.Tables[0].Rows[c][0].ToString()+"')";
 								int_retval=obj_db.Execute(str_sql);
 								if (int_retval!=0)
 								{
