@@ -66,6 +66,7 @@ namespace Fendetec.Forms
                                 if (int_actiontype == 2 || int_actiontype == 3)
                                 {
                                     int_operation = 2;
+                                    str_formdataid = errorstring;
                                     int_dberr = this.update(ref obj_formversion, ref objinstnode, str_formversionid, errorstring, false);
                                 }
                             }
@@ -265,6 +266,7 @@ namespace Fendetec.Forms
                                 str_format = obj_paramds.Tables[0].Rows[int_i][5].ToString();
                                 if (str_format == null) str_format = "";
                                 int_dberr = this.getelementvalue(rownode, str_elementname, int_elementdatatype, str_format, out str_elementvalue, out int_dontupdate);
+                                if (int_dberr != 0 && int_dberr != 172504) return int_dberr;
                                 if (int_dberr == 0 && int_dontupdate != 1)
                                 {
                                     bool_isoktoupdate = true;
@@ -914,6 +916,7 @@ namespace Fendetec.Forms
                 if (str_uniquesql != "" && str_uniquesql != null)
                 {
                     int_dberr = this.checkuniquevaluefromdb(str_formversionid, str_tablename, str_uniquesql, int_actiontype, str_formdataid, out int_datacount, out str_existingformdataid, out str_existingmasterid);
+                    if (int_dberr != 0) return int_dberr;
                     if (int_datacount > 0)
                         int_dberr = 172507;
                     else
