@@ -431,6 +431,7 @@ namespace Fendetec.Global
                 }
                 obj_objecteventlist.Dispose();
                 obj_objecteventlist = null;
+                int_ret = 0;
             }
             catch (Exception ex)
             {
@@ -1160,6 +1161,7 @@ namespace Fendetec.Global
                     obj_streamreader.Close();
                     obj_streamreader.Dispose();
                     int_ret = import(str_xml);
+                    if (int_ret != 0) return int_ret;
                 }
             }
             catch (Exception ex)
@@ -1721,6 +1723,7 @@ namespace Fendetec.Global
                             if (System.IO.Path.GetExtension(str_filename) == ".sql")
                             {
                                 int_ret = checksqlfile(str_filename);
+                                if (int_ret != 0) return int_ret;
                             }
                         }
                     }
@@ -1817,7 +1820,7 @@ namespace Fendetec.Global
                 obj_streamreader.Close();
                 obj_streamreader.Dispose();
                 str_query = str_script;
-                str_script = str_script.Replace(" ", "");
+                str_script = str_script.Replace(" ", "").ToLowerInvariant();
                 if (str_script.Contains("dropdatabase") == false && str_script.Contains("droptable") == false && str_script.Contains("dropcolumn") == false)
                 {
                     int_ret = obj_db.Execute(str_query);
