@@ -207,6 +207,7 @@ namespace Fendetec.Global
             {
                 Util.errorlogger.logerror(Ex);
                 obj_db.logerror(Ex, "Fendetec.Global.listener.invoke", "");
+                int_retval = -1;
             }
 
             return int_retval;
