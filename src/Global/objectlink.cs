@@ -238,6 +238,7 @@ namespace Fendetec.Global
             catch (System.Exception Ex)
             {
                 obj_db.logerror(Ex, "Fendetec.Global.objectlink.add", str_sql);
+                int_retval = -1;
             }
 
             return int_retval;
@@ -262,6 +263,7 @@ namespace Fendetec.Global
             catch (System.Exception Ex)
             {
                 obj_db.logerror(Ex, "Fendetec.Global.objectlink.move", str_sql);
+                int_retval = -1;
             }
 
             return int_retval;
