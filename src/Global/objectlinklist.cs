@@ -160,7 +160,7 @@ namespace Fendetec.Global
 
                 if (str_objectid != null && str_objectid != "")
                 {
-                    str_where = str_where + " and object_id='" + str_objectid.Replace("'", "''") + "'";
+                    str_where = str_where + (str_where == "" ? " where" : " and") + " object_id='" + str_objectid.Replace("'", "''") + "'";
                 }
 
                 // A short-lived objectlink supplies the column list, so both classes select the
