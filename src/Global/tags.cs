@@ -244,7 +244,7 @@ namespace Fendetec.Global
 
                     if (obj_rows.Length > 0)
                     {
-                        str_value = obj_rows[0].ItemArray[1].ToString();
+                        str_value = obj_rows[0]["tag_value"].ToString();
                     }
                     obj_rows = null;
                 }
