@@ -262,6 +262,9 @@ namespace Fendetec.Handlers
 			catch (Exception e)
 			{
 				obj_db.logerror(e,"Fendetec.Handlers.adapterqueue.invoke","");
+				int_err = -1;
+				this.logerror(int_err.ToString(), e.Message);
+				this.movetohistory();
 			}
 			finally
 			{
