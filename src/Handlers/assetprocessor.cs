@@ -431,7 +431,7 @@ namespace Fendetec.Handlers
                     {
                         // If the type is missing or does not implement IAdapter, invokeadapter
                         // returns null and the next line throws. The catch logs the exception and
-                        // 0 is returned.
+                        // -1 is returned with the exception message as the error text.
                         IAdapter obj_adapter = invokeadapter();
                         obj_adapter.Logenabled = bool_logenabled;
                         // If start throws, close and Dispose are both skipped.
@@ -444,6 +444,8 @@ namespace Fendetec.Handlers
                 catch (Exception ex)
                 {
                     obj_db.logerror(ex, "Fendetec.Handlers.assetprocessor.invoke","");
+                    int_retval = -1;
+                    str_errortext = ex.Message;
                 }
                 return int_retval;
             }
