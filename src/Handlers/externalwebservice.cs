@@ -488,8 +488,8 @@ namespace Fendetec.Handlers
                         obj_req.Abort();
                     }
                     int_retval = -1;
-                    // The log entry is the formatted URI with the payload appended.
-                    obj_db.logerror(ex, "Fendetec.Handlers.exeternalwebservice.GetContent", str_formatteduri + str_postxml);
+                    // The log entry is the stored URI with its placeholders unfilled.
+                    obj_db.logerror(ex, "Fendetec.Handlers.exeternalwebservice.GetContent", str_url);
                 }
                 return int_retval;
             }
