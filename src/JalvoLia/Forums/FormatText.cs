@@ -22,7 +22,7 @@ public class FormatText
 		sVal=sVal.Replace("<%","&lt;%");
 		sVal=sVal.Replace("<","&lt;");
 
-        string pattern = @"(\bhttp://[^ ""]+\b)";
+        string pattern = @"(\bhttp://[^\s""]+\b)";
         string replace = "<a href=\"$0\" class=BodyLinkNoUL8 target=_blank>$0</a>";
         string result = Regex.Replace(sVal, pattern, replace);
         return result;
