@@ -226,9 +226,9 @@ namespace LantaNia
                 int_countform = obj_tempform.items.Count;
                 for (int i = 0; i < int_countform; i++)
                 {
-                    if ( Convert.ToInt32( obj_tempform.elements["visible"].value ) == 1 )
+                    if ( Convert.ToInt32( obj_tempform.items[i].elements["visible"].value ) == 1 )
                     {
-                        str_curinstance = obj_tempform.elements["visible"].value.ToString();
+                        str_curinstance = obj_tempform.items[i].elements["instanceno"].value.ToString();
                         break;
                     }
                 }
