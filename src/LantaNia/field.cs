@@ -111,10 +111,15 @@ namespace LantaNia
                     XmlNode obj_parentnode = this.obj_element.ParentNode;
                     if (obj_parentnode != null)
                     {
-                        obj_parentnode.RemoveChild(this.obj_element);
-                        this.appendnode(null, obj_parentnode, value, out this.obj_element);
-                        this.obj_elementitems = null;
-                        this.loadchilds();
+                        XmlNode obj_newnode;
+                        this.appendnode(null, obj_parentnode, value, out obj_newnode);
+                        if (obj_newnode != null)
+                        {
+                            obj_parentnode.RemoveChild(this.obj_element);
+                            this.obj_element = obj_newnode;
+                            this.obj_elementitems = null;
+                            this.loadchilds();
+                        }
                     }
                     this.setformstatus();
                     obj_parentnode = null;
