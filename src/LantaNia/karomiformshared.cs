@@ -138,7 +138,7 @@ namespace LantaNia
             if (obj_instance != null)
             {
                 obj_instance.InnerXml = str_xml;
-                obj_elements.Dispose();
+                if (obj_elements != null) obj_elements.Dispose();
                 loadelements();
             }
         }
@@ -238,16 +238,16 @@ namespace LantaNia
             {
                 obj_parent = obj_instance.ParentNode;
                 s_key = getkey(id.ToLower());
-                s_value = getvalue(s_key);
                 if (s_key != "")
                 {
-                    s_add = "";
-                    if (str_xslquery != "")
-                    {
-                        s_add = " and " + str_xslquery;
-                    }
+                    s_value = getvalue(s_key);
+                    s_add = " and " + s_key + "[.='" + s_value + "'] ";
                 }
-                obj_col = obj_parent.SelectNodes("instance[@id='" + str_module + "' and " + s_key + "[.='" + s_value + "'] " + s_add + "]");
+                if (str_xslquery != "")
+                {
+                    s_add = s_add + " and " + str_xslquery;
+                }
+                obj_col = obj_parent.SelectNodes("instance[@id='" + str_module + "'" + s_add + "]");
                 if (obj_col.Count > 0)
                 {
                     obj_x.xmlinstance = obj_col.Item(0);
@@ -501,7 +501,7 @@ namespace LantaNia
 
         internal void getforms()
         {
-            if (obj_instancecol.Count > 0)
+            if (obj_instancecol != null && obj_instancecol.Count > 0)
             {
                 foreach (XmlNode obj_xmlel in obj_instancecol)
                 {
@@ -689,6 +689,7 @@ namespace LantaNia
         public int initform(string str_xml)
         {
             obj_xml.LoadXml(str_xml);
+            bool_loaded = false;
             if (obj_xml.HasChildNodes)
             {
                 if (!bool_loaded)
@@ -943,6 +944,10 @@ namespace LantaNia
             XmlNodeList obj_nodecol = null;
             XmlDocument obj_xmldoc = null;
             XmlNode obj_newnode = null;
+            if (!obj_xml.HasChildNodes)
+            {
+                obj_xml.LoadXml("<model />");
+            }
             obj_xmldoc = new XmlDocument();
             obj_xmldoc.XmlResolver = null;
             obj_xmldoc.LoadXml(str_instancexml);
