@@ -449,7 +449,8 @@ namespace Fendetec.Messaging
                        "from " + obj_db.configdb + "portal_msg_alert_schedule portal_msg_alert_schedule " +
                        obj_db.nolock + "inner join " + obj_db.sessiondb + "portal_user portal_user" +
                        obj_db.nolock + "on portal_user.user_kid = portal_msg_alert_schedule.created_by" +
-                       " and portal_msg_alert_schedule.schedule_id='" + str_scheduleid.Replace("'", "''") + "'" ;
+                       " and portal_msg_alert_schedule.schedule_id='" + str_scheduleid.Replace("'", "''") + "'" +
+                       " and (portal_msg_alert_schedule.tenant_id='" + obj_db.tenantid + "' or portal_msg_alert_schedule.access_type in (" + (int)glbconstantenums.sdsecurityaccess.global + "," + (int)glbconstantenums.sdsecurityaccess.shared + "))";
                 int_retval = obj_db.GetDataSet(str_sql, out obj_dataset);
             }
             catch (Exception generic_e)
@@ -922,6 +923,10 @@ namespace Fendetec.Messaging
                         return int_retval;
                 } 
                 int_retval = addschedule(ref obj_xmldoc, str_scheduleid); 
+                // a failed add puts the deleted schedule back, still loaded in this object
+                if (int_retval != 0 && ifexists)
+                    add(id, name, applversionid, viewid, templateid, parameterid, startdate, enddate, repeattype, period, period_type,
+                        monthlydate, time, day1, day2, day3, day4, day5, day6, day7, accesstype);
                 obj_node = null;
                 obj_xmldoc = null;
                
