@@ -749,11 +749,15 @@ namespace Fendetec.Messaging
             obj_resolveuser.loggedinuser = obj_user;
             int_sendmail = obj_resolveuser.resolve(str_inputuserids, out obj_dsusers, out str_mailid);
             obj_resolveuser.Dispose();
+            if (int_sendmail != 0)
+            {
+                int_globalstatus = int_sendmail;
+            }
 
-            // This assignment replaces the result of the recipient lookup above. The check below
-            // therefore gates the per-user sends on the cc lookup status. Any addresses returned
+            // The cc lookup status does not replace the recipient lookup result, so the check
+            // below gates the per-user sends on the recipient lookup only. Any addresses returned
             // in str_mailid are still sent to.
-            int_sendmail = getccinputuserids(str_ccuserlist, out str_ccinputids);
+            getccinputuserids(str_ccuserlist, out str_ccinputids);
 
             if (obj_dsusers != null && int_sendmail == 0)
             {
