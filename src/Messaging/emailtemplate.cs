@@ -409,7 +409,7 @@ namespace Fendetec.Messaging
 			{
 				str_sql = " select " + this.selectedcolumns + " from " + obj_db.configdb + "portal_msg_email_template portal_msg_email_template " +
 					db.nolock + "   " +
-					" inner join portal_user portal_user  " + db.nolock + 
+					" inner join " + obj_db.sessiondb + "portal_user portal_user  " + db.nolock + 
 					" on 	portal_user.user_kid = portal_msg_email_template.template_creator "+		
 					" where portal_msg_email_template.template_name = N'"+str_name.Replace("'","''") + "' " +
 					"	"+
@@ -774,6 +774,12 @@ namespace Fendetec.Messaging
 					return int_retval;
 				}
 
+				int_retval = load(this.id);
+				if(int_retval != 0)
+				{
+					return int_retval;
+				}
+
 				int_retval = this.raisevent("22E0073");
 			}
 
@@ -894,7 +900,7 @@ namespace Fendetec.Messaging
 							str_type.Replace("'","''") + "','" +
                             str_insid + "','" + this.obj_db.tenantid + "')";
 
-						obj_db.Execute(str_sql);
+						int_retval = obj_db.Execute(str_sql);
 					}
 				}
 			}
@@ -1243,6 +1249,7 @@ namespace Fendetec.Messaging
 							" objecttype=\"" + Fendetec.Util.glbfunctions.encodexml(this.objecttype) + "\"" +
 							" viewid=\"" + Fendetec.Util.glbfunctions.encodexml(this.viewid) + "\"" +
 							" moduleid=\"" + Fendetec.Util.glbfunctions.encodexml(this.moduleid) + "\"" +
+							" accesstype=\"" + Fendetec.Util.glbfunctions.encodexml(this.accessType.ToString()) + "\"" +
 							"></EmailTemplate>";
 
 			return int_retval;
