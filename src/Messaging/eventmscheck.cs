@@ -186,6 +186,7 @@ namespace Fendetec.Messaging
                         }
                     }
                 }
+                int_status = 0;
             }
             catch (Exception ex)
             {
