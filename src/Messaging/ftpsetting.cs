@@ -300,7 +300,7 @@ namespace Fendetec.Messaging
                 if (ifexists==true)
                 {
                     str_strsql="update msg_ftpsetting  " + obj_db.rowlock + " set userid='" + str_userid.Replace("'","''")  + "',password='" + str_encpassword.Replace("'","''") 
-                        + "',ftp_site='" + str_ftp_site.Replace("'","''") + "',home_path='" + str_homepath.Replace("'","''") + "',ftp_port='" + str_ftp_port.Replace("'","''") + "',user_role='" + (str_user_role ?? "").Replace("'","''") + "' where setting_id='" + settingid + "'";
+                        + "',ftp_site='" + str_ftp_site.Replace("'","''") + "',home_path='" + str_homepath.Replace("'","''") + "',ftp_port='" + str_ftp_port.Replace("'","''") + "',user_role='" + (str_user_role ?? "").Replace("'","''") + "' where setting_id='" + settingid.Replace("'","''") + "'";
                     i_retval=obj_db.Execute(str_strsql);
                     load(settingid);
                 }
