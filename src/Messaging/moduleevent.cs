@@ -335,9 +335,8 @@ namespace Fendetec.Messaging
             string str_sqlstatement = string.Empty;
             str_sqlstatement = "Select " + selectedcolumns;
             str_sqlstatement += " from " + obj_db.datadb + "portal_msg_sys_event_config portal_msg_sys_event_config " + obj_db.nolock;
-            // Only rows whose event_id is the empty string match, narrowed by source event and
-            // tenant.
-            str_sqlstatement += " Where event_id  = '' and source_eventid = '" + sqlescape(str_sourceeventid) + "' and tenant_id='" + obj_db.tenantid + "'";
+            // Rows match on source object type, source event and tenant.
+            str_sqlstatement += " Where source_objecttype = '" + sqlescape(str_sourceobjecttype) + "' and source_eventid = '" + sqlescape(str_sourceeventid) + "' and tenant_id='" + obj_db.tenantid + "'";
             return obj_db.GetDataSet(str_sqlstatement, out obj_dataset);
         }
 
@@ -523,7 +522,7 @@ namespace Fendetec.Messaging
 			}
 
             // user_id and action_date keep their stored values.
-            str_sqlstatement = "update " + obj_db.datadb + "portal_msg_sys_event_config " + obj_db.rowlock + "set event_name = N'" + str_eventname.Replace("'", "''") + "',source_moduleid='" + str_sourcemoduleid.Replace("'", "''") + "',source_objecttype = '" + str_sourceobjecttype.Replace("'", "''") + "',source_eventid = '" + str_sourceeventid.Replace("'", "''") + "',dest_objecttype = '" + str_destobjecttype.Replace("'", "''") + "',dest_objectid = '" + str_destobjectid.Replace("'", "''") + "',dest_eventid = '" + str_desteventid.Replace("'", "''") + "',issubscribe=" + int_issubscribe + " where event_id = '" + str_eventid.Replace("'", "''") + "'";
+            str_sqlstatement = "update " + obj_db.datadb + "portal_msg_sys_event_config " + obj_db.rowlock + "set event_name = N'" + str_eventname.Replace("'", "''") + "',source_moduleid='" + str_sourcemoduleid.Replace("'", "''") + "',source_objecttype = '" + str_sourceobjecttype.Replace("'", "''") + "',source_eventid = '" + str_sourceeventid.Replace("'", "''") + "',dest_moduleid = '" + str_destmoduleid.Replace("'", "''") + "',dest_objecttype = '" + str_destobjecttype.Replace("'", "''") + "',dest_objectid = '" + str_destobjectid.Replace("'", "''") + "',dest_eventid = '" + str_desteventid.Replace("'", "''") + "',issubscribe=" + int_issubscribe + " where event_id = '" + str_eventid.Replace("'", "''") + "'";
            
             int_reterrorcode = obj_db.Execute(str_sqlstatement);
 
@@ -579,9 +578,12 @@ namespace Fendetec.Messaging
                 // C:\exp\123.xml. Import takes the id from the XML content, not from the file
                 // name.
                 str_filename = str_path + "\\" + id + ".xml";
-                // addfile logs its own errors and returns 0 in every case shown, so a failed write
-                // does not change the returned code.
-                addfile(str_filename, str_xml);
+                // addfile logs its own errors and returns -1 when the write fails, which then
+                // becomes the returned code.
+                if (addfile(str_filename, str_xml) != 0)
+                {
+                    int_reterrorcode = -1;
+                }
             }
             catch (Exception err)
             {
@@ -628,6 +630,7 @@ namespace Fendetec.Messaging
             catch (Exception err)
             {
                 this.obj_db.logerror(err, "Fendetec.Messaging.moduleevent.addfile", "");
+                int_reterrorcode = -1;
             }
             return int_reterrorcode;
         }
@@ -688,9 +691,12 @@ namespace Fendetec.Messaging
                     obj_sr.Dispose();
                     int_reterrorcode = import(str_xml);
 
-                    // This assignment replaces the code from import(str_xml), so the result
-                    // reflects event raising for the last file.
-                    int_reterrorcode = raisevent("22E0306");
+                    // The event is raised only after a successful import, so the result reflects
+                    // the import and event raising for the last file.
+                    if (int_reterrorcode == 0)
+                    {
+                        int_reterrorcode = raisevent("22E0306");
+                    }
                 }
             }
             catch (Exception err)
@@ -742,6 +748,15 @@ namespace Fendetec.Messaging
 
                 //add the informtion from the XML
                 int_reterrorcode = eventxmltodb(str_eventid, doc);
+                if (int_reterrorcode == 0)
+                {
+                    int_reterrorcode = load(str_eventid);
+                }
+                // A failed add puts the deleted rule back from the row still loaded here.
+                else if (ifexists == true)
+                {
+                    addevents(id, sourcemoduleid, sourceobjecttype, sourceeventid, destmoduleid, destobjectid, destobjecttype, desteventid, name, createdid, issubscribe);
+                }
                 doc = null;
                 mastnode = null;
             }
