@@ -431,7 +431,6 @@ namespace Fendetec.Messaging
                 str_formatsql = str_formatsql.Replace("{W1}", "1=1");
                 obj.Dispose();
 
-                str_formatsql = "select distinct * from ( select fmaster_category.master_id as oid,17 as otype,adress1,name0 from forms..form_data_master fmaster_category with (nolock) inner join forms..f_template_v1 f_template_v1 with (nolock)  on fmaster_category.form_version_id='00113OK3RKERMMQO' and fmaster_category.deleteflag=0 and fmaster_category.form_data_id=f_template_v1.form_data_id  where 1=1 and ( (1=1) ) and not ( (1<>1) )) as a ";
                 returnvalue = obj_db.GetDataSet(str_formatsql, out obj_ds);
                 if (returnvalue != 0)
                 {
@@ -592,6 +591,10 @@ namespace Fendetec.Messaging
                     }
 
                     returnvalue = invokeactions(str_objectid, str_xmldata, str_objecttype, int_index, ref obj_actiondds);
+                    if (returnvalue != 0)
+                    {
+                        return returnvalue;
+                    }
                     str_logstring = str_logstring + "</XmlData>";
                 }
             }
