@@ -242,10 +242,10 @@ namespace Fendetec.Messaging
 					
 					if(int_specifiedweekdays.Length!=0)
 					{
-						// Checks today and the following six days, in order. The first day whose
+						// Checks today and the following seven days, in order. The first day whose
 						// flag is exactly 1 wins. Today counts only if the run hour is still
 						// ahead.
-						for (int i=0;i<7;i++)
+						for (int i=0;i<8;i++)
 						{
 							DateTime obj_newdate=obj_dt.AddDays (i);
 							int int_dayofweek=(int)obj_newdate.DayOfWeek;
@@ -276,9 +276,9 @@ namespace Fendetec.Messaging
 						return 2006;
 					}
 					
-					// The day of the month comes straight from monthlydate. For day 10 at hour 9,
+					// The day of the month comes from monthlydate, capped at the month's last day. For day 10 at hour 9,
 					// a run on the 12th gives the 10th of the next month at 09:00.
-					DateTime obj_dt=new DateTime(obj_dtin.Year,obj_dtin.Month,int_runspecdayinmonth);
+					DateTime obj_dt=new DateTime(obj_dtin.Year,obj_dtin.Month,Math.Min(int_runspecdayinmonth,DateTime.DaysInMonth(obj_dtin.Year,obj_dtin.Month)));
 					obj_dt=obj_dt.AddHours(int_runspechourinaday);
 					
 					if(obj_dt>obj_dtin) //Later in the month
@@ -287,8 +287,8 @@ namespace Fendetec.Messaging
 					}
 					else //On the next cycle
 					{
-						obj_dtnext=new DateTime(obj_dtin.Year,obj_dtin.Month,int_runspecdayinmonth);
-						obj_dtnext=obj_dtnext.AddMonths(1);
+						DateTime obj_nextmonth=new DateTime(obj_dtin.Year,obj_dtin.Month,1).AddMonths(1);
+						obj_dtnext=new DateTime(obj_nextmonth.Year,obj_nextmonth.Month,Math.Min(int_runspecdayinmonth,DateTime.DaysInMonth(obj_nextmonth.Year,obj_nextmonth.Month)));
 						obj_dtnext=obj_dtnext.AddHours(int_runspechourinaday);
 					}
 					bool_next=true;
