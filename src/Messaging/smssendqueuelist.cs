@@ -118,7 +118,7 @@ namespace Fendetec.Messaging
             int wl_functionreturn_ = -1;
             System.Data.DataSet obj_dataset = null;
             wl_functionreturn_ = getallitems(out obj_dataset);
-            if (obj_dataset.Tables[0].Rows.Count > 0)
+            if (obj_dataset != null && obj_dataset.Tables[0].Rows.Count > 0)
             {
                 for (int wl_index = 0; wl_index < obj_dataset.Tables[0].Rows.Count; wl_index++)
                 {
