@@ -67,7 +67,7 @@ namespace Fendetec.Portal.Extjs
             string str_url_id = "'url_" + str_id + "'";
             str_objectname = "obj_" + str_id;
 
-            obj_res.Append("title: '" + str_title + "', ");
+            obj_res.Append("title: '" + jsquote(str_title) + "', ");
             // Height is written without quotes, so it must be a numeric literal. It is also passed
             // to the frame as partheight.
             obj_res.Append(" height: " + str_height + ", ");
@@ -81,7 +81,7 @@ namespace Fendetec.Portal.Extjs
 
             // Partheight is joined with an ampersand, so the URL is expected to already carry a
             // query string.
-            obj_res.Append("items: [new Ext.ux.IFrameComponent({id: " + str_url_id + ", url: '" + str_url + "&partheight=" + str_height + "', windowUrl: '" + str_newurl + "'})]");
+            obj_res.Append("items: [new Ext.ux.IFrameComponent({id: " + str_url_id + ", url: '" + jsquote(str_url) + "&partheight=" + str_height + "', windowUrl: '" + jsquote(str_newurl) + "'})]");
 
             str_script = obj_res.ToString();
             obj_res.Remove(0, obj_res.Length);
@@ -89,6 +89,12 @@ namespace Fendetec.Portal.Extjs
 
             // The load script is always returned empty, and the return value is always 0.
             return 0;
+        }
+
+        // Makes a value safe to place inside a single-quoted script string.
+        private static string jsquote(string str_value)
+        {
+            return (str_value ?? "").Replace("\\", "\\\\").Replace("'", "\\'");
         }
 
         //disposed function
