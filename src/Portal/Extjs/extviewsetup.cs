@@ -777,9 +777,9 @@ namespace Fendetec.Portal.Extjs
             str_script = "";
             str_objectname = "";
             str_loadscript = "";
-            Regex str_regex = new Regex("\r\n", RegexOptions.None);
-            // CRLF pairs are removed so the content fits in a single-line quoted string. A lone \r
-            // or \n is left in place.
+            Regex str_regex = new Regex("\r\n|\r|\n", RegexOptions.None);
+            // Line breaks (CRLF pairs, lone \r or lone \n) are removed so the content fits in a
+            // single-line quoted string.
             string str_contentvalue = str_regex.Replace(str_content, "");
             str_objectname = "obj_" + str_id;
             // The output is a property list without braces or a trailing comma, which the caller
@@ -787,7 +787,10 @@ namespace Fendetec.Portal.Extjs
             obj_htmlstring.Append("title: '" + str_title + "', ");
             obj_htmlstring.Append("bodyStyle: 'overflow: auto;', ");
             // Inserted unquoted, so height must be a number such as 200.
-            obj_htmlstring.Append("height: " + str_height + ", ");
+            if (str_height != "")
+            {
+                obj_htmlstring.Append("height: " + str_height + ", ");
+            }
             if (str_tool != "")
             {
                 obj_htmlstring.Append("tools: " + str_tool + ", ");
