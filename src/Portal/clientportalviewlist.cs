@@ -115,7 +115,7 @@ namespace Fendetec.Portal
                 Fendetec.Security.usermodules objmodule = new Fendetec.Security.usermodules();
                 objmodule.loggedinuser = this.obj_user;
                 objmodule.db = this.obj_db;
-                retval = objmodule.securitysql(obj_user.user_kid, "portal_view_users", "view_id", obj_db.datadb, "view_user_group_id", "view_user_type", "", out str_views);
+                retval = objmodule.securitysql(str_userid, "portal_view_users", "view_id", obj_db.datadb, "view_user_group_id", "view_user_type", "", out str_views);
                 objmodule.Dispose();
                 if (retval != 0)
                 {
