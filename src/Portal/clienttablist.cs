@@ -172,7 +172,7 @@ namespace Fendetec.Portal
 					" on portal_tags.object_id=portal_tabs.tab_id and portal_tags.tag_name='TAB_NAME' order by portal_tabs.tab_order_id";
 					
 						
-				obj_db.GetDataSet(str_sql,out obj_dataset);
+				int_error = obj_db.GetDataSet(str_sql,out obj_dataset);
 				obj_tab.Dispose ();
 				obj_tab = null;
 			}
