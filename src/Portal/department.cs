@@ -552,6 +552,22 @@ namespace Fendetec.Portal
 				//check for department existence 
 				if(ifexists)
 				{
+					//check the name from the xml before the existing department is removed
+					string str_newname="";
+					DataSet obj_names=null;
+					xmlutil.getattribute(null,xmldoc.SelectSingleNode("//Object/Department"),"departmentname",out str_newname);
+					if(!glbfunctions.ValidateParameter(str_newname,true,true,false,100))
+					{
+						return csconstants.CS_DEPTNAMEINVALID;
+					}
+					dbparameters.getdataset(obj_db,"select count(*) from "+obj_db.datadb+"portal_department "+obj_db.nolock+" where department_id<>? and department_name=? and tenant_id=?",out obj_names,id,str_newname,obj_db.tenantid);
+					int int_records=Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
+					obj_names.Dispose();
+					if(int_records>0)
+					{
+						return csconstants.CS_DEPTNAMEEXIST;
+					}
+
 					//delete the department
 					int_status=delete();
 					if(int_status!=0)
