@@ -776,7 +776,8 @@ namespace Fendetec.Portal
                         {
                             // The old row is deleted before add validates the new one. If add
                             // rejects it, for example with 3005 for a name used by another
-                            // template, the id ends up absent.
+                            // template, the values still held here are inserted again under the
+                            // old id, with a new created_date.
                             int_return = this.delete();
                             if (int_return != 0)
                                 return int_return;
@@ -784,7 +785,16 @@ namespace Fendetec.Portal
 
                         int_return = this.addtemplate(xmldoc_document);
                         if (int_return != 0)
+                        {
+                            if (this.ifexists)
+                            {
+                                importdatatemplate obj_restored = null;
+                                this.add(this.id, this.name, this.objectid, this.createdby, this.templatexml, this.constraints, this.objecttype, this.processorid, out obj_restored);
+                                if (obj_restored != null)
+                                    obj_restored.Dispose();
+                            }
                             return int_return;
+                        }
                     }
                     xmln_doc = null;
                     xmldoc_document = null;
