@@ -707,7 +707,7 @@ namespace Fendetec.Portal
                 int_errorid = getnodelist(obj_otherlist.id, out childnodes);
                 if (childnodes != null)
                 {
-                    if (childnodes.items.Count > 1)
+                    if (childnodes.items.Count > 0)
                     {
                         foreach (node obj_node in childnodes.items)
                         {
@@ -781,7 +781,7 @@ namespace Fendetec.Portal
                             return int_errorid;
                         }
                        
-                        updatequery(0, id, ref obj_items, ref xmlDoc);
+                        int_errorid = updatequery(0, id, ref obj_items, ref xmlDoc);
                     }
                 
             }
