@@ -331,10 +331,15 @@ namespace Fendetec.Portal
 					return 13;
 				}
 
-				// The cached row is not reloaded, so the getters and the event model raised below
-				// still show the values from before the edit.
+				// The cached row is reloaded after the update, so the getters and the event model
+				// raised below show the stored values.
 				str_query = "update " + obj_db.configdb + "portal_pages  " + obj_db.rowlock + " set page_name = N'" + str_pagename.Replace("'","''") + "',page_descr = N'" + str_desc.Replace("'","''") + "',page_type = " + int_pagetype + ",page_url = N'" + str_pageurl.Replace("'","''") + "',openin=" + int_openin + ", access_type=" + int_accesstype + " where page_id = '" + this.id.Replace("'","''") + "' and tenant_id='" + this.obj_db.tenantid + "' ";
 				int_result = obj_db.Execute(str_query);
+				if (int_result!=0)
+				{
+					return int_result;
+				}
+				int_result = this.load(this.id);
 				if (int_result!=0)
 				{
 					return int_result;
@@ -574,7 +579,7 @@ namespace Fendetec.Portal
 					for(int int_cnt=0;int_cnt<obj_ds.Tables[0].Rows.Count;int_cnt++)
 					{
 						str_langvalue = obj_row["lang_" + obj_ds.Tables[0].Rows[int_cnt][0].ToString()].ToString();
-						str_tags = str_tags + "lang_" + obj_ds.Tables[0].Rows[int_cnt][0].ToString() + "=\"" + str_langvalue + "\" ";
+						str_tags = str_tags + "lang_" + obj_ds.Tables[0].Rows[int_cnt][0].ToString() + "=\"" + glbfunctions.encodexml(str_langvalue) + "\" ";
 					}
 				}
 				obj_ds.Clear();
@@ -654,6 +659,13 @@ namespace Fendetec.Portal
 			{
 				this.obj_db.logerror(e,"Fendetec.Portal.page.getlayoutxml","");
 				int_result = -1;
+			}
+			finally
+			{
+				if (obj_reader != null)
+				{
+					obj_reader.Close();
+				}
 			}
 			return int_result;
 		}
