@@ -145,7 +145,7 @@ namespace Fendetec.Portal
 			}
 		}
 		/// <summary>
-		/// Order matters: delete() first removes every row of this user, so after the insert the
+		/// Order matters: delete() first removes every personal row of this user, so after the insert the
 		/// user has exactly one personal row. With no loaded stylesheet, the rows are still removed
 		/// and -1 is returned.
 		/// </summary>
@@ -229,9 +229,9 @@ namespace Fendetec.Portal
 			
 			try
 			{
-				// Matches by user only, so any row this user inserted is removed, whatever its
-				// tenant or default flag.
-				str_sql = "delete from " + obj_db.datadb + "portal_userstyle " + obj_db.rowlock + " where user_kid='" + obj_user.user_kid + "'";
+				// Matches by user and personal flag, so every personal row of this user is removed,
+				// whatever its tenant, while a tenant default row stays.
+				str_sql = "delete from " + obj_db.datadb + "portal_userstyle " + obj_db.rowlock + " where user_kid='" + obj_user.user_kid + "' and stylesheet_isdefault=0";
 				int_retval = obj_db.Execute(str_sql);
 				if(int_retval != 0)
 				{
