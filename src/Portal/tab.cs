@@ -602,7 +602,7 @@ namespace Fendetec.Portal
                     {
                         DataRow obj_row = obj_ds.Tables[0].Rows[i];
                         // Column 0 of each tag row is the tag name.
-                        str_tagsxml = str_tagsxml + "<tag tagname=\"" + obj_ds.Tables[0].Rows[i][0].ToString() + "\" " + getlangtags(ref obj_row, i) + " ></tag>";
+                        str_tagsxml = str_tagsxml + "<tag tagname=\"" + glbfunctions.encodexml(obj_ds.Tables[0].Rows[i][0].ToString()) + "\" " + getlangtags(ref obj_row, i) + " ></tag>";
                     }
                     str_tagsxml = str_tagsxml + "</tags>";
                 }
@@ -638,7 +638,7 @@ namespace Fendetec.Portal
                     for (int i = 0; i < obj_ds.Tables[0].Rows.Count; i++)
                     {
                         st_temp = obj_row["lang_" + obj_ds.Tables[0].Rows[i][0].ToString()].ToString();
-                        str_xml = str_xml + "lang_" + obj_ds.Tables[0].Rows[i][0].ToString() + "=\"" + st_temp + "\" ";
+                        str_xml = str_xml + "lang_" + obj_ds.Tables[0].Rows[i][0].ToString() + "=\"" + glbfunctions.encodexml(st_temp) + "\" ";
                     }
                 }
                 obj_ds.Clear();
@@ -707,6 +707,10 @@ namespace Fendetec.Portal
                 {
                     return error;
                 }
+                if (validtabattributes(obj_xmldoc) == false)
+                {
+                    return -1;
+                }
                 if (ifexists == true)
                 {
                     error = this.delete();
@@ -737,6 +741,21 @@ namespace Fendetec.Portal
                 error = -1;
             }
             return error;
+        }
+        private bool validtabattributes(XmlDocument obj_xmldoc)
+        {
+            XmlNode obj_tabnode = obj_xmldoc.SelectSingleNode("//Object/Tab");
+            string str_temp = "";
+            int i_temp = 0;
+            foreach (string str_name in new string[] { "displaytype", "tabtypeid", "customizable" })
+            {
+                xmlutil.getattribute(null, obj_tabnode, str_name, out str_temp);
+                if (str_temp != null && int.TryParse(str_temp, out i_temp) == false)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
         private int importtab(XmlDocument obj_xmldoc, string str_tabid)
         {
@@ -903,6 +922,10 @@ namespace Fendetec.Portal
                         if (str_value != "")
                         {                            
                             error = obj_db.Execute(str_rights);                           
+                            if (error != 0)
+                            {
+                                return error;
+                            }
                         }                        
                     }
                 }
@@ -1144,13 +1167,13 @@ namespace Fendetec.Portal
                 int int_cust;
                 string str_value = "";
                 //First get the value for duplicate record to be false
-                str_sql = "select count(tab_id) from " + this.obj_db.configdb + "portal_tabs portal_tabs" + obj_db.nolock + "where LOWER(tab_name)=N'" + str_tabname.Replace("'","''") + "' and tenant_id='"+ obj_db.tenantid+"'";
+                str_sql = "select count(tab_id) from " + this.obj_db.configdb + "portal_tabs portal_tabs" + obj_db.nolock + "where LOWER(tab_name)=N'" + str_tabname.Replace("'","''") + "' and tenant_id='"+ obj_db.tenantid+"' and tab_id<>'" + (str_tabid ?? "").Replace("'", "''") + "'";
                 error = (int)obj_db.GetSingleValue(str_sql, 0, out str_value);
                 if (error != 0)
                 {
                     return error;
                 }
-                if (int.TryParse(str_value, out i_temp) == true)
+                if (int.TryParse(str_value, out i_temp) == true && i_temp == 0)
                 {
                     if (int_tabtypeid == 1)
                     { //if the tab is customizable
