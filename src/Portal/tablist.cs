@@ -189,7 +189,7 @@ namespace Fendetec.Portal
 				tab obj_tab = new tab();
 				obj_tab.db = obj_db;
 				str_sql = " select " + obj_tab.selectedcolumns + " from " + obj_db.configdb + "portal_tabs portal_tabs " + obj_db.nolock + " inner join  " + obj_db.defaultdb + "portal_tab_types portal_tab_types " + obj_db.nolock + " on  portal_tabs.tab_type_id=portal_tab_types.tab_type_id and " + this.gettenantcondition() + " and tab_id in (" + str_rights + ") order by portal_tabs.tab_order_id ";
-				obj_db.GetDataSet(str_sql,out obj_dataset);
+				int_status = obj_db.GetDataSet(str_sql,out obj_dataset);
 				obj_tab.Dispose();
 				obj_tab = null;
 			}
