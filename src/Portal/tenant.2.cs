@@ -620,12 +620,13 @@ namespace Fendetec.Portal
                 }
                 obj_modelparameter.Dispose();
                 obj_modelparameter = null;
-                // The search clause begins with "and", so it relies on a branch above having
-                // opened a WHERE. A null search is turned into "" and becomes like '%%'. A search
-                // of O'Ne becomes like '%O''Ne%'.
+                // The search clause begins with "and". For any other kusertype no branch above
+                // opened a WHERE, so one is opened with WHERE 1 = 0, which lists nobody. A null
+                // search is turned into "" and becomes like '%%'. A search of O'Ne becomes like
+                // '%O''Ne%'.
                 if (str_search != "")
                 {
-                    selectscript = selectscript + " and tenant_user.user_lastname like '%" + ("" + str_search).Replace("'", "''") + "%'";
+                    selectscript = selectscript + (int_kusertype == 1 || int_kusertype == 5 || int_kusertype == 4 ? "" : " where 1 = 0") + " and tenant_user.user_lastname like '%" + ("" + str_search).Replace("'", "''") + "%'";
                 }
  
                 selectscript = selectscript + " order by tenant_user.user_lastname asc  ";
@@ -663,8 +664,8 @@ namespace Fendetec.Portal
                 // order in selectedcolumns.
                 str_scriptbase = " substring(tenant_user.user_lastname,1,1) alphabets," + obj_employee.selectedcolumns;
                 str_script = "SELECT " + str_scriptbase + " FROM " + obj_db.sessiondb + "tenant_user tenant_user";
-                // Only kusertype 1 and 5 open a WHERE clause. The clause built below begins with
-                // "and" and relies on that.
+                // Only kusertype 1 and 5 add a base filter. The clause built below begins with
+                // "and", so an empty base is opened with WHERE 1 = 0, which lists nobody.
                 if (int_kusertype == 1)
                 {
                     str_wherebase = " WHERE tenant_user.kusertype = " + 5 + " ";
@@ -686,7 +687,7 @@ namespace Fendetec.Portal
                 {
                     str_where = " and (tenant_user.user_status = " + 1 + ") ";
                 }
-                str_where = str_wherebase + str_where;
+                str_where = (str_wherebase != "" ? str_wherebase : " WHERE 1 = 0 ") + str_where;
                 str_script = str_script + str_where + " order by upper(tenant_user.user_lastname)";
                 
                 int_returnvalue = obj_db.GetDataSet(str_script, out obj_ds);
@@ -741,7 +742,7 @@ namespace Fendetec.Portal
                 {
                     str_where = " and (tenant_user.user_status = " + 2 + ") ";
                 }
-                str_where = str_wherebase + str_where;
+                str_where = (str_wherebase != "" ? str_wherebase : " WHERE 1 = 0 ") + str_where;
                 str_script = str_script + str_where + " order by upper(tenant_user.user_lastname)";
                 
                 int_returnvalue = obj_db.GetDataSet(str_script, out obj_ds);
