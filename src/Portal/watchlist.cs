@@ -651,11 +651,14 @@ namespace Fendetec.Portal
                 {
                     return (int)(errorhandler.errorcode.WatchJobNotFound);
                 }
-                deletestorage();
-                deletelog();
                 str_sql = "delete from " + obj_db.datadb + "portal_watchlist " + obj_db.rowlock + "where watch_id ='" + id + "' and created_by='" + obj_user.user_kid + "' and object_type='" + objecttype + "'";
 
                 retval = obj_db.Execute(str_sql);
+                if (retval == (int)errorhandler.errorcode.Success && string.Equals(createdby, obj_user.user_kid.ToString(), StringComparison.OrdinalIgnoreCase))
+                {
+                    deletestorage();
+                    deletelog();
+                }
             }
             catch (Exception exc)
             {
