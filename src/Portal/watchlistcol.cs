@@ -250,9 +250,10 @@ namespace Fendetec.Portal
                 }
                 str_sql = "select " + obj_watchlist.selectedcolumns + " from " + obj_db.datadb + "portal_watchlist portal_watchlist " + obj_db.nolock +
                 "inner join " + obj_db.sessiondb + "portal_user portal_user " + obj_db.nolock + " on portal_user.user_kid = portal_watchlist.created_by ";
+                // An empty key lists every user's entries. A null key stands for the logged-in user.
                 if (str_userkid != "")
                 {
-                    str_sql += " and portal_user.user_kid = '" + obj_user.user_kid + "' ";
+                    str_sql += " and portal_user.user_kid = '" + (str_userkid ?? obj_user.user_kid).Replace("'", "''") + "' ";
                 }
                 str_sql += " and portal_watchlist.object_type in (" + buildinlist(str_objecttype) + ") " + str_query + " order by created_date desc";
                 obj_watchlist.Dispose();
