@@ -269,11 +269,11 @@ namespace Fendetec.Security
 				// names "table_name" and "user_table".
 				strqry	= "select " + str_colname + " from " + obj_db.defaultdb + "portal_role_parameter " + obj_db.nolock + " where isdefault='0'";
 				obj_db.GetDataSet(strqry,out pds_dbtables);
-				// Returns true only when at least one row has isdefault='0' and no such row
-				// matches. With no such rows the result is false, so check_createparameter then
-				// rejects the table name.
+				// Returns true when no row with isdefault='0' matches, including when there are
+				// no such rows. If the data set is null the result is false.
 				if(pds_dbtables != null)
 				{
+					bol_return = true;
 					if (pds_dbtables.Tables[0].Rows.Count > 0 )
 					{
 						for (int int_dup = 0; int_dup < pds_dbtables.Tables[0].Rows.Count ;int_dup ++ )
