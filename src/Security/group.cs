@@ -242,10 +242,10 @@ namespace Fendetec.Security
                     + "portal_user portal_user " + obj_db.nolock 
                     + " where exists (select group_id from " + obj_db.datadb + "portal_admin_ab_group portal_admin_ab_group  " 
                     + obj_db.nolock + " where portal_admin_ab_group.group_id='" 
-                    + this.groupid + "' and portal_admin_ab_group.group_global=1) Union All " 
+                    + (this.groupid ?? "").Replace("'", "''") + "' and portal_admin_ab_group.group_global=1) Union All " 
                     + " select portal_admin_ab_user.user_kid from " + obj_db.datadb 
                     + "portal_admin_ab_user portal_admin_ab_user  " + obj_db.nolock 
-                    + " where portal_admin_ab_user.group_id='" + this.groupid + "'";
+                    + " where portal_admin_ab_user.group_id='" + (this.groupid ?? "").Replace("'", "''") + "'";
 
             int_result = obj_db.GetDataSet(str_sql, out obj_ds);
             
@@ -394,7 +394,7 @@ namespace Fendetec.Security
                 
                 if (bool_userexist)
                 {
-                    str_sql = "select count(*) from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock + " where  group_id = '" + this.groupid + "' and user_kid='" + str_userkid.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
+                    str_sql = "select count(*) from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock + " where  group_id = '" + (this.groupid ?? "").Replace("'", "''") + "' and user_kid='" + str_userkid.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                     int_result = obj_db.GetSingleValue(str_sql, 0, out str_count);
                     if (int_result != 0)
                         return int_result;
@@ -407,7 +407,7 @@ namespace Fendetec.Security
                     {
                         // if the user is not assigned to the group add the user
                         str_sql = "insert into " + obj_db.datadb + "portal_admin_ab_user " + obj_db.rowlock 
-                            + " (group_id,user_kid,tenant_id) values('" + this.groupid + "','" + str_userkid.Replace("'", "''") + "','" 
+                            + " (group_id,user_kid,tenant_id) values('" + (this.groupid ?? "").Replace("'", "''") + "','" + str_userkid.Replace("'", "''") + "','" 
                             + obj_db.tenantid + "')";
                         int_result = obj_db.Execute(str_sql);
 
@@ -437,7 +437,7 @@ namespace Fendetec.Security
             try
             {
                 str_sql = "select count(*) from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock 
-                        + " where  group_id <> '" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                        + " where  group_id <> '" + (this.groupid ?? "").Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                 int_result = obj_db.GetSingleValue(str_sql, 0, out str_count);
                 if (int_result != 0)
                     return int_result;
@@ -447,7 +447,7 @@ namespace Fendetec.Security
                 {
                     // Delete all members from table PORTAL_ADMIN_AB_USER.
                     str_sql = "Delete from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.rowlock
-                        + " where group_id='" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                        + " where group_id='" + this.groupid.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                     int_result = obj_db.Execute(str_sql);
                 }
             }
@@ -477,7 +477,7 @@ namespace Fendetec.Security
 
             try
             {
-                str_sql = "select count(*) from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.nolock + " where group_id<>'" + this.groupid + "' and  group_name = N'" + str_groupname.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
+                str_sql = "select count(*) from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.nolock + " where group_id<>'" + (this.groupid ?? "").Replace("'", "''") + "' and  group_name = N'" + str_groupname.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                 int_result = obj_db.GetSingleValue(str_sql, 0, out str_querystring);
                 if (int_result != 0)
                     return int_result;
@@ -488,13 +488,15 @@ namespace Fendetec.Security
                     if (int_count == 0)
                     {
                         //  Update the group in table PORTAL_ADMIN_AB_GROUP
-                        str_sql = "Update  " + obj_db.datadb + "portal_admin_ab_group " + obj_db.rowlock + " Set " + " group_name = N'" + str_groupname.Replace("'", "''") + "' Where group_id = '" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                        str_sql = "Update  " + obj_db.datadb + "portal_admin_ab_group " + obj_db.rowlock + " Set " + " group_name = N'" + str_groupname.Replace("'", "''") + "' Where group_id = '" + (this.groupid ?? "").Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                         int_result = obj_db.Execute(str_sql);
 
                         if (int_result == 0)
                         {
-                            // raise an event.
-                            int_result = raisevent("00E0008");
+                            // reload the group and raise an event.
+                            int_result = this.loadbyid(this.groupid);
+                            if (int_result == 0)
+                                int_result = raisevent("00E0008");
                         }
                     }
                     else
@@ -526,7 +528,7 @@ namespace Fendetec.Security
             try
             {
                 str_sql = "select count(*) from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.nolock 
-                        + " where  group_id <> '" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                        + " where  group_id <> '" + (this.groupid ?? "").Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                 int_result = obj_db.GetSingleValue(str_sql, 0, out str_count);
                 if (int_result != 0)
                     return int_result;
@@ -536,12 +538,12 @@ namespace Fendetec.Security
                 {
                     // Delete the group record in table PORTAL_ADMIN_AB_GROUP.
                     str_sql = "Delete from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.rowlock 
-                        + " where group_id='" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                        + " where group_id='" + this.groupid.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                     int_result = obj_db.Execute(str_sql);
 
                     // Delete all members from table PORTAL_ADMIN_AB_USER.
                     str_sql = "Delete from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.rowlock 
-                        + " where group_id='" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                        + " where group_id='" + this.groupid.Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                     int_result = obj_db.Execute(str_sql);
 
                     if (int_result == 0)
@@ -876,7 +878,7 @@ namespace Fendetec.Security
 
             try
             {
-                str_sql = "select user_kid from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock + " where group_id='" + this.groupid + "' and tenant_id='" + obj_db.tenantid + "'";
+                str_sql = "select user_kid from " + obj_db.datadb + "portal_admin_ab_user " + obj_db.nolock + " where group_id='" + (this.groupid ?? "").Replace("'", "''") + "' and tenant_id='" + obj_db.tenantid + "'";
                 int_result = this.obj_db.GetDataSet(str_sql, out obj_ds);
             }
             catch (Exception obj_exception)
