@@ -152,6 +152,7 @@ namespace Fendetec.Security
             formversion obj_formversion = null;
             formdata obj_formdata = null;
             XmlNode obj_node = null;
+            bool bool_intran = false;
             try 
             {
 	             obj_formversion = new formversion();
@@ -183,11 +184,13 @@ namespace Fendetec.Security
 
                             //begin tran
                             obj_db.begintran();
+                            bool_intran = true;
                             intretcode = obj_formversion.add(strinserquery, "0",true,out obj_formdata);
                             if (intretcode == 0)
                             {
                                 //commit the transation
                                 obj_db.committran();
+                                bool_intran = false;
                                 intretcode = load(str_userkid);
                                 if (intretcode != 0)
                                 {
@@ -199,6 +202,7 @@ namespace Fendetec.Security
                             {
                                 //rollback
                                 obj_db.rollbacktran();
+                                bool_intran = false;
                             }
                             if (obj_formdata != null)
                             {
@@ -220,6 +224,10 @@ namespace Fendetec.Security
             }
             catch (Exception ex)
             {
+                if (bool_intran)
+                {
+                    obj_db.rollbacktran();
+                }
                 obj_db.logerror(ex, "Fendetec.Security.moredetails.addemptyrecord", "");
             }
             finally
