@@ -161,6 +161,7 @@ namespace Fendetec.Security
         public int getitems(string str_search, out DataSet obj_dataset)
         {
             string str_sql;
+            string str_condition = "";
             int int_return = -1;
             obj_dataset = null;
             try
@@ -169,12 +170,12 @@ namespace Fendetec.Security
                 // it and the method returns -1.
                 if (str_search != "")
                 {
-                    string str_condition = " and user_isactivated=1 and (user_lastname like '%" + str_search.Replace("'", "''") + "%')";
+                    str_condition = " and user_isactivated=1 and (user_lastname like '%" + str_search.Replace("'", "''") + "%')";
                 }
 
                 // sessiondb is pasted straight in front of the table name and nolock straight
                 // after it.
-                str_sql = "select user_id_fendetec,user_id_nt,user_firstname,user_lastname,user_isactivated,user_kid,kusertype,user_mailid from "+obj_db.sessiondb+"portal_user "+obj_db.nolock+" where tenant_id='"+obj_db.tenantid+"' ";
+                str_sql = "select user_id_fendetec,user_id_nt,user_firstname,user_lastname,user_isactivated,user_kid,kusertype,user_mailid from "+obj_db.sessiondb+"portal_user "+obj_db.nolock+" where tenant_id='"+obj_db.tenantid+"' " + str_condition;
                 if (str_userkid != null && str_userkid != "")
                 {
                     if (str_search != "")
