@@ -112,19 +112,24 @@ namespace Fendetec.Util
 						int_hour = Convert.ToInt32(text5);
 						break;
 					}
-					// With a PM marker, 12 is added to the typed hour, so 3 PM becomes 15; the
-					// marker is compared in upper or lower case only.
+					// With a PM marker, 12 is added to the typed hour, so 3 PM becomes 15 and 12 PM
+					// stays 12; a typed 12 AM becomes 0 (a format without separators has no marker
+					// and keeps its 24-hour value). The marker is compared in upper or lower case only.
 					case "%H":
 					{
 						int num2 = 0;
 						text5 = "";
 						if (str_ampm == "PM" || str_ampm == "pm")
 						{
-							num2 = 12 + Convert.ToInt32(arr_data[num]);
+							num2 = 12 + Convert.ToInt32(arr_data[num]) % 12;
 						}
 						else
 						{
 							num2 = Convert.ToInt32(arr_data[num].ToString());
+							if (str_seperator != "" && (str_ampm == "AM" || str_ampm == "am") && num2 == 12)
+							{
+								num2 = 0;
+							}
 						}
 						if (Convert.ToString(num2).Length < 2)
 						{
@@ -190,8 +195,8 @@ namespace Fendetec.Util
 		}
 
 		/// <summary>
-		/// Used when the format has no separator: each %m, %d or %y token takes two characters and
-		/// %Y takes four, in format order. For "%m%d%Y" the input "03152024" gives "03", "15",
+		/// Used when the format has no separator: each %m, %d, %y or time token takes two characters
+		/// and %Y takes four, in format order. For "%m%d%Y" the input "03152024" gives "03", "15",
 		/// "2024".
 		/// </summary>
 		private string[] splitdatenoseperator(string str_date, string[] arr_format)
@@ -222,6 +227,15 @@ namespace Fendetec.Util
 					case "%y":
 						splitgetvalue(ref text, out empty, 0, 1);
 						array[i] = empty;
+						break;
+					case "%h":
+					case "%H":
+					case "%n":
+					case "%N":
+					case "%M":
+					case "%S":
+						splitgetvalue(ref text, out empty3, 0, 1);
+						array[i] = empty3;
 						break;
 					}
 				}
@@ -317,9 +331,8 @@ namespace Fendetec.Util
 				text = text.Replace("%d", str_monthname3);
 				text = text.Replace("%j", Convert.ToString(int_yearno));
 				text = text.Replace("%Y", Convert.ToString(int_yearno));
-				// %y takes the last two characters of the whole pattern as built so far, not of
-				// the year.
-				text = text.Replace("%y", text.Remove(0, text.Length - 2));
+				// %y takes the last two digits of the year.
+				text = text.Replace("%y", getfullvalue(int_yearno % 100, 2));
 				text = text.Replace("%h", getfullvalue(int_hour, 2));
 				text = text.Replace("%H", getfullvalue(int_hour, 2));
 				text = text.Replace("%N", getfullvalue(int_minute, 2));
