@@ -565,6 +565,7 @@ namespace Fendetec.Util
 
                 obj_dataset = new DataSet();
                 da = new OleDbDataAdapter(str_procedurename, obj_con);
+                da.SelectCommand.Transaction = obj_tran;
                 da.Fill(obj_dataset);
                 if (da != null)
                     da.Dispose();
