@@ -43,7 +43,7 @@ using System;
             //Get the formatted data in ddmmyyyyHHmmssfff format
             string dt = obj_date.ToString("ddMMyyyyHHmmssfff");
             //append incrementor
-            string str_rando = (Math.Abs((10 * obj_random.Next())) + (incrementor += 1)).ToString() + 100000;
+            string str_rando = (Math.Abs((10 * obj_random.Next())) + System.Threading.Interlocked.Increment(ref incrementor)).ToString() + 100000;
             obj_random = null;
             // The time string and the numeric string are converted separately, so each stays a
             // valid base-10 input.
