@@ -466,6 +466,12 @@ namespace Fendetec.Webservice
                 if (int_err != 0)
                     return int_err;
 
+                if (this.ifexists == true && this.tenantid != Convert.ToString(obj_db.tenantid))
+                    return -1;
+
+                bool bln_existed = this.ifexists;
+                DataSet obj_olddataset = obj_dataset;
+
                 if (this.ifexists == true)
                 {
                     int_err = this.delete();
@@ -474,6 +480,13 @@ namespace Fendetec.Webservice
                 }
 
                 int_err = addwebservice(xmlDoc, xmlnewid);
+
+                if (int_err != 0 && bln_existed == true)
+                {
+                    obj_dataset = obj_olddataset;
+                    this.add(this.id, this.webserviceuri, this.webservicename, this.timeout, this.authtype, this.method, this.username, this.password,
+                        this.domain, this.isactive, this.accesstype);
+                }
 
 
                 xmlDoc = null;
