@@ -166,21 +166,29 @@ namespace Fendetec.Workflow.Client
 
 			try
 			{
-				if (obj_instance!=null)
+				if (obj_instance==null)
 				{
-					get_instance(out obj_instance);
+					intReturn=get_instance(out obj_instance);
+					if (intReturn!=0)
+					{
+						return intReturn;
+					}
 				}
 
 				// No application_id filter is applied, so every application of the instance's
 				// process in the current package version is returned.
-				get_ins_applications(instanceid,out str_xml,out bool_exists);
+				intReturn=get_ins_applications(instanceid,out str_xml,out bool_exists);
+				if (intReturn!=0)
+				{
+					return intReturn;
+				}
 
 				if (bool_exists)
 				{
 					// Rows are added to the scripting model under /model keyed by instanceid.
 					// initapplications then reads them back by that key.
 					obj_scripts.addform("/model/instance[@id='application' and instanceid[.='" + instanceid + "']]",str_xml,"/model",false,"",out obj_form);
-					initapplications();
+					intReturn=initapplications();
 					if (obj_form!=null)
 					{
 						obj_form.Dispose();
