@@ -709,8 +709,8 @@ namespace Fendetec.Workflow.Client
             return "N'" + str_trimmed.Replace("'", "''") + "'";
         }
         /// <summary>
-        /// A value TryParse cannot read is not rejected here; whatever DateTime the call leaves
-        /// behind is still handed to systemtodb, in the database's date format and locale.
+        /// A value TryParse cannot read leaves the output as ""; a parsed DateTime is handed to
+        /// systemtodb, in the database's date format and locale.
         /// </summary>
         private void convertstringtodbdate(string str_date, out string str_dbdate)
         {
@@ -718,7 +718,7 @@ namespace Fendetec.Workflow.Client
             str_dbdate = "";
             try
             {
-                System.DateTime.TryParse(str_date, out System.DateTime d);
+                if (!System.DateTime.TryParse(str_date, out System.DateTime d)) return;
                 Fendetec.Util.date.systemtodb(d, this.obj_db.DbDateFormat, this.obj_db.locale, out str_dbdate);
             }
             catch (Exception ex)
@@ -801,6 +801,7 @@ namespace Fendetec.Workflow.Client
 
             str_columnname = "";
             str_sql = "";
+            this.bool_changed = false;
             i_count = obj_elementcol.Count;
             for (int i = 0; i < i_count; i++)
             {
@@ -819,11 +820,10 @@ namespace Fendetec.Workflow.Client
                             str_columnname = str_columnname + "," + str_columnsql;
                             str_valuepart = str_valuepart + "," + str_valuesql;
                         }
-                    }
 
-                    // This is set for every element that getcolumnname accepted, even one whose
-                    // column name is empty.
-                    this.bool_changed = true;
+                        // This is set only for an element that mapped to a column.
+                        this.bool_changed = true;
+                    }
                 }
             }
 
