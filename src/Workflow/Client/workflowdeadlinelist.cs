@@ -243,8 +243,10 @@ namespace Fendetec.Workflow.Client
 							return int_result;
 						if (bool_exists)
 						{
+							int int_before=this.Count;
 							int_result=this.initdeadlines("instanceid",instance_id);
-							return int_result;
+							if (int_result!=0 || this.Count>int_before)
+								return int_result;
 						}
 					}
 				}
@@ -309,7 +311,8 @@ namespace Fendetec.Workflow.Client
 			return int_result;
 		}
 		/// <summary>
-		/// Adds one entry per model form whose str_key equals str_value, in model order. The list
+		/// Adds one entry per model form whose str_key equals str_value, in model order; keyed by
+		/// instanceid, forms with a work item are skipped. The list
 		/// is not cleared first, so loading twice appends duplicates. The first failure stops the
 		/// loop and keeps the entries added so far.
 		/// </summary>
@@ -327,6 +330,8 @@ namespace Fendetec.Workflow.Client
 					{
 						for (int int_loop=0;int_loop<int_count;int_loop++)
 						{
+							if (str_key=="instanceid" && obj_form.items[int_loop].elements["workitemid"]!=null && obj_form.items[int_loop].elements["workitemid"].value!=null && obj_form.items[int_loop].elements["workitemid"].value.Length>0)
+								continue;
 							str_deadlineid= obj_form.items[int_loop].elements["deadlineinstanceid"].value;
 							int_result = this.add_collection(str_deadlineid);
 							if (int_result !=0)
