@@ -1068,7 +1068,8 @@ namespace Fendetec.Workflow.Client
                 //link external data
             if (str_linkxml != "" && str_linkxml != null)
             {
-                if (link_externaldata(package_id, str_instanceid, str_linkxml) == -1)
+                int_return = link_externaldata(package_id, str_instanceid, str_linkxml);
+                if (int_return != 0)
                 {
                     return int_return;
                 }
