@@ -207,6 +207,7 @@ namespace Fendetec.Workflow.Client
                         {
                             return int_retval;
                         }
+                        return int_retval;
                     }
                 }
                 #region
