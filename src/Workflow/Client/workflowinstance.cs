@@ -1083,9 +1083,9 @@ namespace Fendetec.Workflow.Client
       {
           get
           {
+              workflowdeadlinelist obj_deadline = null;
               if (ifexists == true)
               {
-                  workflowdeadlinelist obj_deadline;
                   obj_deadline = new workflowdeadlinelist();
                   obj_deadline.db = obj_db;
                   obj_deadline.loggedinuser = obj_user;
@@ -1096,7 +1096,7 @@ namespace Fendetec.Workflow.Client
                 
                   obj_deadline.load_byinstance(true);
               }
-              return null ;
+              return obj_deadline;
           }
       }
 
@@ -2030,8 +2030,8 @@ namespace Fendetec.Workflow.Client
 					        obj_forms.items [i].Dispose();
 					 }
 				   }
-				}
 				obj_forms.Dispose();
+				}
 				obj_forms = null;
 			}
 			catch (Exception e)                                            
