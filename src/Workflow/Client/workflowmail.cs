@@ -684,6 +684,7 @@ namespace Fendetec.Workflow.Client
                                 {
                                     for (int int_resitem = 0; int_resitem < int_num;int_resitem++ )
                                     {
+                                        obj_ds = null;
                                         string str_userid = obj_scriptparticipant.items[int_resitem].elements["userid"].value;
                                         // Convert.ToInt32 throws on an empty or non-numeric type.
                                         // The catch then returns -1 for the whole list.
@@ -906,6 +907,7 @@ namespace Fendetec.Workflow.Client
                                 {
                                     for (int int_resitem = 0; int_resitem < int_num; int_resitem++)
                                     {
+                                        obj_ds = null;
                                         string str_userid = obj_scriptparticipant.items[int_resitem].elements["userid"].value;
                                         // An empty or non-numeric type throws, and the catch turns
                                         // this into -1.
