@@ -401,7 +401,8 @@ namespace Fendetec.Workflow.Client
                         for (i = 0; i < count; i++)
                         {
                             business_object_id = obj_byname.items[i].elements["mailtoid"].value;
-                            retval = add_collection(business_object_id);
+                            int ret_item = add_collection(business_object_id);
+                            if (retval == 0) retval = ret_item;
                             // Each item is disposed once its mailtoid has been read.
                             obj_byname.items[i].Dispose();
                         }
