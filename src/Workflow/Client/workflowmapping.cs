@@ -310,7 +310,7 @@ namespace Fendetec.Workflow.Client
                         
 						if(element_name!="" && element_name!=null)
 						{
-                            obj_nodelist = obj_modelnode.SelectNodes("instance[@id='" + instance_name + "']/" + output_smaref);
+                            obj_nodelist = obj_modelnode.SelectNodes("instance[@id=\"" + instance_name + "\"]/" + output_smaref);
 
 							if(obj_nodelist.Count <= 0)
 							{
