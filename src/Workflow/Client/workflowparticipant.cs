@@ -1882,8 +1882,8 @@ namespace Fendetec.Workflow.Client
         /// row on this work item gets that row set Active. Otherwise a copy of the source row is
         /// inserted as a User participant with a new instance id, status 0, no location or
         /// department, and the source instance as parent. Each participant is then loaded and
-        /// activated, which applies that user's own delegate schedules. this.obj_workitem must be
-        /// loaded; an empty work item id returns -1 without logging.
+        /// activated, which applies that user's own delegate schedules. The work item is loaded on
+        /// first use; an empty work item id returns -1 without logging.
         /// </summary>
         int addparticipants(ref DataSet obj_useridds, string str_participantid)
         {
@@ -1908,7 +1908,7 @@ namespace Fendetec.Workflow.Client
                         if (strusreroleid != "" && strusertype != "" && strusreroleid != null && strusertype != null)
                         {
                             inttype = ((int)WFParticipantType.User);
-                            strworkitemid = this.obj_workitem.workitemid;
+                            strworkitemid = this.workitem.workitemid;
                             if (strworkitemid == "" || strworkitemid == null)
                             {
                                 return -1;
