@@ -419,7 +419,10 @@ namespace Fendetec.Workflow.Client
             {
                 if (ifexists)
                 {
-                    obj_workitem = new workflowworkitem();
+                    if (obj_workitem == null)
+                    {
+                        obj_workitem = new workflowworkitem();
+                    }
                     obj_workitem.db = obj_db;                
                     obj_workitem.loggedinuser = obj_user;
                     obj_workitem.functions = obj_workfunction;
@@ -454,7 +457,10 @@ namespace Fendetec.Workflow.Client
             {
                 if (ifexists)
                 {
-                    obj_workitem = new workflowworkitem();
+                    if (obj_workitem == null)
+                    {
+                        obj_workitem = new workflowworkitem();
+                    }
                     obj_workitem.db = obj_db;                    
                     obj_workitem.loggedinuser = obj_user;
                     obj_workitem.functions = obj_workfunction;
