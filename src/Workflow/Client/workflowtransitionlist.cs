@@ -179,14 +179,14 @@ namespace Fendetec.Workflow.Client
             int i = 0;
             try
             {
-                obj_instance = new workflowinstance();
-                obj_instance.db = obj_db;               
-                obj_instance.loggedinuser = obj_user;
-                obj_instance.functions = obj_workfunction;
-                obj_instance.instanceid = instance_id;
-                obj_instance.scripts = obj_scripts;
+                this.obj_instance = new workflowinstance();
+                this.obj_instance.db = obj_db;               
+                this.obj_instance.loggedinuser = obj_user;
+                this.obj_instance.functions = obj_workfunction;
+                this.obj_instance.instanceid = instance_id;
+                this.obj_instance.scripts = obj_scripts;
                 bool_instanceinit = true;
-                i = obj_instance.loadinstance(false);
+                i = this.obj_instance.loadinstance(false);
             }
             catch (Exception ex)
             {
