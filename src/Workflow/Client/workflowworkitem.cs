@@ -5183,6 +5183,10 @@ namespace Fendetec.Workflow.Client
                         {
                             int_return = this.savemodel(true);
                         }
+                        if (int_return != 0)
+                        {
+                            int_retvalue = int_return;
+                        }
                       
                     }
                     objform_list = null;
@@ -5192,6 +5196,7 @@ namespace Fendetec.Workflow.Client
             catch (Exception objexception)
             {
                 obj_db.logerror(objexception, "Fendetec.Workflow.client.workflowworkitem.updateforms", "");
+                int_retvalue = -1;
             }
             return int_retvalue;
         }
