@@ -168,6 +168,7 @@ namespace Fendetec.Workflow.Client
 			try 
 			{
 				obj_instance=new workflowinstance();
+				this.obj_instance=obj_instance;
 				obj_instance.db=obj_db;
 				obj_instance.loggedinuser=obj_user;
 				obj_instance.functions=obj_workfunction;
@@ -243,7 +244,7 @@ namespace Fendetec.Workflow.Client
 
 		/// <summary>
 		/// Same steps as getworkitemlist. The query differs only in the workitem_status=1 condition
-		/// appended to its last join.
+		/// added as its where clause.
 		/// </summary>
 		public int getcurrentactivity()
 		{
@@ -509,7 +510,7 @@ namespace Fendetec.Workflow.Client
 				str_query= str_query + " wf_definitionver_scripts.activity_id=wf_workitem.activity_id ";
 				str_query= str_query + " left outer join " +  obj_db.configdb + "wf_defver_activity_replicate wf_defver_activity_replicate " + obj_db.nolock + " on "; 
 				str_query= str_query + " wf_package.cur_versionid=wf_defver_activity_replicate.def_versionid and wf_defver_activity_replicate.process_id=wf_instance.process_id and ";
-				str_query= str_query + " wf_defver_activity_replicate.activity_id=wf_workitem.activity_id and wf_workitem.workitem_status=1";
+				str_query= str_query + " wf_defver_activity_replicate.activity_id=wf_workitem.activity_id where wf_workitem.workitem_status=1";
 		
 				int_return=obj_db.getmodelxml(str_query,"workitem","workitemid",out  str_xml, out bool_exist,out str_workid);
 
