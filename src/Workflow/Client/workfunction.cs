@@ -277,7 +277,7 @@ namespace Fendetec.Workflow.Client
 
 						if(obj_modeldoc.HasChildNodes)
 						{
-							list_nodes=obj_modeldoc.SelectNodes("/model/instance[@id='" + obj_dataset.Tables[0].Rows[i][1].ToString() + "']");
+							list_nodes=obj_modeldoc.SelectNodes("/model/instance[@id='" + str_newform + "']");
 							if(list_nodes.Count>0)
 							{
 								foreach(XmlNode node in list_nodes)
@@ -310,7 +310,7 @@ namespace Fendetec.Workflow.Client
 
 					}
 				}
-				str_modelop= obj_modeldoc.OuterXml;
+				str_modelop= obj_existingdoc.OuterXml;
 
 				existingnode=null;
 				obj_modeldoc=null;
