@@ -806,7 +806,7 @@ namespace Fendetec.Workflow.Definition
 					if(obj_extendedattributes != null)
 					{
 						// Deleting the existing extended attributes.
-						obj_function.deletenode(ref obj_parameternode, "ExtendedAttribute");
+						obj_function.deletenode(ref obj_extendedattributes, "ExtendedAttribute");
 						// Delete -end
 
 						// Adding child elements for extended attributes - start
@@ -816,7 +816,7 @@ namespace Fendetec.Workflow.Definition
 						}
 						else if(isform == false)
 						{
-							obj_function.addelement_ifnotexists(ref obj_extendedattributes, "ExtendedAttribute[@Name='Internal']", "<ExtendedAttribute Name=\"Form\"></ExtendedAttribute>", out obj_parameternew);
+							obj_function.addelement_ifnotexists(ref obj_extendedattributes, "ExtendedAttribute[@Name='Form']", "<ExtendedAttribute Name=\"Form\"></ExtendedAttribute>", out obj_parameternew);
 						}
 						// Adding child elements for extended attributes - end
 
@@ -1522,6 +1522,7 @@ namespace Fendetec.Workflow.Definition
 						obj_defparameter.loggedinuser = obj_loggedinuser;
 						obj_defparameter.definitionid = definitionid;
 						obj_defparameter.processid = processid;
+						obj_defparameter.functions = obj_function;
 						obj_defparameter.xmlparameter = obj_parameter;
 						obj_defparameter.loadby_id(str_parameterid);
 					}
@@ -1569,6 +1570,7 @@ namespace Fendetec.Workflow.Definition
                             }
                         }
 					}
+					int_return = 0;
 				}
 
 				obj_xmlform = null;
@@ -1950,6 +1952,10 @@ namespace Fendetec.Workflow.Definition
 					{
 						child += "Type=\"MAILID\"";
 					}
+					else if(value == (int)eparticipanttype.System)
+					{
+						child += "Type=\"SYSTEM\"";
+					}
 					
 					// A value with no branch above produces a ParticipantType element with no Type
 					// attribute, which reads back as 0.
@@ -2118,7 +2124,7 @@ namespace Fendetec.Workflow.Definition
 					
 					if(nl_nodes.Count > 0)
 					{
-						str_participantdescription = nl_nodes.Item(0).Value;
+						str_participantdescription = nl_nodes.Item(0).InnerText;
 					}
 
 					nl_nodes = null;
@@ -2159,7 +2165,7 @@ namespace Fendetec.Workflow.Definition
 					nl_nodes = obj_xmlparticipant.SelectNodes("ExtendedAttributes");
 					if(nl_nodes.Count > 0)
 					{
-						str_processdescription = nl_nodes.Item(0).Value;
+						str_processdescription = nl_nodes.Item(0).InnerXml;
 					}
 
 					nl_nodes = null;
