@@ -188,6 +188,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_participants", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -301,6 +302,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_transition_condition", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -426,6 +428,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_transitions", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -461,6 +464,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_performer","");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -508,6 +512,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_subflow", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -547,6 +552,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_workflow","");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -585,6 +591,9 @@ namespace Fendetec.Workflow.Definition
 
                         str_webservice_id = obj_application.webservice_id;
 
+
+                        str_location = "";
+                        str_externalnamespace = "";
 
                         obj_external = obj_application.external;
 
@@ -658,6 +667,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_application", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -701,6 +711,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_mailsto", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -729,6 +740,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_mailscc", "");
+                int_returnvalue = -1;
             }
 
             return int_returnvalue;
@@ -806,6 +818,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_attachment","");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -889,6 +902,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_mails", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -982,6 +996,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_exceptions", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -1050,6 +1065,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_deadline", "");
+                int_returnvalue = -1;
             }
 
             return int_returnvalue;
@@ -1107,6 +1123,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_tool", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -1159,6 +1176,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_param_map","");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -1198,6 +1216,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_param", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -1236,6 +1255,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_dbparam", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -1270,6 +1290,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_scripts", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -1334,6 +1355,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_form", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -1416,6 +1438,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity_rep","");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -1824,6 +1847,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_activity", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -1933,6 +1957,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_process_param", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -1981,6 +2006,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_data_param", "");
+                int_returnvalue = -1;
             }
 
             return int_returnvalue;
@@ -2011,6 +2037,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_process_form", "");
+                int_returnvalue = -1;
             }
 
             return int_returnvalue;
@@ -2046,6 +2073,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_process_scripts", "");
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -2280,6 +2308,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.saveprocess", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -2472,6 +2501,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.getprocesses", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -2543,6 +2573,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save_def", "");
+                int_returnvalue = -1;
             }
             finally
             {
@@ -2641,6 +2672,7 @@ namespace Fendetec.Workflow.Definition
             {
                // Errors here go to errorlogger rather than obj_db.logerror.
                errorlogger.logerror(ex);
+               int_returnvalue = -1;
             }
             return int_returnvalue;
         }
@@ -2658,6 +2690,8 @@ namespace Fendetec.Workflow.Definition
             str_definitionversionid = "";
 
             bool bool_validate = false;
+
+            bool bool_begintran = false;
 
             int int_defversion = 0;
             int int_returnvalue = 0;
@@ -2684,6 +2718,7 @@ namespace Fendetec.Workflow.Definition
                         // The transaction starts only after validation passes, so validation never
                         // holds it open.
                         obj_db.begintran();
+                        bool_begintran = true;
 
                         // The clear must come first, inside the transaction. Every later def_add
                         // call then writes into an empty definition. If a later step fails, the
@@ -2750,12 +2785,18 @@ namespace Fendetec.Workflow.Definition
 
                         // Commit is reached only when every step above returned 0.
                         obj_db.committran();
+                        bool_begintran = false;
                     }
                 }
             }
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.defsavedefinition.save", "");
+                if (bool_begintran)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_returnvalue = -1;
             }
             return int_returnvalue;
         }
