@@ -724,7 +724,7 @@ namespace Fendetec.Workflow.Definition
             }
             set
             {
-                string str_xml = null;
+                string str_xml = "<Performer>" + value + "</Performer>";
                 if (ifexists && activityid != "1" && activityid != "2")
                 {
                     int int_implementation = implementation;
