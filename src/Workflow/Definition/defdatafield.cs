@@ -338,7 +338,7 @@ namespace Fendetec.Workflow.Definition
         }
 
         /// <summary>
-        /// Reads the Name attribute of the first Form element under ExtendedAttributes. Returns an
+        /// Reads the Name attribute of the first Module element under ExtendedAttributes. Returns an
         /// empty string when there is none, and null when no node is loaded.
         /// </summary>
         public string module_name
@@ -349,7 +349,7 @@ namespace Fendetec.Workflow.Definition
                 {
                     XmlNode obj_xmlnode = null;
                     string str_modulename = "";
-                    obj_function.getxmlnode(ref obj_xmlparameter, "ExtendedAttributes/ExtendedAttribute/Form", out obj_xmlnode);
+                    obj_function.getxmlnode(ref obj_xmlparameter, "ExtendedAttributes/ExtendedAttribute/Module", out obj_xmlnode);
                     if (obj_xmlnode != null)
                     {
                         xmlutil.getattribute(null, obj_xmlnode, "Name", out str_modulename);
