@@ -78,7 +78,7 @@ namespace Fendetec.Workflow.Definition
             get
             {
                 string str_id = "";
-                if (ifexists)
+                if (obj_deadlinenode != null)
                 {
                     xmlutil.getattribute(null, obj_deadlinenode, "Id", out str_id);
                 }
