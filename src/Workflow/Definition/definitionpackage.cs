@@ -307,6 +307,7 @@ namespace Fendetec.Workflow.Definition
 		{
 			XmlNode obj_node=null;
 			XmlNode obj_errorlog=null;
+			XmlNode obj_result=null;
 
 			try
 			{
@@ -318,6 +319,7 @@ namespace Fendetec.Workflow.Definition
 					if (obj_node!=null)
 						obj_function.addelement_ifnotexists(ref obj_node,"ExtendedAttribute[@Name='"+str_name+"']","<ExtendedAttribute Name=\""+ str_name + "\"></ExtendedAttribute>",out obj_errorlog);
 				
+					obj_result	= obj_errorlog;
 					obj_errorlog	= null;
 					obj_node			= null;
 				}
@@ -327,7 +329,7 @@ namespace Fendetec.Workflow.Definition
 				obj_db.logerror(ex,"Fendetec.Workflow.Definition.definitionpackage.addextendedattribute","");
 			}
 
-			return obj_errorlog;
+			return obj_result;
 		}
 		
 	
