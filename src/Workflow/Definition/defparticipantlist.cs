@@ -266,6 +266,13 @@ namespace Fendetec.Workflow.Definition
                 obj_db.logerror(ex, "Fendetec.workflow.Definition.defparticipantlist.getperformers", "");
             }
         }
+        private static string xpathliteral(string str_value)
+        {
+            if (str_value == null) str_value = "";
+            if (str_value.IndexOf('\'') < 0) return "'" + str_value + "'";
+            if (str_value.IndexOf('"') < 0) return "\"" + str_value + "\"";
+            return "concat('" + str_value.Replace("'", "',\"'\",'") + "')";
+        }
         private string getrolelocation_department(string str_participantlocation, string str_participantdepartment, string str_modulexml)
         {
             string str_rolelocation = "";
@@ -274,17 +281,9 @@ namespace Fendetec.Workflow.Definition
             string str_atrvalue = "";
             try
             {
-                str_rolelocation = "[@Location='";
-                if (str_participantlocation != "" && str_participantlocation != null)
-                {
-                    str_rolelocation += ksfunction.encodexml(str_participantlocation);
-                }
-                str_rolelocation += "'][@Department='";
-                if (str_participantdepartment != "" && str_participantdepartment != null)
-                {
-                    str_rolelocation += ksfunction.encodexml(str_participantdepartment);
-                }
-                str_rolelocation += "']";
+                str_rolelocation = "[@Location=" + xpathliteral(str_participantlocation);
+                str_rolelocation += "][@Department=" + xpathliteral(str_participantdepartment);
+                str_rolelocation += "]";
                 system.Xml.XmlDocument obj_xmlmodule = new system.Xml.XmlDocument();
                 obj_xmlmodule.LoadXml(str_modulexml);
                 foreach (system.Xml.XmlNode obj_xmlnode in obj_xmlmodule.SelectNodes("/Parameters/Parameter"))
@@ -292,13 +291,9 @@ namespace Fendetec.Workflow.Definition
                     ksxmlutil.getattribute(null, obj_xmlnode, "name", out str_atrname);
                     ksxmlutil.getattribute(null, obj_xmlnode, "value", out str_atrvalue);
                     // The parameter name becomes an attribute name in the XPath as it is, without
-                    // encoding. Only the value is encoded.
-                    str_rolelocation += "[@" + str_atrname + "='";
-                    if (str_atrvalue != "" && str_atrvalue != null)
-                    {
-                        str_rolelocation += ksfunction.encodexml(str_atrvalue);
-                    }
-                    str_rolelocation += "']";
+                    // encoding. Only the value is quoted as an XPath literal.
+                    str_rolelocation += "[@" + str_atrname + "=" + xpathliteral(str_atrvalue);
+                    str_rolelocation += "]";
                 }
                 str_xpath = "ExtendedAttributes/ExtendedAttribute/Role" + str_rolelocation;
             }
