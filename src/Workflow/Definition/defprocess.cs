@@ -141,7 +141,12 @@ namespace Fendetec.Workflow.Definition
 
 				if(ifexists == true)
 				{
-					xmlutil.getvalue(obj_processnode, "ExtendedAttributes/ExtendedAttribute[@Name='Type']/*", out str_value);
+					XmlNode obj_node = null;
+					xmlutil.getnode(null, obj_processnode, "ExtendedAttributes/ExtendedAttribute[@Name='Type']/*", out obj_node);
+					if(obj_node != null)
+					{
+						str_value = obj_node.Name;
+					}
 					if(str_value == "Dynamic")
 					{
 						int_ret = 2;
@@ -654,7 +659,7 @@ namespace Fendetec.Workflow.Definition
 			{
 				if(ifexists == true)
 				{
-					if(process_type != 2)
+					if(process_type == 2)
 					{
 						str_transitionname = str_transitionname.Trim();
 						obj_function.getxmlnodelist(ref obj_processnode, "Transitions", out obj_xmlnodelist);
@@ -916,6 +921,7 @@ namespace Fendetec.Workflow.Definition
 							obj_datafield.set_module(str_modulename);
 							obj_datafield.ismultiple = bool_ismultiple;
 							obj_datafield.Dispose();
+							int_ret = 0;
 						}
 					}
 				}
