@@ -837,7 +837,7 @@ namespace Fendetec.Workflow.Definition
 					return int_result;
 				}
 				str_xml="<Object id=\"" + glbfunctions.encodexml(id) + "\" type=\"" + glbfunctions.encodexml("9001") + "\" versionid=\"" + glbfunctions.encodexml(str_allocvxml) + "\">";
-				str_xml=str_xml + "<Definition name=\"" + name + "\" version = \"" + version + "\" createdby=\"" + creator + "\" mode=\"" + mode + "\" limit = \"" + limit + "\" duration=\"" + duration + "\" durationunit = \"" + durationunit + "\" editedby = \"" + editedby  + "\" xml = '" + glbfunctions.encodexml(definitionxml) + "' category=\"" + category  + "\"  modulelinked = \"" + modulelinked + "\" displaytype = \"" + displaytype + "\" ishidden = \"" + ishidden + "\" imagepath = \"" + imagepath + "\" description=\"" + description  + "\" custom_scriptpath=\"" + glbfunctions.encodexml(customscriptpath) + "\" def_versionno=\"" + glbfunctions.encodexml(defversionno.ToString()) + "\" deflocaleid=\"" + glbfunctions.encodexml(definitionlocaleid) + "\">";
+				str_xml=str_xml + "<Definition name=\"" + glbfunctions.encodexml(name) + "\" version = \"" + version + "\" createdby=\"" + glbfunctions.encodexml(creator) + "\" mode=\"" + mode + "\" limit = \"" + limit + "\" duration=\"" + duration + "\" durationunit = \"" + durationunit + "\" editedby = \"" + glbfunctions.encodexml(editedby)  + "\" xml = '" + glbfunctions.encodexml(definitionxml) + "' category=\"" + glbfunctions.encodexml(category)  + "\"  modulelinked = \"" + modulelinked + "\" displaytype = \"" + displaytype + "\" ishidden = \"" + ishidden + "\" imagepath = \"" + glbfunctions.encodexml(imagepath) + "\" description=\"" + glbfunctions.encodexml(description)  + "\" custom_scriptpath=\"" + glbfunctions.encodexml(customscriptpath) + "\" def_versionno=\"" + glbfunctions.encodexml(defversionno.ToString()) + "\" deflocaleid=\"" + glbfunctions.encodexml(definitionlocaleid) + "\">";
 				getsecurityxml(out str_securityxml);
 				str_xml=str_xml + str_securityxml;
 				getglobltag(out str_tagxml);
@@ -877,7 +877,7 @@ namespace Fendetec.Workflow.Definition
 					for(int int_counter=0;int_counter<obj_dataset.Tables[0].Rows.Count;int_counter++)
 					{
 						DataRow obj_row=obj_dataset.Tables[0].Rows[int_counter]; 
-						str_tagsxml=str_tagsxml + "<tag tagname=\"" + obj_dataset.Tables[0].Rows[int_counter][0].ToString()  + "\" " + getlangtags(ref obj_row,int_counter) + " ></tag>";
+						str_tagsxml=str_tagsxml + "<tag tagname=\"" + glbfunctions.encodexml(obj_dataset.Tables[0].Rows[int_counter][0].ToString())  + "\" " + getlangtags(ref obj_row,int_counter) + " ></tag>";
 					}
 					str_tagsxml=str_tagsxml + "</tags>";
 				}
@@ -906,7 +906,7 @@ namespace Fendetec.Workflow.Definition
 					  for (int int_counter=0;int_counter<obj_dataset.Tables[0].Rows.Count;int_counter++)
 							{
 							 str_tagtext=obj_row["lang_" + obj_dataset.Tables[0].Rows[int_counter][0].ToString()].ToString();
-							 str_xml=str_xml + "lang_" + obj_dataset.Tables[0].Rows[int_counter][0].ToString() + "=\"" + str_tagtext +"\" ";
+							 str_xml=str_xml + "lang_" + obj_dataset.Tables[0].Rows[int_counter][0].ToString() + "=\"" + glbfunctions.encodexml(str_tagtext) +"\" ";
 							}
 					 }
 				 obj_dataset.Clear();
@@ -1196,11 +1196,11 @@ namespace Fendetec.Workflow.Definition
 						{
 							if (int_counter==0)
 							{
-								str_objectid="'" + obj_ds.Tables[0].Rows[int_counter][0].ToString() + "'";
+								str_objectid="'" + escapesql(obj_ds.Tables[0].Rows[int_counter][0].ToString()) + "'";
 							}	
 							else if (int_counter!=0)
 							{
-								str_objectid=str_objectid + " , '" + obj_ds.Tables[0].Rows[int_counter][0].ToString() + "'";
+								str_objectid=str_objectid + " , '" + escapesql(obj_ds.Tables[0].Rows[int_counter][0].ToString()) + "'";
 							}
 						}
 					}
@@ -1259,6 +1259,10 @@ namespace Fendetec.Workflow.Definition
 				else
 				{
 					int_result=adddefinition(obj_xmldoc);
+					if (int_result!=0)
+					{
+						return int_result;
+					}
 				}
 				int_result=addlangtags(obj_xmldoc);
 				if (int_result!=0)
@@ -1619,7 +1623,7 @@ namespace Fendetec.Workflow.Definition
 			string str_selectcmd = "" ;
 			try
 			{
-				str_selectcmd = "update " + obj_db.configdb + "wf_definition "  + obj_db.rowlock  + " set definition_xml = '" + str_xml.Replace("'","''") + "' where definition_id = '" + escapesql(str_defid) + "' ";
+				str_selectcmd = "update " + obj_db.configdb + "wf_definition "  + obj_db.rowlock  + " set definition_xml = N'" + str_xml.Replace("'","''") + "' where definition_id = '" + escapesql(str_defid) + "' ";
 				int_result = obj_db.Execute(str_selectcmd);
 			}
 			catch (Exception obj_e)
