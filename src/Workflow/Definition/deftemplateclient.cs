@@ -388,7 +388,7 @@ namespace Fendetec.Workflow.Definition
                 obj_usermodules = new usermodules();
                 obj_usermodules.db = obj_db;
                 obj_usermodules.loggedinuser = obj_user;
-                obj_usermodules.getsetsecurityxml(obj_db.configdb, "wf_definition", "wf_definition_rights", "user_security_type as \"security\"", obj_db.datadb, "user_group_id", "user_type", "definition_id", id, "", out  str_securityxml);
+                retvalue = obj_usermodules.getsetsecurityxml(obj_db.configdb, "wf_definition", "wf_definition_rights", "user_security_type as \"security\"", obj_db.datadb, "user_group_id", "user_type", "definition_id", id, "", out  str_securityxml);
                 obj_usermodules.Dispose();
             }
             catch (Exception ex)
@@ -494,6 +494,7 @@ namespace Fendetec.Workflow.Definition
             catch (Exception ex)
             {
                 obj_db.logerror(ex, "Fendetec.Workflow.Definition.deftemplate.addsecurity", str_insertsql);
+                retvalue = -1;
             }
             finally
             {
