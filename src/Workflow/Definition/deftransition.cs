@@ -245,7 +245,7 @@ namespace Fendetec.Workflow.Definition
 
                     if (obj_nodelist != null && obj_nodelist.Count > 0)
                     {
-                        obj_nodelist[0].Value = value;
+                        obj_nodelist[0].InnerText = value;
                     }
 
                     obj_nodelist = null;
@@ -303,6 +303,12 @@ namespace Fendetec.Workflow.Definition
                         {
                             obj_node.ParentNode.RemoveChild(obj_node);
                         }
+                    }
+
+                    string str_typename = value == (int)transitiontype.Forward ? "Forward" : value == (int)transitiontype.End ? "End" : value == (int)transitiontype.Reject ? "Reject" : "";
+                    if (obj_nodetype != null && str_typename != "")
+                    {
+                        obj_nodetype.AppendChild(obj_nodetype.OwnerDocument.CreateElement(str_typename));
                     }
 
                     obj_nodelist = null;
