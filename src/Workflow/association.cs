@@ -340,7 +340,7 @@ namespace Fendetec.Workflow
                 // For an inner join, the id and tenant filters in the ON clause act like a WHERE
                 // clause. A null id is sent as an empty string, and quotes are doubled.
                 str_sqlselect += " on wf_def_associations.association_id='" + (str_id ?? "").Replace("'", "''") + "' and wf_def_associations.tenant_id='" + obj_db.tenantid + "' and wf_def_associations.definition_id=a.definition_id ";
-                str_sqlselect += " inner join " + obj_db.configdb + "wf_definition b " + obj_db.nolock + " on wf_def_associations.definition_id=b.definition_id";
+                str_sqlselect += " left outer join " + obj_db.configdb + "wf_definition b " + obj_db.nolock + " on wf_def_associations.asoc_definitionid=b.definition_id";
 
                 int_actionresult = obj_db.GetDataSet(str_sqlselect, out obj_dataset);
             }
@@ -824,6 +824,7 @@ namespace Fendetec.Workflow
             {
                 errorlogger.logerror(ex);
                 obj_db.logerror(ex, "Fendetec.Workflow.association.saveDefinitionInitiators", "");
+                int_actionresult = -1;
             }
             finally
             {
