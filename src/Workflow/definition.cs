@@ -1151,6 +1151,7 @@ namespace Fendetec.Workflow
 					{
 						obj_db.rollbacktran();
 					}
+					bool_trastart=false;
 				}
 			
 				// The package id is handed out only when the package exists; the package object is
@@ -1174,6 +1175,10 @@ namespace Fendetec.Workflow
 			{
       
 				obj_db.logerror(e,"Fendetec.Workflow.definition.createworkflowv4","");
+				if (bool_trastart)
+				{
+					obj_db.rollbacktran();
+				}
 				int_ret=-1;
 			}
         
@@ -1511,7 +1516,7 @@ namespace Fendetec.Workflow
 			try
 			{
 				bool bool_usersset = false;
-				 relatedmodulexml(str_name, str_objectid,out str_formxml,out bool_usersset);
+				 ret = relatedmodulexml(str_name, str_objectid,out str_formxml,out bool_usersset);
 			}
 			catch(Exception e)
 			{
