@@ -242,6 +242,7 @@ namespace Fendetec.Workflow
 					return int_errid;
 				}
 
+				int_errid=load(id);
 				int_errid=raisevent("09E0002");
 			}
 			catch(Exception e)
