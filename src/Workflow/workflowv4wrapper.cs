@@ -48,6 +48,7 @@ namespace Fendetec.Workflow
         {
             int int_status = 0;
             Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = null;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowparticipant obj_workflowparticipant = new Fendetec.Workflow.Client.workflowparticipant();
@@ -59,6 +60,7 @@ namespace Fendetec.Workflow
                 // Opened after loading, so the load reads run outside the transaction. A failed
                 // load still opens one, and the status check below rolls it back.
                 obj_db.begintran();
+                boo_istran = true;
 
                 if (int_status == 0)
                 {
@@ -100,6 +102,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.completeparticipant", "");
             }
             return int_status;
@@ -171,6 +178,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.completeparticipant", "");
             }
             return int_status;
@@ -183,6 +195,7 @@ namespace Fendetec.Workflow
         public int forward(string str_participantid, ref DataSet obj_userds)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowparticipant obj_workflowparticipant = new Fendetec.Workflow.Client.workflowparticipant();
@@ -193,7 +206,11 @@ namespace Fendetec.Workflow
                 obj_workflowparticipant.participant_instanceid = str_participantid;
                 int_status = obj_workflowparticipant.loadparticipant(true);
                 obj_db.begintran();
-                int_status = obj_workflowparticipant.forward(ref obj_userds);
+                boo_istran = true;
+                if (int_status == 0)
+                {
+                    int_status = obj_workflowparticipant.forward(ref obj_userds);
+                }
                 if (int_status == 0)
                 {
                     int_status = obj_workflowparticipant.workitem.updatechange();
@@ -212,6 +229,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.forward", "");
             }
             return int_status;
@@ -224,6 +246,7 @@ namespace Fendetec.Workflow
         {
             int int_status = 0;
             Fendetec.Workflow.Client.workflowinstance obj_workflowpublicinstance = null;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowpackage obj_workflowpackage = new Fendetec.Workflow.Client.workflowpackage();
@@ -236,6 +259,7 @@ namespace Fendetec.Workflow
                 if (obj_workflowpackage.ifexists)
                 {
                     obj_db.begintran();
+                    boo_istran = true;
                     if (obj_workflowpackage.package_status == 1)
                     {
                         int_status = obj_workflowpackage.cancel();
@@ -266,7 +290,10 @@ namespace Fendetec.Workflow
                         }
                         obj_workflowpublicinstance = null;
                     }
-                    int_status = obj_workflowpackage.updatechange();
+                    if (int_status == 0)
+                    {
+                        int_status = obj_workflowpackage.updatechange();
+                    }
                     if (int_status == 0)
                     {
                         obj_db.committran();
@@ -282,6 +309,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.invokeassociate", "");
             }
             return int_status;
@@ -293,6 +325,7 @@ namespace Fendetec.Workflow
         public int activateactivity(string str_workitemid, string str_formxml, string str_customscriptpath)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = new Fendetec.Workflow.Client.workflowworkitem();
@@ -303,7 +336,8 @@ namespace Fendetec.Workflow
                 obj_workflowworkitem.workitemid = str_workitemid;
                 int_status = obj_workflowworkitem.loadworkitem(true);
                 obj_db.begintran();
-                if (str_formxml != "")
+                boo_istran = true;
+                if (str_formxml != "" && int_status == 0)
                 {
                     int_status = obj_workflowworkitem.updateforms(str_formxml);
                 }
@@ -330,6 +364,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.activateactivity", "");
             }
             return int_status;
@@ -342,6 +381,7 @@ namespace Fendetec.Workflow
         public int activatedeadline(string str_workitemid, string str_deadlineid)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = new Fendetec.Workflow.Client.workflowworkitem();
@@ -352,6 +392,7 @@ namespace Fendetec.Workflow
                 obj_workflowworkitem.workitemid = str_workitemid;
                 int_status = obj_workflowworkitem.loadworkitem(true);
                 obj_db.begintran();
+                boo_istran = true;
                 if (int_status == 0)
                 {
                     int_status = obj_workflowworkitem.activate_deadline(str_deadlineid);
@@ -374,6 +415,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.activatedeadline", "");
             }
             return int_status;
@@ -385,6 +431,7 @@ namespace Fendetec.Workflow
         public int completeactivity(string str_packageid, string str_processid, string str_activityid, string str_transitionid, string str_formxml)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = new Fendetec.Workflow.Client.workflowworkitem();
@@ -394,6 +441,7 @@ namespace Fendetec.Workflow
                 obj_workflowworkitem.initialise_scripts(str_definitionid, str_definitionverid);
                 int_status = obj_workflowworkitem.loadworkitem(str_packageid, str_processid, str_activityid);
                 obj_db.begintran();
+                boo_istran = true;
                 if (str_formxml != "" && int_status == 0)
                 {
                     int_status = obj_workflowworkitem.updateforms(str_formxml);
@@ -420,6 +468,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.completeactivity", "");
             }
             return int_status;
@@ -432,6 +485,7 @@ namespace Fendetec.Workflow
         public int completeactivity(string str_workitemid, string str_transitionid, string str_formxml, string str_customscriptpath)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = new Fendetec.Workflow.Client.workflowworkitem();
@@ -442,6 +496,7 @@ namespace Fendetec.Workflow
                 obj_workflowworkitem.workitemid = str_workitemid;
                 int_status = obj_workflowworkitem.loadworkitem(true);
                 obj_db.begintran();
+                boo_istran = true;
                 if (str_formxml != "" && int_status == 0)
                 {
                     int_status = obj_workflowworkitem.updateforms(str_formxml);
@@ -467,6 +522,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.completeactivity", "");
             }
             return int_status;
@@ -481,6 +541,7 @@ namespace Fendetec.Workflow
             int int_status = 0;
             Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = null;
             str_participant_instanceid = "";
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowparticipant obj_workflowparticipant = new Fendetec.Workflow.Client.workflowparticipant();
@@ -497,6 +558,7 @@ namespace Fendetec.Workflow
                     if (obj_workflowworkitem != null && obj_workflowworkitem.ifexists)
                     {
                         obj_db.begintran();
+                        boo_istran = true;
                         int_status = obj_workflowparticipant.accept(out str_participant_instanceid);
                         if (int_status == 0)
                         {
@@ -520,6 +582,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.getfromqueue", "");
             }
             return int_status;
@@ -532,6 +599,7 @@ namespace Fendetec.Workflow
         {
             int int_status = 0;
             Fendetec.Workflow.Client.workflowworkitem obj_workflowworkitem = null;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowparticipant obj_workflowparticipant = new Fendetec.Workflow.Client.workflowparticipant();
@@ -547,6 +615,7 @@ namespace Fendetec.Workflow
                     if (obj_workflowworkitem != null && obj_workflowworkitem.ifexists)
                     {
                         obj_db.begintran();
+                        boo_istran = true;
                         int_status = obj_workflowparticipant.revoke();
                         if (int_status == 0)
                         {
@@ -569,6 +638,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.putinqueue", "");
             }
             return int_status;
@@ -614,6 +688,7 @@ namespace Fendetec.Workflow
                 string str_sql = "select top 1 wf_instance.instance_id from " + obj_db.datadb + "wf_instance wf_instance " + obj_db.nolock + " inner join " + obj_db.datadb + "wf_instance_form  wf_instance_form " + obj_db.nolock + " on  wf_instance.package_id='" + str_apackageid.Replace("'", "''") + "' and wf_instance.instance_id=wf_instance_form.instance_id and wf_instance_form.form_version_id='" + str_formversionid.Replace("'", "''") + "'";
                 obj_db.GetSingleValue(str_sql, 0, out str_instanceid);
             }
+            bool boo_istran = false;
             try
             {
                 obj_workflowinstance = new Fendetec.Workflow.Client.workflowinstance();
@@ -627,6 +702,7 @@ namespace Fendetec.Workflow
                 if (obj_workflowinstance.ifexists)
                 {
                     obj_db.begintran();
+                    boo_istran = true;
                     int_status = obj_workflowinstance.saveform(str_formversionid, str_instanceno, str_formmodel);
                     if (int_status == 0)
                     {
@@ -642,6 +718,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.saveform", "");
                 obj_workflowinstance = null;
             }
@@ -682,6 +763,7 @@ namespace Fendetec.Workflow
         public int complete(string str_packageid, string str_customscriptpath)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowpackage obj_workflowpackage = new Fendetec.Workflow.Client.workflowpackage();
@@ -696,6 +778,7 @@ namespace Fendetec.Workflow
                 if (obj_workflowpackage.ifexists)
                 {
                     obj_db.begintran();
+                    boo_istran = true;
                     int_status = obj_workflowpackage.complete();
                     if (int_status == 0)
                     {
@@ -715,6 +798,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.complete", "");
             }
             return int_status;
@@ -723,6 +811,7 @@ namespace Fendetec.Workflow
         public int cancel(string str_packageid, string str_customscriptpath)
         {
             int int_status = 0;
+            bool boo_istran = false;
             try
             {
                 Fendetec.Workflow.Client.workflowpackage obj_workflowpackage = new Fendetec.Workflow.Client.workflowpackage();
@@ -736,6 +825,7 @@ namespace Fendetec.Workflow
                 if (obj_workflowpackage.ifexists)
                 {
                     obj_db.begintran();
+                    boo_istran = true;
                     int_status = obj_workflowpackage.cancel();
                     if (int_status == 0)
                     {
@@ -755,6 +845,11 @@ namespace Fendetec.Workflow
             }
             catch (Exception objexception)
             {
+                if (boo_istran && obj_db.transactionstatus == 1)
+                {
+                    obj_db.rollbacktran();
+                }
+                int_status = -1;
                 obj_db.logerror(objexception, "Fendetec.Workflow.workflowv4wrapper.cancel", "");
             }
             return int_status;
