@@ -233,7 +233,7 @@ namespace Fendetec
 					
 					cmd.CommandText = str_sql;
 					obj_DataAdapter.SelectCommand = cmd;
-					obj_DataAdapter.Fill(obj_dataset, int_start, int_endrecord-int_start, "tabledata");
+					obj_DataAdapter.Fill(obj_dataset, int_start, int_endrecord, "tabledata");
 					
 					str_msg="";										
 					if(obj_DataAdapter!=null)
@@ -250,7 +250,7 @@ namespace Fendetec
 				{			
 					str_msg=e.Message;
 					errorlogger.logerror(e);
-					int_return=0;
+					int_return=-1;
 				}
 				finally
 				{
@@ -353,7 +353,8 @@ namespace Fendetec
 						DataSet obj_dsbeforefilter;
 						
 						int_return=this.execproceduredataset(str_procedurequery,out obj_dsbeforefilter,out str_msg);						
-						this.applyfilter(obj_dsbeforefilter,str_wheresql,str_ordersql,out obj_dataset);						
+						if(int_return==0)
+							int_return=this.applyfilter(obj_dsbeforefilter,str_wheresql,str_ordersql,out obj_dataset);						
 						
 							
 						if(obj_dsbeforefilter!=null)
