@@ -167,6 +167,68 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void view_rows_as_json_encode_text_and_keep_a_date_they_cannot_read()
+        {
+            // One column of the given datatype holding one value, as jsondata writes it.
+            Func<string, string, string> json = (str_datatype, str_value) =>
+            {
+                DataSet obj_properties = new DataSet();
+                DataTable obj_names = obj_properties.Tables.Add();
+                for (int i = 0; i < 10; i++)
+                    obj_names.Columns.Add("c" + i);
+                obj_names.Rows.Add("customer", "", str_datatype, "", "", "", "", "", "customer", "0");
+                DataSet obj_data = new DataSet();
+                obj_data.Tables.Add().Columns.Add("customer");
+                obj_data.Tables[0].Rows.Add(str_value);
+                System.Text.StringBuilder obj_sb = new System.Text.StringBuilder();
+                using (Fendetec.Util.karomidb obj_db = new Fendetec.Util.karomidb("demo", UtilTests.sampledir()))
+                using (jsondata obj_json = new jsondata { db = obj_db, data = obj_data, properties = obj_properties })
+                {
+                    obj_json.getdata(true, 0, 0, ref obj_sb);
+                }
+                return obj_sb.ToString();
+            };
+            Assert.Equal("{\"rCnt\":1,\"rows\":[{\"customer\":\"&lt;none&gt;\"}]}", json("2", "<none>"));
+            // A date whose text is in another order than the view's locale (en-GB).
+            Assert.Equal("{\"rCnt\":1,\"rows\":[{\"customer\":\"03/25/2024\"}]}", json("4", "03/25/2024"));
+        }
+
+        [Fact]
+        public void condition_sql_for_a_stored_text_value_escapes_its_quote()
+        {
+            using (conditionsql obj_condition = new conditionsql())
+            {
+                string str_sql;
+                obj_condition.getconditionsql("customer.name", "eq", "O'Brien", "", 2, "", "", out str_sql);
+                Assert.Equal("customer.name = N'O''Brien'", str_sql);
+            }
+        }
+
+        [Fact]
+        public void condition_sql_contains_for_display_type_9_is_quoted()
+        {
+            using (conditionsql obj_condition = new conditionsql())
+            {
+                string str_sql;
+                obj_condition.getconditionsql("orders.qty", "co", "custom", "5", 9, "", "", out str_sql);
+                Assert.Equal("orders.qty like N'%5%'", str_sql);
+            }
+        }
+
+        [Fact]
+        public void condition_xsl_for_does_not_contain_and_starts_with()
+        {
+            using (conditionxsl obj_condition = new conditionxsl())
+            {
+                string str_xsl;
+                obj_condition.gettempsql("name", "nc", "custom", "Smith", "and", 2, out str_xsl);
+                Assert.Equal("name[ not like '%Smith%'] and ", str_xsl);
+                obj_condition.gettempsql("name", "sw", "custom", "Smi", "and", 2, out str_xsl);
+                Assert.Equal("name[ like 'Smi%'] and ", str_xsl);
+            }
+        }
+
+        [Fact]
         public void condition_sql_for_a_text_and_a_number_column()
         {
             using (conditionsql obj_condition = new conditionsql())
@@ -285,6 +347,46 @@ namespace Fendetec.Tests
             Assert.Equal(typeof(int), obj_result.Columns["GroupCol2"].DataType);
             Assert.Equal(10m, obj_result.Select("GroupCol1='North' and GroupCol2='2023'")[0]["AggCol"]);
             Assert.Equal("South", obj_result.Select("", "GroupCol2 desc")[0]["GroupCol1"]);
+        }
+
+        [Fact]
+        public void bubble_chart_details_are_read_again_on_the_same_report_data()
+        {
+            DataTable obj_reportrow = new DataTable();
+            for (int i = 0; i < 11; i++)
+                obj_reportrow.Columns.Add("c" + i);
+            obj_reportrow.Rows.Add("Sales", "", "R1", "", "2", "", "", "", "", "",
+                "<Report><ReportData><Charts><Chart Name=\"bubble\">" +
+                "<Xaxis><Parameter>orderdate</Parameter><Groupdateby>4</Groupdateby></Xaxis>" +
+                "<Yaxis><Parameter>region</Parameter></Yaxis>" +
+                "<Datapoint><Parameter>Sum-amount</Parameter></Datapoint></Chart></Charts></ReportData></Report>");
+            DataSet obj_reportds = new DataSet();
+            obj_reportds.Tables.Add(obj_reportrow);
+            clientreport obj_report = new clientreport();
+            typeof(clientreport).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(obj_report, new object[] { obj_reportds, obj_reportrow.Rows[0] });
+
+            DataSet obj_data = new DataSet();
+            DataTable obj_rows = obj_data.Tables.Add();
+            obj_rows.Columns.Add("orderdate");
+            obj_rows.Columns.Add("region");
+            obj_rows.Columns.Add("amount", typeof(decimal));
+            obj_rows.Rows.Add("2024-03-15", "North", 5m);
+
+            // The first render reads the chart details, and saving the default settings reads
+            // them again on the same data.
+            System.Reflection.MethodInfo obj_details = typeof(bubbleseries).GetMethod("getchartdetails", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            using (bubbleseries obj_bubble = new bubbleseries())
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    object[] obj_args = { obj_report, obj_data, null, null, null, null, null, null };
+                    obj_details.Invoke(obj_bubble, obj_args);
+                    Assert.Equal("Sum", obj_args[2]);
+                    Assert.Equal("orderdate_FC,region", obj_args[4]);
+                    Assert.Equal("2024", obj_rows.Rows[0]["orderdate_FC"]);
+                }
+            }
         }
 
         [Fact]
