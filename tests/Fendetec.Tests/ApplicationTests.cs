@@ -264,6 +264,26 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void request_values_fill_a_number_tag_and_a_tag_inside_quotes()
+        {
+            System.Web.HttpContext.Current = new System.Web.HttpContext(
+                new System.Web.HttpRequest("", "http://localhost/", "id=abc&name=Smith"), new System.Web.HttpResponse(TextWriter.Null));
+            try
+            {
+                using (placeholder obj_placeholder = new placeholder())
+                {
+                    string str_sql;
+                    obj_placeholder.formatsql("select * from t where id=#id# and name like '%#name#%'", out str_sql);
+                    Assert.Equal("select * from t where id=NULL and name like '%Smith%'", str_sql);
+                }
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
+        }
+
+        [Fact]
         public void filter_options_for_number_checkbox_and_date_fields()
         {
             Func<DataTable, string, string[]> column = (obj_table, str_column) => obj_table.Rows.Cast<DataRow>().Select(r => r[str_column].ToString()).ToArray();
