@@ -229,6 +229,24 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void where_conditions_of_a_table_join_a_value_row_and_a_sql_row_once()
+        {
+            DataSet obj_conditions = new DataSet();
+            DataTable obj_rows = obj_conditions.Tables.Add();
+            for (int i = 0; i < 14; i++)
+                obj_rows.Columns.Add("c" + i);
+            obj_rows.Rows.Add("t.region", "t", "2", "", "eq", "custom", "", "", "North", "", "1", "", "", "0");
+            obj_rows.Rows.Add("", "t", "2", "", "", "", "or", "", "", "t.active=1", "2", "", "", "0");
+            using (karomisql obj_karomisql = new karomisql())
+            {
+                object[] obj_args = { obj_conditions, "t", "", null, "" };
+                typeof(karomisql).GetMethod("page_getwherecondition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_karomisql, obj_args);
+                Assert.Equal("t.region = N'North' or t.active=1", obj_args[3]);
+            }
+        }
+
+        [Fact]
         public void condition_sql_for_a_text_and_a_number_column()
         {
             using (conditionsql obj_condition = new conditionsql())
