@@ -175,6 +175,7 @@ namespace Fendetec.Application
 			catch (Exception e) 
 			{
 				obj_db.logerror(e,"Fendetec.Application.clientarchivallist.getitems","");
+				int_retval=-1;
 			}
 			return int_retval;
 		}
