@@ -315,7 +315,7 @@ namespace Fendetec.Application
                     return 812;
                 }
             
-                str_sqlstmt = "update " + obj_db.configdb + "portal_msg_rule_dest " + obj_db.rowlock + " set destination_name = '" + str_destname.Replace("'", "''") + "',action_id = '" + sqlescape(str_actionid) + "',dest_objecttype = '" + sqlescape(str_destobjecttype) + "',dest_objectid = '" + sqlescape(str_destobjectid) + "' where destination_id = '" + id + "'";
+                str_sqlstmt = "update " + obj_db.configdb + "portal_msg_rule_dest " + obj_db.rowlock + " set destination_name = '" + str_destname.Replace("'", "''") + "',action_id = '" + sqlescape(str_actionid) + "',dest_objecttype = '" + sqlescape(str_destobjecttype) + "',dest_objectid = '" + sqlescape(str_destobjectid) + "' where destination_id = '" + sqlescape(id) + "'";
                 int_errnum = obj_db.Execute(str_sqlstmt);
             }
             catch (Exception e)
@@ -340,14 +340,14 @@ namespace Fendetec.Application
                     return 826;
                 }
 
-                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_dest " + obj_db.rowlock + " where destination_id = '" + id + "'";
+                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_dest " + obj_db.rowlock + " where destination_id = '" + sqlescape(id) + "'";
                 int_errnum = obj_db.Execute(str_sqlstmt);
                 if (int_errnum != 0)
                 {
                     return int_errnum;
                 }
 
-                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.rowlock + " where destination_id = '" + id + "'";
+                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.rowlock + " where destination_id = '" + sqlescape(id) + "'";
                 int_errnum = obj_db.Execute(str_sqlstmt);
 
 
@@ -375,7 +375,7 @@ namespace Fendetec.Application
                 }
 
                 //KRNLS9-EN-SR #15_5
-                str_sqlstmt = "select source_parameter_id,dest_parameter_id from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.nolock + " where destination_id='" + id + "'";
+                str_sqlstmt = "select source_parameter_id,dest_parameter_id from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.nolock + " where destination_id='" + sqlescape(id) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
             
             }
@@ -402,7 +402,7 @@ namespace Fendetec.Application
                     return 826;
                 }
 
-                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.rowlock + " where destination_id = '" + id + "' ";
+                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.rowlock + " where destination_id = '" + sqlescape(id) + "' ";
                 inst_result = obj_db.Execute(str_sqlstmt);
                 if (inst_result != 0)
                 {
@@ -410,7 +410,7 @@ namespace Fendetec.Application
                 }
 
                 //KRNLS9-EN-SR #15_5
-                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.rowlock + " where destination_id = '" + id + "' ";
+                str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.rowlock + " where destination_id = '" + sqlescape(id) + "' ";
                 inst_result = obj_db.Execute(str_sqlstmt);
                 //KRNLS9-EN-SR #15_5
             }
@@ -442,7 +442,7 @@ namespace Fendetec.Application
                 // Column order: str_andor goes to condition_extend and str_customcondtion goes to
                 // cond_exttype. int_order fills order_id, which getdestparameters sorts by.
                 str_sqlstmt = "Insert into " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.rowlock + " (source_parameterid,dest_parameterid,destination_id,map_id,order_id,condition_type,condition_text,condition_extend,cond_exttype";
-                str_sqlstmt = str_sqlstmt + ") Values ('" + str_srcparamid.Replace("'", "''") + "','" + str_destparamid.Replace("'", "''") + "','" + id + "','" + str_mapid + "'," + int_order + ",'" + str_cond_operator.Replace("'", "''") + "','" + str_cond_variable.Replace("'", "''") + "','" + str_andor.Replace("'", "''") + "','" + str_customcondtion.Replace("'", "''") + "')";
+                str_sqlstmt = str_sqlstmt + ") Values ('" + str_srcparamid.Replace("'", "''") + "','" + str_destparamid.Replace("'", "''") + "','" + sqlescape(id) + "','" + str_mapid + "'," + int_order + ",'" + str_cond_operator.Replace("'", "''") + "','" + str_cond_variable.Replace("'", "''") + "','" + str_andor.Replace("'", "''") + "','" + str_customcondtion.Replace("'", "''") + "')";
 
 
                 int_errnum = obj_db.Execute(str_sqlstmt);
@@ -470,7 +470,7 @@ namespace Fendetec.Application
             try
             {
 
-                str_sqlstmt = "Select source_parameterid,'',condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id = '" + id + "' order by order_id";
+                str_sqlstmt = "Select source_parameterid,'',condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id = '" + sqlescape(id) + "' order by order_id";
 
 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
@@ -511,7 +511,7 @@ namespace Fendetec.Application
             try
             { 
                 //KRNLS9-EN-SR #15_5
-                str_sqlstmt = "select source_parameter_id,dest_parameter_id from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.nolock + " where destination_id = '" + id + "'";
+                str_sqlstmt = "select source_parameter_id,dest_parameter_id from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.nolock + " where destination_id = '" + sqlescape(id) + "'";
 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
 
@@ -532,7 +532,7 @@ namespace Fendetec.Application
             {
               //KRNLS9-EN-SR #15_5
 
-                str_sqlstmt = "Select source_parameterid,dest_parameterid,condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id='" + id + "' order by order_id";
+                str_sqlstmt = "Select source_parameterid,dest_parameterid,condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id='" + sqlescape(id) + "' order by order_id";
 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
             }
@@ -571,7 +571,7 @@ namespace Fendetec.Application
                 }
 
                 //KRNLS9-EN-SR #15_5
-                str_sqlstmt = "insert into " + obj_db.configdb + "portal_msg_rule_datamap   " + obj_db.rowlock + "  (destination_id,source_parameter_id,dest_parameter_id,map_id) values ('" + id + "','" + sqlescape(str_srcparamid) + "','" + sqlescape(str_destparamid) + "','" + glbfunctions.getuniquenumber(obj_user.user_kid) + "')";
+                str_sqlstmt = "insert into " + obj_db.configdb + "portal_msg_rule_datamap   " + obj_db.rowlock + "  (destination_id,source_parameter_id,dest_parameter_id,map_id) values ('" + sqlescape(id) + "','" + sqlescape(str_srcparamid) + "','" + sqlescape(str_destparamid) + "','" + glbfunctions.getuniquenumber(obj_user.user_kid) + "')";
 
 
                 int_errnum = obj_db.Execute(str_sqlstmt);
