@@ -440,9 +440,9 @@ namespace Fendetec.Tests
 
             obj_settings.AddField(FieldTypeSettings.FieldType.Hidden, "Code");
             obj_settings.ClearAll();
-            Assert.True(obj_settings.IsField(FieldTypeSettings.FieldType.Hidden, "Code"));
+            Assert.False(obj_settings.IsField(FieldTypeSettings.FieldType.Hidden, "Code"));
             Assert.False(obj_settings.IsField(FieldTypeSettings.FieldType.Display, "Code"));
-            Assert.False(obj_settings.AddField(FieldTypeSettings.FieldType.Display, "Code"));
+            Assert.True(obj_settings.AddField(FieldTypeSettings.FieldType.Display, "Code"));
         }
 
         [Fact]
