@@ -131,6 +131,23 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void rdlc_fields_go_to_the_dataset_named()
+        {
+            using (rdlcreport obj_rdlc = new rdlcreport())
+            {
+                obj_rdlc.add();
+                dataset obj_first, obj_second;
+                obj_rdlc.adddataset("Dataset1", out obj_first);
+                obj_rdlc.adddataset("Dataset2", out obj_second);
+                obj_second.addfield("Amount", "Amount", "System.Decimal");
+                Assert.Equal("Dataset2", obj_second.name);
+                XmlNodeList obj_sets = obj_rdlc.getnode.SelectNodes("DataSets/DataSet");
+                Assert.Equal(0, obj_sets[0].SelectNodes("Fields/Field").Count);
+                Assert.Equal(1, obj_sets[1].SelectNodes("Fields/Field[@Name='Amount']").Count);
+            }
+        }
+
+        [Fact]
         public void view_rows_export_as_lookup_xml_and_as_xml_elements()
         {
             DataSet obj_data, obj_properties;
@@ -364,6 +381,26 @@ namespace Fendetec.Tests
             using (sqlsvrprovider obj_provider = new sqlsvrprovider())
             {
                 Assert.Equal("name,cast(amount as decimal(13,2)) amount,cast(qty as decimal(13,0)) qty,cast(rate as decimal(13,0)) rate", obj_provider.getcolumnsql(obj_model));
+            }
+        }
+
+        [Fact]
+        public void sap_provider_joins_custom_conditions_and_reports_a_failed_page()
+        {
+            XmlDocument obj_model = new XmlDocument();
+            obj_model.LoadXml("<model><Conditions>" +
+                "<Condition><option>AND</option><colname>A</colname><operator>eq</operator><condext>custom</condext><customext>1</customext></Condition>" +
+                "<Condition><option>AND</option><colname>B</colname><operator>eq</operator><condext>sql</condext><customext></customext></Condition>" +
+                "<Condition><option>OR</option><colname>C</colname><operator>gt</operator><condext>custom</condext><customext>2</customext></Condition>" +
+                "</Conditions></model>");
+            using (sapprovider obj_provider = new sapprovider())
+            {
+                Assert.Equal("A EQ '1' OR C GT '2'", obj_provider.getfieldsql(obj_model));
+                string str_msg;
+                DataSet obj_page;
+                obj_provider.open("host", out str_msg);
+                Assert.Equal(-1, obj_provider.getpagingdataset("select * from T", "", 0, 10, out obj_page, out str_msg));
+                Assert.NotEqual("", str_msg);
             }
         }
 
