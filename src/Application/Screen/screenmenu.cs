@@ -264,7 +264,7 @@ namespace Fendetec.Application.Screen
                     return screenconstants.SCREEN_MENU_OBJECTIDINVALID;
                 }
 
-                str_query = "select count(menu_name) from " + obj_db.configdb + "appl_screenmenu_master "+ obj_db.nolock +" where menu_name = '" + str_name.Replace("'", "''") + "'";
+                str_query = "select count(menu_name) from " + obj_db.configdb + "appl_screenmenu_master "+ obj_db.nolock +" where menu_name = N'" + str_name.Replace("'", "''") + "'";
                 String str_result;
                 retvar = obj_db.GetSingleValue(str_query, 0, out str_result);
                 if (Convert.ToInt32(str_result) > 0)
@@ -336,7 +336,7 @@ namespace Fendetec.Application.Screen
 
                 // Leaves out this menu's own id, so keeping the current name is not treated as a
                 // duplicate.
-                str_query = "select count(menu_name) from " + obj_db.configdb + "appl_screenmenu_master  " + obj_db.nolock + " where menu_name = '" + str_name.Replace("'", "''") + "' and menu_id != '" + id + "' ";
+                str_query = "select count(menu_name) from " + obj_db.configdb + "appl_screenmenu_master  " + obj_db.nolock + " where menu_name = N'" + str_name.Replace("'", "''") + "' and menu_id != '" + id + "' ";
                 String str_result;
                 retvar = obj_db.GetSingleValue(str_query, 0, out str_result);
                 if (Convert.ToInt32(str_result) > 0)
