@@ -624,7 +624,7 @@ namespace Fendetec.Application
                             string str_value = obj_category[0].ToString();
                             // The grouping keys on the category and series values only, so one
                             // category and series pair matches at most one result row.
-                            System.Data.DataRow[] arr_row = obj_resulttable.Select("GroupCol1='" + Util.glbfunctions.encodexml(str_value) + "' and GroupCol2 ='" + Util.glbfunctions.encodexml(str_groupdatedt) + "'");
+                            System.Data.DataRow[] arr_row = obj_resulttable.Select("GroupCol1='" + str_value.Replace("'", "''") + "' and GroupCol2 ='" + str_groupdatedt.Replace("'", "''") + "'");
                             if (arr_row.Length > 0)
                             {
                                 str_aggformatvalue = arr_row[0]["AggCol"].ToString();
