@@ -2,6 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Xml;
 using Fendetec.Util;
 using Fendetec.Workflow;
@@ -132,6 +133,42 @@ namespace Fendetec.Tests
             {
                 Directory.Delete(str_dir, true);
             }
+        }
+
+        [Fact]
+        public void insert_of_a_node_with_no_mapped_element_queues_no_statement()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (workflowcheckchange obj_check = new workflowcheckchange())
+            {
+                workfunction obj_functions = new workfunction();
+                obj_functions.db = obj_db;
+                obj_check.db = obj_db;
+                obj_check.functions = obj_functions;
+                object[] obj_args = { "workitem", load("<instance id='workitem'><remarks>a</remarks><colour>red</colour></instance>").DocumentElement.SelectNodes("*"), "wf_workitem", null };
+                typeof(workflowcheckchange).GetMethod("create_insertquery", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(obj_check, obj_args);
+                Assert.Equal("", obj_args[3]);
+            }
+        }
+
+        [Fact]
+        public void sink_merge_puts_the_parent_form_instances_into_the_sub_instance_model()
+        {
+            // Rows as the sub-instance query gives them: form name, instance no.
+            DataSet obj_forms = new DataSet();
+            DataTable obj_table = obj_forms.Tables.Add();
+            obj_table.Columns.Add("form_name");
+            obj_table.Columns.Add("instance_no");
+            obj_table.Rows.Add("order", "0");
+            object[] obj_args = { obj_forms,
+                "<model><instance id='order' no='0'><qty>5</qty></instance><instance id='workflow'><name>Parent</name></instance></model>",
+                "<model><instance id='workflow'><name>Sub</name></instance><instance id='order' no='0'><qty>1</qty></instance></model>", null };
+            object obj_result = typeof(workfunction).GetMethod("getsinkform_xml", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new workfunction(), obj_args);
+            Assert.Equal(0, obj_result);
+            XmlDocument obj_doc = load((string)obj_args[3]);
+            Assert.Equal(1, obj_doc.SelectNodes("/model/instance[@id='order']").Count);
+            Assert.Equal("5", obj_doc.SelectSingleNode("/model/instance[@id='order']/qty").InnerText);
+            Assert.Equal("Sub", obj_doc.SelectSingleNode("/model/instance[@id='workflow']/name").InnerText);
         }
     }
 }
