@@ -86,6 +86,19 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void work_item_current_instance_is_the_visible_entry()
+        {
+            using (document obj_document = new document())
+            {
+                obj_document.loadxml("<model><instance id=\"workitem\"><workitemid>W1</workitemid></instance>"
+                    + "<instance id=\"workitemform\"><workitemid>W1</workitemid><name>order</name><instanceno>0</instanceno><visible>0</visible><dataid/></instance>"
+                    + "<instance id=\"workitemform\"><workitemid>W1</workitemid><name>order</name><instanceno>2</instanceno><visible>1</visible><dataid/></instance></model>");
+                form obj_workitem = obj_document.forms.getformbyname("workitem", "", "", "");
+                Assert.Equal("2", obj_document.form_workitem_curinstance(obj_workitem, "order"));
+            }
+        }
+
+        [Fact]
         public void forum_dates_get_two_digit_days_and_months_and_a_four_digit_year()
         {
             forum obj_forum = new forum();

@@ -51,6 +51,8 @@ namespace Fendetec.Tests
                 obj_package.category = "HR";
                 obj_package.category = "Finance";
                 Assert.Equal("Finance", obj_package.category);
+                obj_package.display_type = 2;
+                Assert.Equal(2, obj_package.display_type);
                 // A data field id that exists already is not added again.
                 Assert.NotNull(obj_package.adddatafield("amount", 1, "workflow", false));
                 Assert.Null(obj_package.adddatafield("amount", 1, "workflow", false));
@@ -78,6 +80,68 @@ namespace Fendetec.Tests
                 Assert.Equal((int)ActivityMode.ManualOperation, obj_activity.startmode);
                 // Only execution_type 1 starts the next step as soon as this one is activated.
                 Assert.Equal(1, obj_activity.execution_type);
+            }
+        }
+
+        [Fact]
+        public void process_owner_of_a_task_becomes_its_performer()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_definition))
+            using (defactivity obj_activity = new defactivity { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_activity.load("3"));
+                obj_activity.processowner = "u1,u2";
+                Assert.Equal("u1,u2", obj_activity.participant);
+            }
+        }
+
+        [Fact]
+        public void transition_description_can_be_changed()
+        {
+            string str_xml = str_definition.Replace("<Transitions/>",
+                "<Transitions><Transition Id=\"T1\" From=\"1\" To=\"3\" Name=\"Go\"><Description>Old</Description></Transition></Transitions>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (deftransition obj_transition = new deftransition { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_transition.load("T1"));
+                obj_transition.description = "Approve first";
+                Assert.Equal("Approve first", obj_transition.description);
+            }
+        }
+
+        [Fact]
+        public void parameter_switched_from_a_form_to_a_module_is_no_form_parameter()
+        {
+            string str_xml = str_definition.Replace("<Transitions/>",
+                "<Transitions/><FormalParameters><FormalParameter Id=\"amount\" Index=\"1\" Mode=\"IN\"><DataType><BasicType Type=\"STRING\"/></DataType></FormalParameter></FormalParameters>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (defparameterlist obj_list = new defparameterlist { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            using (defparameter obj_parameter = obj_list.getparameter("amount"))
+            {
+                obj_parameter.set_form("Leave", "FRM19", true);
+                Assert.Equal("FRM19", obj_parameter.form_id);
+                obj_parameter.set_form("Leave", "", false);
+                Assert.False(obj_parameter.isformparameter);
+            }
+        }
+
+        [Fact]
+        public void role_is_found_by_a_department_with_an_ampersand()
+        {
+            string str_xml = str_definition.Replace("<Transitions/>",
+                "<Transitions/><Participants><Participant Id=\"r1\" Name=\"Manager\"><ParticipantType Type=\"ROLE\"/>"
+                + "<ExtendedAttributes><ExtendedAttribute Name=\"Roledetails\"><Role Location=\"\" Department=\"R&amp;D\"/></ExtendedAttribute></ExtendedAttributes></Participant></Participants>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (defparticipantlist obj_list = new defparticipantlist { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            {
+                defparticipant obj_participant = obj_list.getparticipant_byname("Manager", (int)eparticipanttype.Role, "", "R&D", "<Parameters/>");
+                Assert.NotNull(obj_participant);
+                Assert.Equal("r1", obj_participant.participantid);
+                obj_participant.Dispose();
             }
         }
 
