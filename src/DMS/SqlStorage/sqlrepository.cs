@@ -109,6 +109,7 @@ namespace Fendetec.DMS.SqlStorage
             }
             set
             {
+                if (obj_associated != value) initialisation = false;
                 obj_associated = value;
             }
         }
