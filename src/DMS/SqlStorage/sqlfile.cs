@@ -43,7 +43,7 @@ namespace Fendetec.DMS.SqlStorage
         public dmsassociated dmsassociated
         {
             get { return obj_associated; }
-            set { obj_associated = value; }
+            set { if (obj_associated != value) initialisation = false; obj_associated = value; }
         }
         internal void datarow(ref DataSet obj_parentdataset, ref DataRow obj_row)
         {
