@@ -1,5 +1,6 @@
 using System.Data;
 using Fendetec.DMS;
+using Fendetec.DMS.SqlStorage;
 using Xunit;
 
 namespace Fendetec.Tests
@@ -60,6 +61,28 @@ namespace Fendetec.Tests
             obj_security.obj_rightsecurity = rights(new[] { 2, 0 }, new[] { 1, 1 });
             Assert.False(obj_security.hasaccess(dmsconstants.DMS_SECURITY_READCONTENT));
             obj_security.Dispose();
+        }
+
+        [Fact]
+        public void a_content_type_import_without_content_types_succeeds()
+        {
+            contenttypeassociation obj_association = new contenttypeassociation();
+            Assert.Equal(0, obj_association.import("<Box><Contenttypes /></Box>", "b1", "2024"));
+            obj_association.Dispose();
+        }
+
+        [Fact]
+        public void a_box_list_leaves_an_assigned_dmsassociated_to_its_owner()
+        {
+            dmsassociated obj_mine = new dmsassociated();
+            obj_mine.loadsecurity();
+            sqlboxlist obj_list = new sqlboxlist();
+            // The list first makes its own, as getitems does, then is handed the caller's.
+            Assert.Equal(0, obj_list.loadassociated());
+            obj_list.dmsassociated = obj_mine;
+            obj_list.Dispose();
+            Assert.NotNull(obj_mine.dmssecurity);
+            obj_mine.Dispose();
         }
     }
 }
