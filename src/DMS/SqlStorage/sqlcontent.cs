@@ -1121,6 +1121,7 @@ public class sqlcontent:IDisposable, IFileContent  {
         catch (System.Exception ex)
         {
             obj_db.logerror(ex, "Fendetec.DMS.SqlStorage.sqlcontent.trashfilesystemcontent", "");
+            retval = -1;
         }
 		finally{
             if (fo != null)
