@@ -784,7 +784,7 @@ namespace Fendetec.Portal.Extjs
             str_objectname = "obj_" + str_id;
             // The output is a property list without braces or a trailing comma, which the caller
             // wraps.
-            obj_htmlstring.Append("title: '" + str_title + "', ");
+            obj_htmlstring.Append("title: '" + str_title.Replace("\\", "\\\\").Replace("'", "\\'") + "', ");
             obj_htmlstring.Append("bodyStyle: 'overflow: auto;', ");
             // Inserted unquoted, so height must be a number such as 200.
             if (str_height != "")
