@@ -152,11 +152,11 @@ namespace Fendetec.Portal
 			try
 			{
 				// Builds the subquery placed inside "tab_id in (...)" from portal_tab_users for
-				// obj_user.user_kid.
+				// str_userid.
 				usermodules obj_um = new usermodules();
 				obj_um.loggedinuser=obj_user;
 				obj_um.db = obj_db;
-				obj_um.securitysql(obj_user.user_kid,"portal_tab_users","tab_id",obj_db.datadb,"tab_user_group_id","tab_user_type","",out str_securitysql);
+				obj_um.securitysql(str_userid,"portal_tab_users","tab_id",obj_db.datadb,"tab_user_group_id","tab_user_type","",out str_securitysql);
 				obj_um.Dispose();
 
 				// This tab is created only to get selectedcolumns in the user's locale, so
