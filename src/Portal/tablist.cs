@@ -184,7 +184,7 @@ namespace Fendetec.Portal
 				usermodules  obj_moduleclass = new usermodules();
 				obj_moduleclass.loggedinuser = this.obj_user;
 				obj_moduleclass.db = obj_db;
-				obj_moduleclass.securitysql(obj_user.user_kid,"portal_tab_users","tab_id",obj_db.datadb,"tab_user_group_id","tab_user_type","",out str_rights);
+				obj_moduleclass.securitysql(str_userid,"portal_tab_users","tab_id",obj_db.datadb,"tab_user_group_id","tab_user_type","",out str_rights);
 				obj_moduleclass.Dispose();
 				tab obj_tab = new tab();
 				obj_tab.db = obj_db;
