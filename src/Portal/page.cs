@@ -552,7 +552,7 @@ namespace Fendetec.Portal
 					for (int int_cnt=0;int_cnt<obj_ds.Tables[0].Rows.Count;int_cnt++)
 					{
 						DataRow obj_row = obj_ds.Tables[0].Rows[int_cnt]; 
-						str_tagsxml = str_tagsxml + "<tag tagname=\"" + obj_ds.Tables[0].Rows[int_cnt][0].ToString() + "\" " + this.getlangtags(ref obj_row,int_cnt) + " ></tag>";
+						str_tagsxml = str_tagsxml + "<tag tagname=\"" + glbfunctions.encodexml(obj_ds.Tables[0].Rows[int_cnt][0].ToString()) + "\" " + this.getlangtags(ref obj_row,int_cnt) + " ></tag>";
 					}
 					str_tagsxml = str_tagsxml + "</tags>";
 				}
