@@ -972,7 +972,7 @@ namespace Fendetec.Portal {
                     str_tagsxml = "<tags>";
                     for (int int_pos = 0; int_pos < obj_ds.Tables[0].Rows.Count; int_pos++) {
                         System.Data.DataRow obj_row = obj_ds.Tables[0].Rows[int_pos];
-                        str_tagsxml = str_tagsxml + "<tag tagname=\"" + obj_ds.Tables[0].Rows[int_pos][0].ToString() + "\" " + this.getlangtags(ref obj_row, int_pos) + " ></tag>";
+                        str_tagsxml = str_tagsxml + "<tag tagname=\"" + Fendetec.Util.glbfunctions.encodexml(obj_ds.Tables[0].Rows[int_pos][0].ToString()) + "\" " + this.getlangtags(ref obj_row, int_pos) + " ></tag>";
                     }
                     str_tagsxml = str_tagsxml + "</tags>";
                 }
@@ -1013,7 +1013,7 @@ namespace Fendetec.Portal {
                 if (obj_ds.Tables[0].Rows.Count > 0) {
                     for (int int_pos = 0; int_pos < obj_ds.Tables[0].Rows.Count; int_pos++) {
                         str_tag = obj_row["lang_" + obj_ds.Tables[0].Rows[int_pos][0].ToString()].ToString();
-                        str_res = str_res + "lang_" + obj_ds.Tables[0].Rows[int_pos][0].ToString() + "=\"" + str_tag + "\" ";
+                        str_res = str_res + "lang_" + obj_ds.Tables[0].Rows[int_pos][0].ToString() + "=\"" + Fendetec.Util.glbfunctions.encodexml(str_tag) + "\" ";
                     }
                 }
                 obj_ds.Clear();
