@@ -691,6 +691,21 @@ namespace Fendetec.Portal
                 // not undone if the later add fails.
                 if (this.ifexists)
                 {
+                    // The name from the xml is checked before the existing location is removed.
+                    string str_newname = "";
+                    DataSet obj_names = null;
+                    xmlutil.getattribute(null, objXmldoc.SelectSingleNode("//Object/Location"), "locationname", out str_newname);
+                    if (glbfunctions.ValidateParameter(str_newname, true, true, true, 100) == false)
+                    {
+                        return (2003);
+                    }
+                    dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "portal_location " + obj_db.nolock + " where location_name=? and location_id<>? and tenant_id=?", out obj_names, str_newname, str_locationid, obj_db.tenantid);
+                    int int_count = Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
+                    obj_names.Dispose();
+                    if (int_count > 0)
+                    {
+                        return (2001);
+                    }
                     retval = this.delete();
                     if (retval != 0)
                     {
