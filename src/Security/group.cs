@@ -676,6 +676,15 @@ namespace Fendetec.Security
 
                 if (this.ifexists)
                 {
+                    // the name from the xml is checked before the existing group is removed.
+                    string str_newname = "";
+                    DataSet obj_names = null;
+                    xmlutil.getattribute(null, obj_xmldoc.SelectSingleNode("//Object/Group"), "groupname", out str_newname);
+                    dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "portal_admin_ab_group " + obj_db.nolock + " where group_id<>? and group_name=? and tenant_id=?", out obj_names, str_groupid, str_newname, obj_db.tenantid);
+                    int int_count = Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
+                    obj_names.Dispose();
+                    if (int_count > 0)
+                        return 3002;
                     int_result = this.deletegroup();
                     if (int_result != 0)
                         return int_result;
