@@ -167,6 +167,25 @@ namespace Fendetec.Tests
             Assert.Equal("obj_7", str_objectname);
             Assert.Equal("title: 'News',  height: 300, items: [new Ext.ux.IFrameComponent({id: 'url_7', url: '/a.aspx?x=1&displaycontrols=0&partheight=300', windowUrl: '/a.aspx?x=1'})]", str_script);
             Assert.Equal("", str_loadscript);
+
+            obj_url.title = "Ann's news";
+            obj_url.getscript(out str_objectname, out str_script, out str_loadscript);
+            Assert.StartsWith("title: 'Ann\\'s news', ", str_script);
+        }
+
+        [Fact]
+        public void globaltagbylocale_getvalue_returns_the_tag_text()
+        {
+            DataSet obj_ds = new DataSet();
+            obj_ds.Tables.Add();
+            foreach (string str_column in "object_id,object_type,tag_name,tag_value,locale_id".Split(','))
+                obj_ds.Tables[0].Columns.Add(str_column);
+            obj_ds.Tables[0].Rows.Add("7", "0001", "TAB_NAME", "Sales", "en-GB");
+            using (globaltagbylocale obj_tag = new globaltagbylocale())
+            {
+                typeof(globaltagbylocale).GetField("obj_ds", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(obj_tag, obj_ds);
+                Assert.Equal("Sales", obj_tag.getvalue("TAB_NAME"));
+            }
         }
     }
 }

@@ -23,6 +23,13 @@ namespace Fendetec.Tests
                 obj_panel.tools = "[{id:'close'}]";
                 obj_panel.getscript(out str_objectname, out str_script, out str_loadscript);
                 Assert.Contains("height: 200, tools: [{id:'close'}], html: ", str_script);
+
+                obj_panel.title = "Ann's news";
+                obj_panel.height = "";
+                obj_panel.tools = "";
+                obj_panel.content = "<p>a</p>\n<p>b</p>";
+                obj_panel.getscript(out str_objectname, out str_script, out str_loadscript);
+                Assert.Equal("title: 'Ann\\'s news', bodyStyle: 'overflow: auto;', html: '<p>a</p><p>b</p>'", str_script);
             }
         }
     }
