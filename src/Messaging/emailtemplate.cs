@@ -1382,6 +1382,12 @@ namespace Fendetec.Messaging
 					return int_retval;
 				}
 			
+				// A template with that id owned by another tenant is left alone.
+				if(ifexists && tenantid != obj_db.tenantid)
+				{
+					return -1;
+				}
+
 				// An existing template with that id is replaced. Its row, recipients and
 				// attachments are removed, and the file's contents are added anew.
 				if(ifexists)
