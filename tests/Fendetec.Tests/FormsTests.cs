@@ -114,6 +114,8 @@ namespace Fendetec.Tests
             Assert.Equal("see <a href=\"http://example.com/a\" class=BodyLinkNoUL8 target=_blank>http://example.com/a</a> if 1 &lt; 2",
                 obj_format.ConvertToHTML("  see http://example.com/a if 1 < 2 "));
             Assert.Equal("", obj_format.ConvertToHTML("   "));
+            Assert.Equal("see <a href=\"http://example.com/a\" class=BodyLinkNoUL8 target=_blank>http://example.com/a</a>\nthen more",
+                obj_format.ConvertToHTML("see http://example.com/a\nthen more"));
 
             Assert.Equal("<table border=0 cellspacing=1 cellpadding=1 width=100% align=left><tr><td class=Body>"
                 + "Done.&nbsp;&nbsp;Next&nbsp;&nbsp;step<br>\n&lt;b></td></tr></table>",

@@ -31,8 +31,10 @@ namespace Fendetec.Tests
         [InlineData(3, 0, 0, 0, 14, "0000000", "2024-03-05 09:30", "2024-03-05 14:00")] // daily, hour still ahead
         [InlineData(3, 0, 0, 0, 14, "0000000", "2024-03-05 15:00", "2024-03-06 14:00")] // daily, hour already past
         [InlineData(4, 0, 0, 0, 9, "0100100", "2024-03-07 10:00", "2024-03-11 09:00")]  // Mondays and Thursdays, Thursday's hour past
+        [InlineData(4, 0, 0, 0, 9, "0100000", "2024-03-04 10:00", "2024-03-11 09:00")]  // Mondays only, Monday's hour past
         [InlineData(5, 0, 0, 10, 9, "0000000", "2024-03-05 00:00", "2024-03-10 09:00")] // monthly on the 10th
         [InlineData(5, 0, 0, 10, 9, "0000000", "2024-03-12 08:00", "2024-04-10 09:00")] // monthly, the 10th already past
+        [InlineData(5, 0, 0, 31, 9, "0000000", "2024-02-10 00:00", "2024-02-29 09:00")] // monthly on the 31st, in February
         [InlineData(1, 2, 4, 0, 0, "0000000", "2024-03-05 10:00", "2024-03-19 10:00")]  // every 2 weeks
         public void scheduledate_gives_the_next_run_of_an_alert(int int_type, int int_period, int int_periodtype, int int_day, int int_hour, string str_weekdays, string str_from, string str_next)
         {

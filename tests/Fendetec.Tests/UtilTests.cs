@@ -57,6 +57,14 @@ namespace Fendetec.Tests
                 string str_input;
                 obj_parts.converttoformat(obj_db.InputDateFormat, obj_db.locale, out str_input);
                 Assert.Equal("15/3/2024", str_input);
+                obj_parts.converttoformat("%d/%m/%y", obj_db.locale, out str_input);
+                Assert.Equal("15/3/24", str_input);
+                obj_parts.loaddatepart("15/03/2024 12:30 PM", "%d/%m/%Y %H:%N %P", obj_db.locale);
+                obj_parts.converttoformat("%H:%N", obj_db.locale, out str_input);
+                Assert.Equal("12:30", str_input);
+                obj_parts.loaddatepart("20240315123000", "%Y%m%d%H%N%S", obj_db.locale);
+                obj_parts.converttoformat("%H:%N:%S", obj_db.locale, out str_input);
+                Assert.Equal("12:30:00", str_input);
 
                 Assert.True(date.isvalidinputformat("15/03/2024", obj_db.InputDateFormat, obj_db.SysDateFormat, obj_db.locale, true));
                 Assert.False(date.isvalidinputformat("15/March/20x4", obj_db.InputDateFormat, obj_db.SysDateFormat, obj_db.locale, true));
