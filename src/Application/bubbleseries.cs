@@ -519,11 +519,11 @@ namespace Fendetec.Application
                                 }
                                 obj_resultrows = null;
 
-                                int int_result = 0;
-                                // Only aggregates that parse as a positive whole number produce a
-                                // bubble. Zero, negative and decimal text such as "12.5" fail this
-                                // test and emit no set element.
-                                if (int.TryParse(str_result, out int_result) == false)
+                                decimal int_result = 0;
+                                // Only aggregates that parse as a positive number, such as "12.5",
+                                // produce a bubble. Zero, negative and non-numeric text emit no
+                                // set element.
+                                if (decimal.TryParse(str_result, out int_result) == false)
                                 {
                                     int_result = 0;
                                 }
@@ -535,20 +535,21 @@ namespace Fendetec.Application
                                         if (bool_isdrilldown == true)
                                         {
                                             string str_drilldown = "<Destination Reportid=\"" + str_targettreportid + "\" Otype=\"" + str_subreporttype + "\">";
+                                            str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "</" + arr_datacolumnsname[0] + ">";
 
                                             // int_datatype here is the one last set by
                                             // getgroupdateby for the second data column. Type 4
-                                            // sends a dtfrom/dtto range under the first column
-                                            // name, with "_FC" removed.
+                                            // sends a dtfrom/dtto range of the second column's
+                                            // value under its name, with "_FC" removed.
                                             if (int_datatype == 4)
                                             {
-                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0].Replace("_FC", "") + " dtfrom=\"" + Fendetec.Util.glbfunctions.encodexml(str_fromdate) + "\"  dtto=\"" + Fendetec.Util.glbfunctions.encodexml(str_todate) + "\" ></" + arr_datacolumnsname[0].Replace("_FC", "") + ">";
+                                                getseriesvalue(str_gpbycolumn2, str_colvalue2, arr_datacolumnsname[1], ref obj_xmlelement, int_datatype, out str_value, out str_fromdate, out str_todate);
+                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1].Replace("_FC", "") + " dtfrom=\"" + Fendetec.Util.glbfunctions.encodexml(str_fromdate) + "\"  dtto=\"" + Fendetec.Util.glbfunctions.encodexml(str_todate) + "\" ></" + arr_datacolumnsname[1].Replace("_FC", "") + ">";
                                             }
                                             else
                                             {
-                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "</" + arr_datacolumnsname[0] + ">";
+                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "</" + arr_datacolumnsname[1] + ">";
                                             }
-                                             str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "</" + arr_datacolumnsname[1] + ">";
                                             str_drilldown = str_drilldown + "<" + str_aggcolumnname + ">" + Fendetec.Util.glbfunctions.encodexml(str_gdcvalue) + "</" + str_aggcolumnname + ">";
                                             str_drilldown = str_drilldown + "</Destination>";
                                             str_datasetxml = str_datasetxml + " link=\\\"javascript: grouping_drilldownfilter('" + Fendetec.Util.glbfunctions.encodexml(str_drilldown) + "')\\\"";
@@ -602,10 +603,11 @@ namespace Fendetec.Application
             obj_dt = null;
             try
             {
-                // Only string-typed aggregate columns are converted. The new column name replaces
+                // String aggregate columns, and for the methods that read Field<decimal> any
+                // column that is not decimal, are converted. The new column name replaces
                 // str_aggcolumnname inside this method only, because the parameter is passed by
                 // value; the caller keeps the original name.
-                if (obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() == "string")
+                if (obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() == "string" || (str_aggmethod != "Count" && obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() != "decimal"))
                 {
                     columnconversion(ref obj_reportds, str_aggcolumnname, out str_aggcolumnname);
                 }
