@@ -465,6 +465,43 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void bubble_series_plot_int_columns_and_fractional_aggregates()
+        {
+            DataTable obj_reportrow = new DataTable();
+            for (int i = 0; i < 11; i++)
+                obj_reportrow.Columns.Add("c" + i);
+            obj_reportrow.Rows.Add("Sales", "", "R1", "", "2", "", "", "", "", "", "<Report><ReportData/></Report>");
+            DataSet obj_reportds = new DataSet();
+            obj_reportds.Tables.Add(obj_reportrow);
+            clientreport obj_report = new clientreport();
+            typeof(clientreport).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(obj_report, new object[] { obj_reportds, obj_reportrow.Rows[0] });
+            System.Reflection.MethodInfo obj_series = typeof(bubbleseries).GetMethod("getBubbleDataSeries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+            // An int amount summed, and a decimal amount averaged to a fraction.
+            foreach (object[] obj_case in new[] { new object[] { typeof(int), 5, "Sum", "10" }, new object[] { typeof(decimal), 2.5m, "Average", "2.5" } })
+            {
+                DataSet obj_data = new DataSet();
+                DataTable obj_rows = obj_data.Tables.Add();
+                obj_rows.Columns.Add("region");
+                obj_rows.Columns.Add("year");
+                obj_rows.Columns.Add("amount", (Type)obj_case[0]);
+                obj_rows.Rows.Add("North", "2023", obj_case[1]);
+                obj_rows.Rows.Add("North", "2023", obj_case[1]);
+                XmlDocument obj_chart = new XmlDocument();
+                obj_chart.LoadXml("<chart/>");
+                using (bubbleseries obj_bubble = new bubbleseries())
+                {
+                    object[] obj_args = { new[] { "region", "year" }, "amount", obj_case[2], obj_data, obj_rows.Select(), "", false, obj_report, obj_chart.CreateElement("External"), obj_chart.DocumentElement };
+                    obj_series.Invoke(obj_bubble, obj_args);
+                }
+                XmlNode obj_set = obj_chart.SelectSingleNode("/chart/dataset/set");
+                Assert.NotNull(obj_set);
+                Assert.Equal((string)obj_case[3], obj_set.Attributes["z"].Value);
+            }
+        }
+
+        [Fact]
         public void artwork_field_type_settings_keep_four_lists()
         {
             FieldTypeSettings obj_settings = new FieldTypeSettings();
