@@ -542,7 +542,7 @@ namespace Fendetec.Application
                 {
                     if (int_displaytype == 9)
                     {
-                        str_return1 = str_column + " not like %" + str_value + "%";
+                        str_return1 = str_column + " not like N'%" + str_value + "%'";
                     }
                     else if (int_displaytype == 10)
                     {
@@ -557,7 +557,7 @@ namespace Fendetec.Application
                 {
                     if (int_displaytype == 9)
                     {
-                        str_return1 = str_column + " like " + str_value + "%";
+                        str_return1 = str_column + " like N'" + str_value + "%'";
                     }
                     else if (int_displaytype == 10)
                     {
