@@ -65,7 +65,7 @@ namespace Fendetec.Application
 
                 // Existing items are not cleared, so each call appends to what the collection
                 // already holds.
-                this.getitems(str_search,out dstmp);
+                intRtn = this.getitems(str_search,out dstmp);
                 DataRow drow;
                 if (dstmp != null)
                 {
@@ -93,6 +93,7 @@ namespace Fendetec.Application
             {
                 // After an error, schedules added before the failure stay in the collection.
                 this.obj_db.logerror(exc, "Fendetec.Application.schedulelist.getitems(str_search)","");
+                intRtn = -1;
             }
             return intRtn;
         }
