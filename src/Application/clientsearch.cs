@@ -1039,6 +1039,7 @@ namespace Fendetec.Application
                 }
                 else
                 {
+                    str_tmpsql = str_tmpsql.Replace("{S1}", columnplaceholder);
                     str_tmpsql = str_tmpsql.Replace("{S0}", getouterplaceholder());
                     str_tmpsql = str_tmpsql.Replace("{W0}", "");
                 }
@@ -1157,6 +1158,7 @@ namespace Fendetec.Application
                 }
                 else
                 {
+                    str_tmpsql = str_tmpsql.Replace("{S1}", columnplaceholder);
                     str_tmpsql = str_tmpsql.Replace("{S0}", getouterplaceholder());
                     str_tmpsql = str_tmpsql.Replace("{O0}", "");
                     str_tmpsql = str_tmpsql.Replace("{W0}", "");
