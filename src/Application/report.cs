@@ -1684,7 +1684,11 @@ namespace Fendetec.Application
 				}
 				if(ifexists==true)
 				{
-					this.delete();
+					int_ret = this.delete();
+					if(int_ret!=0)
+					{
+						return int_ret;
+					}
 				}
 				int_ret = this.addreport(obj_xmldoc,str_reportid,str_versionid,str_path);
 				if(int_ret!=0)
