@@ -938,6 +938,10 @@ namespace Fendetec.Application
                 if (view_sql != "")
                 {
                     int_retVal = this.updateviewsql(view_sql);
+                    if (int_retVal != 0)
+                    {
+                        return int_retVal;
+                    }
                 }
                 int_retVal=raisevent("21E0083");
             }
@@ -2015,6 +2019,10 @@ namespace Fendetec.Application
                 if (ifexists == true)
                 {
                     int_retVal = this.deleteview();
+                    if (int_retVal != 0)
+                    {
+                        return int_retVal;
+                    }
                 }                
                 int_retVal = importview(obj_xmldoc, str_itemid, str_versionid, "Add");
                 if (int_retVal != 0)
