@@ -187,7 +187,7 @@ namespace Fendetec.Application.Rdlc
             {
                 return;
             }
-            xmlutil.setvalue(this.obj_ns, this.obj_parent, str_name, str_value);
+            xmlutil.setvalue(this.obj_ns, this.obj_matrixnode, str_name, str_value);
         }
 
 
