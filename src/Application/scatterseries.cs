@@ -295,11 +295,11 @@ namespace Fendetec.Application
                 System.Xml.XmlNode xmlnode = xmldoc.SelectSingleNode("//chart");
                 if (xmlnode != null)
                 {
-                    Util.xmlutil.setattribute(null, xmlnode, "xaxisname", Util.glbfunctions.encodexml(str_ycolname));
-                    // The chart's xaxisname takes the label of the second data column and
-                    // yaxisname the label of the first. savedefaultchartxml pairs them the same
+                    Util.xmlutil.setattribute(null, xmlnode, "xaxisname", Util.glbfunctions.encodexml(str_xcolname));
+                    // The chart's xaxisname takes the label of the first data column and
+                    // yaxisname the label of the second. savedefaultchartxml pairs them the same
                     // way.
-                    Util.xmlutil.setattribute(null, xmlnode, "yaxisname", Util.glbfunctions.encodexml(str_xcolname));                    
+                    Util.xmlutil.setattribute(null, xmlnode, "yaxisname", Util.glbfunctions.encodexml(str_ycolname));                    
                 }
                 // str_subreporttype is the class field, filled here through the out argument. This
                 // call must come before getScatterDataSeries, which writes that field into each
@@ -1274,10 +1274,10 @@ namespace Fendetec.Application
                     System.Xml.XmlDocument obj_xmldoc = new System.Xml.XmlDocument();
                     obj_xmldoc.LoadXml("<External/>");
                     System.Xml.XmlElement xmlelement = obj_xmldoc.DocumentElement;
-                    // The first data column labels the y axis and does not load its source list
-                    // (false). The second labels the x axis and does load it.
-                    getcolumnname(arr_datacolname[0].ToString(), out str_yaxisname, ref obj_versionparamds, ref obj_pageconfig, false, ref xmlelement, out int_ydt);
-                    getcolumnname(arr_datacolname[1].ToString(), out str_xaxisname, ref obj_versionparamds, ref obj_pageconfig, true, ref xmlelement, out int_xdt);
+                    // The first data column labels the x axis and does not load its source list
+                    // (false). The second labels the y axis and does load it.
+                    getcolumnname(arr_datacolname[0].ToString(), out str_xaxisname, ref obj_versionparamds, ref obj_pageconfig, false, ref xmlelement, out int_xdt);
+                    getcolumnname(arr_datacolname[1].ToString(), out str_yaxisname, ref obj_versionparamds, ref obj_pageconfig, true, ref xmlelement, out int_ydt);
                     getscalingformat(int_noscalevalue, out str_numscalevalue, out str_numscaleunit);
                     // The template is picked by chart type. The filled copy is stored under the
                     // report id, which is the file loaddefaultxml looks for.
