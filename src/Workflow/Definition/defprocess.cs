@@ -1021,7 +1021,7 @@ namespace Fendetec.Workflow.Definition
 					obj_function.getelement(ref obj_processnode, "FormalParameters", out obj_processparameters);
 					if(obj_processparameters != null)
 					{
-						if(obj_function.attributeexist_byvalue(ref obj_processparameters,"FormalParameter/@Id", glbfunctions.encodexml(str_parametername)) == false)
+						if(obj_function.attributeexist_byvalue(ref obj_processparameters,"FormalParameter/@Id", str_parametername) == false)
 						{
 							int_parmindex = getparamindex() + 1;
 							
@@ -1127,10 +1127,8 @@ namespace Fendetec.Workflow.Definition
 					obj_function.getelement(ref obj_processnode, "Applications", out obj_applications);
 					if(obj_applications != null)
 					{
-						// An application is skipped when one with the same encoded Name already
-						// exists.
-						obj_function.getelement(ref obj_applications,"Application[@Name='" + glbfunctions.encodexml(str_appname) + "']", out obj_newnode);
-						if(obj_newnode == null)
+						// An application is skipped when one with the same Name already exists.
+						if(obj_function.attributeexist_byvalue(ref obj_applications, "Application/@Name", str_appname) == false)
 						{
 							str_append = "<Application Id=\"" + str_appid + "\" Name=\"" + glbfunctions.encodexml(str_appname) + "\">";
 							str_append = str_append + "<Description>" + glbfunctions.encodexml(str_appdesc) + "</Description>";
