@@ -2636,7 +2636,7 @@ namespace Fendetec.Forms
                 for (int i = 0; i < obj_ds.Tables[0].Rows.Count; i++)
                 {
                     DataRow row = obj_ds.Tables[0].Rows[i];
-                    str_tagsxml += "<tag objecttype=\"" + str_objecttype + "\" tagname=\"" + obj_ds.Tables[0].Rows[i][0].ToString() + "\" " + this.getlangtags(ref row,i) + " ></tag>";
+                    str_tagsxml += "<tag objecttype=\"" + str_objecttype + "\" tagname=\"" + glbfunctions.encodexml(obj_ds.Tables[0].Rows[i][0].ToString()) + "\" " + this.getlangtags(ref row,i) + " ></tag>";
                     row = null;
                 }
             }
