@@ -146,6 +146,41 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void dynamic_process_reads_back_its_type_and_takes_a_transition()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_definition))
+            using (defprocess obj_process = new defprocess { db = obj_db, definitionid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_process.load("D1"));
+                obj_process.process_type = 2;
+                Assert.Equal(2, obj_process.process_type);
+                deftransition obj_transition;
+                obj_process.dynamic_addtransition("T1", "Approve", "", (int)transitiontype.Forward, out obj_transition);
+                Assert.NotNull(obj_transition);
+                Assert.Equal((int)transitiontype.Forward, obj_transition.transition_type);
+                obj_transition.Dispose();
+            }
+        }
+
+        [Fact]
+        public void process_parameter_with_an_ampersand_is_added_once()
+        {
+            string str_xml = str_definition.Replace("<Transitions/>", "<Transitions/><FormalParameters/>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (defprocess obj_process = new defprocess { db = obj_db, definitionid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_process.load("D1"));
+                obj_process.addparameter("R&D", (int)epm.IN, (int)eunion.varchar, "", false, "", false);
+                obj_process.addparameter("R&D", (int)epm.IN, (int)eunion.varchar, "", false, "", false);
+                XmlNodeList obj_nodes;
+                obj_function.parsexml_collection("//FormalParameters/FormalParameter", out obj_nodes);
+                Assert.Equal(1, obj_nodes.Count);
+            }
+        }
+
+        [Fact]
         public void shape_size_of_an_image_and_of_other_shapes()
         {
             using (defutil obj_util = new defutil { db = new karomidb() })
