@@ -586,8 +586,8 @@ namespace Fendetec.Portal {
         /// <returns></returns>
         public int import(string str_xml) {
             // The target id comes from the id attribute of the Object element. A view already
-            // stored under that id is deleted before the new one is added, so a failure during the
-            // add leaves that id with no view at all.
+            // stored under that id is deleted before the new one is added. The values add refuses
+            // are checked first, so such an import leaves the stored view in place.
             int int_res = -1;
             try {
                 string str_viewid = "";
@@ -599,6 +599,24 @@ namespace Fendetec.Portal {
                 if (int_res != 0)
                     return int_res;
                 if (this.ifexists) {
+                    XmlNode obj_viewnode = obj_xmldoc.SelectSingleNode("//Object/View");
+                    string str_value = "";
+                    int int_value = 0;
+                    foreach (string str_attribute in new string[] { "height", "position", "type" }) {
+                        Fendetec.Util.xmlutil.getattribute(null, obj_viewnode, str_attribute, out str_value);
+                        if (!int.TryParse(str_value, out int_value))
+                            return -1;
+                    }
+                    // int_value now holds type. add stores types 1, 2 and 3 only.
+                    if (int_value < 1 || int_value > 3)
+                        return -1;
+                    Fendetec.Util.xmlutil.getattribute(null, obj_viewnode, "name", out str_value);
+                    DataSet obj_names = null;
+                    Fendetec.Util.dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "portal_views " + obj_db.nolock + " where view_id <> ? and view_name = ?", out obj_names, str_viewid, str_value);
+                    int_value = Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
+                    obj_names.Dispose();
+                    if (int_value > 0)
+                        return 4001;
                     int_res = this.delete();
                     if (int_res != 0)
                         return int_res;
@@ -753,10 +771,8 @@ namespace Fendetec.Portal {
             str_viewxml = "";
             int int_res = 0;
             // The attribute names written here must match the ones getviewdetails reads on import.
-            // Only url, content, sql, xslpath and editortype pass through encodexml. The other
-            // values are inserted as stored, so the output stays well-formed only while they
-            // contain no quote, < or & characters.
-            str_viewxml = "<View id=\"" + this.id + "\" name =\"" + this.name + "\" creator=\"" + this.creator + "\" url =\"" + Fendetec.Util.glbfunctions.encodexml(this.url) + "\" height=\"" + this.height + "\" position=\"" + this.position + "\" content =\"" + Fendetec.Util.glbfunctions.encodexml(this.content) + "\" type=\"" + this.type + "\" titlefontcolor=\"" + this.title_fontcolor + "\" titlebgcolor=\"" + this.title_bgcolor + "\" titlebgimage =\"" + this.title_bgimage + "\" bodyfontcolor=\"" + this.body_fontcolor + "\" bodybgcolor =\"" + this.body_bgcolor + "\" bodybgimage =\"" + this.body_bgimage + "\" categoryid=\"" + this.categoryid + "\" sql=\"" + Fendetec.Util.glbfunctions.encodexml(this.sql) + "\" xslpath =\"" + Fendetec.Util.glbfunctions.encodexml(this.xslpath) + "\" editortype =\"" + Fendetec.Util.glbfunctions.encodexml(this.editortype.ToString()) + "\" viewlocaleid=\"" + this.viewlocaleid + "\" accesstype=\"" + this.accesstype + "\" ></View>";
+            // The text values pass through encodexml. The ids and numbers are inserted as stored.
+            str_viewxml = "<View id=\"" + this.id + "\" name =\"" + Fendetec.Util.glbfunctions.encodexml(this.name) + "\" creator=\"" + Fendetec.Util.glbfunctions.encodexml(this.creator) + "\" url =\"" + Fendetec.Util.glbfunctions.encodexml(this.url) + "\" height=\"" + this.height + "\" position=\"" + this.position + "\" content =\"" + Fendetec.Util.glbfunctions.encodexml(this.content) + "\" type=\"" + this.type + "\" titlefontcolor=\"" + Fendetec.Util.glbfunctions.encodexml(this.title_fontcolor) + "\" titlebgcolor=\"" + Fendetec.Util.glbfunctions.encodexml(this.title_bgcolor) + "\" titlebgimage =\"" + Fendetec.Util.glbfunctions.encodexml(this.title_bgimage) + "\" bodyfontcolor=\"" + Fendetec.Util.glbfunctions.encodexml(this.body_fontcolor) + "\" bodybgcolor =\"" + Fendetec.Util.glbfunctions.encodexml(this.body_bgcolor) + "\" bodybgimage =\"" + Fendetec.Util.glbfunctions.encodexml(this.body_bgimage) + "\" categoryid=\"" + this.categoryid + "\" sql=\"" + Fendetec.Util.glbfunctions.encodexml(this.sql) + "\" xslpath =\"" + Fendetec.Util.glbfunctions.encodexml(this.xslpath) + "\" editortype =\"" + Fendetec.Util.glbfunctions.encodexml(this.editortype.ToString()) + "\" viewlocaleid=\"" + this.viewlocaleid + "\" accesstype=\"" + this.accesstype + "\" ></View>";
             return int_res;
         }
         /// <summary>
