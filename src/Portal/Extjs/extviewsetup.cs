@@ -552,6 +552,9 @@ namespace Fendetec.Portal.Extjs
                                 str_text = obj_selectrows[irow]["link_caption"].ToString();
                                 str_confirm = obj_selectrows[irow]["link_confirm"].ToString();
                             }
+                            // Both go into single-quoted script strings.
+                            str_text = str_text.Replace("\\", "\\\\").Replace("'", "\\'");
+                            str_confirm = str_confirm.Replace("\\", "\\\\").Replace("'", "\\'");
                             if (Convert.ToInt32(obj_selectrows[irow]["url_istag"].ToString()) == 1)
                             {
                                 // With url_istag 1, link_url is a key into the page url config.
