@@ -82,7 +82,7 @@ namespace Fendetec.Messaging
         /// <summary>
         /// Loads the stored template str_objectid and resolves it against the event data. resolve
         /// runs only when load returns 0, so a failed load's status is returned unchanged. If an
-        /// exception occurs, it is logged and the status reached so far is returned.
+        /// exception occurs, it is logged and -1 is returned.
         /// </summary>
         private int invokeemailtemplate(string str_objectid, string str_xmldata)
         {
@@ -112,6 +112,7 @@ namespace Fendetec.Messaging
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.Messaging.msglistener.invokeemailtemplate", "");
+                int_status = -1;
             }
             return int_status;
         }
@@ -146,13 +147,14 @@ namespace Fendetec.Messaging
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.Messaging.msglistener.invoke", "");
+                int_status = -1;
             }
             return int_status;
         }
 
         /// <summary>
         /// Reads the mail fields from the full XML and resolves them with the event data part.
-        /// Malformed XML makes LoadXml throw, and the exception is logged with 0 returned.
+        /// Malformed XML makes LoadXml throw, and the exception is logged with -1 returned.
         /// </summary>
         private int invokeemail(string str_xmldata)
         {
@@ -200,6 +202,7 @@ namespace Fendetec.Messaging
             catch (Exception e)
             {
                 obj_db.logerror(e, "Fendetec.Messaging.msglistener.invokeemail", "");
+                int_status = -1;
             }
             return int_status;
         }
