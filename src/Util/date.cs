@@ -354,7 +354,7 @@ namespace Fendetec.Util
 
 		/// <summary>
 		/// Replaces tokens in a fixed order, so a month or day name containing "%" text is not
-		/// changed by later tokens. %y and %Y both give the full four-digit year.
+		/// changed by later tokens. %y gives the last two digits of the year, %Y all four.
 		/// </summary>
 		private static int FormatDate(DateTime dt_date, string strFormat, string str_culture, out string str_return)
 		{
@@ -379,9 +379,8 @@ namespace Fendetec.Util
 				strFormat = strFormat.Replace("%d", str_day);
 				fncGetDayOrdinal(dt_date.Day, out str_monthname3);
 				strFormat = strFormat.Replace("%O", str_monthname3);
-				strFormat = strFormat.Replace("%y", Convert.ToString(dt_date.Year));
+				strFormat = strFormat.Replace("%y", Convert.ToString(dt_date.Year).Remove(0, Convert.ToString(dt_date.Year).Length - 2));
 				strFormat = strFormat.Replace("%Y", Convert.ToString(dt_date.Year));
-				Convert.ToString(dt_date.Year).Remove(0, Convert.ToString(dt_date.Year).Length - 2);
 				strFormat = strFormat.Replace("%w", $"{dt_date:ddd}");
 				strFormat = strFormat.Replace("%a", $"{dt_date:ddd}");
 				strFormat = strFormat.Replace("%A", $"{dt_date:dddd}");
@@ -459,9 +458,8 @@ namespace Fendetec.Util
 				strFormat = strFormat.Replace("%d", Convert.ToString(result));
 				fncGetDayOrdinal(dateTime.Day, out str_monthname2);
 				strFormat = strFormat.Replace("%O", str_monthname2);
-				strFormat = strFormat.Replace("%y", Convert.ToString(dateTime.Year));
+				strFormat = strFormat.Replace("%y", Convert.ToString(dateTime.Year).Remove(0, Convert.ToString(dateTime.Year).Length - 2));
 				strFormat = strFormat.Replace("%Y", Convert.ToString(dateTime.Year));
-				Convert.ToString(dateTime.Year).Remove(0, Convert.ToString(dateTime.Year).Length - 2);
 				strFormat = strFormat.Replace("%w", $"{dateTime:ddd}");
 				strFormat = strFormat.Replace("%a", $"{dateTime:ddd}");
 				strFormat = strFormat.Replace("%A", $"{dateTime:dddd}");
