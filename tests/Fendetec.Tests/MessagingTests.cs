@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Fendetec.Messaging;
+using Fendetec.Util;
 using Xunit;
 
 namespace Fendetec.Tests
@@ -62,6 +63,19 @@ namespace Fendetec.Tests
             {
                 Assert.Equal(messagingconstants.ALERTSCHEDULE_RPTFREQGREATZERO, obj_periodic.process(at("2024-03-05 09:30"), out obj_next, out bool_next));
                 Assert.False(bool_next);
+            }
+        }
+
+        [Fact]
+        public void msglistener_reports_an_event_whose_xml_it_cannot_read()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (msglistener obj_listener = new msglistener())
+            {
+                string str_objectid, str_moduleid, str_eventid;
+                obj_listener.db = obj_db;
+                Assert.Equal(-1, obj_listener.invoke("22", "1", "2201", "22E0134", "<Event><source>", out str_objectid, out str_moduleid, out str_eventid));
+                Assert.Equal(-1, obj_listener.invoke("22", "", "2205", "22E0134", "<Event><source>", out str_objectid, out str_moduleid, out str_eventid));
             }
         }
 
