@@ -51,6 +51,8 @@ namespace Fendetec.Tests
                 Assert.Equal("05 Mar 2024", str_display);
                 date.systemtodb(new DateTime(2024, 3, 5, 9, 15, 0), "%h%n %P", obj_db.locale, out str_display);
                 Assert.Equal("09:15 AM", str_display);
+                date.systemtodb(new DateTime(2024, 3, 5, 9, 7, 0), "%d/%m/%y", obj_db.locale, out str_display);
+                Assert.Equal("05/03/24", str_display);
 
                 formatdate obj_parts = new formatdate();
                 obj_parts.loaddatepart("2024-03-15", "%Y-%m-%d", obj_db.locale);
