@@ -234,10 +234,13 @@ namespace Fendetec.Application
                     DataColumn obj_dc = new DataColumn();
                     str_tocolumn = str_fromcolumn + "_FC";
                     obj_dc.ColumnName = str_tocolumn;
-                    // The "_FC" column is added to the shared report table. It must not already
-                    // exist, because Columns.Add throws on a duplicate name. A new DataColumn has
+                    // The "_FC" column is added to the shared report table only when it is not
+                    // already there, because Columns.Add throws on a duplicate name. A new DataColumn has
                     // the string type, so every grouped value is stored as text.
-                    obj_reportds.Tables[0].Columns.Add(obj_dc);
+                    if (!obj_reportds.Tables[0].Columns.Contains(str_tocolumn))
+                    {
+                        obj_reportds.Tables[0].Columns.Add(obj_dc);
+                    }
                     obj_dc.Dispose();
                     obj_dc = null;
                     str_dataformat = str_groupdateby;
@@ -509,18 +512,18 @@ namespace Fendetec.Application
                                 string str_result = "0";
                                 string str_colvalue2 = crow[0].ToString();
 
-                                DataRow[] obj_resultrows = dt_result.Select("GroupCol1='" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "' and GroupCol2='" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "' and GroupCol3 ='" + Fendetec.Util.glbfunctions.encodexml(str_gdcvalue) + "'");
+                                DataRow[] obj_resultrows = dt_result.Select("GroupCol1='" + str_colvalue1.Replace("'", "''") + "' and GroupCol2='" + str_colvalue2.Replace("'", "''") + "' and GroupCol3 ='" + str_gdcvalue.Replace("'", "''") + "'");
                                 if (obj_resultrows.Length != 0)
                                 {
                                     str_result = obj_resultrows[0]["AggCol"].ToString();
                                 }
                                 obj_resultrows = null;
 
-                                int int_result = 0;
-                                // Only aggregates that parse as a positive whole number produce a
-                                // bubble. Zero, negative and decimal text such as "12.5" fail this
-                                // test and emit no set element.
-                                if (int.TryParse(str_result, out int_result) == false)
+                                decimal int_result = 0;
+                                // Only aggregates that parse as a positive number, such as "12.5",
+                                // produce a bubble. Zero, negative and non-numeric text emit no
+                                // set element.
+                                if (decimal.TryParse(str_result, out int_result) == false)
                                 {
                                     int_result = 0;
                                 }
@@ -532,20 +535,21 @@ namespace Fendetec.Application
                                         if (bool_isdrilldown == true)
                                         {
                                             string str_drilldown = "<Destination Reportid=\"" + str_targettreportid + "\" Otype=\"" + str_subreporttype + "\">";
+                                            str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "</" + arr_datacolumnsname[0] + ">";
 
                                             // int_datatype here is the one last set by
                                             // getgroupdateby for the second data column. Type 4
-                                            // sends a dtfrom/dtto range under the first column
-                                            // name, with "_FC" removed.
+                                            // sends a dtfrom/dtto range of the second column's
+                                            // value under its name, with "_FC" removed.
                                             if (int_datatype == 4)
                                             {
-                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0].Replace("_FC", "") + " dtfrom=\"" + Fendetec.Util.glbfunctions.encodexml(str_fromdate) + "\"  dtto=\"" + Fendetec.Util.glbfunctions.encodexml(str_todate) + "\" ></" + arr_datacolumnsname[0].Replace("_FC", "") + ">";
+                                                getseriesvalue(str_gpbycolumn2, str_colvalue2, arr_datacolumnsname[1], ref obj_xmlelement, int_datatype, out str_value, out str_fromdate, out str_todate);
+                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1].Replace("_FC", "") + " dtfrom=\"" + Fendetec.Util.glbfunctions.encodexml(str_fromdate) + "\"  dtto=\"" + Fendetec.Util.glbfunctions.encodexml(str_todate) + "\" ></" + arr_datacolumnsname[1].Replace("_FC", "") + ">";
                                             }
                                             else
                                             {
-                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[0] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue1) + "</" + arr_datacolumnsname[0] + ">";
+                                                str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1] + ">" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "</" + arr_datacolumnsname[1] + ">";
                                             }
-                                             str_drilldown = str_drilldown + "<" + arr_datacolumnsname[1] + ">" + Fendetec.Util.glbfunctions.encodexml(str_result) + "</" + arr_datacolumnsname[1] + ">";
                                             str_drilldown = str_drilldown + "<" + str_aggcolumnname + ">" + Fendetec.Util.glbfunctions.encodexml(str_gdcvalue) + "</" + str_aggcolumnname + ">";
                                             str_drilldown = str_drilldown + "</Destination>";
                                             str_datasetxml = str_datasetxml + " link=\\\"javascript: grouping_drilldownfilter('" + Fendetec.Util.glbfunctions.encodexml(str_drilldown) + "')\\\"";
@@ -599,10 +603,11 @@ namespace Fendetec.Application
             obj_dt = null;
             try
             {
-                // Only string-typed aggregate columns are converted. The new column name replaces
+                // String aggregate columns, and for the methods that read Field<decimal> any
+                // column that is not decimal, are converted. The new column name replaces
                 // str_aggcolumnname inside this method only, because the parameter is passed by
                 // value; the caller keeps the original name.
-                if (obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() == "string")
+                if (obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() == "string" || (str_aggmethod != "Count" && obj_reportds.Tables[0].Columns[str_aggcolumnname].DataType.Name.ToLower() != "decimal"))
                 {
                     columnconversion(ref obj_reportds, str_aggcolumnname, out str_aggcolumnname);
                 }
@@ -1097,8 +1102,8 @@ namespace Fendetec.Application
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "numberScaleValue", Fendetec.Util.glbfunctions.encodexml(str_numberscalevalue));
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "numberScaleUnit", Fendetec.Util.glbfunctions.encodexml(str_numberscaleunit));
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "caption", Fendetec.Util.glbfunctions.encodexml(obj_report.name));
-                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "xaxisname", Fendetec.Util.glbfunctions.encodexml(str_yAxisName));
-                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "yaxisname", Fendetec.Util.glbfunctions.encodexml(str_xAxisName));
+                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "xaxisname", Fendetec.Util.glbfunctions.encodexml(str_xAxisName));
+                    Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "yaxisname", Fendetec.Util.glbfunctions.encodexml(str_yAxisName));
                     
                     Fendetec.Util.xmlutil.setattribute(null, obj_chartnode, "type", Fendetec.Util.glbfunctions.encodexml(str_charttype));
 

@@ -184,12 +184,12 @@ namespace Fendetec.Portal
 				usermodules  obj_moduleclass = new usermodules();
 				obj_moduleclass.loggedinuser = this.obj_user;
 				obj_moduleclass.db = obj_db;
-				obj_moduleclass.securitysql(obj_user.user_kid,"portal_tab_users","tab_id",obj_db.datadb,"tab_user_group_id","tab_user_type","",out str_rights);
+				obj_moduleclass.securitysql(str_userid,"portal_tab_users","tab_id",obj_db.datadb,"tab_user_group_id","tab_user_type","",out str_rights);
 				obj_moduleclass.Dispose();
 				tab obj_tab = new tab();
 				obj_tab.db = obj_db;
 				str_sql = " select " + obj_tab.selectedcolumns + " from " + obj_db.configdb + "portal_tabs portal_tabs " + obj_db.nolock + " inner join  " + obj_db.defaultdb + "portal_tab_types portal_tab_types " + obj_db.nolock + " on  portal_tabs.tab_type_id=portal_tab_types.tab_type_id and " + this.gettenantcondition() + " and tab_id in (" + str_rights + ") order by portal_tabs.tab_order_id ";
-				obj_db.GetDataSet(str_sql,out obj_dataset);
+				int_status = obj_db.GetDataSet(str_sql,out obj_dataset);
 				obj_tab.Dispose();
 				obj_tab = null;
 			}

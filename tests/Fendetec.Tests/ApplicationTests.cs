@@ -131,6 +131,23 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void rdlc_fields_go_to_the_dataset_named()
+        {
+            using (rdlcreport obj_rdlc = new rdlcreport())
+            {
+                obj_rdlc.add();
+                dataset obj_first, obj_second;
+                obj_rdlc.adddataset("Dataset1", out obj_first);
+                obj_rdlc.adddataset("Dataset2", out obj_second);
+                obj_second.addfield("Amount", "Amount", "System.Decimal");
+                Assert.Equal("Dataset2", obj_second.name);
+                XmlNodeList obj_sets = obj_rdlc.getnode.SelectNodes("DataSets/DataSet");
+                Assert.Equal(0, obj_sets[0].SelectNodes("Fields/Field").Count);
+                Assert.Equal(1, obj_sets[1].SelectNodes("Fields/Field[@Name='Amount']").Count);
+            }
+        }
+
+        [Fact]
         public void view_rows_export_as_lookup_xml_and_as_xml_elements()
         {
             DataSet obj_data, obj_properties;
@@ -167,6 +184,99 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void view_rows_as_json_encode_text_and_keep_a_date_they_cannot_read()
+        {
+            // One column of the given datatype holding one value, as jsondata writes it.
+            Func<string, string, string> json = (str_datatype, str_value) =>
+            {
+                DataSet obj_properties = new DataSet();
+                DataTable obj_names = obj_properties.Tables.Add();
+                for (int i = 0; i < 10; i++)
+                    obj_names.Columns.Add("c" + i);
+                obj_names.Rows.Add("customer", "", str_datatype, "", "", "", "", "", "customer", "0");
+                DataSet obj_data = new DataSet();
+                obj_data.Tables.Add().Columns.Add("customer");
+                obj_data.Tables[0].Rows.Add(str_value);
+                System.Text.StringBuilder obj_sb = new System.Text.StringBuilder();
+                using (Fendetec.Util.karomidb obj_db = new Fendetec.Util.karomidb("demo", UtilTests.sampledir()))
+                using (jsondata obj_json = new jsondata { db = obj_db, data = obj_data, properties = obj_properties })
+                {
+                    obj_json.getdata(true, 0, 0, ref obj_sb);
+                }
+                return obj_sb.ToString();
+            };
+            Assert.Equal("{\"rCnt\":1,\"rows\":[{\"customer\":\"&lt;none&gt;\"}]}", json("2", "<none>"));
+            // A date whose text is in another order than the view's locale (en-GB).
+            Assert.Equal("{\"rCnt\":1,\"rows\":[{\"customer\":\"03/25/2024\"}]}", json("4", "03/25/2024"));
+        }
+
+        [Fact]
+        public void condition_sql_for_a_stored_text_value_escapes_its_quote()
+        {
+            using (conditionsql obj_condition = new conditionsql())
+            {
+                string str_sql;
+                obj_condition.getconditionsql("customer.name", "eq", "O'Brien", "", 2, "", "", out str_sql);
+                Assert.Equal("customer.name = N'O''Brien'", str_sql);
+            }
+        }
+
+        [Fact]
+        public void condition_sql_contains_for_display_type_9_is_quoted()
+        {
+            using (conditionsql obj_condition = new conditionsql())
+            {
+                string str_sql;
+                obj_condition.getconditionsql("orders.qty", "co", "custom", "5", 9, "", "", out str_sql);
+                Assert.Equal("orders.qty like N'%5%'", str_sql);
+            }
+        }
+
+        [Fact]
+        public void condition_sql_not_contains_and_starts_with_for_display_type_9_are_quoted()
+        {
+            using (conditionsql obj_condition = new conditionsql())
+            {
+                string str_sql;
+                obj_condition.getconditionsql("orders.qty", "nc", "custom", "5", 9, "", "", out str_sql);
+                Assert.Equal("orders.qty not like N'%5%'", str_sql);
+                obj_condition.getconditionsql("orders.qty", "sw", "custom", "5", 9, "", "", out str_sql);
+                Assert.Equal("orders.qty like N'5%'", str_sql);
+            }
+        }
+
+        [Fact]
+        public void condition_xsl_for_does_not_contain_and_starts_with()
+        {
+            using (conditionxsl obj_condition = new conditionxsl())
+            {
+                string str_xsl;
+                obj_condition.gettempsql("name", "nc", "custom", "Smith", "and", 2, out str_xsl);
+                Assert.Equal("name[ not like '%Smith%'] and ", str_xsl);
+                obj_condition.gettempsql("name", "sw", "custom", "Smi", "and", 2, out str_xsl);
+                Assert.Equal("name[ like 'Smi%'] and ", str_xsl);
+            }
+        }
+
+        [Fact]
+        public void where_conditions_of_a_table_join_a_value_row_and_a_sql_row_once()
+        {
+            DataSet obj_conditions = new DataSet();
+            DataTable obj_rows = obj_conditions.Tables.Add();
+            for (int i = 0; i < 14; i++)
+                obj_rows.Columns.Add("c" + i);
+            obj_rows.Rows.Add("t.region", "t", "2", "", "eq", "custom", "", "", "North", "", "1", "", "", "0");
+            obj_rows.Rows.Add("", "t", "2", "", "", "", "or", "", "", "t.active=1", "2", "", "", "0");
+            using (karomisql obj_karomisql = new karomisql())
+            {
+                object[] obj_args = { obj_conditions, "t", "", null, "" };
+                typeof(karomisql).GetMethod("page_getwherecondition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_karomisql, obj_args);
+                Assert.Equal("t.region = N'North' or t.active=1", obj_args[3]);
+            }
+        }
+
+        [Fact]
         public void condition_sql_for_a_text_and_a_number_column()
         {
             using (conditionsql obj_condition = new conditionsql())
@@ -198,6 +308,26 @@ namespace Fendetec.Tests
                 obj_placeholder.variabletable = obj_table;
                 obj_placeholder.replacehashtable("select * from t where id={id} and region='{region}' and x={other}", out str_sql);
                 Assert.Equal("select * from t where id=42 and region='North' and x={other}", str_sql);
+            }
+        }
+
+        [Fact]
+        public void request_values_fill_a_number_tag_and_a_tag_inside_quotes()
+        {
+            System.Web.HttpContext.Current = new System.Web.HttpContext(
+                new System.Web.HttpRequest("", "http://localhost/", "id=abc&name=Smith"), new System.Web.HttpResponse(TextWriter.Null));
+            try
+            {
+                using (placeholder obj_placeholder = new placeholder())
+                {
+                    string str_sql;
+                    obj_placeholder.formatsql("select * from t where id=#id# and name like '%#name#%'", out str_sql);
+                    Assert.Equal("select * from t where id=NULL and name like '%Smith%'", str_sql);
+                }
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
             }
         }
 
@@ -268,6 +398,26 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void sap_provider_joins_custom_conditions_and_reports_a_failed_page()
+        {
+            XmlDocument obj_model = new XmlDocument();
+            obj_model.LoadXml("<model><Conditions>" +
+                "<Condition><option>AND</option><colname>A</colname><operator>eq</operator><condext>custom</condext><customext>1</customext></Condition>" +
+                "<Condition><option>AND</option><colname>B</colname><operator>eq</operator><condext>sql</condext><customext></customext></Condition>" +
+                "<Condition><option>OR</option><colname>C</colname><operator>gt</operator><condext>custom</condext><customext>2</customext></Condition>" +
+                "</Conditions></model>");
+            using (sapprovider obj_provider = new sapprovider())
+            {
+                Assert.Equal("A EQ '1' OR C GT '2'", obj_provider.getfieldsql(obj_model));
+                string str_msg;
+                DataSet obj_page;
+                obj_provider.open("host", out str_msg);
+                Assert.Equal(-1, obj_provider.getpagingdataset("select * from T", "", 0, 10, out obj_page, out str_msg));
+                Assert.NotEqual("", str_msg);
+            }
+        }
+
+        [Fact]
         public void chart_grouping_rows_become_groupcol_and_aggcol_columns()
         {
             DataTable obj_source = new DataTable();
@@ -288,6 +438,83 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void bubble_chart_details_are_read_again_on_the_same_report_data()
+        {
+            DataTable obj_reportrow = new DataTable();
+            for (int i = 0; i < 11; i++)
+                obj_reportrow.Columns.Add("c" + i);
+            obj_reportrow.Rows.Add("Sales", "", "R1", "", "2", "", "", "", "", "",
+                "<Report><ReportData><Charts><Chart Name=\"bubble\">" +
+                "<Xaxis><Parameter>orderdate</Parameter><Groupdateby>4</Groupdateby></Xaxis>" +
+                "<Yaxis><Parameter>region</Parameter></Yaxis>" +
+                "<Datapoint><Parameter>Sum-amount</Parameter></Datapoint></Chart></Charts></ReportData></Report>");
+            DataSet obj_reportds = new DataSet();
+            obj_reportds.Tables.Add(obj_reportrow);
+            clientreport obj_report = new clientreport();
+            typeof(clientreport).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(obj_report, new object[] { obj_reportds, obj_reportrow.Rows[0] });
+
+            DataSet obj_data = new DataSet();
+            DataTable obj_rows = obj_data.Tables.Add();
+            obj_rows.Columns.Add("orderdate");
+            obj_rows.Columns.Add("region");
+            obj_rows.Columns.Add("amount", typeof(decimal));
+            obj_rows.Rows.Add("2024-03-15", "North", 5m);
+
+            // The first render reads the chart details, and saving the default settings reads
+            // them again on the same data.
+            System.Reflection.MethodInfo obj_details = typeof(bubbleseries).GetMethod("getchartdetails", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            using (bubbleseries obj_bubble = new bubbleseries())
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    object[] obj_args = { obj_report, obj_data, null, null, null, null, null, null };
+                    obj_details.Invoke(obj_bubble, obj_args);
+                    Assert.Equal("Sum", obj_args[2]);
+                    Assert.Equal("orderdate_FC,region", obj_args[4]);
+                    Assert.Equal("2024", obj_rows.Rows[0]["orderdate_FC"]);
+                }
+            }
+        }
+
+        [Fact]
+        public void bubble_series_plot_int_columns_and_fractional_aggregates()
+        {
+            DataTable obj_reportrow = new DataTable();
+            for (int i = 0; i < 11; i++)
+                obj_reportrow.Columns.Add("c" + i);
+            obj_reportrow.Rows.Add("Sales", "", "R1", "", "2", "", "", "", "", "", "<Report><ReportData/></Report>");
+            DataSet obj_reportds = new DataSet();
+            obj_reportds.Tables.Add(obj_reportrow);
+            clientreport obj_report = new clientreport();
+            typeof(clientreport).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(obj_report, new object[] { obj_reportds, obj_reportrow.Rows[0] });
+            System.Reflection.MethodInfo obj_series = typeof(bubbleseries).GetMethod("getBubbleDataSeries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+            // An int amount summed, and a decimal amount averaged to a fraction.
+            foreach (object[] obj_case in new[] { new object[] { typeof(int), 5, "Sum", "10" }, new object[] { typeof(decimal), 2.5m, "Average", "2.5" } })
+            {
+                DataSet obj_data = new DataSet();
+                DataTable obj_rows = obj_data.Tables.Add();
+                obj_rows.Columns.Add("region");
+                obj_rows.Columns.Add("year");
+                obj_rows.Columns.Add("amount", (Type)obj_case[0]);
+                obj_rows.Rows.Add("North", "2023", obj_case[1]);
+                obj_rows.Rows.Add("North", "2023", obj_case[1]);
+                XmlDocument obj_chart = new XmlDocument();
+                obj_chart.LoadXml("<chart/>");
+                using (bubbleseries obj_bubble = new bubbleseries())
+                {
+                    object[] obj_args = { new[] { "region", "year" }, "amount", obj_case[2], obj_data, obj_rows.Select(), "", false, obj_report, obj_chart.CreateElement("External"), obj_chart.DocumentElement };
+                    obj_series.Invoke(obj_bubble, obj_args);
+                }
+                XmlNode obj_set = obj_chart.SelectSingleNode("/chart/dataset/set");
+                Assert.NotNull(obj_set);
+                Assert.Equal((string)obj_case[3], obj_set.Attributes["z"].Value);
+            }
+        }
+
+        [Fact]
         public void artwork_field_type_settings_keep_four_lists()
         {
             FieldTypeSettings obj_settings = new FieldTypeSettings();
@@ -300,9 +527,9 @@ namespace Fendetec.Tests
 
             obj_settings.AddField(FieldTypeSettings.FieldType.Hidden, "Code");
             obj_settings.ClearAll();
-            Assert.True(obj_settings.IsField(FieldTypeSettings.FieldType.Hidden, "Code"));
+            Assert.False(obj_settings.IsField(FieldTypeSettings.FieldType.Hidden, "Code"));
             Assert.False(obj_settings.IsField(FieldTypeSettings.FieldType.Display, "Code"));
-            Assert.False(obj_settings.AddField(FieldTypeSettings.FieldType.Display, "Code"));
+            Assert.True(obj_settings.AddField(FieldTypeSettings.FieldType.Display, "Code"));
         }
 
         [Fact]

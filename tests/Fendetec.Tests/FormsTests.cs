@@ -86,6 +86,19 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void work_item_current_instance_is_the_visible_entry()
+        {
+            using (document obj_document = new document())
+            {
+                obj_document.loadxml("<model><instance id=\"workitem\"><workitemid>W1</workitemid></instance>"
+                    + "<instance id=\"workitemform\"><workitemid>W1</workitemid><name>order</name><instanceno>0</instanceno><visible>0</visible><dataid/></instance>"
+                    + "<instance id=\"workitemform\"><workitemid>W1</workitemid><name>order</name><instanceno>2</instanceno><visible>1</visible><dataid/></instance></model>");
+                form obj_workitem = obj_document.forms.getformbyname("workitem", "", "", "");
+                Assert.Equal("2", obj_document.form_workitem_curinstance(obj_workitem, "order"));
+            }
+        }
+
+        [Fact]
         public void forum_dates_get_two_digit_days_and_months_and_a_four_digit_year()
         {
             forum obj_forum = new forum();
@@ -101,6 +114,8 @@ namespace Fendetec.Tests
             Assert.Equal("see <a href=\"http://example.com/a\" class=BodyLinkNoUL8 target=_blank>http://example.com/a</a> if 1 &lt; 2",
                 obj_format.ConvertToHTML("  see http://example.com/a if 1 < 2 "));
             Assert.Equal("", obj_format.ConvertToHTML("   "));
+            Assert.Equal("see <a href=\"http://example.com/a\" class=BodyLinkNoUL8 target=_blank>http://example.com/a</a>\nthen more",
+                obj_format.ConvertToHTML("see http://example.com/a\nthen more"));
 
             Assert.Equal("<table border=0 cellspacing=1 cellpadding=1 width=100% align=left><tr><td class=Body>"
                 + "Done.&nbsp;&nbsp;Next&nbsp;&nbsp;step<br>\n&lt;b></td></tr></table>",

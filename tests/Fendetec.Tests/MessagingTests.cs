@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Fendetec.Messaging;
+using Fendetec.Util;
 using Xunit;
 
 namespace Fendetec.Tests
@@ -31,8 +32,10 @@ namespace Fendetec.Tests
         [InlineData(3, 0, 0, 0, 14, "0000000", "2024-03-05 09:30", "2024-03-05 14:00")] // daily, hour still ahead
         [InlineData(3, 0, 0, 0, 14, "0000000", "2024-03-05 15:00", "2024-03-06 14:00")] // daily, hour already past
         [InlineData(4, 0, 0, 0, 9, "0100100", "2024-03-07 10:00", "2024-03-11 09:00")]  // Mondays and Thursdays, Thursday's hour past
+        [InlineData(4, 0, 0, 0, 9, "0100000", "2024-03-04 10:00", "2024-03-11 09:00")]  // Mondays only, Monday's hour past
         [InlineData(5, 0, 0, 10, 9, "0000000", "2024-03-05 00:00", "2024-03-10 09:00")] // monthly on the 10th
         [InlineData(5, 0, 0, 10, 9, "0000000", "2024-03-12 08:00", "2024-04-10 09:00")] // monthly, the 10th already past
+        [InlineData(5, 0, 0, 31, 9, "0000000", "2024-02-10 00:00", "2024-02-29 09:00")] // monthly on the 31st, in February
         [InlineData(1, 2, 4, 0, 0, "0000000", "2024-03-05 10:00", "2024-03-19 10:00")]  // every 2 weeks
         public void scheduledate_gives_the_next_run_of_an_alert(int int_type, int int_period, int int_periodtype, int int_day, int int_hour, string str_weekdays, string str_from, string str_next)
         {
@@ -60,6 +63,19 @@ namespace Fendetec.Tests
             {
                 Assert.Equal(messagingconstants.ALERTSCHEDULE_RPTFREQGREATZERO, obj_periodic.process(at("2024-03-05 09:30"), out obj_next, out bool_next));
                 Assert.False(bool_next);
+            }
+        }
+
+        [Fact]
+        public void msglistener_reports_an_event_whose_xml_it_cannot_read()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (msglistener obj_listener = new msglistener())
+            {
+                string str_objectid, str_moduleid, str_eventid;
+                obj_listener.db = obj_db;
+                Assert.Equal(-1, obj_listener.invoke("22", "1", "2201", "22E0134", "<Event><source>", out str_objectid, out str_moduleid, out str_eventid));
+                Assert.Equal(-1, obj_listener.invoke("22", "", "2205", "22E0134", "<Event><source>", out str_objectid, out str_moduleid, out str_eventid));
             }
         }
 

@@ -171,7 +171,7 @@ namespace Fendetec.Application.Rdlc
             string s = "";
             if (ifexists)
             {
-                xmlutil.getvalue(this.obj_ns, this.obj_parent, str_name, out s);
+                xmlutil.getvalue(this.obj_ns, this.obj_matrixnode, str_name, out s);
             }
             return s;
         }
@@ -187,7 +187,7 @@ namespace Fendetec.Application.Rdlc
             {
                 return;
             }
-            xmlutil.setvalue(this.obj_ns, this.obj_parent, str_name, str_value);
+            xmlutil.setvalue(this.obj_ns, this.obj_matrixnode, str_name, str_value);
         }
 
 

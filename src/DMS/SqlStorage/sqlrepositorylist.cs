@@ -57,7 +57,7 @@ namespace Fendetec.DMS.SqlStorage
         public dmsassociated dmsassociated
         {
             get { return obj_associated; }
-            set { obj_associated = value; }
+            set { if (obj_associated != value) initialisation = false; obj_associated = value; }
         }
         #endregion properties
 
@@ -240,7 +240,7 @@ namespace Fendetec.DMS.SqlStorage
                 {
                     if (str_search == "")
                     {
-                        str_query = str_query + " and kb_repository.repository_id = '" + str_repositoryid.Replace("'", "''") + "'";
+                        str_query = str_query + " where kb_repository.repository_id = '" + str_repositoryid.Replace("'", "''") + "'";
 
                     }
                     else

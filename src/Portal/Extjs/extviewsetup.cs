@@ -552,6 +552,9 @@ namespace Fendetec.Portal.Extjs
                                 str_text = obj_selectrows[irow]["link_caption"].ToString();
                                 str_confirm = obj_selectrows[irow]["link_confirm"].ToString();
                             }
+                            // Both go into single-quoted script strings.
+                            str_text = str_text.Replace("\\", "\\\\").Replace("'", "\\'");
+                            str_confirm = str_confirm.Replace("\\", "\\\\").Replace("'", "\\'");
                             if (Convert.ToInt32(obj_selectrows[irow]["url_istag"].ToString()) == 1)
                             {
                                 // With url_istag 1, link_url is a key into the page url config.
@@ -777,17 +780,20 @@ namespace Fendetec.Portal.Extjs
             str_script = "";
             str_objectname = "";
             str_loadscript = "";
-            Regex str_regex = new Regex("\r\n", RegexOptions.None);
-            // CRLF pairs are removed so the content fits in a single-line quoted string. A lone \r
-            // or \n is left in place.
+            Regex str_regex = new Regex("\r\n|\r|\n", RegexOptions.None);
+            // Line breaks (CRLF pairs, lone \r or lone \n) are removed so the content fits in a
+            // single-line quoted string.
             string str_contentvalue = str_regex.Replace(str_content, "");
             str_objectname = "obj_" + str_id;
             // The output is a property list without braces or a trailing comma, which the caller
             // wraps.
-            obj_htmlstring.Append("title: '" + str_title + "', ");
+            obj_htmlstring.Append("title: '" + str_title.Replace("\\", "\\\\").Replace("'", "\\'") + "', ");
             obj_htmlstring.Append("bodyStyle: 'overflow: auto;', ");
             // Inserted unquoted, so height must be a number such as 200.
-            obj_htmlstring.Append("height: " + str_height + ", ");
+            if (str_height != "")
+            {
+                obj_htmlstring.Append("height: " + str_height + ", ");
+            }
             if (str_tool != "")
             {
                 obj_htmlstring.Append("tools: " + str_tool + ", ");

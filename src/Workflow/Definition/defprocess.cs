@@ -141,7 +141,12 @@ namespace Fendetec.Workflow.Definition
 
 				if(ifexists == true)
 				{
-					xmlutil.getvalue(obj_processnode, "ExtendedAttributes/ExtendedAttribute[@Name='Type']/*", out str_value);
+					XmlNode obj_node = null;
+					xmlutil.getnode(null, obj_processnode, "ExtendedAttributes/ExtendedAttribute[@Name='Type']/*", out obj_node);
+					if(obj_node != null)
+					{
+						str_value = obj_node.Name;
+					}
 					if(str_value == "Dynamic")
 					{
 						int_ret = 2;
@@ -654,7 +659,7 @@ namespace Fendetec.Workflow.Definition
 			{
 				if(ifexists == true)
 				{
-					if(process_type != 2)
+					if(process_type == 2)
 					{
 						str_transitionname = str_transitionname.Trim();
 						obj_function.getxmlnodelist(ref obj_processnode, "Transitions", out obj_xmlnodelist);
@@ -916,6 +921,7 @@ namespace Fendetec.Workflow.Definition
 							obj_datafield.set_module(str_modulename);
 							obj_datafield.ismultiple = bool_ismultiple;
 							obj_datafield.Dispose();
+							int_ret = 0;
 						}
 					}
 				}
@@ -1015,7 +1021,7 @@ namespace Fendetec.Workflow.Definition
 					obj_function.getelement(ref obj_processnode, "FormalParameters", out obj_processparameters);
 					if(obj_processparameters != null)
 					{
-						if(obj_function.attributeexist_byvalue(ref obj_processparameters,"FormalParameter/@Id", glbfunctions.encodexml(str_parametername)) == false)
+						if(obj_function.attributeexist_byvalue(ref obj_processparameters,"FormalParameter/@Id", str_parametername) == false)
 						{
 							int_parmindex = getparamindex() + 1;
 							
@@ -1121,10 +1127,8 @@ namespace Fendetec.Workflow.Definition
 					obj_function.getelement(ref obj_processnode, "Applications", out obj_applications);
 					if(obj_applications != null)
 					{
-						// An application is skipped when one with the same encoded Name already
-						// exists.
-						obj_function.getelement(ref obj_applications,"Application[@Name='" + glbfunctions.encodexml(str_appname) + "']", out obj_newnode);
-						if(obj_newnode == null)
+						// An application is skipped when one with the same Name already exists.
+						if(obj_function.attributeexist_byvalue(ref obj_applications, "Application/@Name", str_appname) == false)
 						{
 							str_append = "<Application Id=\"" + str_appid + "\" Name=\"" + glbfunctions.encodexml(str_appname) + "\">";
 							str_append = str_append + "<Description>" + glbfunctions.encodexml(str_appdesc) + "</Description>";
