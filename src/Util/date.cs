@@ -29,24 +29,24 @@ namespace Fendetec.Util
 			{
 				DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
 				str_monthname = "";
-				string[] array = new string[13];
-				string[] array2 = new string[13];
+				string[] arr_monthnames = new string[13];
+				string[] arr_monthabbrs = new string[13];
 				for (int i = 1; i <= 12; i++)
 				{
 					// The year 1999 only anchors a valid date; the format reads just the month.
-					array[i] = new DateTime(1999, i, 1).ToString("MMMM", dateTimeFormat);
-					array2[i] = new DateTime(1999, i, 1).ToString("MMM", dateTimeFormat);
+					arr_monthnames[i] = new DateTime(1999, i, 1).ToString("MMMM", dateTimeFormat);
+					arr_monthabbrs[i] = new DateTime(1999, i, 1).ToString("MMM", dateTimeFormat);
 				}
 				dateTimeFormat = null;
 				if (int_mno > 0 && int_mno < 13)
 				{
 					if (bool_abbr)
 					{
-						str_monthname = array2[int_mno];
+						str_monthname = arr_monthabbrs[int_mno];
 					}
 					else
 					{
-						str_monthname = array[int_mno];
+						str_monthname = arr_monthnames[int_mno];
 					}
 				}
 				result = 0;
@@ -69,16 +69,16 @@ namespace Fendetec.Util
 			try
 			{
 				int_month = 0;
-				string s = "";
+				string str_month = "";
 				if (int_dtmonth.ToString().Length < 2)
 				{
-					s = "0" + int_dtmonth;
+					str_month = "0" + int_dtmonth;
 				}
 				else
 				{
-					s = int_dtmonth.ToString();
+					str_month = int_dtmonth.ToString();
 				}
-				int_month = Convert.ToInt32(s);
+				int_month = Convert.ToInt32(str_month);
 				return result;
 			}
 			catch (Exception ex)
@@ -122,42 +122,42 @@ namespace Fendetec.Util
 		/// </summary>
 		public static int format_splitdate(string dateinput, string str_culture, out string str_return)
 		{
-			string text = "";
-			int num = -1;
+			string str_monthname = "";
+			int result = -1;
 			try
 			{
-				string text2 = dateinput;
-				string[] array = text2.Split('/');
-				string text3 = "/";
-				if (text2.Contains("/"))
+				string str_input = dateinput;
+				string[] arr_parts = str_input.Split('/');
+				string str_separator = "/";
+				if (str_input.Contains("/"))
 				{
-					array = text2.Split('/');
-					text3 = "/";
+					arr_parts = str_input.Split('/');
+					str_separator = "/";
 				}
-				else if (text2.Contains("-"))
+				else if (str_input.Contains("-"))
 				{
-					array = text2.Split('-');
-					text3 = "-";
+					arr_parts = str_input.Split('-');
+					str_separator = "-";
 				}
-				else if (text2.Contains(" "))
+				else if (str_input.Contains(" "))
 				{
-					array = text2.Split(' ');
-					text3 = " ";
+					arr_parts = str_input.Split(' ');
+					str_separator = " ";
 				}
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < arr_parts.Length; i++)
 				{
-					array[i] = array[i].Replace(",", "");
+					arr_parts[i] = arr_parts[i].Replace(",", "");
 				}
-				formatmonth(Convert.ToInt32(array[0]), str_culture, out text);
-				string text4 = text + text3 + array[1];
-				string str_return2 = "";
-				if (text4 != "")
+				formatmonth(Convert.ToInt32(arr_parts[0]), str_culture, out str_monthname);
+				string str_date = str_monthname + str_separator + arr_parts[1];
+				string str_sysdate = "";
+				if (str_date != "")
 				{
-					converttosysformat(text4, str_culture, out str_return2);
+					converttosysformat(str_date, str_culture, out str_sysdate);
 				}
-				str_return = str_return2;
-				num = 0;
-				return num;
+				str_return = str_sysdate;
+				result = 0;
+				return result;
 			}
 			catch (Exception ex)
 			{
@@ -301,10 +301,10 @@ namespace Fendetec.Util
 			int result = -1;
 			try
 			{
-				DateTime result2;
-				if (DateTime.TryParse(str_date, out result2))
+				DateTime dt_parsed;
+				if (DateTime.TryParse(str_date, out dt_parsed))
 				{
-					FormatDate(result2, str_disdateformat, str_culture, out string str_return2);
+					FormatDate(dt_parsed, str_disdateformat, str_culture, out string str_return2);
 					str_return = str_return2;
 				}
 				result = 0;
@@ -344,12 +344,12 @@ namespace Fendetec.Util
 		/// </summary>
 		private static string checkcharlen(int int_data)
 		{
-			string text = int_data.ToString();
+			string str_value = int_data.ToString();
 			if (int_data < 10)
 			{
-				text = "0" + text;
+				str_value = "0" + str_value;
 			}
-			return text;
+			return str_value;
 		}
 
 		/// <summary>
@@ -358,68 +358,68 @@ namespace Fendetec.Util
 		/// </summary>
 		private static int FormatDate(DateTime dt_date, string strFormat, string str_culture, out string str_return)
 		{
-			int num = -1;
+			int result = -1;
 			str_return = "";
 			string str_monthname = "";
-			string str_monthname2 = "";
-			string str_monthname3 = "";
+			string str_monthabbr = "";
+			string str_ordinal = "";
 			string str_day = "";
-			string text = "";
+			string str_padded = "";
 			try
 			{
-				get_monthno(dt_date.Month, out int num2);
-				text = checkcharlen(num2);
-				strFormat = strFormat.Replace("%m", text);
+				get_monthno(dt_date.Month, out int int_month);
+				str_padded = checkcharlen(int_month);
+				strFormat = strFormat.Replace("%m", str_padded);
 				getmonthname(dt_date.Month, false, str_culture, out str_monthname);
 				strFormat = strFormat.Replace("%B", str_monthname);
-				str_monthname2 = "";
-				getmonthname(dt_date.Month, true, str_culture, out str_monthname2);
-				strFormat = strFormat.Replace("%b", str_monthname2);
+				str_monthabbr = "";
+				getmonthname(dt_date.Month, true, str_culture, out str_monthabbr);
+				strFormat = strFormat.Replace("%b", str_monthabbr);
 				get_dayno(dt_date.Day, out str_day);
 				strFormat = strFormat.Replace("%d", str_day);
-				fncGetDayOrdinal(dt_date.Day, out str_monthname3);
-				strFormat = strFormat.Replace("%O", str_monthname3);
+				fncGetDayOrdinal(dt_date.Day, out str_ordinal);
+				strFormat = strFormat.Replace("%O", str_ordinal);
 				strFormat = strFormat.Replace("%y", Convert.ToString(dt_date.Year).Remove(0, Convert.ToString(dt_date.Year).Length - 2));
 				strFormat = strFormat.Replace("%Y", Convert.ToString(dt_date.Year));
 				strFormat = strFormat.Replace("%w", $"{dt_date:ddd}");
 				strFormat = strFormat.Replace("%a", $"{dt_date:ddd}");
 				strFormat = strFormat.Replace("%A", $"{dt_date:dddd}");
-				text = checkcharlen(dt_date.Hour);
-				strFormat = strFormat.Replace("%H", text);
+				str_padded = checkcharlen(dt_date.Hour);
+				strFormat = strFormat.Replace("%H", str_padded);
 				// Gives a 12-hour clock, where hour 0 and hour 12 both become 12.
-				int value = dt_date.Hour % 12;
-				if (value == 0)
+				int int_hour12 = dt_date.Hour % 12;
+				if (int_hour12 == 0)
 				{
-					value = 12;
+					int_hour12 = 12;
 				}
-				text = checkcharlen(value);
-				strFormat = strFormat.Replace("%h", text);
-				string text2 = Convert.ToString(dt_date.Minute);
-				if (text2.Length < 2)
+				str_padded = checkcharlen(int_hour12);
+				strFormat = strFormat.Replace("%h", str_padded);
+				string str_minute = Convert.ToString(dt_date.Minute);
+				if (str_minute.Length < 2)
 				{
-					text2 = "0" + text2;
+					str_minute = "0" + str_minute;
 				}
-				strFormat = strFormat.Replace("%N", text2);
+				strFormat = strFormat.Replace("%N", str_minute);
 				// When the minute is zero, %n is removed; otherwise it becomes a colon and the
 				// minute, so 9:00 gives "9" and 9:05 gives "9:05".
-				if (Convert.ToInt32(text2) == 0)
+				if (Convert.ToInt32(str_minute) == 0)
 				{
 					strFormat = strFormat.Replace("%n", "");
 				}
-				text2 = ":" + text2;
-				strFormat = strFormat.Replace("%n", text2);
-				string text3 = Convert.ToString(dt_date.Second);
-				if (text3.Length < 2)
+				str_minute = ":" + str_minute;
+				strFormat = strFormat.Replace("%n", str_minute);
+				string str_second = Convert.ToString(dt_date.Second);
+				if (str_second.Length < 2)
 				{
-					text3 = "0" + text3;
+					str_second = "0" + str_second;
 				}
-				strFormat = strFormat.Replace("%S", text3);
-				string text4 = "";
-				text4 = ((dt_date.Hour < 12) ? "AM" : "PM");
-				strFormat = strFormat.Replace("%P", text4);
+				strFormat = strFormat.Replace("%S", str_second);
+				string str_ampm = "";
+				str_ampm = ((dt_date.Hour < 12) ? "AM" : "PM");
+				strFormat = strFormat.Replace("%P", str_ampm);
 				str_return = strFormat;
-				num = 0;
-				return num;
+				result = 0;
+				return result;
 			}
 			catch (Exception ex)
 			{
@@ -434,79 +434,79 @@ namespace Fendetec.Util
 		/// </summary>
 		private static int FormatDate(string strDate, string strFormat, string str_culture, out string str_return)
 		{
-			int num = -1;
+			int result = -1;
 			str_return = "";
 			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
-			DateTime dateTime = Convert.ToDateTime(strDate, dateTimeFormat);
+			DateTime dt_date = Convert.ToDateTime(strDate, dateTimeFormat);
 			dateTimeFormat = null;
 			string str_monthname = "";
 			string str_day = "";
-			string text = "";
+			string str_hour = "";
 			string text2 = "";
-			string str_monthname2 = "";
+			string str_ordinal = "";
 			try
 			{
-				get_monthno(dateTime.Month, out int num2);
-				strFormat = strFormat.Replace("%m", Convert.ToString(num2));
-				getmonthname(dateTime.Month, false, str_culture, out str_monthname);
+				get_monthno(dt_date.Month, out int int_month);
+				strFormat = strFormat.Replace("%m", Convert.ToString(int_month));
+				getmonthname(dt_date.Month, false, str_culture, out str_monthname);
 				strFormat = strFormat.Replace("%B", str_monthname);
 				str_monthname = "";
-				getmonthname(dateTime.Month, true, str_culture, out str_monthname);
+				getmonthname(dt_date.Month, true, str_culture, out str_monthname);
 				strFormat = strFormat.Replace("%b", str_monthname);
-				get_dayno(dateTime.Day, out str_day);
-				int.TryParse(str_day, out int result);
-				strFormat = strFormat.Replace("%d", Convert.ToString(result));
-				fncGetDayOrdinal(dateTime.Day, out str_monthname2);
-				strFormat = strFormat.Replace("%O", str_monthname2);
-				strFormat = strFormat.Replace("%y", Convert.ToString(dateTime.Year).Remove(0, Convert.ToString(dateTime.Year).Length - 2));
-				strFormat = strFormat.Replace("%Y", Convert.ToString(dateTime.Year));
-				strFormat = strFormat.Replace("%w", $"{dateTime:ddd}");
-				strFormat = strFormat.Replace("%a", $"{dateTime:ddd}");
-				strFormat = strFormat.Replace("%A", $"{dateTime:dddd}");
-				text = dateTime.Hour.ToString();
-				if (text.Length > 2)
+				get_dayno(dt_date.Day, out str_day);
+				int.TryParse(str_day, out int int_day);
+				strFormat = strFormat.Replace("%d", Convert.ToString(int_day));
+				fncGetDayOrdinal(dt_date.Day, out str_ordinal);
+				strFormat = strFormat.Replace("%O", str_ordinal);
+				strFormat = strFormat.Replace("%y", Convert.ToString(dt_date.Year).Remove(0, Convert.ToString(dt_date.Year).Length - 2));
+				strFormat = strFormat.Replace("%Y", Convert.ToString(dt_date.Year));
+				strFormat = strFormat.Replace("%w", $"{dt_date:ddd}");
+				strFormat = strFormat.Replace("%a", $"{dt_date:ddd}");
+				strFormat = strFormat.Replace("%A", $"{dt_date:dddd}");
+				str_hour = dt_date.Hour.ToString();
+				if (str_hour.Length > 2)
 				{
-					text = "0" + text;
+					str_hour = "0" + str_hour;
 				}
-				strFormat = strFormat.Replace("%H", text);
-				num2 = dateTime.Hour % 12;
-				if (num2 == 0)
+				strFormat = strFormat.Replace("%H", str_hour);
+				int int_hour12 = dt_date.Hour % 12;
+				if (int_hour12 == 0)
 				{
-					num2 = 12;
+					int_hour12 = 12;
 				}
-				if (Convert.ToString(num2).Length < 2)
+				if (Convert.ToString(int_hour12).Length < 2)
 				{
-					num2 = Convert.ToInt32("0" + num2);
+					int_hour12 = Convert.ToInt32("0" + int_hour12);
 				}
-				strFormat = strFormat.Replace("%h", Convert.ToString(num2));
-				string text3 = Convert.ToString(dateTime.Minute);
-				if (text3.Length < 2)
+				strFormat = strFormat.Replace("%h", Convert.ToString(int_hour12));
+				string str_minute = Convert.ToString(dt_date.Minute);
+				if (str_minute.Length < 2)
 				{
-					text3 = "0" + text3;
+					str_minute = "0" + str_minute;
 				}
-				strFormat = strFormat.Replace("%N", text3);
-				if (Convert.ToInt32(text3) == 0)
+				strFormat = strFormat.Replace("%N", str_minute);
+				if (Convert.ToInt32(str_minute) == 0)
 				{
 					strFormat = strFormat.Replace("%n", "");
 				}
-				else if (Convert.ToInt32(text3) > 10)
+				else if (Convert.ToInt32(str_minute) > 10)
 				{
-					text3 = "0" + text3;
+					str_minute = "0" + str_minute;
 				}
-				text3 = ":" + text3;
-				strFormat = strFormat.Replace("%n", text3);
-				string text4 = Convert.ToString(dateTime.Second);
-				if (text4.Length > 2)
+				str_minute = ":" + str_minute;
+				strFormat = strFormat.Replace("%n", str_minute);
+				string str_second = Convert.ToString(dt_date.Second);
+				if (str_second.Length > 2)
 				{
-					text4 = "0" + text4;
+					str_second = "0" + str_second;
 				}
-				strFormat = strFormat.Replace("%S", text4);
-				string text5 = "";
-				text5 = ((dateTime.Hour < 12) ? "AM" : "PM");
-				strFormat = strFormat.Replace("%P", text5);
+				strFormat = strFormat.Replace("%S", str_second);
+				string str_ampm = "";
+				str_ampm = ((dt_date.Hour < 12) ? "AM" : "PM");
+				strFormat = strFormat.Replace("%P", str_ampm);
 				str_return = strFormat;
-				num = 0;
-				return num;
+				result = 0;
+				return result;
 			}
 			catch (Exception ex)
 			{
@@ -549,7 +549,7 @@ namespace Fendetec.Util
 		/// </summary>
 		private static int fncGetDayOrdinal(int intDay, out string str_return)
 		{
-			string empty = string.Empty;
+			string str_suffix = string.Empty;
 			int result = -1;
 			try
 			{
@@ -559,21 +559,21 @@ namespace Fendetec.Util
 				case 1:
 				case 21:
 				case 31:
-					empty = "st";
+					str_suffix = "st";
 					break;
 				case 2:
 				case 22:
-					empty = "nd";
+					str_suffix = "nd";
 					break;
 				case 3:
 				case 23:
-					empty = "rd";
+					str_suffix = "rd";
 					break;
 				default:
-					empty = "th";
+					str_suffix = "th";
 					break;
 				}
-				str_return = empty;
+				str_return = str_suffix;
 				result = 0;
 				return result;
 			}
@@ -592,22 +592,22 @@ namespace Fendetec.Util
 		{
 			int_monthno = 0;
 			string str_monthname = "";
-			int num = -1;
+			int result = -1;
 			try
 			{
 				for (int i = 1; i <= 12; i++)
 				{
-					num = getmonthname(i, bool_abbr, str_culture, out str_monthname);
-					if (num == 0 && str_monthname.ToLower().ToString() == str_name.ToLower().ToString())
+					result = getmonthname(i, bool_abbr, str_culture, out str_monthname);
+					if (result == 0 && str_monthname.ToLower().ToString() == str_name.ToLower().ToString())
 					{
 						int_monthno = i;
 					}
 				}
 				if (int_monthno == 0)
 				{
-					num = -1;
+					result = -1;
 				}
-				return num;
+				return result;
 			}
 			catch (Exception ex)
 			{
@@ -649,40 +649,40 @@ namespace Fendetec.Util
 		/// </summary>
 		public static int DateDiff(string dt_date1, string dt_date2, out int int_return)
 		{
-			int num = -1;
+			int result = -1;
 			try
 			{
-				DateTime dateTime = Convert.ToDateTime(dt_date1);
-				DateTime dateTime2 = Convert.ToDateTime(dt_date2);
-				Getdays(dateTime.Month - 1, dateTime.Year, out int int_getdays);
-				Getdays(dateTime2.Month - 1, dateTime2.Year, out int int_getdays2);
-				int num2 = dateTime.Day - dateTime2.Day + (int_getdays - int_getdays2);
-				GetDaysInMonth(dateTime.Month, dateTime.Year, out int int_return2);
-				GetDaysInMonth(dateTime2.Month, dateTime2.Year, out int int_return3);
-				int num3;
+				DateTime dt_parsed1 = Convert.ToDateTime(dt_date1);
+				DateTime dt_parsed2 = Convert.ToDateTime(dt_date2);
+				Getdays(dt_parsed1.Month - 1, dt_parsed1.Year, out int int_daysbefore1);
+				Getdays(dt_parsed2.Month - 1, dt_parsed2.Year, out int int_daysbefore2);
+				int int_days = dt_parsed1.Day - dt_parsed2.Day + (int_daysbefore1 - int_daysbefore2);
+				GetDaysInMonth(dt_parsed1.Month, dt_parsed1.Year, out int int_monthdays1);
+				GetDaysInMonth(dt_parsed2.Month, dt_parsed2.Year, out int int_monthdays2);
+				int int_yeardays1;
 				// The year factor is 366 or 365 depending on whether that date's month has more
 				// than 28 days.
-				if (int_return2 > 28)
+				if (int_monthdays1 > 28)
 				{
-					num3 = 366 * dateTime.Year;
+					int_yeardays1 = 366 * dt_parsed1.Year;
 				}
 				else
 				{
-					num3 = 365 * dateTime.Year;
+					int_yeardays1 = 365 * dt_parsed1.Year;
 				}
-				int num4;
-				if (int_return3 > 28)
+				int int_yeardays2;
+				if (int_monthdays2 > 28)
 				{
-					num4 = 366 * dateTime2.Year;
+					int_yeardays2 = 366 * dt_parsed2.Year;
 				}
 				else
 				{
-					num4 = 365 * dateTime2.Year;
+					int_yeardays2 = 365 * dt_parsed2.Year;
 				}
-				num2 += num3 - num4;
-				int_return = num2;
-				num = 0;
-				return num;
+				int_days += int_yeardays1 - int_yeardays2;
+				int_return = int_days;
+				result = 0;
+				return result;
 			}
 			catch (Exception ex)
 			{
@@ -697,18 +697,18 @@ namespace Fendetec.Util
 		/// </summary>
 		private static int Getdays(int int_m, int int_y, out int int_getdays)
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = -1;
+			int int_total = 0;
+			int int_monthdays = 0;
+			int result = -1;
 			try
 			{
-				for (int num4 = 0; num4 < int_m; num4++)
+				for (int i = 0; i < int_m; i++)
 				{
-					GetDaysInMonth(num4 + 1, int_y, out num2);
-					num += num2;
+					GetDaysInMonth(i + 1, int_y, out int_monthdays);
+					int_total += int_monthdays;
 				}
-				int_getdays = num;
-				num3 = 0;
+				int_getdays = int_total;
+				result = 0;
 				return 0;
 			}
 			catch (Exception ex)
@@ -740,13 +740,13 @@ namespace Fendetec.Util
 		/// </summary>
 		public static int addday(string str_date, int int_day, string str_culture, out DateTime dt_return)
 		{
-			DateTime dateTime = default(DateTime);
+			DateTime dt_date = default(DateTime);
 			int result = -1;
 			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
 			try
 			{
-				dateTime = Convert.ToDateTime(str_date, dateTimeFormat);
-				dt_return = dateTime.AddDays(int_day);
+				dt_date = Convert.ToDateTime(str_date, dateTimeFormat);
+				dt_return = dt_date.AddDays(int_day);
 				dateTimeFormat = null;
 				result = 0;
 				return result;
