@@ -97,9 +97,9 @@ namespace Fendetec.Util
 			try
 			{
 				str_day = "";
-				if (Convert.ToInt32(dt_day) < 10)
+				if (dt_day < 10)
 				{
-					str_day = "0" + Convert.ToInt32(dt_day);
+					str_day = "0" + dt_day;
 				}
 				else
 				{
@@ -126,22 +126,21 @@ namespace Fendetec.Util
 			int result = -1;
 			try
 			{
-				string str_input = dateinput;
-				string[] arr_parts = str_input.Split('/');
+				string[] arr_parts = dateinput.Split('/');
 				string str_separator = "/";
-				if (str_input.Contains("/"))
+				if (dateinput.Contains("/"))
 				{
-					arr_parts = str_input.Split('/');
+					arr_parts = dateinput.Split('/');
 					str_separator = "/";
 				}
-				else if (str_input.Contains("-"))
+				else if (dateinput.Contains("-"))
 				{
-					arr_parts = str_input.Split('-');
+					arr_parts = dateinput.Split('-');
 					str_separator = "-";
 				}
-				else if (str_input.Contains(" "))
+				else if (dateinput.Contains(" "))
 				{
-					arr_parts = str_input.Split(' ');
+					arr_parts = dateinput.Split(' ');
 					str_separator = " ";
 				}
 				for (int i = 0; i < arr_parts.Length; i++)
@@ -414,8 +413,7 @@ namespace Fendetec.Util
 					str_second = "0" + str_second;
 				}
 				strFormat = strFormat.Replace("%S", str_second);
-				string str_ampm = "";
-				str_ampm = ((dt_date.Hour < 12) ? "AM" : "PM");
+				string str_ampm = (dt_date.Hour < 12) ? "AM" : "PM";
 				strFormat = strFormat.Replace("%P", str_ampm);
 				str_return = strFormat;
 				result = 0;
@@ -442,7 +440,6 @@ namespace Fendetec.Util
 			string str_monthname = "";
 			string str_day = "";
 			string str_hour = "";
-			string text2 = "";
 			string str_ordinal = "";
 			try
 			{
@@ -501,8 +498,7 @@ namespace Fendetec.Util
 					str_second = "0" + str_second;
 				}
 				strFormat = strFormat.Replace("%S", str_second);
-				string str_ampm = "";
-				str_ampm = ((dt_date.Hour < 12) ? "AM" : "PM");
+				string str_ampm = (dt_date.Hour < 12) ? "AM" : "PM";
 				strFormat = strFormat.Replace("%P", str_ampm);
 				str_return = strFormat;
 				result = 0;
@@ -532,7 +528,6 @@ namespace Fendetec.Util
 			try
 			{
 				str_return = "";
-				val = Convert.ToInt32(val);
 				getmonthname(val, false, str_culture, out str_return);
 				result = 0;
 				return result;
@@ -598,7 +593,7 @@ namespace Fendetec.Util
 				for (int i = 1; i <= 12; i++)
 				{
 					result = getmonthname(i, bool_abbr, str_culture, out str_monthname);
-					if (result == 0 && str_monthname.ToLower().ToString() == str_name.ToLower().ToString())
+					if (result == 0 && str_monthname.ToLower() == str_name.ToLower())
 					{
 						int_monthno = i;
 					}
@@ -628,12 +623,12 @@ namespace Fendetec.Util
 			{
 				if (str_date == null || str_date == "")
 				{
-					result = ((!bool_mandatory) ? true : false);
+					result = !bool_mandatory;
 				}
 				else
 				{
 					inputtosystem(str_date, str_inputformat, str_sysdateformat, str_userculture, out str_return);
-					result = ((str_return != null && str_return != "") ? true : false);
+					result = str_return != null && str_return != "";
 				}
 				return result;
 			}
