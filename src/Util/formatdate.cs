@@ -45,7 +45,7 @@ namespace Fendetec.Util
 		/// </summary>
 		private void splitdate(string str_seperator, string[] arr_data, string[] arr_format, string str_ampm, string str_culture)
 		{
-			int num = 0;
+			int int_index = 0;
 			int_seconds = 0;
 			int_hour = 0;
 			int_minute = 0;
@@ -53,63 +53,63 @@ namespace Fendetec.Util
 			str_ampmvalue = str_ampm;
 			if (arr_data != null && arr_format != null)
 			{
-				num = 0;
-				while (num < arr_format.Length)
+				int_index = 0;
+				while (int_index < arr_format.Length)
 				{
-					if (num > arr_data.Length - 1)
+					if (int_index > arr_data.Length - 1)
 					{
 						break;
 					}
-					string text = arr_format[num].ToString();
-					string text3;
-					string text5;
-					string text10;
-					switch (text)
+					string str_token = arr_format[int_index].ToString();
+					string str_day;
+					string str_hour;
+					string str_seconds;
+					switch (str_token)
 					{
 					case "%m":
-						int_monthno = Convert.ToInt32(arr_data[num].ToString());
+						int_monthno = Convert.ToInt32(arr_data[int_index].ToString());
 						break;
 					case "%B":
 						// %B and %b resolve the typed month name against the culture's full or
 						// short names; an unknown name leaves the month at 0.
-						global::Fendetec.Util.date.getmonthno(arr_data[num].ToString(), false, str_culture, out int_monthno);
+						global::Fendetec.Util.date.getmonthno(arr_data[int_index].ToString(), false, str_culture, out int_monthno);
 						global::Fendetec.Util.date.getmonthname(int_monthno, false, str_culture, out str_month);
 						break;
 					case "%b":
-						global::Fendetec.Util.date.getmonthno(arr_data[num].ToString(), true, str_culture, out int_monthno);
+						global::Fendetec.Util.date.getmonthno(arr_data[int_index].ToString(), true, str_culture, out int_monthno);
 						global::Fendetec.Util.date.getmonthname(int_monthno, true, str_culture, out str_month);
 						break;
 					case "%d":
-						global::Fendetec.Util.date.get_dayno(Convert.ToInt32(arr_data[num].ToString()), out text3);
-						int.TryParse(text3, out int_day);
+						global::Fendetec.Util.date.get_dayno(Convert.ToInt32(arr_data[int_index].ToString()), out str_day);
+						int.TryParse(str_day, out int_day);
 						break;
 					case "%Y":
-						int_yearno = Convert.ToInt32(arr_data[num].ToString());
+						int_yearno = Convert.ToInt32(arr_data[int_index].ToString());
 						break;
 					// A two-digit %y gets the century 20 prepended, so "24" becomes 2024; any
 					// other length is taken as written.
 					case "%y":
-						if (arr_data[num].ToString().Length == 2)
+						if (arr_data[int_index].ToString().Length == 2)
 						{
-							int_yearno = Convert.ToInt32("20" + arr_data[num]);
+							int_yearno = Convert.ToInt32("20" + arr_data[int_index]);
 						}
 						else
 						{
-							int_yearno = Convert.ToInt32(arr_data[num].ToString());
+							int_yearno = Convert.ToInt32(arr_data[int_index].ToString());
 						}
 						break;
 					case "%h":
 					{
-						text5 = "";
-						if (arr_data[num].ToString().Length < 2)
+						str_hour = "";
+						if (arr_data[int_index].ToString().Length < 2)
 						{
-							text5 = "0" + arr_data[num].ToString();
+							str_hour = "0" + arr_data[int_index].ToString();
 						}
 						else
 						{
-							text5 = arr_data[num].ToString();
+							str_hour = arr_data[int_index].ToString();
 						}
-						int_hour = Convert.ToInt32(text5);
+						int_hour = Convert.ToInt32(str_hour);
 						break;
 					}
 					// With a PM marker, 12 is added to the typed hour, so 3 PM becomes 15 and 12 PM
@@ -117,61 +117,61 @@ namespace Fendetec.Util
 					// and keeps its 24-hour value). The marker is compared in upper or lower case only.
 					case "%H":
 					{
-						int num2 = 0;
-						text5 = "";
+						int int_hour24 = 0;
+						str_hour = "";
 						if (str_ampm == "PM" || str_ampm == "pm")
 						{
-							num2 = 12 + Convert.ToInt32(arr_data[num]) % 12;
+							int_hour24 = 12 + Convert.ToInt32(arr_data[int_index]) % 12;
 						}
 						else
 						{
-							num2 = Convert.ToInt32(arr_data[num].ToString());
-							if (str_seperator != "" && (str_ampm == "AM" || str_ampm == "am") && num2 == 12)
+							int_hour24 = Convert.ToInt32(arr_data[int_index].ToString());
+							if (str_seperator != "" && (str_ampm == "AM" || str_ampm == "am") && int_hour24 == 12)
 							{
-								num2 = 0;
+								int_hour24 = 0;
 							}
 						}
-						if (Convert.ToString(num2).Length < 2)
+						if (Convert.ToString(int_hour24).Length < 2)
 						{
-							text5 = "0" + Convert.ToString(num2);
+							str_hour = "0" + Convert.ToString(int_hour24);
 						}
 						else
 						{
-							text5 = Convert.ToString(num2);
+							str_hour = Convert.ToString(int_hour24);
 						}
-						int_hour = Convert.ToInt32(text5);
+						int_hour = Convert.ToInt32(str_hour);
 						break;
 					}
 					case "%n":
 					case "%N":
 					case "%M":
 					{
-						string text8 = "";
-						if (arr_data[num].ToString().Length < 2)
+						string str_minute = "";
+						if (arr_data[int_index].ToString().Length < 2)
 						{
-							text8 = "0" + arr_data[num].ToString();
+							str_minute = "0" + arr_data[int_index].ToString();
 						}
 						else
 						{
-							text8 = arr_data[num].ToString();
+							str_minute = arr_data[int_index].ToString();
 						}
-						int_minute = Convert.ToInt32(text8);
+						int_minute = Convert.ToInt32(str_minute);
 						break;
 					}
 					case "%S":
-						text10 = "";
-						if (arr_data[num].ToString().Length < 2)
+						str_seconds = "";
+						if (arr_data[int_index].ToString().Length < 2)
 						{
-							text10 = "0" + arr_data[num].ToString();
+							str_seconds = "0" + arr_data[int_index].ToString();
 						}
 						else
 						{
-							text10 = arr_data[num].ToString();
+							str_seconds = arr_data[int_index].ToString();
 						}
-						int_seconds = Convert.ToInt32(text10);
+						int_seconds = Convert.ToInt32(str_seconds);
 						break;
 					}
-					num++;
+					int_index++;
 				}
 			}
 		}
@@ -201,11 +201,11 @@ namespace Fendetec.Util
 		/// </summary>
 		private string[] splitdatenoseperator(string str_date, string[] arr_format)
 		{
-			string[] array = new string[arr_format.Length];
-			string empty = string.Empty;
-			string empty2 = string.Empty;
-			string empty3 = string.Empty;
-			string text = str_date;
+			string[] arr_values = new string[arr_format.Length];
+			string str_year = string.Empty;
+			string str_monthno = string.Empty;
+			string str_dayortime = string.Empty;
+			string str_rest = str_date;
 			if (arr_format != null)
 			{
 				for (int i = 0; i < arr_format.Length; i++)
@@ -213,20 +213,20 @@ namespace Fendetec.Util
 					switch (arr_format[i].ToString())
 					{
 					case "%m":
-						splitgetvalue(ref text, out empty2, 0, 1);
-						array[i] = empty2;
+						splitgetvalue(ref str_rest, out str_monthno, 0, 1);
+						arr_values[i] = str_monthno;
 						break;
 					case "%d":
-						splitgetvalue(ref text, out empty3, 0, 1);
-						array[i] = empty3;
+						splitgetvalue(ref str_rest, out str_dayortime, 0, 1);
+						arr_values[i] = str_dayortime;
 						break;
 					case "%Y":
-						splitgetvalue(ref text, out empty, 0, 3);
-						array[i] = empty;
+						splitgetvalue(ref str_rest, out str_year, 0, 3);
+						arr_values[i] = str_year;
 						break;
 					case "%y":
-						splitgetvalue(ref text, out empty, 0, 1);
-						array[i] = empty;
+						splitgetvalue(ref str_rest, out str_year, 0, 1);
+						arr_values[i] = str_year;
 						break;
 					case "%h":
 					case "%H":
@@ -234,13 +234,13 @@ namespace Fendetec.Util
 					case "%N":
 					case "%M":
 					case "%S":
-						splitgetvalue(ref text, out empty3, 0, 1);
-						array[i] = empty3;
+						splitgetvalue(ref str_rest, out str_dayortime, 0, 1);
+						arr_values[i] = str_dayortime;
 						break;
 					}
 				}
 			}
-			return array;
+			return arr_values;
 		}
 
 		/// <summary>
@@ -252,60 +252,60 @@ namespace Fendetec.Util
 		{
 			string text = "";
 			string text2 = "";
-			string text3 = "";
-			string text4 = "";
+			string str_separator = "";
+			string str_ampm = "";
 			text = str_dateinput;
 			text2 = str_intpuformat;
 			System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("\\w+");
-			System.Text.RegularExpressions.MatchCollection matchCollection = regex.Matches(text);
-			System.Text.RegularExpressions.MatchCollection matchCollection2 = regex.Matches(text2);
-			string[] array = new string[matchCollection.Count];
-			string[] array2 = new string[matchCollection2.Count];
-			for (int i = 0; i < matchCollection.Count; i++)
+			System.Text.RegularExpressions.MatchCollection obj_datamatches = regex.Matches(text);
+			System.Text.RegularExpressions.MatchCollection obj_formatmatches = regex.Matches(text2);
+			string[] arr_data = new string[obj_datamatches.Count];
+			string[] arr_format = new string[obj_formatmatches.Count];
+			for (int i = 0; i < obj_datamatches.Count; i++)
 			{
-				array[i] = matchCollection[i].Value.ToString();
+				arr_data[i] = obj_datamatches[i].Value.ToString();
 			}
-			for (int j = 0; j < matchCollection2.Count; j++)
+			for (int j = 0; j < obj_formatmatches.Count; j++)
 			{
-				array2[j] = "%" + matchCollection2[j].Value.ToString();
+				arr_format[j] = "%" + obj_formatmatches[j].Value.ToString();
 			}
-			bool flag = false;
+			bool bool_separator = false;
 			// The separator is looked for in the format, not in the input; '/' wins over '-', and
 			// '-' over a space.
 			if (str_intpuformat.Contains("/"))
 			{
-				text3 = "/";
-				flag = true;
+				str_separator = "/";
+				bool_separator = true;
 			}
 			else if (str_intpuformat.Contains("-"))
 			{
-				text3 = "-";
-				flag = true;
+				str_separator = "-";
+				bool_separator = true;
 			}
 			else if (str_intpuformat.Contains(" "))
 			{
-				text3 = " ";
-				flag = true;
+				str_separator = " ";
+				bool_separator = true;
 			}
-			if (!flag)
+			if (!bool_separator)
 			{
-				array = splitdatenoseperator(text, array2);
-				text4 = "AM";
+				arr_data = splitdatenoseperator(text, arr_format);
+				str_ampm = "AM";
 			}
-			else if (array != null)
+			else if (arr_data != null)
 			{
 				// The last word of the input is taken as the AM/PM marker, which only %H reads.
-				text4 = array[matchCollection.Count - 1];
+				str_ampm = arr_data[obj_datamatches.Count - 1];
 			}
-			for (int k = 0; k < array.Length; k++)
+			for (int k = 0; k < arr_data.Length; k++)
 			{
-				array[k] = array[k].Replace(",", "");
+				arr_data[k] = arr_data[k].Replace(",", "");
 			}
-			for (int l = 0; l < array2.Length; l++)
+			for (int l = 0; l < arr_format.Length; l++)
 			{
-				array2[l] = array2[l].Replace(",", "");
+				arr_format[l] = arr_format[l].Replace(",", "");
 			}
-			splitdate(text3, array, array2, text4, str_culture);
+			splitdate(str_separator, arr_data, arr_format, str_ampm, str_culture);
 		}
 
 		/// <summary>
@@ -314,33 +314,33 @@ namespace Fendetec.Util
 		/// </summary>
 		public void converttoformat(string str_ipformat, string str_culture, out string str_return)
 		{
-			string text = str_ipformat;
+			string str_output = str_ipformat;
 			str_return = "";
 			string str_monthname = "";
-			string str_monthname2 = "";
-			string str_monthname3 = "";
+			string str_monthabbr = "";
+			string str_day = "";
 			try
 			{
 				global::Fendetec.Util.date.get_monthno(int_monthno, out int_monthno);
-				text = text.Replace("%m", Convert.ToString(int_monthno));
+				str_output = str_output.Replace("%m", Convert.ToString(int_monthno));
 				global::Fendetec.Util.date.getmonthname(int_monthno, false, str_culture, out str_monthname);
-				text = text.Replace("%B", str_monthname);
-				global::Fendetec.Util.date.getmonthname(int_monthno, true, str_culture, out str_monthname2);
-				text = text.Replace("%b", str_monthname2);
-				global::Fendetec.Util.date.get_dayno(int_day, out str_monthname3);
-				text = text.Replace("%d", str_monthname3);
-				text = text.Replace("%j", Convert.ToString(int_yearno));
-				text = text.Replace("%Y", Convert.ToString(int_yearno));
+				str_output = str_output.Replace("%B", str_monthname);
+				global::Fendetec.Util.date.getmonthname(int_monthno, true, str_culture, out str_monthabbr);
+				str_output = str_output.Replace("%b", str_monthabbr);
+				global::Fendetec.Util.date.get_dayno(int_day, out str_day);
+				str_output = str_output.Replace("%d", str_day);
+				str_output = str_output.Replace("%j", Convert.ToString(int_yearno));
+				str_output = str_output.Replace("%Y", Convert.ToString(int_yearno));
 				// %y takes the last two digits of the year.
-				text = text.Replace("%y", getfullvalue(int_yearno % 100, 2));
-				text = text.Replace("%h", getfullvalue(int_hour, 2));
-				text = text.Replace("%H", getfullvalue(int_hour, 2));
-				text = text.Replace("%N", getfullvalue(int_minute, 2));
-				text = text.Replace("%n", getfullvalue(int_minute, 2));
-				text = text.Replace("%S", getfullvalue(int_seconds, 2));
-				text = text.Replace("%s", getfullvalue(int_seconds, 2));
-				text = text.Replace("%P", str_ampmvalue);
-				str_return = text;
+				str_output = str_output.Replace("%y", getfullvalue(int_yearno % 100, 2));
+				str_output = str_output.Replace("%h", getfullvalue(int_hour, 2));
+				str_output = str_output.Replace("%H", getfullvalue(int_hour, 2));
+				str_output = str_output.Replace("%N", getfullvalue(int_minute, 2));
+				str_output = str_output.Replace("%n", getfullvalue(int_minute, 2));
+				str_output = str_output.Replace("%S", getfullvalue(int_seconds, 2));
+				str_output = str_output.Replace("%s", getfullvalue(int_seconds, 2));
+				str_output = str_output.Replace("%P", str_ampmvalue);
+				str_return = str_output;
 			}
 			catch (Exception ex)
 			{
@@ -354,12 +354,12 @@ namespace Fendetec.Util
 		/// </summary>
 		private string getfullvalue(int int_value, int int_length)
 		{
-			string text = int_value.ToString();
-			if (text.Length < int_length)
+			string str_value = int_value.ToString();
+			if (str_value.Length < int_length)
 			{
-				text = "0" + text;
+				str_value = "0" + str_value;
 			}
-			return text;
+			return str_value;
 		}
 	}
 }
