@@ -60,54 +60,54 @@ namespace Fendetec.Util
 					{
 						break;
 					}
-					string str_token = arr_format[int_index].ToString();
+					string str_token = arr_format[int_index];
 					string str_day;
 					string str_hour;
 					string str_seconds;
 					switch (str_token)
 					{
 					case "%m":
-						int_monthno = Convert.ToInt32(arr_data[int_index].ToString());
+						int_monthno = Convert.ToInt32(arr_data[int_index]);
 						break;
 					case "%B":
 						// %B and %b resolve the typed month name against the culture's full or
 						// short names; an unknown name leaves the month at 0.
-						global::Fendetec.Util.date.getmonthno(arr_data[int_index].ToString(), false, str_culture, out int_monthno);
+						global::Fendetec.Util.date.getmonthno(arr_data[int_index], false, str_culture, out int_monthno);
 						global::Fendetec.Util.date.getmonthname(int_monthno, false, str_culture, out str_month);
 						break;
 					case "%b":
-						global::Fendetec.Util.date.getmonthno(arr_data[int_index].ToString(), true, str_culture, out int_monthno);
+						global::Fendetec.Util.date.getmonthno(arr_data[int_index], true, str_culture, out int_monthno);
 						global::Fendetec.Util.date.getmonthname(int_monthno, true, str_culture, out str_month);
 						break;
 					case "%d":
-						global::Fendetec.Util.date.get_dayno(Convert.ToInt32(arr_data[int_index].ToString()), out str_day);
+						global::Fendetec.Util.date.get_dayno(Convert.ToInt32(arr_data[int_index]), out str_day);
 						int.TryParse(str_day, out int_day);
 						break;
 					case "%Y":
-						int_yearno = Convert.ToInt32(arr_data[int_index].ToString());
+						int_yearno = Convert.ToInt32(arr_data[int_index]);
 						break;
 					// A two-digit %y gets the century 20 prepended, so "24" becomes 2024; any
 					// other length is taken as written.
 					case "%y":
-						if (arr_data[int_index].ToString().Length == 2)
+						if (arr_data[int_index].Length == 2)
 						{
 							int_yearno = Convert.ToInt32("20" + arr_data[int_index]);
 						}
 						else
 						{
-							int_yearno = Convert.ToInt32(arr_data[int_index].ToString());
+							int_yearno = Convert.ToInt32(arr_data[int_index]);
 						}
 						break;
 					case "%h":
 					{
 						str_hour = "";
-						if (arr_data[int_index].ToString().Length < 2)
+						if (arr_data[int_index].Length < 2)
 						{
-							str_hour = "0" + arr_data[int_index].ToString();
+							str_hour = "0" + arr_data[int_index];
 						}
 						else
 						{
-							str_hour = arr_data[int_index].ToString();
+							str_hour = arr_data[int_index];
 						}
 						int_hour = Convert.ToInt32(str_hour);
 						break;
@@ -125,7 +125,7 @@ namespace Fendetec.Util
 						}
 						else
 						{
-							int_hour24 = Convert.ToInt32(arr_data[int_index].ToString());
+							int_hour24 = Convert.ToInt32(arr_data[int_index]);
 							if (str_seperator != "" && (str_ampm == "AM" || str_ampm == "am") && int_hour24 == 12)
 							{
 								int_hour24 = 0;
@@ -147,26 +147,26 @@ namespace Fendetec.Util
 					case "%M":
 					{
 						string str_minute = "";
-						if (arr_data[int_index].ToString().Length < 2)
+						if (arr_data[int_index].Length < 2)
 						{
-							str_minute = "0" + arr_data[int_index].ToString();
+							str_minute = "0" + arr_data[int_index];
 						}
 						else
 						{
-							str_minute = arr_data[int_index].ToString();
+							str_minute = arr_data[int_index];
 						}
 						int_minute = Convert.ToInt32(str_minute);
 						break;
 					}
 					case "%S":
 						str_seconds = "";
-						if (arr_data[int_index].ToString().Length < 2)
+						if (arr_data[int_index].Length < 2)
 						{
-							str_seconds = "0" + arr_data[int_index].ToString();
+							str_seconds = "0" + arr_data[int_index];
 						}
 						else
 						{
-							str_seconds = arr_data[int_index].ToString();
+							str_seconds = arr_data[int_index];
 						}
 						int_seconds = Convert.ToInt32(str_seconds);
 						break;
@@ -210,7 +210,7 @@ namespace Fendetec.Util
 			{
 				for (int i = 0; i < arr_format.Length; i++)
 				{
-					switch (arr_format[i].ToString())
+					switch (arr_format[i])
 					{
 					case "%m":
 						splitgetvalue(ref str_rest, out str_monthno, 0, 1);
@@ -250,24 +250,20 @@ namespace Fendetec.Util
 		/// </summary>
 		public void loaddatepart(string str_dateinput, string str_intpuformat, string str_culture)
 		{
-			string text = "";
-			string text2 = "";
 			string str_separator = "";
 			string str_ampm = "";
-			text = str_dateinput;
-			text2 = str_intpuformat;
 			System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("\\w+");
-			System.Text.RegularExpressions.MatchCollection obj_datamatches = regex.Matches(text);
-			System.Text.RegularExpressions.MatchCollection obj_formatmatches = regex.Matches(text2);
+			System.Text.RegularExpressions.MatchCollection obj_datamatches = regex.Matches(str_dateinput);
+			System.Text.RegularExpressions.MatchCollection obj_formatmatches = regex.Matches(str_intpuformat);
 			string[] arr_data = new string[obj_datamatches.Count];
 			string[] arr_format = new string[obj_formatmatches.Count];
 			for (int i = 0; i < obj_datamatches.Count; i++)
 			{
-				arr_data[i] = obj_datamatches[i].Value.ToString();
+				arr_data[i] = obj_datamatches[i].Value;
 			}
 			for (int j = 0; j < obj_formatmatches.Count; j++)
 			{
-				arr_format[j] = "%" + obj_formatmatches[j].Value.ToString();
+				arr_format[j] = "%" + obj_formatmatches[j].Value;
 			}
 			bool bool_separator = false;
 			// The separator is looked for in the format, not in the input; '/' wins over '-', and
@@ -289,7 +285,7 @@ namespace Fendetec.Util
 			}
 			if (!bool_separator)
 			{
-				arr_data = splitdatenoseperator(text, arr_format);
+				arr_data = splitdatenoseperator(str_dateinput, arr_format);
 				str_ampm = "AM";
 			}
 			else if (arr_data != null)
