@@ -519,15 +519,15 @@ namespace Fendetec.Application
                                 }
                                 obj_resultrows = null;
 
-                                decimal int_result = 0;
+                                decimal dec_result = 0;
                                 // Only aggregates that parse as a positive number, such as "12.5",
                                 // produce a bubble. Zero, negative and non-numeric text emit no
                                 // set element.
-                                if (decimal.TryParse(str_result, out int_result) == false)
+                                if (decimal.TryParse(str_result, out dec_result) == false)
                                 {
-                                    int_result = 0;
+                                    dec_result = 0;
                                 }
-                                if (int_result > 0)
+                                if (dec_result > 0)
                                 {
                                     str_datasetxml = str_datasetxml + "<set x='" + int_x + "' y='" + Fendetec.Util.glbfunctions.encodexml(str_colvalue2) + "' z='" + Fendetec.Util.glbfunctions.encodexml(str_result) + "'";
                                     if (bool_isdrilldown == true)
