@@ -630,15 +630,15 @@ namespace Fendetec.Application
                                 str_aggformatvalue = arr_row[0]["AggCol"].ToString();
                             }
                             arr_row = null;
-                            decimal int_aggvalue = 0; ;
+                            decimal dec_aggvalue = 0; ;
                             // decimal.TryParse also takes fractional aggregates such as "12.5". A
                             // pair with no result row keeps the "0" default. With the check below,
                             // only values above zero become points.
-                            if (!decimal.TryParse(str_aggformatvalue, out int_aggvalue))
+                            if (!decimal.TryParse(str_aggformatvalue, out dec_aggvalue))
                             {
-                                int_aggvalue = 0;
+                                dec_aggvalue = 0;
                             }
-                            if (int_aggvalue > 0)
+                            if (dec_aggvalue > 0)
                             {
                                 str_seriesxml = str_seriesxml + "<set x='" + Util.glbfunctions.encodexml(str_value) + "' y='" + Util.glbfunctions.encodexml(str_aggformatvalue) + "'";
                                 //drill down
