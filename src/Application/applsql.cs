@@ -67,7 +67,7 @@ namespace Fendetec.Application
         /// </summary>
         internal static string where(karomidb obj_db, string str_table, string str_namecolumn, string str_moduleid, string str_search, string str_objectid, List<object> lst_values)
         {
-            string str_where = " where ((" + str_table + ".tenant_id=? and " + str_table + ".access_type=1) or " + str_table + ".access_type in (2" + (obj_db.tenanttype == 5 ? "" : ",3") + "))";
+            string str_where = " where ((" + str_table + ".tenant_id=? and " + str_table + ".access_type=1) or " + str_table + ".access_type in (2" + (obj_db.tenanttype == (int)karomienum.tenanttype.admintenant ? "" : ",3") + "))";
             lst_values.Add(obj_db.tenantid);
             if (!string.IsNullOrEmpty(str_moduleid))
             {
