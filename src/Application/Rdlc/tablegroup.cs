@@ -37,10 +37,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                grouping obj = new grouping();
-                try { obj.setparent = this.obj_tablegroup; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                grouping obj_grouping = new grouping();
+                try { obj_grouping.setparent = this.obj_tablegroup; obj_grouping.xmlnamespace = this.obj_ns; obj_grouping.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_grouping;
             }
         }
 
@@ -48,10 +48,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                sorting obj = new sorting();
-                try { obj.setparent = this.obj_tablegroup; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                sorting obj_sorting = new sorting();
+                try { obj_sorting.setparent = this.obj_tablegroup; obj_sorting.xmlnamespace = this.obj_ns; obj_sorting.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_sorting;
             }
         }
 
@@ -59,10 +59,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                header obj = new header();
-                try { obj.setparent = this.obj_tablegroup; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                header obj_header = new header();
+                try { obj_header.setparent = this.obj_tablegroup; obj_header.xmlnamespace = this.obj_ns; obj_header.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_header;
             }
         }
 
@@ -70,10 +70,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                footer obj = new footer();
-                try { obj.setparent = this.obj_tablegroup; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                footer obj_footer = new footer();
+                try { obj_footer.setparent = this.obj_tablegroup; obj_footer.xmlnamespace = this.obj_ns; obj_footer.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_footer;
             }
         }
 

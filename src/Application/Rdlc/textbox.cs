@@ -83,10 +83,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                style obj = new style();
-                try { obj.setparent = this.obj_textbox; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                style obj_style = new style();
+                try { obj_style.setparent = this.obj_textbox; obj_style.xmlnamespace = this.obj_ns; obj_style.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_style;
             }
         }
 
@@ -94,10 +94,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                action obj = new action();
-                try { obj.setparent = this.obj_textbox; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                action obj_action = new action();
+                try { obj_action.setparent = this.obj_textbox; obj_action.xmlnamespace = this.obj_ns; obj_action.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_action;
             }
         }
 

@@ -51,10 +51,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                style obj = new style();
-                try { obj.setparent = this.obj_title; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                style obj_style = new style();
+                try { obj_style.setparent = this.obj_title; obj_style.xmlnamespace = this.obj_ns; obj_style.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_style;
             }
         }
 

@@ -40,10 +40,10 @@ namespace Fendetec.Application.Rdlc
         {
             get
             {
-                axis obj = new axis();
-                try { obj.setparent = this.obj_xyaxis; obj.xmlnamespace = this.obj_ns; obj.load(); }
+                axis obj_axis = new axis();
+                try { obj_axis.setparent = this.obj_xyaxis; obj_axis.xmlnamespace = this.obj_ns; obj_axis.load(); }
                 catch (Exception ex) { errorlogger.logerror(ex); }
-                return obj;
+                return obj_axis;
             }
         }
 
