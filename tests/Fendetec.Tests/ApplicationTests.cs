@@ -222,22 +222,13 @@ namespace Fendetec.Tests
         }
 
         [Fact]
-        public void condition_sql_contains_for_display_type_9_is_quoted()
+        public void condition_sql_contains_not_contains_and_starts_with_for_display_type_9_are_quoted()
         {
             using (conditionsql obj_condition = new conditionsql())
             {
                 string str_sql;
                 obj_condition.getconditionsql("orders.qty", "co", "custom", "5", 9, "", "", out str_sql);
                 Assert.Equal("orders.qty like N'%5%'", str_sql);
-            }
-        }
-
-        [Fact]
-        public void condition_sql_not_contains_and_starts_with_for_display_type_9_are_quoted()
-        {
-            using (conditionsql obj_condition = new conditionsql())
-            {
-                string str_sql;
                 obj_condition.getconditionsql("orders.qty", "nc", "custom", "5", 9, "", "", out str_sql);
                 Assert.Equal("orders.qty not like N'%5%'", str_sql);
                 obj_condition.getconditionsql("orders.qty", "sw", "custom", "5", 9, "", "", out str_sql);
