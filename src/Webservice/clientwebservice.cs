@@ -466,7 +466,7 @@ namespace Fendetec.Webservice
                 if (int_err != 0)
                     return int_err;
 
-                if (this.ifexists == true && this.tenantid != Convert.ToString(obj_db.tenantid))
+                if (this.ifexists == true && this.tenantid != obj_db.tenantid)
                     return -1;
 
                 bool bln_existed = this.ifexists;
