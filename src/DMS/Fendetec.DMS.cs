@@ -768,7 +768,7 @@ namespace Fendetec.DMS
         str_sql = "Select Count(*) from " + obj_db.datadb + "kb_file_access " + obj_db.nolock + " Where access_name='" + str_accessname.Replace("'", "''") + "' and repository_id='" + str_repositoryid.Replace("'", "''") + "'";
         int_retval = obj_db.GetSingleValue(str_sql, 0, out str_tmp1);
         if (int.TryParse(str_tmp1, out int_tmp1) && (int_tmp1 > 0))
-          return 209031;
+          return Fendetec.Global.errorconstants.DMS_ACCESS_ALREADYEXIST;
 
         if (int.TryParse(str_tmp1, out int_tmp1) && (int_tmp1 == 0))
         {
