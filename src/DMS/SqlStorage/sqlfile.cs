@@ -411,7 +411,7 @@ namespace Fendetec.DMS.SqlStorage
                 eventms obj_eventms = new eventms();
                 obj_eventms.db = obj_db;
                 obj_eventms.loggedinuser = obj_user;
-                ret = obj_eventms.addevent("2", id, "2002", str_actionid, 3, "", str_xml, out obj_event, out bool_hastrigger);
+                ret = obj_eventms.addevent("2", id, "2002", str_actionid, (int)eventstatus.pendingread, "", str_xml, out obj_event, out bool_hastrigger);
                 str_sessionid = obj_eventms.sessionid;
                 if (obj_event != null)
                 {
@@ -552,7 +552,7 @@ namespace Fendetec.DMS.SqlStorage
         int refusal(int int_action)
         {
             // A new document awaiting its approval stays its creator's to fill and check in.
-            int int_state = int_action == dmsconstants.DMS_CHECKIN && state == dmsconstants.DMS_NEWDOC + 5 ? dmsconstants.DMS_NEWDOC : state;
+            int int_state = int_action == dmsconstants.DMS_CHECKIN && state == dmsconstants.DMS_AWAITINGCOMMIT_NEWDOC ? dmsconstants.DMS_NEWDOC : state;
             if (!ifexists) return errorconstants.DMS_FILENOTEXIST;
             if (int_action == dmsconstants.DMS_CHECKOUT && (int_state == dmsconstants.DMS_CHECKIN || int_state == dmsconstants.DMS_PUBLISH)) return 0;
             if (int_action == dmsconstants.DMS_PUBLISH && int_state == dmsconstants.DMS_CHECKIN) return 0;
