@@ -1131,7 +1131,7 @@ namespace Fendetec.DMS.SqlStorage
 			{
 				// Storage type 1 reads the database content and any other type reads from disk. A
 				// null array throws on Length and is reported as -1.
-				byte[] byt_content=(this.storagetype==1)?getdbcontent():getfilesystemcontent();
+				byte[] byt_content=(this.storagetype==dmsconstants.DMS_STORAGE_DB)?getdbcontent():getfilesystemcontent();
 				string str_content=Convert.ToBase64String(byt_content,0,byt_content.Length);
 				string str_path=this.filefullpath.Replace("\\"+this.filename,"");
 				// The bytes are Base64 encoded, then XML-encoded so they fit inside an attribute
