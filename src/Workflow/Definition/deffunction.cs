@@ -293,8 +293,8 @@ namespace Fendetec.Workflow.Definition
         public int def_cleardefinition(string str_id)
         {
             int int_return = 0;
-            foreach (string[] str_table in tables)
-                if (int_return == 0) int_return = run("delete from " + obj_db.configdb + str_table[0] + obj_db.rowlock + "where " + str_table[3], str_id);
+            foreach (string[] arr_table in tables)
+                if (int_return == 0) int_return = run("delete from " + obj_db.configdb + arr_table[0] + obj_db.rowlock + "where " + arr_table[3], str_id);
             return int_return;
         }
 
@@ -314,9 +314,9 @@ namespace Fendetec.Workflow.Definition
             int int_return = run("update " + str_def + obj_db.rowlock + "set definition_version=coalesce(definition_version,0)+1,cur_versionid=? where definition_id=?", str_versionid, str_id);
             if (int_return == 0)
                 int_return = run("insert into " + str_def + "_version" + obj_db.rowlock + "(definition_id,version_no,def_versionid,definition_xml) select definition_id,definition_version,?,definition_xml from " + str_def + " where definition_id=?", str_versionid, str_id);
-            foreach (string[] str_table in tables)
-                if (int_return == 0 && str_table[1] != "")
-                    int_return = run("insert into " + obj_db.configdb + str_table[1] + obj_db.rowlock + "(def_versionid," + str_table[2] + ") select ?," + str_table[2] + " from " + obj_db.configdb + str_table[0] + " where " + str_table[3], str_versionid, str_id);
+            foreach (string[] arr_table in tables)
+                if (int_return == 0 && arr_table[1] != "")
+                    int_return = run("insert into " + obj_db.configdb + arr_table[1] + obj_db.rowlock + "(def_versionid," + arr_table[2] + ") select ?," + arr_table[2] + " from " + obj_db.configdb + arr_table[0] + " where " + arr_table[3], str_versionid, str_id);
             return int_return;
         }
 
