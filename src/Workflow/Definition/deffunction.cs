@@ -230,7 +230,7 @@ namespace Fendetec.Workflow.Definition
         public int instancexml(string str_id, out string str_objecttype, out string str_xml)
         {
             DataSet obj_dataset;
-            str_objecttype = "9001";
+            str_objecttype = wfconstants.OBJECT_WORKFLOW_DEFINITION;
             str_xml = "";
             int int_return = read("select definition_id,definition_name,def_category,definition_creator,definition_version,cur_versionid from " + obj_db.configdb + "wf_definition" + obj_db.nolock + "where definition_id=?", out obj_dataset, str_id);
             if (int_return == 0)
