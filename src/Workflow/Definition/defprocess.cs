@@ -659,7 +659,7 @@ namespace Fendetec.Workflow.Definition
 			{
 				if(ifexists == true)
 				{
-					if(process_type == 2)
+					if(process_type == (int)processtype.MSProject)
 					{
 						str_transitionname = str_transitionname.Trim();
 						obj_function.getxmlnodelist(ref obj_processnode, "Transitions", out obj_xmlnodelist);
