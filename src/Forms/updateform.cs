@@ -266,7 +266,7 @@ namespace Fendetec.Forms
                                 str_format = obj_paramds.Tables[0].Rows[int_i][5].ToString();
                                 if (str_format == null) str_format = "";
                                 int_dberr = this.getelementvalue(rownode, str_elementname, int_elementdatatype, str_format, out str_elementvalue, out int_dontupdate);
-                                if (int_dberr != 0 && int_dberr != 172504) return int_dberr;
+                                if (int_dberr != 0 && int_dberr != Fendetec.Global.errorconstants.FORM_XMLNODENOTEXIST) return int_dberr;
                                 if (int_dberr == 0 && int_dontupdate != 1)
                                 {
                                     bool_isoktoupdate = true;
