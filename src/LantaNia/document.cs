@@ -228,7 +228,7 @@ namespace LantaNia
                 {
                     if ( Convert.ToInt32( obj_tempform.items[i].elements["visible"].value ) == 1 )
                     {
-                        str_curinstance = obj_tempform.items[i].elements["instanceno"].value.ToString();
+                        str_curinstance = obj_tempform.items[i].elements["instanceno"].value;
                         break;
                     }
                 }
