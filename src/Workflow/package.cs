@@ -78,11 +78,9 @@ namespace Fendetec.Workflow
         }
 
         /// <summary>
-        /// Called by definition.createworkflow after a package is created. It would walk the rows of
-        /// the package's document-lookup repeats marked lockdoc (the flag form_addrepeat stores) the
-        /// way workflowworkitem.parseinternalimport walks import links, and lock each document. The
-        /// tree holds neither the column that flag is stored in nor any document lock (DMS has no
-        /// lock operation, and nothing unlocks at package end), so nothing is done and 0 is returned.
+        /// Called by definition.createworkflow after a package is created. No document of the
+        /// package is locked (DMS has no lock operation, and nothing unlocks at package end), so
+        /// nothing is done and 0 is returned.
         /// </summary>
         public int parsedoclookup()
         {
