@@ -697,14 +697,14 @@ namespace Fendetec.Portal
                     xmlutil.getattribute(null, objXmldoc.SelectSingleNode("//Object/Location"), "locationname", out str_newname);
                     if (glbfunctions.ValidateParameter(str_newname, true, true, true, 100) == false)
                     {
-                        return (2003);
+                        return (csconstants.CS_LOCNAMEINVALID);
                     }
                     dbparameters.getdataset(obj_db, "select count(*) from " + obj_db.datadb + "portal_location " + obj_db.nolock + " where location_name=? and location_id<>? and tenant_id=?", out obj_names, str_newname, str_locationid, obj_db.tenantid);
                     int int_count = Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
                     obj_names.Dispose();
                     if (int_count > 0)
                     {
-                        return (2001);
+                        return (csconstants.CS_LOCNAMEEXIST);
                     }
                     retval = this.delete();
                     if (retval != 0)
