@@ -616,7 +616,7 @@ namespace Fendetec.Portal {
                     int_value = Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
                     obj_names.Dispose();
                     if (int_value > 0)
-                        return 4001;
+                        return portalcontants.PORTAL_VIEW_ALREADYEXISTS;
                     int_res = this.delete();
                     if (int_res != 0)
                         return int_res;
