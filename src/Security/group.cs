@@ -684,7 +684,7 @@ namespace Fendetec.Security
                     int int_count = Convert.ToInt32(obj_names.Tables[0].Rows[0][0]);
                     obj_names.Dispose();
                     if (int_count > 0)
-                        return 3002;
+                        return userconstants.USER_GROUPNAMEEXIST;
                     int_result = this.deletegroup();
                     if (int_result != 0)
                         return int_result;
