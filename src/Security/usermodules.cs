@@ -243,7 +243,7 @@ namespace Fendetec.Security
 		{
 			bool bool_own = bool_localrightsset || string.IsNullOrEmpty(str_securityfolder);
 			str_sql = "select config_id,sec_value,sec_deny from (" + dmsrightsql("select '" + sqlvalue(str_objectid) + "' as object_id,'" + sqlvalue(bool_own ? str_objectid : str_securityfolder) +
-				"' as rights_id,'" + (bool_own ? sqlvalue(str_objecttype) : "2003") + "' as rights_type", str_userkid) + ") as b";
+				"' as rights_id,'" + (bool_own ? sqlvalue(str_objecttype) : globalconstants.OBJECT_DOCUMENTS_FOLDER) + "' as rights_type", str_userkid) + ") as b";
 			return 0;
 		}
 
@@ -255,9 +255,9 @@ namespace Fendetec.Security
 		{
 			string str_parent = sqlvalue(str_parentid);
 			string str_objects;
-			if (str_objecttype == "2002")
+			if (str_objecttype == globalconstants.OBJECT_DOCUMENTS_FILE)
 				str_objects = dmsfilesql("kb_folder.folderid='" + str_parent + "'");
-			else if (str_objecttype == "2003")
+			else if (str_objecttype == globalconstants.OBJECT_DOCUMENTS_FOLDER)
 				str_objects = "select folderid as object_id,security_folder as rights_id,'2003' as rights_type from " + obj_db.datadb + "kb_folder " + obj_db.nolock + " where parent_folder='" + str_parent + "' and binflag=0";
 			else
 				str_objects = "select box_id as object_id,box_id as rights_id,'2024' as rights_type from " + obj_db.datadb + "kb_box " + obj_db.nolock + " where tenant_id='" + obj_db.tenantid + "'" + (str_parent == "" ? "" : " and repository_id='" + str_parent + "'");
