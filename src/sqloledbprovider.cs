@@ -217,7 +217,7 @@ namespace Fendetec
 			}							
 
 
-			private int getpagingdataset(string str_sql,int int_start ,int int_endrecord,out DataSet obj_dataset,out string str_msg)
+			private int getpagingdataset(string str_sql,int int_start ,int int_pagesize,out DataSet obj_dataset,out string str_msg)
 			{				
 				obj_dataset=null;
 				str_msg="";
@@ -233,7 +233,7 @@ namespace Fendetec
 					
 					cmd.CommandText = str_sql;
 					obj_DataAdapter.SelectCommand = cmd;
-					obj_DataAdapter.Fill(obj_dataset, int_start, int_endrecord, "tabledata");
+					obj_DataAdapter.Fill(obj_dataset, int_start, int_pagesize, "tabledata");
 					
 					str_msg="";										
 					if(obj_DataAdapter!=null)
