@@ -87,7 +87,6 @@ namespace Fendetec.Application
             return str_value == null ? null : str_value.Replace("'", "''");
         }
 
-        // KRNLS9-EN-SR #61
 
         public int getparameters(String str_eventid)
         {
@@ -123,18 +122,15 @@ namespace Fendetec.Application
                         // children intact.
                         obj_condition.datarow(ref obj_dataset, ref obj_row);
                         this.Add(obj_condition);
-                        // LORMETRA001-EN-ER #21
                         obj_row = null;
                         obj_condition = null;
                     }
                 }
-                // LORMETRA001-EN-ER #21
                 if (obj_dataset != null)
                 {
                     obj_dataset.Dispose();
                 }
                 obj_dataset = null;
-                // LORMETRA001-EN-ER #21
             }
             catch (Exception e)
             {
@@ -144,13 +140,11 @@ namespace Fendetec.Application
             }
             finally
             {
-                // LORMETRA001-EN-ER #21
                 if (obj_dataset != null)
                 {
                     obj_dataset.Dispose();
                 }
                 obj_dataset = null;
-                // LORMETRA001-EN-ER #21
             }
             return int_errnum;
         }
@@ -206,18 +200,15 @@ namespace Fendetec.Application
                         obj_condition.loggedinuser = obj_user;
                         obj_condition.datarow(ref obj_dataset, ref obj_row);
                         this.Add(obj_condition);
-                        // LORMETRA001-EN-ER #21
                         obj_row = null;
                         obj_condition = null;
                     }
                 }
-                // LORMETRA001-EN-ER #21
                 if (obj_dataset != null)
                 {
                     obj_dataset.Dispose();
                 }
                 obj_dataset = null;
-                // LORMETRA001-EN-ER #21
             }
             catch (Exception e)
             {
@@ -225,13 +216,11 @@ namespace Fendetec.Application
             }
             finally
             {
-                // LORMETRA001-EN-ER #21
                 if (obj_dataset != null)
                 {
                     obj_dataset.Dispose();
                 }
                 obj_dataset = null;
-                // LORMETRA001-EN-ER #21
             }
             return int_errnum;
         }
@@ -258,7 +247,6 @@ namespace Fendetec.Application
 
         // LORMETRA_S30_9 : END
 
-        // KRNLS9-EN-SR #61
 
         // appdev-en-pcs 071019 #12
 
@@ -310,7 +298,6 @@ namespace Fendetec.Application
                     // Dispose all managed resources.
                     disposechilds();
 
-                    // LORMETRA001-EN-ER #21
                     obj_user = null;
                     obj_db = null;
                     IsDisposed = true;

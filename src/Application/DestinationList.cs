@@ -282,7 +282,6 @@ namespace Fendetec.Application
                     // Dispose all managed resources.
                     disposechilds();
 
-                    // LORMETRA001-EN-ER #21
                     obj_user = null;
                     obj_db = null;
                     IsDisposed = true;

@@ -92,7 +92,6 @@ namespace Fendetec.Application
             return str_value == null ? null : str_value.Replace("'", "''");
         }
 
-        // LORMETRA005-EN-SR#33_3
         public int load(string str_eventid)
         {
             // Reads only portal_msg_rule_parameters. An event with action rows but no parameter
@@ -236,7 +235,6 @@ namespace Fendetec.Application
 
 
 
-        //LORMETRA005-EN-SR#33_3
 
         public int getdistinctparameters(out DataSet obj_ds)
         {
@@ -451,7 +449,6 @@ namespace Fendetec.Application
             {
                 if (disposedStatus)
                 {
-                    // LORMETRA001-EN-ER #21
                     obj_user = null;
                     obj_db = null;
                     if (obj_dataset != null)

@@ -183,9 +183,8 @@ namespace Fendetec.Application
             }
         }
 
-        // KRN-SR-2 - Development 070109
 
-        public String xpath //Added for KRN-SR-2 - Development 070109
+        public String xpath
         {
             get
             {
@@ -199,7 +198,6 @@ namespace Fendetec.Application
         }
 
 
-        // KRN-SR-2 - Development 070109
 
         public String destinationname
         {
@@ -214,7 +212,6 @@ namespace Fendetec.Application
             }
         }
 
-        //KRNLS9-EN-SR #15_5
 
         public String name
         {
@@ -231,7 +228,6 @@ namespace Fendetec.Application
 
         }
 
-        //KRNLS9-EN-SR #15_5
 
         public String actionid
         {
@@ -374,7 +370,6 @@ namespace Fendetec.Application
                     return 826;
                 }
 
-                //KRNLS9-EN-SR #15_5
                 str_sqlstmt = "select source_parameter_id,dest_parameter_id from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.nolock + " where destination_id='" + sqlescape(id) + "'";
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
             
@@ -396,7 +391,6 @@ namespace Fendetec.Application
             string str_sqlstmt = "";
             try
             {
-               //KRNLS9-EN-SR #15_5
                 if (ifexists == false)
                 {
                     return 826;
@@ -409,10 +403,8 @@ namespace Fendetec.Application
                     return inst_result;
                 }
 
-                //KRNLS9-EN-SR #15_5
                 str_sqlstmt = "delete from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.rowlock + " where destination_id = '" + sqlescape(id) + "' ";
                 inst_result = obj_db.Execute(str_sqlstmt);
-                //KRNLS9-EN-SR #15_5
             }
             catch (Exception e)
             {
@@ -510,7 +502,6 @@ namespace Fendetec.Application
             int int_errnum = -1;
             try
             { 
-                //KRNLS9-EN-SR #15_5
                 str_sqlstmt = "select source_parameter_id,dest_parameter_id from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.nolock + " where destination_id = '" + sqlescape(id) + "'";
 
                 int_errnum = obj_db.GetDataSet(str_sqlstmt, out obj_dataset);
@@ -530,7 +521,6 @@ namespace Fendetec.Application
             string str_sqlstmt = "";
             try
             {
-              //KRNLS9-EN-SR #15_5
 
                 str_sqlstmt = "Select source_parameterid,dest_parameterid,condition_type,condition_text,condition_extend,cond_exttype from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.nolock + " where destination_id='" + sqlescape(id) + "' order by order_id";
 
@@ -570,7 +560,6 @@ namespace Fendetec.Application
                     return 817;
                 }
 
-                //KRNLS9-EN-SR #15_5
                 str_sqlstmt = "insert into " + obj_db.configdb + "portal_msg_rule_datamap   " + obj_db.rowlock + "  (destination_id,source_parameter_id,dest_parameter_id,map_id) values ('" + sqlescape(id) + "','" + sqlescape(str_srcparamid) + "','" + sqlescape(str_destparamid) + "','" + glbfunctions.getuniquenumber(obj_user.user_kid) + "')";
 
 
@@ -611,7 +600,6 @@ namespace Fendetec.Application
                 if (disposedStatus)
                 {
                     // Dispose all managed resources.
-                    // LORMETRA001-EN-ER #21
                     obj_user = null;
                     obj_db = null;
                     if (obj_dataset != null)
