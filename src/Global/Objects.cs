@@ -759,6 +759,15 @@ namespace Fendetec.Global
             return int_result;
         }
         /// <summary>
+        /// "?" for each form version id in str_objectid, which holds one id or several joined by
+        /// "','" as the in list of the form parameter queries takes them; the ids go to arr_ids.
+        /// </summary>
+        private static string versionmarkers(string str_objectid, out string[] arr_ids)
+        {
+            arr_ids = (str_objectid ?? "").Split(new string[] { "','" }, StringSplitOptions.None);
+            return string.Join(",", Array.ConvertAll(arr_ids, str_id => "?"));
+        }
+        /// <summary>
         /// This is used for getting the form parameters.
         /// </summary>
         /// <param name="str_objectid"></param>
@@ -805,8 +814,9 @@ namespace Fendetec.Global
             int int_result = -1;
             try
             {
-                string str_sql = " select form_parameter.parameter_id,form_parameter.display_name,0 as param_type,form_master.display_name as param_module, form_parameter.display_type as display_type,1 as searchable,1 as viewable,form_parameter.element_id as element_id,form_parameter.element_type as element_type,form_parameter.column_name as column_name,CAST(form_parameter.precison as int) as 'precision',cast(form_parameter.isrequired as int) as isrequired,form_parameter.isrepeat as isrepeat,form_parameter.parent as parent,form_parameter.parameter_datatype as datatype  from " + this.obj_db.configdb + "form_version form_version " + this.obj_db.nolock + " inner join " + this.obj_db.configdb + "form_parameter form_parameter " + this.obj_db.nolock + " on form_version.version_id  in ('" + str_objectid + "')  and form_parameter.form_version_id = form_version.version_id  inner join " + this.obj_db.configdb + "form_master as form_master " + this.obj_db.nolock + " on form_version.form_id=form_master.form_id";
-                int_result = this.obj_db.GetDataSet(str_sql, out obj_objectds);
+                string[] arr_ids;
+                string str_sql = " select form_parameter.parameter_id,form_parameter.display_name,0 as param_type,form_master.display_name as param_module, form_parameter.display_type as display_type,1 as searchable,1 as viewable,form_parameter.element_id as element_id,form_parameter.element_type as element_type,form_parameter.column_name as column_name,CAST(form_parameter.precison as int) as 'precision',cast(form_parameter.isrequired as int) as isrequired,form_parameter.isrepeat as isrepeat,form_parameter.parent as parent,form_parameter.parameter_datatype as datatype  from " + this.obj_db.configdb + "form_version form_version " + this.obj_db.nolock + " inner join " + this.obj_db.configdb + "form_parameter form_parameter " + this.obj_db.nolock + " on form_version.version_id  in (" + versionmarkers(str_objectid, out arr_ids) + ")  and form_parameter.form_version_id = form_version.version_id  inner join " + this.obj_db.configdb + "form_master as form_master " + this.obj_db.nolock + " on form_version.form_id=form_master.form_id";
+                int_result = Fendetec.Util.dbparameters.getdataset(this.obj_db, str_sql, out obj_objectds, arr_ids);
             }
             catch (Exception e)
             {
