@@ -135,7 +135,7 @@ namespace Fendetec.Global
         public const int FORM_DS_UPDFAIL = 172263;
         public const int FORM_DS_DELSECMASTERFAIL = 172264;
         public const int FORM_DS_GETSECFAIL = 172265;
-        public const int FORM_DS_GETPARAMFAIL = 172265;
+        public const int FORM_DS_GETPARAMFAIL = 172266;
         public const int FORM_DS_GETCUSTFAIL = 172267;
         public const int FORM_DS_GETCONDFAIL = 172268;
         /// <summary>
