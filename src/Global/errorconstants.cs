@@ -222,7 +222,7 @@ namespace Fendetec.Global
         public const int REPOSITORY_DIRECTORYPATHINVALID = 201006;
         public const int REPOSITORY_ICONVPATHINVALID = 201007;
         public const int REPOSITORY_ADAPTERIDINVALID = 201008;
-        public const int REPOSITORY_STORAGEPATHINVALID = 201006;
+        public const int REPOSITORY_STORAGEPATHINVALID = 201005;
 
         /// <summary>
         /// getstatustext returns an empty string for 201009 to 201020. 201021 and 201022 below do

@@ -55,6 +55,7 @@ namespace Fendetec.Tests
                 obj_err.loadlanguage("en-GB", Path.Combine(UtilTests.sampledir(), "karomiweb"));
                 Assert.Equal("The security id is not valid.", obj_err.getstatustext(errorconstants.FORM_SECURITYIDINVALID));
                 Assert.Equal("The form security parameters could not be read.", obj_err.getstatustext(errorconstants.FORM_DS_GETPARAMFAIL));
+                Assert.Equal("The repository storage path is not valid.", obj_err.getstatustext(errorconstants.REPOSITORY_STORAGEPATHINVALID));
                 Assert.Equal("", obj_err.getstatustext(0));
             }
         }
