@@ -42,6 +42,7 @@ namespace Fendetec.Util
         //Constructor for Fendetec config file
         public config(string str_karomienterprisepath, string str_tenantdbid, string str_companyid)
         {
+            this.str_tenantdbid = str_tenantdbid ?? "";
             obj_xmldoc = new XmlDocument();
             // The file is always <base>\config\server.xml. A missing or malformed file makes Load
             // throw, so construction fails instead of returning an empty config.
@@ -61,8 +62,8 @@ namespace Fendetec.Util
                     break;
                 }
             }
-            // With no matching company every field keeps its empty-string default, and the tenant
-            // lookup is skipped even when a tenant id is given.
+            // With no matching company every field but tenantdbid keeps its empty-string default,
+            // and the tenant lookup is skipped even when a tenant id is given.
             if (this.ifexist)
             {
                 xmlutil.getvalue(obj_node, "session_conn", out str_session_conn);

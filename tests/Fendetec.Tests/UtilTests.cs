@@ -35,6 +35,7 @@ namespace Fendetec.Tests
                 Assert.Null(obj_db.serverconfig);
             }
             Assert.False(new config(sampledir(), "", "nosuchcompany").ifexist);
+            Assert.Equal("t1", new config(sampledir(), "t1", "nosuchcompany").tenantdbid);
         }
 
         [Fact]
