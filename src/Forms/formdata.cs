@@ -1665,6 +1665,10 @@ namespace Fendetec.Forms
                 int _datastatus = datastatus;
                 if (_datastatus == 2)
                 {
+                    if (lastcheckedoutby != obj_user.user_kid && !checkdatasecurity(3))
+                    {
+                        return Global.errorconstants.FORM_CHECKOUTOUTBYANOTHERUSER;
+                    }
                     rtCode = updatestatus(5, id,currentversionno,"");
                     if (rtCode != Global.errorstate.SUCCESS)
                     {
