@@ -469,11 +469,11 @@ namespace Fendetec.Forms
                     str_sql = "select form_master.form_name,form_master.form_id,form_master.form_createdate,form_master.form_mode,form_master.form_version,form_master.form_type,form_master.display_name,form_version.version_id,form_version.version_no,form_version.table_name,form_master.frm_creator,form_revision.revision_no,form_master.connection_id,form_master.table_name,form_master.form_localeid from "
                         + this.obj_db.configdb + "form_master " + this.obj_db.dbalias + " form_master " + this.obj_db.readcommit + " inner join " + this.obj_db.sessiondb
                         + "portal_user " + this.obj_db.dbalias + " portal_user " + this.obj_db.readcommit
-                        + " on form_master.module_linked=" + str_moduleid + " and form_master.frm_creator=portal_user.user_kid and form_master.tenant_id='" + this.obj_db.tenantid + "' left outer join " + this.obj_db.configdb + "form_version  " + this.obj_db.readcommit
+                        + " on form_master.module_linked=? and form_master.frm_creator=portal_user.user_kid and form_master.tenant_id='" + this.obj_db.tenantid + "' left outer join " + this.obj_db.configdb + "form_version  " + this.obj_db.readcommit
                         + " on form_master.form_id=form_version.form_id and form_master.form_version=form_version.version_no";
                     str_sql += " left outer join " + this.obj_db.configdb + "form_revision  " + this.obj_db.dbalias + " form_revision " + this.obj_db.readcommit
                         + " on form_revision.form_version_id=form_version.version_id and form_version.revision_no=form_revision.revision_no";
-                    errorcode = this.obj_db.GetDataSet(str_sql, out this.obj_dataset);
+                    errorcode = dbparameters.getdataset(this.obj_db, str_sql, out this.obj_dataset, str_moduleid);
                     if (errorcode != 0)
                     {
                         return errorcode;
