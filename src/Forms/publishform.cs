@@ -162,7 +162,7 @@ namespace Fendetec.Forms
                     str_where = " where form_master.form_mode in (" + (int)glbfunctions.formmodes.New + "," + (int)glbfunctions.formmodes.PublishedNotChanged + ") ";
                 else
                     str_where = " and form_master.form_mode in (" + (int)glbfunctions.formmodes.New + "," + (int)glbfunctions.formmodes.PublishedNotChanged + ") ";
-                str_sql = "select form_version.version_id,  form_master.form_name + '(' + CAST(form_version.version_no varchar(5)) + ' version)'  as disp_name from "
+                str_sql = "select form_version.version_id,  form_master.form_name + '(' + CAST(form_version.version_no as varchar(5)) + ' version)'  as disp_name from "
                 + this.obj_db.configdb + "form_master form_master " + this.obj_db.readcommit + "  inner join "
                 + this.obj_db.configdb + "form_version form_version " + this.obj_db.readcommit + " on  form_version.form_id = form_master.form_id "
                 + str_where;
