@@ -123,6 +123,14 @@ namespace Fendetec.Application
 				// application. Quotes are doubled to keep the id inside the SQL literal.
 				str_cmd +=" and appl_version.appl_id ='" + str_applid.Replace("'", "''") + "'";
 			}
+			// Only the versions that appl_rights grants to str_userid (see version.addrights).
+			string str_versions = "";
+			Security.usermodules obj_modules = new Security.usermodules();
+			obj_modules.db = obj_db;
+			obj_modules.loggedinuser = obj_user;
+			obj_modules.securitysql(str_userid, "appl_rights", "version_id", obj_db.datadb, "user_group_id", "user_type", "", out str_versions);
+			obj_modules.Dispose();
+			str_cmd +=" where appl_version.version_id in (" + str_versions + ")";
 			str_cmd +=" order by appl_master.appl_name";
 			obj_db.GetDataSet(str_cmd, out obj_dataset);
 			obj_version.Dispose();
