@@ -512,21 +512,7 @@ namespace Fendetec.Application
                     return int_retval;
                 }
 
-               str_sql = "delete from " + obj_db.configdb + "portal_msg_rule_dest  " + obj_db.rowlock + " where event_type_id ='" + sqlescape(this.id) + "'";
-                int_retval = obj_db.Execute(str_sql);
-                if (int_retval != 0)
-                {
-                    return int_retval;
-                }
-
                str_sql = "delete from " + obj_db.configdb + "portal_msg_rule_destparam " + obj_db.rowlock + " where destination_id in (select destination_id from " + obj_db.configdb + "portal_msg_rule_dest " + obj_db.dblock + " where event_type_id = '" + sqlescape(this.id) + "')";
-                int_retval = obj_db.Execute(str_sql);
-                if (int_retval != 0)
-                {
-                    return int_retval;
-                }
-
-               str_sql = "delete from " + obj_db.configdb + "portal_msg_rule_rules  " + obj_db.rowlock + " where event_type_id ='" + sqlescape(this.id) + "'";
                 int_retval = obj_db.Execute(str_sql);
                 if (int_retval != 0)
                 {
@@ -540,7 +526,21 @@ namespace Fendetec.Application
                     return int_retval;
                 }
 
+               str_sql = "delete from " + obj_db.configdb + "portal_msg_rule_rules  " + obj_db.rowlock + " where event_type_id ='" + sqlescape(this.id) + "'";
+                int_retval = obj_db.Execute(str_sql);
+                if (int_retval != 0)
+                {
+                    return int_retval;
+                }
+
                str_sql = "delete from " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.rowlock + " where destination_id in (select destination_id from " + obj_db.configdb + "portal_msg_rule_dest " + obj_db.dblock + " where event_type_id = '" + sqlescape(this.id) + "')";
+                int_retval = obj_db.Execute(str_sql);
+                if (int_retval != 0)
+                {
+                    return int_retval;
+                }
+
+               str_sql = "delete from " + obj_db.configdb + "portal_msg_rule_dest  " + obj_db.rowlock + " where event_type_id ='" + sqlescape(this.id) + "'";
                 int_retval = obj_db.Execute(str_sql);
                 if (int_retval != 0)
                 {
