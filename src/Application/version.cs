@@ -590,7 +590,7 @@ namespace Fendetec.Application
             int int_retval = -1;
             try
             {
-                getlinkedobject("", out obj_ds);
+                int_retval = getlinkedobject("", out obj_ds);
                 if (obj_ds != null)
                 {
                     if (obj_ds.Tables[0].Rows.Count > 0)
