@@ -92,11 +92,11 @@ namespace Fendetec.Application
         {
             List.CopyTo(array, index);
         }
-        public rule this[int index]
+        public destination this[int index]
         {
             get
             {
-                return (rule)List[index];
+                return (destination)List[index];
             }
             set
             {

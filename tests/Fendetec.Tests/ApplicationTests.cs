@@ -537,5 +537,16 @@ namespace Fendetec.Tests
             Assert.Equal("</script><b>x.pdf", (string)obj_json["filename"]);
             Assert.Equal("", obj_viewer.GetScriptBlock(null));
         }
+
+        [Fact]
+        public void destination_list_returns_its_destination_by_index()
+        {
+            using (destinationlist obj_list = new destinationlist())
+            {
+                destination obj_destination = new destination();
+                obj_list.Add(obj_destination);
+                Assert.Same(obj_destination, obj_list[0]);
+            }
+        }
     }
 }
