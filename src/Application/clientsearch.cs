@@ -163,7 +163,9 @@ namespace Fendetec.Application
                             + " portal_sys_search_master.enablerownumber,"
                             + " portal_sys_search_master.enableduplicate,"
                             + " portal_sys_search_master.outercolumnholder,"
-                            + " portal_sys_search_master.search_localeid "
+                            + " portal_sys_search_master.search_localeid,"
+                            + " portal_sys_search_master.createdby,"
+                            + " portal_sys_search_master.createddate "
                             + " from "
                             + " " + obj_db.configdb + "portal_sys_search_master portal_sys_search_master " + obj_db.nolock + ""
                             + " inner join " + obj_db.defaultdb + "portal_sys_include portal_sys_include " + obj_db.nolock + " on portal_sys_search_master.search_id = '" + str_safesearchid + "' and portal_sys_search_master.objecttype=portal_sys_include.object_type and portal_sys_search_master.include_id=portal_sys_include.include_id "
@@ -373,7 +375,7 @@ namespace Fendetec.Application
             {
                 if (ifexists == true)
                 {
-                    return obj_dataset.Tables[0].Rows[0][14].ToString();
+                    return obj_dataset.Tables[0].Rows[0][26].ToString();
                 }
                 return null;
 
@@ -386,7 +388,7 @@ namespace Fendetec.Application
             {
                 if (ifexists == true)
                 {
-                    return obj_dataset.Tables[0].Rows[0][15].ToString();
+                    return obj_dataset.Tables[0].Rows[0][27].ToString();
                 }
                 return null;
 

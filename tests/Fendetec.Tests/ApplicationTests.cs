@@ -548,5 +548,31 @@ namespace Fendetec.Tests
                 Assert.Same(obj_destination, obj_list[0]);
             }
         }
+
+        [Fact]
+        public void client_search_reads_its_creator_and_created_date_from_the_loaded_row()
+        {
+            // The columns that clientsearch.load selects, in its order.
+            DataSet obj_ds = new DataSet();
+            DataTable obj_table = obj_ds.Tables.Add();
+            foreach (string str_column in new[] { "objecttype", "objectid", "search_id", "searchname", "searchtype", "wheresql", "include_id", "user_condition", "search_url", "order_sql", "searchname1", "relationship_id",
+                "status", "searchhelp", "view_width", "repeat_unique", "view_page", "custom_js", "searchmaster_sql", "unique_inclfield", "columnholder", "key_field", "enablerownumber", "enableduplicate", "outercolumnholder", "search_localeid", "createdby", "createddate" })
+            {
+                obj_table.Columns.Add(str_column);
+            }
+            DataRow obj_row = obj_table.Rows.Add();
+            obj_row["view_width"] = "400";
+            obj_row["repeat_unique"] = "1";
+            obj_row["createdby"] = "U1";
+            obj_row["createddate"] = "2024-03-15";
+            using (clientsearch obj_search = new clientsearch())
+            {
+                typeof(clientsearch).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_search, new object[] { obj_ds, obj_row });
+                Assert.Equal("U1", obj_search.createdby);
+                Assert.Equal("2024-03-15", obj_search.created_date);
+                Assert.Equal(400, obj_search.viewwidth);
+            }
+        }
     }
 }
