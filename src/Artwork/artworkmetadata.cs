@@ -833,7 +833,7 @@ namespace Fendetec.Artwork
 
             try
             {
-                result = GetDisplayFields(documentType, tenantId, displayType, out smartTagFieldIds, out positions);
+                result = GetDisplayFields(userKid, documentType, tenantId, displayType, out smartTagFieldIds, out positions);
                 if (result == 0)
                 {
                     string[] smartTagFieldIdList = smartTagFieldIds.Split(',');
@@ -864,15 +864,16 @@ namespace Fendetec.Artwork
             return result;
         }
         /// <summary>
-        /// I use to Get the DisplayFields based on the document type
+        /// I use to Get the user's DisplayFields based on the document type
         /// </summary>
+        /// <param name="userKid"></param>
         /// <param name="documentType"></param>
         /// <param name="tenantId"></param>
         /// <param name="displayType"></param>
         /// <param name="smartTagFieldId"></param>
         /// <param name="position"></param>
         /// <returns></returns>
-        public int GetDisplayFields(string documentType, string tenantId, string displayType, out string smartTagFieldId, out string position)
+        public int GetDisplayFields(string userKid, string documentType, string tenantId, string displayType, out string smartTagFieldId, out string position)
         {
             int result = -1;
             smartTagFieldId = string.Empty;
@@ -882,8 +883,8 @@ namespace Fendetec.Artwork
             try
             {
                 string query = "select smarttag_fieldid ,position from " + obj_db.datadb + " artwork_displayfields " + obj_db.nolock + "" +
-                                    " where tenantid='" + EscapeSql(tenantId) + "' and displaytype='" + EscapeSql(displayType) + "' and documenttypeid='" + EscapeSql(documentType) + "' order by position";
-                result = obj_db.GetDataSet(query, out ds);
+                                    " where userkid=? and tenantid='" + EscapeSql(tenantId) + "' and displaytype='" + EscapeSql(displayType) + "' and documenttypeid='" + EscapeSql(documentType) + "' order by position";
+                result = dbparameters.getdataset(obj_db, query, out ds, userKid);
                 if (result == 0)
                 {
                     if (ds != null && ds.Tables[0].Rows.Count > 0)
@@ -950,7 +951,7 @@ namespace Fendetec.Artwork
                         string positions = string.Empty;
                         string docTypeId = ds.Tables[0].Rows[i]["documenttypeid"].ToString();
 
-                        result = GetDisplayFields(docTypeId, tenantId, displayType, out smartTagFieldIds, out positions);
+                        result = GetDisplayFields(userKid, docTypeId, tenantId, displayType, out smartTagFieldIds, out positions);
                         
                         if (result == 0)
                         {
