@@ -40,8 +40,8 @@ namespace Fendetec.Messaging
         public const int EVENT_DESTOBJECTTYPE_INVALID = 2506;
         public const int EVENT_DESTEVENTID_INVALID = 2507;
         public const int EVENT_SOURCEMODULEID_INVALID = 2508;
-        public const int EVENT_DESTMODULEID_INVALID = 2508;
-        public const int EVENT_EXISTS = 2508;
+        public const int EVENT_DESTMODULEID_INVALID = 2509;
+        public const int EVENT_EXISTS = 2510;
 
         /// <summary>
         /// Audit codes run from 1001 to 1003, and alert schedule codes from 2001 to 2006.

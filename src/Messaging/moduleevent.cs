@@ -444,10 +444,10 @@ namespace Fendetec.Messaging
                 // event. The N prefix keeps a Unicode name intact in the comparison.
                 str_sqlstatement += " where event_name = N'" + str_eventname.Replace("'", "''") + "' and source_eventid = '" + str_sourceeventid.Replace("'", "''") + "'";
                 int_reterrorcode = obj_db.GetSingleValue(str_sqlstatement, 0, out str_rowscnt);
-                // On a clash 2508 is returned and no insert runs.
+                // On a clash 2510 is returned and no insert runs.
                 if (Convert.ToInt32(str_rowscnt) > 0)
                 {
-                    return 2508;
+                    return 2510;
                 }
                 // action_date is set from the database clock with getdate(), and tenant_id from
                 // the current connection. An imported rule therefore gets the import time and the
@@ -518,7 +518,7 @@ namespace Fendetec.Messaging
 			int_reterrorcode = obj_db.GetSingleValue(str_sqlstatement,0,out str_rowscnt);
 			if(Convert.ToInt32(str_rowscnt) > 0)
 			{
-				return 2508;
+				return 2510;
 			}
 
             // user_id and action_date keep their stored values.

@@ -469,7 +469,7 @@ namespace Fendetec.Messaging
         }
         if (!glbfunctions.ValidateParameter(str_destmoduleid, false, false, true, 30))
         {
-          return 2508;
+          return 2509;
         }
         if (!glbfunctions.ValidateParameter(str_destobjectid, false, false, true, 30))
         {
@@ -530,7 +530,7 @@ namespace Fendetec.Messaging
         }
         if (!glbfunctions.ValidateParameter(str_destmoduleid, false, false, true, 30))
         {
-          return 2508;
+          return 2509;
         }
         if (!glbfunctions.ValidateParameter(str_destobjectid, false, false, true, 30))
         {

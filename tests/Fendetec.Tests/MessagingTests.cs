@@ -80,6 +80,18 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void messagingconstants_gives_each_event_status_its_own_text()
+        {
+            using (messagingconstants obj_constants = new messagingconstants())
+            {
+                obj_constants.loadlanguage("en-GB", System.IO.Path.Combine(UtilTests.sampledir(), "karomiweb"));
+                Assert.Equal("The source module id is not valid.", obj_constants.getstatustext(messagingconstants.EVENT_SOURCEMODULEID_INVALID));
+                Assert.Equal("The destination module id is not valid.", obj_constants.getstatustext(messagingconstants.EVENT_DESTMODULEID_INVALID));
+                Assert.Equal("The event already exists.", obj_constants.getstatustext(messagingconstants.EVENT_EXISTS));
+            }
+        }
+
+        [Fact]
         public void msglinks_maps_a_page_key_to_its_address()
         {
             Assert.Equal("/messaging/admin/alertschedule/default.aspx", Msglinks.pageurl("MSG_ALERT_SCHEDULE"));
