@@ -117,9 +117,9 @@ namespace Fendetec.Workflow
                      }
                  }
                  /// <summary>
-                 /// Every table step concatenates this value into its SQL without further quoting.
-                 /// Before load() finds a row it is null, which string concatenation renders as
-                 /// nothing.
+                 /// Every table step passes this value to load_delete as the ? parameter of its
+                 /// select and delete. Before load() finds a row it is null, which is passed as an
+                 /// empty string.
                  /// </summary>
                  public string id
                  {
@@ -498,9 +498,9 @@ namespace Fendetec.Workflow
                          // wf_mail.mail_instance_id, and those in turn through the package's
                          // wf_instance rows. import runs wf_mail before this step, so the mail ids
                          // matched here are the imported ones.
-                         sqlstr = "select * from " + obj_db.datadb + "wf_mailto " + obj_db.nolock + " where mail_instance_id in (select mail_instance_id from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_mailto " + obj_db.rowlock + " where mail_instance_id in (select mail_instance_id from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_mailto " + obj_db.nolock + " where mail_instance_id in (select mail_instance_id from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_mailto " + obj_db.rowlock + " where mail_instance_id in (select mail_instance_id from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                             // Items come from any Object element's Table child whose name
@@ -557,9 +557,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_mail " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_mail " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_mail']/items/item");
@@ -602,9 +602,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_application_parameter " + obj_db.nolock + " where application_instance_id in (select application_instance_id  from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_application_parameter " + obj_db.rowlock + " where application_instance_id in (select application_instance_id  from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_application_parameter " + obj_db.nolock + " where application_instance_id in (select application_instance_id  from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_application_parameter " + obj_db.rowlock + " where application_instance_id in (select application_instance_id  from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_application_parameter']/items/item");
@@ -647,9 +647,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_tools " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_tools " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_tools " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_tools " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_tools']/items/item");
@@ -690,9 +690,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_deadline_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_deadline_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.logdb + "wf_deadline_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_deadline_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_deadline_history']/items/item");
@@ -742,9 +742,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_transition " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_transition " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_transition']/items/item");
@@ -789,9 +789,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_application " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_application " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_application']/items/item");
@@ -840,9 +840,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_exception_mail " + obj_db.nolock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_exception_mail " + obj_db.rowlock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_exception_mail " + obj_db.nolock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_exception_mail " + obj_db.rowlock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_exception_mail']/items/item");
@@ -880,9 +880,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_escalate_performer " + obj_db.nolock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_escalate_performer " + obj_db.rowlock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_escalate_performer " + obj_db.nolock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_escalate_performer " + obj_db.rowlock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_escalate_performer']/items/item");
@@ -929,9 +929,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_exception " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_exception " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_exception']/items/item");
@@ -973,9 +973,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_form " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_form " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_form " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_form " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_form']/items/item");
@@ -1018,9 +1018,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_deadline " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_deadline " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_deadline " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_deadline " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_deadline']/items/item");
@@ -1073,9 +1073,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_parameter " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_parameter " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_parameter " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_parameter " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_parameter']/items/item");
@@ -1122,9 +1122,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_prvform " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_prvform " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_instance_prvform " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_prvform " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_prvform']/items/item");
@@ -1163,9 +1163,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_form " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_form " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_form " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_form " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_form']/items/item");
@@ -1208,9 +1208,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_replicate " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_replicate " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_replicate " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_replicate " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_replicate']/items/item");
@@ -1252,9 +1252,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_dis_param " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_dis_param " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem_dis_param " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_dis_param " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_dis_param']/items/item");
@@ -1292,9 +1292,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_witem_his_form " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_witem_his_form " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_witem_his_form']/items/item");
@@ -1337,9 +1337,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_participant_history " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_participant_history " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_participant_history']/items/item");
@@ -1389,9 +1389,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_transition_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_transition_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.logdb + "wf_transition_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_transition_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_transition_history']/items/item");
@@ -1435,9 +1435,9 @@ namespace Fendetec.Workflow
                      int txt = 0, n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_workitem_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_workitem_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_history']/items/item");
@@ -1520,9 +1520,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_participant " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_participant " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_participant " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_participant " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_participant']/items/item");
@@ -1577,9 +1577,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_transition_condition " + obj_db.nolock + " where transition_instance_id in (select transition_instance_id from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_transition_condition " + obj_db.rowlock + " where transition_instance_id in (select transition_instance_id from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_transition_condition " + obj_db.nolock + " where transition_instance_id in (select transition_instance_id from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_transition_condition " + obj_db.rowlock + " where transition_instance_id in (select transition_instance_id from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_transition_condition']/items/item");
@@ -1620,9 +1620,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_transition " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_transition " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_transition']/items/item");
@@ -1673,9 +1673,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_scripts " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_scripts " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_scripts " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_scripts " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_scripts']/items/item");
@@ -1718,9 +1718,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_subflows " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_subflows " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_subflows " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_subflows " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_subflows']/items/item");
@@ -1759,9 +1759,9 @@ namespace Fendetec.Workflow
                          // The work item rows of every instance under the package are removed
                          // here. The wf_workitem-keyed tables that import runs later select
                          // through this table.
-                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "')";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem']/items/item");
@@ -1841,9 +1841,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance " + obj_db.rowlock + " where package_id='" + id + "'";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_instance " + obj_db.rowlock + " where package_id=?";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance']/items/item");
@@ -1890,9 +1890,9 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.datadb + "wf_formdatalink " + obj_db.nolock + " where item_id='" + id + "' and item_type=1";
-                         sqlstr1 = "delete from " + obj_db.datadb + "wf_formdatalink " + obj_db.rowlock + " where item_id='" + id + "' and item_type=1";
-                         n = load_delete(sqlstr, sqlstr1);
+                         sqlstr = "select * from " + obj_db.datadb + "wf_formdatalink " + obj_db.nolock + " where item_id=? and item_type=1";
+                         sqlstr1 = "delete from " + obj_db.datadb + "wf_formdatalink " + obj_db.rowlock + " where item_id=? and item_type=1";
+                         n = load_delete(sqlstr, sqlstr1, id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_formdatalink']/items/item");
@@ -1939,9 +1939,9 @@ namespace Fendetec.Workflow
                      int n=-1;
                      try 
                      {
-                         sqlstr = "select * from "+ obj_db.datadb + "wf_package "+ obj_db.nolock + " where package_id='" + id + "'";
-                         sqlstr1 = "delete from "+ obj_db.datadb + "wf_package "+ obj_db.rowlock + " where package_id = '"+ id + "'";
-                         n=load_delete(sqlstr,sqlstr1);
+                         sqlstr = "select * from "+ obj_db.datadb + "wf_package "+ obj_db.nolock + " where package_id=?";
+                         sqlstr1 = "delete from "+ obj_db.datadb + "wf_package "+ obj_db.rowlock + " where package_id = ?";
+                         n=load_delete(sqlstr,sqlstr1,id);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_package']/items/item");
@@ -2000,7 +2000,7 @@ namespace Fendetec.Workflow
                  /// returned. On an exception, both statements are logged joined by " -- ", and the
                  /// last n is returned.
                  /// </summary>
-                 private int load_delete(string str_selectsql, string str_deletesql)
+                 private int load_delete(string str_selectsql, string str_deletesql, string str_packageid)
                  {
                      // This local obj_dataset hides the class field of the same name. The check
                      // can therefore never overwrite the package row that load() stored, which
@@ -2009,17 +2009,17 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         n = obj_db.GetDataSet(str_selectsql, out obj_dataset);
+                         n = dbparameters.getdataset(obj_db, str_selectsql, out obj_dataset, str_packageid);
                          if (n != 0)
                          { return n; }
                          if (obj_dataset != null)
                          {
-                             // Tables[0] must exist whenever GetDataSet returns a dataset. An
+                             // Tables[0] must exist whenever the select returns a dataset. An
                              // empty table means there is nothing to delete, and n stays at
-                             // GetDataSet's 0.
+                             // the select's 0.
                              if (obj_dataset.Tables[0].Rows.Count > 0)
                              {
-                                 n = obj_db.Execute(str_deletesql);
+                                 n = dbparameters.execute(obj_db, str_deletesql, str_packageid);
                                  if (n != 0) return n;
                              }
                              obj_dataset.Clear();
