@@ -117,9 +117,9 @@ namespace Fendetec.Workflow
                      }
                  }
                  /// <summary>
-                 /// Every table step passes this value to load_delete as the ? parameter of its
-                 /// select and delete. Before load() finds a row it is null, which is passed as an
-                 /// empty string.
+                 /// load_delete passes this value as the ? parameter of every table step's select
+                 /// and delete. Before load() finds a row it is null, which is passed as an empty
+                 /// string.
                  /// </summary>
                  public string id
                  {
@@ -500,7 +500,7 @@ namespace Fendetec.Workflow
                          // matched here are the imported ones.
                          sqlstr = "select * from " + obj_db.datadb + "wf_mailto " + obj_db.nolock + " where mail_instance_id in (select mail_instance_id from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_mailto " + obj_db.rowlock + " where mail_instance_id in (select mail_instance_id from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                             // Items come from any Object element's Table child whose name
@@ -559,7 +559,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_mail " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_mail " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_mail']/items/item");
@@ -604,7 +604,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_application_parameter " + obj_db.nolock + " where application_instance_id in (select application_instance_id  from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_application_parameter " + obj_db.rowlock + " where application_instance_id in (select application_instance_id  from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_application_parameter']/items/item");
@@ -649,7 +649,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_workitem_tools " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_tools " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_tools']/items/item");
@@ -692,7 +692,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.logdb + "wf_deadline_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.logdb + "wf_deadline_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_deadline_history']/items/item");
@@ -744,7 +744,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_instance_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_transition " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_transition']/items/item");
@@ -791,7 +791,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_application " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_application " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_application']/items/item");
@@ -842,7 +842,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_exception_mail " + obj_db.nolock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_exception_mail " + obj_db.rowlock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_exception_mail']/items/item");
@@ -882,7 +882,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_escalate_performer " + obj_db.nolock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_escalate_performer " + obj_db.rowlock + " where exception_instance_id in (select exception_instance_id from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_escalate_performer']/items/item");
@@ -931,7 +931,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_exception " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_exception " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_exception']/items/item");
@@ -975,7 +975,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_instance_form " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_form " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_form']/items/item");
@@ -1020,7 +1020,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_deadline " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_deadline " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_deadline']/items/item");
@@ -1075,7 +1075,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_instance_parameter " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_parameter " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_parameter']/items/item");
@@ -1124,7 +1124,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_instance_prvform " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_instance_prvform " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance_prvform']/items/item");
@@ -1165,7 +1165,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_workitem_form " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_form " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_form']/items/item");
@@ -1210,7 +1210,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_workitem_replicate " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_replicate " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_replicate']/items/item");
@@ -1254,7 +1254,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_workitem_dis_param " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem_dis_param " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_dis_param']/items/item");
@@ -1294,7 +1294,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.logdb + "wf_witem_his_form " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_witem_his_form']/items/item");
@@ -1339,7 +1339,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.logdb + "wf_participant_history " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_participant_history']/items/item");
@@ -1391,7 +1391,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.logdb + "wf_transition_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.logdb + "wf_transition_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_transition_history']/items/item");
@@ -1437,7 +1437,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.logdb + "wf_workitem_history " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem_history']/items/item");
@@ -1522,7 +1522,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_participant " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_participant " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_participant']/items/item");
@@ -1579,7 +1579,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_transition_condition " + obj_db.nolock + " where transition_instance_id in (select transition_instance_id from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_transition_condition " + obj_db.rowlock + " where transition_instance_id in (select transition_instance_id from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_transition_condition']/items/item");
@@ -1622,7 +1622,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_transition " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_transition " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_transition']/items/item");
@@ -1675,7 +1675,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_scripts " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_scripts " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_scripts']/items/item");
@@ -1720,7 +1720,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_subflows " + obj_db.nolock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_subflows " + obj_db.rowlock + " where workitem_id in (select workitem_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_subflows']/items/item");
@@ -1761,7 +1761,7 @@ namespace Fendetec.Workflow
                          // through this table.
                          sqlstr = "select * from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_workitem " + obj_db.rowlock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?)";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_workitem']/items/item");
@@ -1844,7 +1844,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_instance " + obj_db.rowlock + " where package_id=?";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_instance']/items/item");
@@ -1893,7 +1893,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from " + obj_db.datadb + "wf_formdatalink " + obj_db.nolock + " where item_id=? and item_type=1";
                          sqlstr1 = "delete from " + obj_db.datadb + "wf_formdatalink " + obj_db.rowlock + " where item_id=? and item_type=1";
-                         n = load_delete(sqlstr, sqlstr1, id);
+                         n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_formdatalink']/items/item");
@@ -1942,7 +1942,7 @@ namespace Fendetec.Workflow
                      {
                          sqlstr = "select * from "+ obj_db.datadb + "wf_package "+ obj_db.nolock + " where package_id=?";
                          sqlstr1 = "delete from "+ obj_db.datadb + "wf_package "+ obj_db.rowlock + " where package_id = ?";
-                         n=load_delete(sqlstr,sqlstr1,id);
+                         n=load_delete(sqlstr,sqlstr1);
                          if (n == 0)
                          {
                              nodelist = obj_xmldoc.SelectNodes("//Object/Table[@name='wf_package']/items/item");
@@ -1994,14 +1994,15 @@ namespace Fendetec.Workflow
                      return n;
                  }
                  /// <summary>
+                 /// Both statements take the package id (id) as their one ? parameter.
                  /// Removes the existing rows only when the select finds any, so a table with
-                 /// nothing to replace costs one select and no delete. It returns GetDataSet's
-                 /// nonzero code at once, or Execute's code if the delete fails, and otherwise 0.
-                 /// If GetDataSet reports 0 but yields no dataset, nothing is deleted and 0 is
+                 /// nothing to replace costs one select and no delete. It returns the select's
+                 /// nonzero code at once, or the delete's code if it fails, and otherwise 0.
+                 /// If the select reports 0 but yields no dataset, nothing is deleted and 0 is
                  /// returned. On an exception, both statements are logged joined by " -- ", and the
                  /// last n is returned.
                  /// </summary>
-                 private int load_delete(string str_selectsql, string str_deletesql, string str_packageid)
+                 private int load_delete(string str_selectsql, string str_deletesql)
                  {
                      // This local obj_dataset hides the class field of the same name. The check
                      // can therefore never overwrite the package row that load() stored, which
@@ -2010,7 +2011,7 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         n = dbparameters.getdataset(obj_db, str_selectsql, out obj_dataset, str_packageid);
+                         n = dbparameters.getdataset(obj_db, str_selectsql, out obj_dataset, id);
                          if (n != 0)
                          { return n; }
                          if (obj_dataset != null)
@@ -2020,7 +2021,7 @@ namespace Fendetec.Workflow
                              // the select's 0.
                              if (obj_dataset.Tables[0].Rows.Count > 0)
                              {
-                                 n = dbparameters.execute(obj_db, str_deletesql, str_packageid);
+                                 n = dbparameters.execute(obj_db, str_deletesql, id);
                                  if (n != 0) return n;
                              }
                              obj_dataset.Clear();
