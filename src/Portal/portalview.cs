@@ -340,6 +340,8 @@ namespace Fendetec.Portal {
                     // The held row is not refreshed, so the content property keeps its old value.
                     obj_sql = "Update " + obj_db.datadb + "portal_views " + obj_db.rowlock + " set view_content = N'" + str_content.Replace("'", "''") + "' where view_id = '" + str_viewid + "'";
                     int_res = obj_db.Execute(obj_sql);
+                    if (int_res != 0)
+                        return int_res;
                     int_res = this.raisevent("00E0055");
                     if (int_res != 0)
                         return int_res;
