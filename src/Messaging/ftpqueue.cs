@@ -345,7 +345,7 @@ namespace Fendetec.Messaging
             {
 
                 
-                str_strsql="select queue_id,dms_objectid,dms_objecttype,ftp_path from msg_ftpqueueitems where queue_id='" + id + "'"   ;
+                str_strsql="select queue_id,dms_objectid,dms_objecttype,ftp_path from " + obj_db.datadb + "msg_ftpqueueitems where queue_id='" + id + "'"   ;
                 i_retval=obj_db.GetDataSet(str_strsql,out obj_ds);
 
 
@@ -374,7 +374,7 @@ namespace Fendetec.Messaging
                 // History rows get a newly generated id, not the queue id, so loggedinuser must be
                 // set.
                 str_queueid=Fendetec.Util.glbfunctions.getuniquenumber(obj_user.user_kid);
-			    str_strsql="insert into msg_ftphistory "  + obj_db.rowlock +" (queue_id"
+			    str_strsql="insert into " + obj_db.datadb + "msg_ftphistory "  + obj_db.rowlock +" (queue_id"
 					+	",Action_type"
 					+	",ftp_Setting_id"
 					+	",ftp_Path"
@@ -426,7 +426,7 @@ namespace Fendetec.Messaging
 		    try
 		    {
                 str_queueid=Fendetec.Util.glbfunctions.getuniquenumber(obj_user.user_kid);
-			    str_strsql="insert into msg_ftperror "  + obj_db.rowlock +" (queue_id"
+			    str_strsql="insert into " + obj_db.datadb + "msg_ftperror "  + obj_db.rowlock +" (queue_id"
 					+	",Action_type"
 					+	",ftp_Setting_id"
 					+	",ftp_Path"
