@@ -61,6 +61,10 @@ namespace Fendetec.Artwork
 
 
             }
+
+            obj_db.close();
+            obj_db.Dispose();
+            obj_db = null;
         }
 
         public bool validsession
