@@ -272,6 +272,8 @@ namespace Fendetec.DMS
                             obj_metadata.objecttype = str_objecttype;
                             obj_metadata.contenttypeid = str_contenttypeid;
                             obj_metadata.load();
+                            int int_deletecode = obj_metadata.delete();
+                            if (int_deletecode != 0) { int_errorcode = int_deletecode; }
                             obj_metadata.Dispose();
                         }
                     }
