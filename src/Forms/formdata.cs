@@ -903,7 +903,7 @@ namespace Fendetec.Forms
             string str_modelxml = "";
             try
             {
-                XmlNode versionnode = obj_objectnode.SelectSingleNode("//Version");
+                XmlNode versionnode = obj_objectnode.SelectSingleNode("Version");
                 if (versionnode != null)
                 {
                     Util.xmlutil.getattribute(null, versionnode, "updatedby", out str_updatedby);
