@@ -96,6 +96,15 @@ namespace Fendetec.Tests
                 Assert.Equal("Leave", obj_scripts.formbyname("workflow", "", "").elements["name"].value);
                 Assert.Null(obj_scripts.formbyname("workitem", "workitemid", "w3"));
                 Assert.Contains("<workitemid>w1</workitemid>", obj_scripts.model_xml);
+                // A work item with no forms in the model loads as an empty list.
+                using (workflowformlist obj_forms = new workflowformlist())
+                {
+                    obj_forms.db = obj_db;
+                    obj_forms.functions = obj_functions;
+                    obj_forms.scripts = obj_scripts;
+                    Assert.Equal(0, obj_forms.loadby_workitem("w1", false));
+                    Assert.Equal(0, obj_forms.Count());
+                }
             }
         }
 

@@ -347,9 +347,9 @@ namespace Fendetec.Workflow.Client
                             parentobj.items[i].Dispose();
                         }
                     }
+                    parentobj.Dispose();
+                    parentobj = null;
                 }
-                parentobj.Dispose();
-                parentobj = null;
             }
             catch (Exception errobj)
             {
