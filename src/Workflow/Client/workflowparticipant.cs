@@ -1668,10 +1668,11 @@ namespace Fendetec.Workflow.Client
             }
             return intreturn;
         }
-        public int get_instanceid(string workitem_id, string instance_id)
+        public int get_instanceid(string workitem_id, out string instance_id)
         {
             int intreturn = 0;
             String strselectsql = null;
+            instance_id = "";
             try
             {
                 strselectsql = "select instance_id from " + obj_db.datadb + "wf_workitem " + obj_db.nolock + "  where workitem_id='" + sqlvalue(workitem_id) + "'";
