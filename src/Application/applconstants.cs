@@ -138,11 +138,7 @@ namespace Fendetec.Application
         public const int RULE_CRDATE_INVALID = 807;
         public const int RULE_NOT_EXISTS = 808;
         public const int RULE_EXISTS = 809;
-        /// <summary>
-        /// This has the same value, 809, as RULE_EXISTS. Because the RULE_EXISTS branch comes
-        /// first, getstatustext never reaches the APPL_RULE_XMLINVALID key for this code.
-        /// </summary>
-        public const int RULE_XML_INVALID = 809;
+        public const int RULE_XML_INVALID = 835;
         public const int RULE_ID_INVALID = 810;
         //rule precondition
         public const int RULE_SRCPARAMID_INVALID = 816;
@@ -305,9 +301,9 @@ namespace Fendetec.Application
         /// <summary>
         /// Maps a status code to its text by testing the branches in order, and the first match
         /// wins. Codes that share a number therefore always get the text of the earliest branch.
-        /// For example, 305 always gets the REL_OBJECTTYPE text and 809 always gets the RULE_EXISTS
-        /// text. The object type and object id codes for alerts, e-mails and rules all read the
-        /// same APPL_GBLLANG keys, so their messages do not say which kind of object failed.
+        /// For example, 305 always gets the REL_OBJECTTYPE text. The object type and object id codes
+        /// for alerts, e-mails and rules all read the same APPL_GBLLANG keys, so their messages do
+        /// not say which kind of object failed.
         /// </summary>
         public string getstatustext(int int_status)
         {

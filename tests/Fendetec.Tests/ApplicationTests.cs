@@ -349,6 +349,17 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void applconstants_gives_rule_exists_and_rule_xml_invalid_their_own_texts()
+        {
+            using (applconstants obj_constants = new applconstants())
+            {
+                obj_constants.loadlanguage("en-GB", Path.Combine(UtilTests.sampledir(), "karomiweb"));
+                Assert.Equal("The rule already exists.", obj_constants.getstatustext(applconstants.RULE_EXISTS));
+                Assert.Equal("The rule xml is not valid.", obj_constants.getstatustext(applconstants.RULE_XML_INVALID));
+            }
+        }
+
+        [Fact]
         public void report_and_dashboard_skeleton_xml()
         {
             XmlDocument obj_doc = new XmlDocument();
