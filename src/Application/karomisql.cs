@@ -1509,7 +1509,7 @@ namespace Fendetec.Application
         }
         private string getselectaliasname(int page_lid, int page_rid,string str_parameterid) {
             string str_return = "";
-            obj_db.GetSingleValue("select alias_name from " + obj_db.defaultdb + "portal_sys_tables " + obj_db.nolock + " inner join " + obj_db.defaultdb + "portal_sys_columns "+obj_db.nolock+" on portal_sys_tables.object_type='"+objecttype+"' and lid>="+page_lid+" and rid<="+page_rid+" and portal_sys_tables.object_type=portal_sys_columns.object_type and portal_sys_tables.alias_name=portal_sys_columns.table_name and portal_sys_columns.parameter_id='"+str_parameterid+"'", 0, out str_return);
+            obj_db.GetSingleValue("select alias_name from " + obj_db.defaultdb + "portal_sys_tables " + obj_db.nolock + " inner join " + obj_db.defaultdb + "portal_sys_columns "+obj_db.nolock+" on portal_sys_tables.object_type='"+objecttype+"'"+((page_lid != 0 && page_rid != 0) ? " and lid>="+page_lid+" and rid<="+page_rid : "")+" and portal_sys_tables.object_type=portal_sys_columns.object_type and portal_sys_tables.alias_name=portal_sys_columns.table_name and portal_sys_columns.parameter_id='"+str_parameterid+"'", 0, out str_return);
             return str_return;
         }
         #endregion
