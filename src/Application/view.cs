@@ -2625,7 +2625,7 @@ namespace Fendetec.Application
             string str_xml = "";
             try
             {                
-                System.Xml.XmlNodeList obj_nodelist = obj_xmldoc.SelectNodes("//Object/Buttons/Parentbuttons/Parentbutton");
+                System.Xml.XmlNodeList obj_nodelist = obj_xmldoc.SelectNodes("//Object/Buttons/Parentbuttons/ParentButton");
                 if (obj_nodelist != null)
                 {
                     if (obj_nodelist.Count > 0)
