@@ -54,7 +54,7 @@ namespace Fendetec.Application
         {
             get
             {
-                return "object_id,link_id,link_url,link_caption,link_confirm,isajaxcall,issplitpane,islangtag,func_name,order_id,url_istag,ignoreclick,stageid,haschildren,isactive,parent_id,iconlink,created_by,created_date,user_lastname";
+                return "object_id,link_id,link_url,link_caption,link_confirm,isajaxcall,issplitpane,islangtag,func_name,order_id,url_istag,ignoreclick,stageid,haschildren,isactive,parent_id,iconlink,created_by,created_date,user_lastname,portal_sys_object_links.object_type";
             }
         }
 
@@ -344,6 +344,18 @@ namespace Fendetec.Application
             }
         }
 
+        public string object_type
+        {
+            get
+            {
+                if ((this.ifexists))
+                {
+                    return this.obj_dataset.Tables[0].Rows[0][20].ToString();
+                }
+                return null;
+            }
+        }
+
         public Int32 add(string str_objectid, string str_objecttype, string str_linkurl, string str_linkcaption, string str_linkconfirm, Int32 int_ajaxcall, string str_funcname, Int32 int_previewpanel, Int32 int_orderid, Int32 int_ignoreclick, string str_iconlink, out objectbutton obj_button)
         {
             obj_button = null;
@@ -589,7 +601,7 @@ namespace Fendetec.Application
             string str_childbutton = "";
             try
             {
-                str_xml = "<ParentButton object_id=\"" + Util.glbfunctions.encodexml(this.object_id) + "\" link_id=\"" + Util.glbfunctions.encodexml(this.link_id) + "\" link_url=\"" + Util.glbfunctions.encodexml(this.link_url) + "\" link_caption=\"" + Util.glbfunctions.encodexml(this.link_caption) + "\" link_confirm=\"" + Util.glbfunctions.encodexml(this.link_confirm) + "\" isajaxcall=\"" + Util.glbfunctions.encodexml(this.isajaxcall.ToString()) + "\" issplitpane=\"" + Util.glbfunctions.encodexml(this.issplitpane.ToString()) + "\" islangtag=\"" + Util.glbfunctions.encodexml(this.islangtag.ToString()) + "\" func_name=\"" + Util.glbfunctions.encodexml(this.func_name) + "\" order_id=\"" + Util.glbfunctions.encodexml(this.order_id.ToString()) + "\" url_istag=\"" + Util.glbfunctions.encodexml(this.url_istag.ToString()) + "\" ignoreclick=\"" + Util.glbfunctions.encodexml(this.ignoreclick.ToString()) + "\" stageid=\"" + Util.glbfunctions.encodexml(this.stageid.ToString()) + "\" isactive=\"" + Util.glbfunctions.encodexml(this.isactive.ToString()) + "\" parent_id=\"" + Util.glbfunctions.encodexml(this.parent_id) + "\" iconlink=\"" + Util.glbfunctions.encodexml(this.iconlink) + "\" created_by=\"" + Util.glbfunctions.encodexml(this.created_by) + "\" created_date=\"" + Util.glbfunctions.encodexml(this.created_date) + "\" >";
+                str_xml = "<ParentButton object_id=\"" + Util.glbfunctions.encodexml(this.object_id) + "\" object_type=\"" + Util.glbfunctions.encodexml(this.object_type) + "\" link_id=\"" + Util.glbfunctions.encodexml(this.link_id) + "\" link_url=\"" + Util.glbfunctions.encodexml(this.link_url) + "\" link_caption=\"" + Util.glbfunctions.encodexml(this.link_caption) + "\" link_confirm=\"" + Util.glbfunctions.encodexml(this.link_confirm) + "\" isajaxcall=\"" + Util.glbfunctions.encodexml(this.isajaxcall.ToString()) + "\" issplitpane=\"" + Util.glbfunctions.encodexml(this.issplitpane.ToString()) + "\" islangtag=\"" + Util.glbfunctions.encodexml(this.islangtag.ToString()) + "\" func_name=\"" + Util.glbfunctions.encodexml(this.func_name) + "\" order_id=\"" + Util.glbfunctions.encodexml(this.order_id.ToString()) + "\" url_istag=\"" + Util.glbfunctions.encodexml(this.url_istag.ToString()) + "\" ignoreclick=\"" + Util.glbfunctions.encodexml(this.ignoreclick.ToString()) + "\" stageid=\"" + Util.glbfunctions.encodexml(this.stageid.ToString()) + "\" isactive=\"" + Util.glbfunctions.encodexml(this.isactive.ToString()) + "\" parent_id=\"" + Util.glbfunctions.encodexml(this.parent_id) + "\" iconlink=\"" + Util.glbfunctions.encodexml(this.iconlink) + "\" created_by=\"" + Util.glbfunctions.encodexml(this.created_by) + "\" created_date=\"" + Util.glbfunctions.encodexml(this.created_date) + "\" >";
 
                 //Buttons
                 if (this.haschildren == 1)
@@ -632,7 +644,7 @@ namespace Fendetec.Application
                     {
                         foreach (objectbutton item in obj_buttons)
                         {
-                            str_xml = str_xml + "<ChildButton object_id=\"" + Util.glbfunctions.encodexml(item.object_id) + "\" link_id=\"" + Util.glbfunctions.encodexml(item.link_id) + "\" link_url=\"" + Util.glbfunctions.encodexml(item.link_url) + "\" link_caption=\"" + Util.glbfunctions.encodexml(item.link_caption) + "\" link_confirm=\"" + Util.glbfunctions.encodexml(item.link_confirm) + "\" isajaxcall=\"" + Util.glbfunctions.encodexml(item.isajaxcall.ToString()) + "\" issplitpane=\"" + Util.glbfunctions.encodexml(item.issplitpane.ToString()) + "\" islangtag=\"" + Util.glbfunctions.encodexml(item.islangtag.ToString()) + "\" func_name=\"" + Util.glbfunctions.encodexml(item.func_name) + "\" order_id=\"" + Util.glbfunctions.encodexml(item.order_id.ToString()) + "\" url_istag=\"" + Util.glbfunctions.encodexml(item.url_istag.ToString()) + "\" ignoreclick=\"" + Util.glbfunctions.encodexml(item.ignoreclick.ToString()) + "\" stageid=\"" + Util.glbfunctions.encodexml(item.stageid.ToString()) + "\" isactive=\"" + Util.glbfunctions.encodexml(item.isactive.ToString()) + "\" parent_id=\"" + Util.glbfunctions.encodexml(item.parent_id) + "\" iconlink=\"" + Util.glbfunctions.encodexml(item.iconlink) + "\" created_by=\"" + Util.glbfunctions.encodexml(item.created_by) + "\" created_date=\"" + Util.glbfunctions.encodexml(item.created_date) + "\" ></ChildButton>";
+                            str_xml = str_xml + "<ChildButton object_id=\"" + Util.glbfunctions.encodexml(item.object_id) + "\" object_type=\"" + Util.glbfunctions.encodexml(item.object_type) + "\" link_id=\"" + Util.glbfunctions.encodexml(item.link_id) + "\" link_url=\"" + Util.glbfunctions.encodexml(item.link_url) + "\" link_caption=\"" + Util.glbfunctions.encodexml(item.link_caption) + "\" link_confirm=\"" + Util.glbfunctions.encodexml(item.link_confirm) + "\" isajaxcall=\"" + Util.glbfunctions.encodexml(item.isajaxcall.ToString()) + "\" issplitpane=\"" + Util.glbfunctions.encodexml(item.issplitpane.ToString()) + "\" islangtag=\"" + Util.glbfunctions.encodexml(item.islangtag.ToString()) + "\" func_name=\"" + Util.glbfunctions.encodexml(item.func_name) + "\" order_id=\"" + Util.glbfunctions.encodexml(item.order_id.ToString()) + "\" url_istag=\"" + Util.glbfunctions.encodexml(item.url_istag.ToString()) + "\" ignoreclick=\"" + Util.glbfunctions.encodexml(item.ignoreclick.ToString()) + "\" stageid=\"" + Util.glbfunctions.encodexml(item.stageid.ToString()) + "\" isactive=\"" + Util.glbfunctions.encodexml(item.isactive.ToString()) + "\" parent_id=\"" + Util.glbfunctions.encodexml(item.parent_id) + "\" iconlink=\"" + Util.glbfunctions.encodexml(item.iconlink) + "\" created_by=\"" + Util.glbfunctions.encodexml(item.created_by) + "\" created_date=\"" + Util.glbfunctions.encodexml(item.created_date) + "\" ></ChildButton>";
                         }
                     }
                     obj_buttons.Dispose();

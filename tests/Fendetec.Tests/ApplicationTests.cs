@@ -585,5 +585,30 @@ namespace Fendetec.Tests
                 Assert.Equal(400, obj_search.viewwidth);
             }
         }
+
+        [Fact]
+        public void object_button_export_writes_the_object_type_that_import_reads()
+        {
+            // The columns that objectbutton.load selects, in its order.
+            DataSet obj_ds = new DataSet();
+            DataTable obj_table = obj_ds.Tables.Add();
+            foreach (string str_column in new objectbutton().selectedcolumns.Split(','))
+            {
+                obj_table.Columns.Add(str_column);
+            }
+            DataRow obj_row = obj_table.Rows.Add();
+            obj_row["link_id"] = "B1";
+            obj_row["portal_sys_object_links.object_type"] = "2101";
+            using (objectbutton obj_button = new objectbutton())
+            {
+                typeof(objectbutton).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_button, new object[] { obj_ds, obj_row });
+                string str_xml;
+                obj_button.export(out str_xml);
+                XmlDocument obj_doc = new XmlDocument();
+                obj_doc.LoadXml(str_xml);
+                Assert.Equal("2101", obj_doc.SelectSingleNode("/ParentButton/@object_type").Value);
+            }
+        }
     }
 }
