@@ -1230,7 +1230,7 @@ namespace Fendetec.Application
             int retval = -1;
             try
             {
-                str_sql = "delete from  " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.rowlock + " where destination_id = '" + sqlescape(this.id) + "'";
+                str_sql = "delete from  " + obj_db.configdb + "portal_msg_rule_datamap " + obj_db.rowlock + " where destination_id = '" + sqlescape(obj_dest.id) + "'";
                 retval = obj_db.Execute(str_sql);
                 if (retval != 0)
                 {
