@@ -1210,6 +1210,7 @@ namespace Fendetec.Application
                 {
                     destination obj_destination;
                     retval = this.adddestinationobj(str_destinationid, str_ruleid, str_objectname, str_objecttype, str_action, str_xpath, str_name, out obj_destination);
+                    obj_dest = obj_destination;
                 }
                 if (retval != 0)
                 {
