@@ -1289,7 +1289,7 @@ namespace Fendetec.Application
             obj_ds = null;
             string str_objectid, str_objecttype;
             DataSet obj_childds = null;
-            getparameters(object_id, object_type, out obj_childds);
+            int_retval = getparameters(object_id, object_type, out obj_childds);
             DataSet obj_dsAppended = null;
             getchildobjects(object_id, object_type, str_relationshipid, out obj_dsAppended);
             if (obj_dsAppended != null)
