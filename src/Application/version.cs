@@ -1236,7 +1236,7 @@ namespace Fendetec.Application
             obj_ds = null;
             try
             {
-                getobject(object_id, object_type, out obj_ds);  //default object
+                int_retval = getobject(object_id, object_type, out obj_ds);  //default object
 
                 string str_objectid, str_objecttype;
                 DataSet obj_childds = null;
