@@ -614,6 +614,7 @@ namespace Fendetec.Application
                 }
 
                 str_xml += "</ParentButton>";
+                int_return = 0;
             }
             catch (Exception ex)
             {

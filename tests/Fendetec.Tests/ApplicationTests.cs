@@ -604,7 +604,7 @@ namespace Fendetec.Tests
                 typeof(objectbutton).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(obj_button, new object[] { obj_ds, obj_row });
                 string str_xml;
-                obj_button.export(out str_xml);
+                Assert.Equal(0, obj_button.export(out str_xml));
                 XmlDocument obj_doc = new XmlDocument();
                 obj_doc.LoadXml(str_xml);
                 Assert.Equal("2101", obj_doc.SelectSingleNode("/ParentButton/@object_type").Value);
