@@ -450,14 +450,14 @@ namespace Fendetec.Application
                 {
                     int_stage = int_recordcount + 1;
                 }
-                str_sql = "update portal_sys_object_links " + this.obj_db.rowlock + " set stageid=" + int_stage + " where link_id='" + this.link_id.Replace("'", "''") + "'";
+                str_sql = "update " + this.obj_db.configdb + "portal_sys_object_links " + this.obj_db.rowlock + " set stageid=" + int_stage + " where link_id='" + this.link_id.Replace("'", "''") + "'";
                 int_return = this.obj_db.Execute(str_sql);
                 if (int_return != 0)
                 {
                     return int_return;
                 }
                 //Setting the parent
-                str_sql = "update portal_sys_object_links " + this.obj_db.rowlock + " set haschildren=1 where link_id='" + str_parentid.Replace("'", "''") + "'";
+                str_sql = "update " + this.obj_db.configdb + "portal_sys_object_links " + this.obj_db.rowlock + " set haschildren=1 where link_id='" + str_parentid.Replace("'", "''") + "'";
                 int_return = this.obj_db.Execute(str_sql);
             }
             catch (Exception ex)
