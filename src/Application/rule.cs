@@ -360,7 +360,7 @@ namespace Fendetec.Application
             int int_retval = -1;
             try
             {
-                string str_sql = "select action_id,action_name,action_desc  from portal_msg_actions portal_msg_actions  " + obj_db.nolock + " where object_type = '" + sqlescape(str_objecttype) + "'";
+                string str_sql = "select action_id,action_name,action_desc  from " + obj_db.defaultdb + "portal_msg_actions portal_msg_actions  " + obj_db.nolock + " where object_type = '" + sqlescape(str_objecttype) + "'";
                 int_retval = obj_db.GetDataSet(str_sql, out obj_ds);
             }
             catch (Exception ex)
