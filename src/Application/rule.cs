@@ -1164,6 +1164,10 @@ namespace Fendetec.Application
 
                     }
                 }
+                else
+                {
+                    retval = 0;
+                }
                 xmllist = null;
             }
             catch (Exception ex)
