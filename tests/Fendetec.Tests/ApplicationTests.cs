@@ -381,6 +381,22 @@ namespace Fendetec.Tests
             Assert.Equal("REL1", obj_doc.SelectSingleNode("/Dashboard/Header/RelationshipId").InnerText);
             Assert.Equal("/x?a=1&b=2", obj_doc.SelectSingleNode("/Dashboard/Header/Type/CustomURL").InnerText);
             Assert.NotNull(obj_doc.SelectSingleNode("/Dashboard/DashboardData/Charts"));
+
+            // The Dashboard element of an export carries the access type that import reads back.
+            DataSet obj_ds = new DataSet();
+            DataTable obj_table = obj_ds.Tables.Add();
+            for (int i = 0; i < 17; i++)
+                obj_table.Columns.Add("c" + i);
+            DataRow obj_row = obj_table.Rows.Add();
+            obj_row[14] = "2";
+            using (dashboard obj_dashboard = new dashboard())
+            {
+                typeof(dashboard).GetMethod("datarow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_dashboard, new object[] { obj_ds, obj_row });
+                obj_doc.LoadXml((string)typeof(dashboard).GetMethod("getdashboardxml", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_dashboard, null) + "</Dashboard>");
+            }
+            Assert.Equal("2", obj_doc.DocumentElement.GetAttribute("accesstype"));
         }
 
         [Fact]
