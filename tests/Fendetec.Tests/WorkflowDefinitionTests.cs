@@ -36,6 +36,14 @@ namespace Fendetec.Tests
                 bool bool_valid;
                 Assert.Equal(903901, obj_validate.definition_validate(out bool_valid));
                 Assert.False(bool_valid);
+                // A start activity that is a route is no valid start.
+                using (defactivity obj_start = new defactivity { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+                {
+                    Assert.Equal(0, obj_start.load("1"));
+                    obj_start.atype = 2;
+                    Assert.Equal(903904, typeof(defvalidate).GetMethod("check_startendactivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(obj_validate, new object[] { obj_start, "1" }));
+                }
             }
         }
 

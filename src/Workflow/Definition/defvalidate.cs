@@ -258,6 +258,7 @@ namespace Fendetec.Workflow.Definition
             {
                 int_type = obj_activity.atype;
                 int_implementation = obj_activity.implementation;
+                int_errormsg = 0;
 
                 if (str_activityid == "1" || str_activityid == "2")
                 {
@@ -270,7 +271,6 @@ namespace Fendetec.Workflow.Definition
                         int_errormsg = 903905;// Invalid Activity Implementation; Start
                     }
                 }
-                int_errormsg = 0;
             }
             catch (Exception ex)
             {
