@@ -189,6 +189,23 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void actual_parameter_is_added_to_a_subflow_and_a_tool()
+        {
+            string str_xml = str_definition.Replace("<Activity Id=\"3\" Name=\"Approve\"><Implementation><No/>", "<Activity Id=\"3\" Name=\"Approve\"><Implementation><SubFlow Id=\"D2\"/>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (defsubflow obj_subflow = new defsubflow { db = obj_db, definitionid = "D1", processid = "D1", activityid = "3", functions = obj_function })
+            {
+                Assert.Equal(0, obj_subflow.loadsubflow());
+                defactualparameter obj_parameter;
+                Assert.Equal(0, obj_subflow.addactualparameter("amount", "total", out obj_parameter));
+                Assert.NotNull(obj_parameter);
+                Assert.Equal("total", obj_parameter.formalparameterid);
+                Assert.Equal("amount", obj_subflow.actualparameters[0].parameterid);
+            }
+        }
+
+        [Fact]
         public void shape_size_of_an_image_and_of_other_shapes()
         {
             using (defutil obj_util = new defutil { db = new karomidb() })

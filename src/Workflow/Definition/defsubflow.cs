@@ -456,6 +456,8 @@ namespace Fendetec.Workflow.Definition
 				{
 					obj_function.addelement_ifnotexists(ref obj_subflownode,"ActualParameters",
 						"<ActualParameters />",out obj_newparameterlist);
+					if(obj_newparameterlist!=null) obj_function.addelement(ref obj_newparameterlist,"<ActualParameter Id=\"" +
+						glbfunctions.encodexml(str_formalparamid) + "\">" + glbfunctions.encodexml(str_parameterid) + "</ActualParameter>",out obj_subnode);
 					if(obj_newparameterlist!=null && obj_subnode!=null)
 					{
 						obj_actualparameter=new defactualparameter();
