@@ -191,10 +191,12 @@ namespace Fendetec.Tests
         [Fact]
         public void actual_parameter_is_added_to_a_subflow_and_a_tool()
         {
-            string str_xml = str_definition.Replace("<Activity Id=\"3\" Name=\"Approve\"><Implementation><No/>", "<Activity Id=\"3\" Name=\"Approve\"><Implementation><SubFlow Id=\"D2\"/>");
+            string str_xml = str_definition.Replace("<Activity Id=\"3\" Name=\"Approve\"><Implementation><No/>", "<Activity Id=\"3\" Name=\"Approve\"><Implementation><SubFlow Id=\"D2\"/>")
+                .Replace("<Activity Id=\"2\" Name=\"End\"><Implementation><No/>", "<Activity Id=\"2\" Name=\"End\"><Implementation><Tool Id=\"A1\"/>");
             using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
             using (deffunction obj_function = shared(obj_db, str_xml))
             using (defsubflow obj_subflow = new defsubflow { db = obj_db, definitionid = "D1", processid = "D1", activityid = "3", functions = obj_function })
+            using (deftool obj_tool = new deftool { db = obj_db, definitionid = "D1", processid = "D1", activityid = "2", functions = obj_function })
             {
                 Assert.Equal(0, obj_subflow.loadsubflow());
                 defactualparameter obj_parameter;
@@ -202,6 +204,9 @@ namespace Fendetec.Tests
                 Assert.NotNull(obj_parameter);
                 Assert.Equal("total", obj_parameter.formalparameterid);
                 Assert.Equal("amount", obj_subflow.actualparameters[0].parameterid);
+                Assert.Equal(0, obj_tool.loadtool());
+                Assert.Equal(0, obj_tool.addactualparameter("amount", "total", out obj_parameter));
+                Assert.Equal("total", obj_parameter.formalparameterid);
             }
         }
 

@@ -274,12 +274,17 @@ namespace Fendetec.Workflow.Definition
                 {
                     //Add Actual Parameters Element If not Exists
                     obj_function.addelement_ifnotexists(ref obj_toolnode, "ActualParameters", "<ActualParameters />", out obj_parametersnode);
+                    if (obj_parametersnode != null)
+                    {
+                        obj_function.addelement(ref obj_parametersnode, "<ActualParameter Id=\"" + glbfunctions.encodexml(str_formalparamid) + "\">" + glbfunctions.encodexml(str_parameterid) + "</ActualParameter>", out obj_parameternode);
+                    }
                     if (obj_parametersnode != null && obj_parameternode != null)
                     {
                         obj_actualparameter = new defactualparameter();
                         obj_actualparameter.functions = obj_function;
                         obj_actualparameter.parameter = obj_parameternode;
                         obj_actualparameter.xmlparent = obj_parametersnode;
+                        retvalue = 0;
                     }
                     obj_parameternode = null;
                     obj_parametersnode = null;
