@@ -207,6 +207,7 @@ namespace Fendetec.Tests
                 Assert.Equal(0, obj_tool.loadtool());
                 Assert.Equal(0, obj_tool.addactualparameter("amount", "total", out obj_parameter));
                 Assert.Equal("total", obj_parameter.formalparameterid);
+                Assert.Equal("amount", obj_tool.actualparameters[0].parameterid);
             }
         }
 

@@ -221,6 +221,7 @@ namespace Fendetec.Workflow.Definition
                     obj_actualparameterlist = new defactualparameterlist();
                     obj_actualparameterlist.functions = obj_function;
                     obj_actualparameterlist.xmlparent = obj_toolnode;
+                    obj_actualparameterlist.getparameters();
                 }
                 return obj_actualparameterlist;
             }
