@@ -1604,6 +1604,10 @@ namespace Fendetec.Workflow.Definition
 					}
 					int_result=(updatewfxml(str_defxml,str_definitionid));
 				}
+				else
+				{
+					int_result=wfconstants.WF_DEF_EXISTALREADY;
+				}
 			}
 			catch(Exception obj_e)
 			{
