@@ -1719,6 +1719,8 @@ namespace Fendetec.Security
             int int_geo = 0;
 
             int int_rowsaffected=-1;
+
+            bool bool_intran = false;
             
             try
             {
@@ -1804,20 +1806,27 @@ namespace Fendetec.Security
                     str_encrytedpwd = getencryptedpassword(str_password);
 
                     obj_db.begintran();
+                    bool_intran = true;
 
                     if (str_authtype == "DATABASE")
                     {
                         int_rowsaffected = adduser(str_userkid, str_authtype, str_loginname, str_actualloginid, str_fullname, str_encrytedpwd, int_kusertype, str_dob, str_doj, str_employeeno, str_sex, str_language, str_mailid, int_geo, str_tenantid);
 
                         if (int_rowsaffected != 0)
+                        {
+                            obj_db.rollbacktran();
                             return int_rowsaffected;
+                        }
                     }
                     else
                     {
                         int_rowsaffected = adduser(str_userkid, str_authtype, str_loginname, str_actualloginid, str_fullname, str_encrytedpwd, int_kusertype, str_dob, str_doj, str_employeeno, str_sex, str_language, str_mailid, int_geo, str_tenantid);
 
                         if (int_rowsaffected != 0)
+                        {
+                            obj_db.rollbacktran();
                             return int_rowsaffected;
+                        }
                     }
 
                     int_rowsaffected = checklicense(str_tenantid);
@@ -1825,6 +1834,7 @@ namespace Fendetec.Security
                     if (int_rowsaffected == 15)
                     {
                         obj_db.committran();
+                        bool_intran = false;
 
                         if ((str_departmentid != "" && str_departmentid != null) || (str_locationid != "" && str_locationid != null) || (str_roleid != "" && str_roleid != null))
                         {
@@ -1849,6 +1859,10 @@ namespace Fendetec.Security
             }
             catch (Exception e)
             {               
+                if (bool_intran)
+                {
+                    obj_db.rollbacktran();
+                }
                 obj_db.logerror(e, "Fendetec.Security.user.add", "");
             }
 
