@@ -1196,6 +1196,7 @@ namespace Fendetec.Messaging
                 str_uuid = glbfunctions.getuniquenumber(obj_user.user_kid);
                 // Assign Connection
                 obj_command = obj_db.connection.CreateCommand();
+                obj_db.assigntransaction(ref obj_command);
 
                 str_sql = "Insert into " + obj_db.datadb + "msg_ext_recqueue_attach " + obj_db.rowlock + " (receivedid,title,content,contenttype,attachmentid) " +
                     " values (?,?,?,?,?)";
