@@ -2430,7 +2430,7 @@ namespace Fendetec.Forms
                         str_formmodel = this.formmodel;
                         str_formscript = this.formscript;
 
-                        str_sql = "update " + this.obj_db.configdb + "form_version " + this.obj_db.rowlock + " set form_xml=N'" + str_formdata.Replace("'", "''") + "',form_model=N'" + str_formmodel.Replace("'", "''") + "',form_script=N'" + str_formscript.Replace("'", "''") + "'  where form_id='" + this.formid + "'";
+                        str_sql = "update " + this.obj_db.configdb + "form_version " + this.obj_db.rowlock + " set form_xml=N'" + str_formdata.Replace("'", "''") + "',form_model=N'" + str_formmodel.Replace("'", "''") + "',form_script=N'" + str_formscript.Replace("'", "''") + "'  where form_id='" + this.formid + "' and version_id='" + str_versionid + "'";
                         errorcode = this.obj_db.Execute(str_sql);
                         if (errorcode != 0)
                         {
