@@ -3161,7 +3161,7 @@ namespace Fendetec.Forms
                         str_defaultuserid = this.checkUserId(str_creator);
                         int.TryParse(str_action, out int_action);
 
-                        System.Xml.XmlNodeList objNodes1 = objNode.SelectNodes("//Create/Allow");
+                        System.Xml.XmlNodeList objNodes1 = objNode.SelectNodes("Create/Allow");
                         if (objNodes1.Count > 0)
                         {
                             str_allowusers = objNodes1.Item(0).InnerXml;
@@ -3169,21 +3169,21 @@ namespace Fendetec.Forms
                         objNodes1=null;
 
 
-                        System.Xml.XmlNodeList objNodes2 = objNode.SelectNodes("//Create/Deny");
+                        System.Xml.XmlNodeList objNodes2 = objNode.SelectNodes("Create/Deny");
                         if (objNodes2.Count > 0)
                         {
                             str_denyusers = objNodes2.Item(0).InnerXml;
                         }
                         objNodes2 = null;
 
-                        System.Xml.XmlNodeList objNodes3 = objNode.SelectNodes("//Update/Allow");
+                        System.Xml.XmlNodeList objNodes3 = objNode.SelectNodes("Update/Allow");
                         if (objNodes3.Count > 0)
                         {
                             str_updateuserids = objNodes3.Item(0).InnerXml;
                         }
                         objNodes3 = null;
 
-                        System.Xml.XmlNodeList objNodes4 = objNode.SelectNodes("//Update/Deny");
+                        System.Xml.XmlNodeList objNodes4 = objNode.SelectNodes("Update/Deny");
                         if (objNodes4.Count > 0)
                         {
                             str_updatedenyuserids = objNodes4.Item(0).InnerXml;
