@@ -640,7 +640,7 @@ namespace Fendetec.Util
 
 		/// <summary>
 		/// The result is date1 minus date2 in days, built from days before the month, the day of
-		/// the month and a per-year multiplier.
+		/// the month and the days before each date's year.
 		/// </summary>
 		public static int DateDiff(string dt_date1, string dt_date2, out int int_return)
 		{
@@ -652,28 +652,8 @@ namespace Fendetec.Util
 				Getdays(dt_parsed1.Month - 1, dt_parsed1.Year, out int int_daysbefore1);
 				Getdays(dt_parsed2.Month - 1, dt_parsed2.Year, out int int_daysbefore2);
 				int int_days = dt_parsed1.Day - dt_parsed2.Day + (int_daysbefore1 - int_daysbefore2);
-				GetDaysInMonth(dt_parsed1.Month, dt_parsed1.Year, out int int_monthdays1);
-				GetDaysInMonth(dt_parsed2.Month, dt_parsed2.Year, out int int_monthdays2);
-				int int_yeardays1;
-				// The year factor is 366 or 365 depending on whether that date's month has more
-				// than 28 days.
-				if (int_monthdays1 > 28)
-				{
-					int_yeardays1 = 366 * dt_parsed1.Year;
-				}
-				else
-				{
-					int_yeardays1 = 365 * dt_parsed1.Year;
-				}
-				int int_yeardays2;
-				if (int_monthdays2 > 28)
-				{
-					int_yeardays2 = 366 * dt_parsed2.Year;
-				}
-				else
-				{
-					int_yeardays2 = 365 * dt_parsed2.Year;
-				}
+				int int_yeardays1 = (new DateTime(dt_parsed1.Year, 1, 1) - DateTime.MinValue).Days;
+				int int_yeardays2 = (new DateTime(dt_parsed2.Year, 1, 1) - DateTime.MinValue).Days;
 				int_days += int_yeardays1 - int_yeardays2;
 				int_return = int_days;
 				result = 0;

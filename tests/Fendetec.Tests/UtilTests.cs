@@ -71,6 +71,12 @@ namespace Fendetec.Tests
 
                 Assert.True(date.isvalidinputformat("15/03/2024", obj_db.InputDateFormat, obj_db.SysDateFormat, obj_db.locale, true));
                 Assert.False(date.isvalidinputformat("15/March/20x4", obj_db.InputDateFormat, obj_db.SysDateFormat, obj_db.locale, true));
+
+                int int_days;
+                date.DateDiff("2023-03-01", "2023-02-28", out int_days);
+                Assert.Equal(1, int_days);
+                date.DateDiff("2024-02-10", "2025-02-10", out int_days);
+                Assert.Equal(-366, int_days);
             }
         }
 
