@@ -366,8 +366,8 @@ namespace Fendetec.Util
         }
 
         /// <summary>
-        /// An active transaction is committed here, not rolled back. Call rollbacktran() first to
-        /// discard the work.
+        /// An active transaction is rolled back here, not committed. Call committran() first to
+        /// keep the work.
         /// </summary>
         public int close()
         {
@@ -383,7 +383,7 @@ namespace Fendetec.Util
                             if (obj_tran != null)
                             {
                                 if (int_transaction == TRANSACTION_ACTIVE)
-                                    obj_tran.Commit();
+                                    obj_tran.Rollback();
 
                                 obj_tran.Dispose();
                             }
