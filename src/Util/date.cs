@@ -166,8 +166,7 @@ namespace Fendetec.Util
 		}
 
 		/// <summary>
-		/// Parses with the current thread culture but writes the result in the given culture's
-		/// default format.
+		/// Parses and writes the result with the given culture, in its default format.
 		/// </summary>
 		private static int converttosysformat(string str_date, string str_culture, out string str_return)
 		{
@@ -176,7 +175,7 @@ namespace Fendetec.Util
 			DateTimeFormatInfo dateTimeFormat = new CultureInfo(str_culture, useUserOverride: false).DateTimeFormat;
 			try
 			{
-				str_return = Convert.ToString(Convert.ToDateTime(str_date), dateTimeFormat);
+				str_return = Convert.ToString(Convert.ToDateTime(str_date, dateTimeFormat), dateTimeFormat);
 				dateTimeFormat = null;
 				result = 0;
 				return result;

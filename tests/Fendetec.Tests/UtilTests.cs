@@ -77,6 +77,10 @@ namespace Fendetec.Tests
                 Assert.Equal(1, int_days);
                 date.DateDiff("2024-02-10", "2025-02-10", out int_days);
                 Assert.Equal(-366, int_days);
+
+                string str_split;
+                date.format_splitdate("3/2024", "fr-FR", out str_split);
+                Assert.Equal("01/03/2024 00:00:00", str_split);
             }
         }
 
