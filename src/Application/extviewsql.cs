@@ -368,9 +368,9 @@ namespace Fendetec.Application
             bool_paged = false;
             // The steps depend on each other. The published model XML names the connection, the
             // name resolves to a connection id, the loaded connection supplies provider and DSN,
-            // and only then is the query run. A result of -1 means the view has no published XML
-            // or names no connection. Any other nonzero result before the query comes from the
-            // provider's open.
+            // and only then is the query run. A result of -1 means the view has no published XML,
+            // names no connection, or a step threw. Any other nonzero result before the query
+            // comes from the provider's open.
             try
             {
                 status = getpublishedxml(out str_xml);
@@ -382,7 +382,7 @@ namespace Fendetec.Application
 
                 obj_xmldoc = new XmlDocument();
                 // Malformed XML throws here and ends in the catch below, which logs the error
-                // instead of rethrowing.
+                // and returns -1 instead of rethrowing.
                 obj_xmldoc.LoadXml(str_xml);
 
                 // Throws when the model has no connectionstring element. That exception is also
@@ -433,6 +433,7 @@ namespace Fendetec.Application
             catch (Exception ex)
 			{
                 obj_db.logerror(ex, "Fendetec.Application.extviewsql.getdata(bool,int,int,out DataSet,out string,out string,out string,out string,string)", "");
+                status = -1;
 			}
 			return status;
         }
