@@ -1213,6 +1213,22 @@ namespace Fendetec.Application
                         // Must follow fill_condition, because this update matches the row just
                         // inserted on dashboard_id and parameter_id.
                         int_status = update_configurefilter(str_parameterid, int_elemindex, str_dataobject, str_viewid, str_valuefied, str_textfield, str_additemxml);
+                        // fill_condition leaves from_date and to_date null, so the exported date
+                        // range is written to the same row here; an empty date stays null.
+                        if (int_status == 0 && (str_fromdate != "" || str_todate != ""))
+                        {
+                            int_status = -1;
+                            System.Data.OleDb.OleDbCommand obj_command = obj_db.connection.CreateCommand();
+                            obj_db.assigntransaction(ref obj_command);
+                            obj_command.CommandText = "update " + obj_db.configdb + "appl_dashboard_condition " + obj_db.rowlock + " set from_date = ?, to_date = ? where dashboard_id = ? and parameter_id = ?";
+                            obj_command.Parameters.AddWithValue("fromdate", str_fromdate == "" ? (object)DBNull.Value : str_fromdate);
+                            obj_command.Parameters.AddWithValue("todate", str_todate == "" ? (object)DBNull.Value : str_todate);
+                            obj_command.Parameters.AddWithValue("dashboardid", id);
+                            obj_command.Parameters.AddWithValue("parameterid", str_parameterid);
+                            obj_command.ExecuteNonQuery();
+                            obj_command.Dispose();
+                            int_status = 0;
+                        }
                     }
                 }
                 objxmlnodelist = null;
