@@ -480,6 +480,10 @@ namespace Fendetec.Application{
                
                 string str_tempcount;
                 int_result = obj_db.GetSingleValue(str_sql, 0, out str_tempcount);
+                if (System.Convert.ToInt32(str_tempcount) > 0)
+                {
+                    return 8001;
+                }
 
                 str_sql = "update " + obj_db.configdb + "portal_sys_search_master " + obj_db.rowlock + " set "
                     + "searchname = N'" + str_searchname.Replace("'", "''") + "', "
