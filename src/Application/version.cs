@@ -380,7 +380,7 @@ namespace Fendetec.Application
                     return 106;
                 }
 
-                str_sql = "select version_no from " + obj_db.configdb + "appl_version " + obj_db.nolock + "  where appl_id = '" + sqlvalue(str_applid) + "'";
+                str_sql = "select max(version_no) from " + obj_db.configdb + "appl_version " + obj_db.nolock + "  where appl_id = '" + sqlvalue(str_applid) + "'";
                 int_retval = obj_db.GetSingleValue(str_sql, 0, out str_versionno);
                 if (int_retval != 0)
                 {
