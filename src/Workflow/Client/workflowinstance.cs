@@ -1103,9 +1103,10 @@ namespace Fendetec.Workflow.Client
       
       
       
-      public int deadline(string deadline_instanceid, workflowdeadline  obj_deadline)
+      public int deadline(string deadline_instanceid, out workflowdeadline  obj_deadline)
       {
           int int_retval = 0;
+          obj_deadline = null;
           try
           {
               if (ifexists == true)
