@@ -1949,9 +1949,10 @@ namespace Fendetec.Workflow.Client
         ///<summary>
         ///gets the participant
         ///</summary>
-        public int getparticipant(string participant_instance_id, workflowparticipant obj_participant)
+        public int getparticipant(string participant_instance_id, out workflowparticipant obj_participant)
         {
             int int_return = 0;
+            obj_participant = null;
             try
             {
                 if (ifexists == true)
