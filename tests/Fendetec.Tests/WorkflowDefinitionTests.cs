@@ -36,6 +36,13 @@ namespace Fendetec.Tests
                 bool bool_valid;
                 Assert.Equal(903901, obj_validate.definition_validate(out bool_valid));
                 Assert.False(bool_valid);
+                // A start activity with no transition leaving it is not connected.
+                using (defactivity obj_start = new defactivity { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+                {
+                    Assert.Equal(0, obj_start.load("1"));
+                    Assert.Equal(903903, typeof(defvalidate).GetMethod("check_startactivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(obj_validate, new object[] { obj_start }));
+                }
                 // A start activity that is a route is no valid start.
                 using (defactivity obj_start = new defactivity { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
                 {

@@ -279,9 +279,9 @@ namespace Fendetec.Workflow.Definition
             return int_errormsg;
         }
         /// <summary>
-        /// Checks activity "1": type and implementation through check_startendactivity, then
-        /// connectivity through check_inout_transition, where the incoming rule does not apply to
-        /// the start.
+        /// Returns 903903 when no transition leaves activity "1". Otherwise checks its type and
+        /// implementation through check_startendactivity, then connectivity through
+        /// check_inout_transition, where the incoming rule does not apply to the start.
         /// </summary>
         private int check_startactivity(ref defactivity obj_activity)
         {
@@ -320,7 +320,7 @@ namespace Fendetec.Workflow.Definition
                 }
                 if (bool_startactivity == false)
                 {
-                    int_errormsg = 903903;// Start Activity is not connected; Start
+                    return 903903;// Start Activity is not connected; Start
                 }
 
                 int_errormsg = check_startendactivity(ref obj_activity, "1");
