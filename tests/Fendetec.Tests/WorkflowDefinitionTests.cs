@@ -112,6 +112,18 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void activity_script_is_parsed_against_its_process_model()
+        {
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_definition))
+            using (defactivity obj_activity = new defactivity { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            {
+                Assert.Equal(0, obj_activity.load("3"));
+                Assert.Equal(0, obj_activity.parsescript("x = 1", "vbscript"));
+            }
+        }
+
+        [Fact]
         public void transition_description_can_be_changed()
         {
             string str_xml = str_definition.Replace("<Transitions/>",

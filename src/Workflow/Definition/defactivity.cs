@@ -2978,7 +2978,6 @@ namespace Fendetec.Workflow.Definition
         public int parsescript(string str_script, string str_language)
         {
             int int_retval = -1;
-            string str_expression = "";
             string str_definitiondoc = "";
             runscript obj_runscript = null;
             try
@@ -2991,6 +2990,7 @@ namespace Fendetec.Workflow.Definition
                     obj_process.functions = obj_function;
                     obj_process.definitionid = definitionid;
                     obj_process.load(processid);
+                    str_definitiondoc = obj_process.model_xml;
                     obj_process.Dispose();
                     
                     XmlDocument xmlDoc = new XmlDocument();
@@ -3002,12 +3002,12 @@ namespace Fendetec.Workflow.Definition
                     obj_runscript.functions = obj_function;
                     obj_runscript.loadxml(str_definitiondoc, "document");
                     obj_runscript.language = str_language;
-                    // int_retval becomes 0 only when addcode returns -1, and the runscript message
-                    // is then copied into parsemessage.
-                    if (obj_runscript.addcode(str_expression) == -1)
+                    // int_retval is the result of addcode; when it is -1 the runscript message
+                    // is copied into parsemessage.
+                    int_retval = obj_runscript.addcode(str_script);
+                    if (int_retval == -1)
                     {
                         str_parsemessage = obj_runscript.message;
-                        int_retval = 0;
                     }
                     obj_runscript.Dispose();
                     obj_runscript = null;
