@@ -173,10 +173,8 @@ namespace Fendetec.Workflow
             get
             {
                 // display_type comes from the outer join, so it is null when the package has no
-                // matching definition. ToString then gives an empty string, which Convert.ToInt32
-                // rejects with a FormatException instead of returning 0. The 0 below only stands
-                // for nothing loaded.
-                if (ifexists)
+                // matching definition; that null gives 0, as when nothing is loaded.
+                if (ifexists && obj_dataset.Tables[0].Rows[0][12] != DBNull.Value)
                     return Convert.ToInt32(obj_dataset.Tables[0].Rows[0][12].ToString());
                 else
                     return 0;

@@ -179,5 +179,19 @@ namespace Fendetec.Tests
             Assert.Equal("5", obj_doc.SelectSingleNode("/model/instance[@id='order']/qty").InnerText);
             Assert.Equal("Sub", obj_doc.SelectSingleNode("/model/instance[@id='workflow']/name").InnerText);
         }
+
+        [Fact]
+        public void package_displaytype_is_0_when_the_package_has_no_definition()
+        {
+            // The summary row as load reads it when the left join finds no wf_definition row.
+            DataSet obj_package = new DataSet();
+            DataTable obj_table = obj_package.Tables.Add();
+            for (int int_col = 0; int_col < 13; int_col++)
+                obj_table.Columns.Add("c" + int_col);
+            obj_table.Rows.Add("p", "", "", "", "u1", "1", "pk1", "1", "A", "B", null, null, null);
+            packageexport obj_export = new packageexport();
+            typeof(packageexport).GetField("obj_dataset", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(obj_export, obj_package);
+            Assert.Equal(0, obj_export.displaytype);
+        }
     }
 }
