@@ -174,14 +174,14 @@ namespace Fendetec.Workflow
                      }
                  }
                  /// <summary>
-                 /// display_type also comes from the left join. A DBNull cell gives an empty
-                 /// string, and Convert.ToInt32 throws FormatException instead of returning 0.
+                 /// display_type also comes from the left join. A DBNull cell gives 0, as when no
+                 /// row is loaded.
                  /// </summary>
                  public int displaytype
                  {
                      get
                      {
-                         if (ifexists) return Convert.ToInt32(obj_dataset.Tables[0].Rows[0][12].ToString());
+                         if (ifexists && obj_dataset.Tables[0].Rows[0][12] != DBNull.Value) return Convert.ToInt32(obj_dataset.Tables[0].Rows[0][12].ToString());
                          return 0;
                      }
                  }

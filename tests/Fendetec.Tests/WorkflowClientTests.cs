@@ -192,6 +192,9 @@ namespace Fendetec.Tests
             packageexport obj_export = new packageexport();
             typeof(packageexport).GetField("obj_dataset", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(obj_export, obj_package);
             Assert.Equal(0, obj_export.displaytype);
+            packageimport obj_import = new packageimport();
+            typeof(packageimport).GetField("obj_dataset", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(obj_import, obj_package);
+            Assert.Equal(0, obj_import.displaytype);
         }
     }
 }
