@@ -301,9 +301,11 @@ namespace Fendetec.Workflow
                      {
                          obj_xmldoc=new XmlDocument();
                          obj_xmldoc.LoadXml(str_xml);
-                         // wf_package runs before load(), while obj_dataset is still unset. It
-                         // reads the package id from the XML item and hands it back through
-                         // strpackageid instead of reading `id`.
+                         // load() first reads the stored row of the package the XML carries, so
+                         // `id` is set and wf_package replaces that row instead of adding a second
+                         // one. wf_package hands the XML's package id back through strpackageid.
+                         XmlNode obj_packageid = obj_xmldoc.SelectSingleNode("(//Object/Table[@name='wf_package']/items/item)[last()]/@package_id");
+                         load(obj_packageid == null ? "" : obj_packageid.Value);
                          n=wf_package(ref obj_xmldoc,out strpackageid);
                          // A failed wf_package is only logged. load() still runs with whatever id
                          // came back, and its result replaces n.
@@ -1925,8 +1927,8 @@ namespace Fendetec.Workflow
                  }
                  /// <summary>
                  /// Replaces the package row itself and reports the package id found in the XML.
-                 /// import calls it before load(), so the select and delete here use whatever `id`
-                 /// returns at that moment.
+                 /// import has loaded that package first, so the select and delete here use its
+                 /// `id`.
                  /// </summary>
                  private int wf_package(ref XmlDocument obj_xmldoc, out string str_packageid)
                  {
