@@ -507,6 +507,7 @@ namespace Fendetec.Portal {
             }
             catch (Exception exp) {
                 this.obj_db.logerror(exp, "Fendetec.Portal.portalview.edit", str_sql);
+                int_res = -1;
             }
             return int_res;
         }
