@@ -388,6 +388,7 @@ namespace Fendetec.DMS
 			catch(Exception ex_error)
 			{
 				Fendetec.Util.errorlogger.logerror(ex_error);
+				int_flag=-1;
 			}
 			finally
 			{
