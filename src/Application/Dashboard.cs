@@ -1218,16 +1218,8 @@ namespace Fendetec.Application
                         if (int_status == 0 && (str_fromdate != "" || str_todate != ""))
                         {
                             int_status = -1;
-                            System.Data.OleDb.OleDbCommand obj_command = obj_db.connection.CreateCommand();
-                            obj_db.assigntransaction(ref obj_command);
-                            obj_command.CommandText = "update " + obj_db.configdb + "appl_dashboard_condition " + obj_db.rowlock + " set from_date = ?, to_date = ? where dashboard_id = ? and parameter_id = ?";
-                            obj_command.Parameters.AddWithValue("fromdate", str_fromdate == "" ? (object)DBNull.Value : str_fromdate);
-                            obj_command.Parameters.AddWithValue("todate", str_todate == "" ? (object)DBNull.Value : str_todate);
-                            obj_command.Parameters.AddWithValue("dashboardid", id);
-                            obj_command.Parameters.AddWithValue("parameterid", str_parameterid);
-                            obj_command.ExecuteNonQuery();
-                            obj_command.Dispose();
-                            int_status = 0;
+                            int_status = Fendetec.Util.dbparameters.execute(obj_db, "update " + obj_db.configdb + "appl_dashboard_condition " + obj_db.rowlock + " set from_date = ?, to_date = ? where dashboard_id = ? and parameter_id = ?",
+                                str_fromdate == "" ? (object)DBNull.Value : str_fromdate, str_todate == "" ? (object)DBNull.Value : str_todate, id, str_parameterid);
                         }
                     }
                 }
