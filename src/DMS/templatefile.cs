@@ -298,6 +298,7 @@ namespace Fendetec.DMS
 			string str_tffolderid="";
 			string str_tfcontenttypeid="";
 			int int_flag=-1;
+			bool bool_intran=false;
 			try
 			{
 				
@@ -314,6 +315,7 @@ namespace Fendetec.DMS
 				}
 
 				obj_db.begintran();
+				bool_intran=true;
 				 int_flag=addcontent(str_sqlfolderid,str_tfboxid,str_tffolderid,str_tfcontenttypeid,bytcontent,long_contentlength,str_contenttype,str_filename,out str_fileid);
 				 if (int_flag == 0)
 				 {
@@ -336,6 +338,10 @@ namespace Fendetec.DMS
 			}
 			catch (Exception ex_error)
 			{
+				if(bool_intran)
+				{
+					obj_db.rollbacktran();
+				}
                 obj_db.logerror(ex_error, "Fendetec.DMS.templatefile.uploadcontent", str_query);
 				int_flag=-1;
 			}
