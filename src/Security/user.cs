@@ -2094,6 +2094,10 @@ namespace Fendetec.Security
                     str_unique = obj_uniquenumber.convert(long_guid, 7);
                     obj_uniquenumber = null;
                 }
+                else
+                {
+                    return -1;
+                }
 
                 str_sql = "update " + obj_db.sessiondb + "portal_guid " + obj_db.rowlock + "set guid=" + long_guid;
 
