@@ -2108,6 +2108,7 @@ namespace Fendetec.Security
             catch (Exception e)
             {                
                 obj_db.logerror(e, "Fendetec.Security.user.getuniquenumber", str_sql);
+                int_rowsaffected = -1;
             }
 
             return int_rowsaffected;
