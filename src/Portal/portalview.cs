@@ -557,6 +557,7 @@ namespace Fendetec.Portal {
             }
             catch (Exception exp) {
                 this.obj_db.logerror(exp, "Fendetec.Portal.portalview.delete", str_sql);
+                int_res = -1;
             }
             return int_res;
         }
