@@ -1681,7 +1681,7 @@ namespace Fendetec.Forms
                     }
                     else if (column_type == 1)
                     {
-                        if (int_length <= 15)
+                        if (bool_length == true && int_length <= 15)
                         {
                             str_columntype = "numeric(" + int_length + "," + int_scale + ")";
                         }
@@ -1781,7 +1781,7 @@ namespace Fendetec.Forms
                             }
                         }
 
-                        if (column_type.ToString() == "")
+                        if (str_columntype == "")
                         {
                             str_columntype = "numeric(10,0)";
                             int_maxlength = 10;
