@@ -1748,7 +1748,7 @@ namespace Fendetec.Forms
                         }
 
                         errorcode = this.obj_db.ExecuteProcedure(this.obj_db.configdb + "form_addparameter", "'" + form_versionid + "','" + str_formname + "." + column_name + "',N'" + column_name + "'," + column_type + "," + int_required + "," + int_authendic + ",N'" + str_columntype + "',N'" + str_parentnode + "',N'" + str_displayname.Replace("'", "''") + "','" + table_name + "." + column_name + "','" + str_dataset_id + "',N'" + str_dataset_value + "',N'" + str_dataset_text + "',N'" + str_element_type + "','',"
-                                                    + int_scale + "," + int_displaytype + "," + int_authenticationtext + ",'','','','" + str_dataformat.Replace("'", "''") + "','" + str_localvalues.Replace("'", "''") + "','" + str_remotedataurl.Replace("'", "''") + "'," + int_maxlength + ",N'" + str_mask.Replace("'", "''") + "'," + int_needsindexing + ",N'" + str_classification.Replace("'", "''") + "'," + int_widthpixels + "");
+                                                    + int_scale + "," + int_displaytype + "," + int_authenticationtext + ",'','','" + str_dataformat.Replace("'", "''") + "','" + str_localvalues.Replace("'", "''") + "','" + str_remotedataurl.Replace("'", "''") + "'," + int_maxlength + ",N'" + str_mask.Replace("'", "''") + "'," + int_needsindexing + ",N'" + str_classification.Replace("'", "''") + "'," + int_widthpixels + "");
                         if (errorcode != 0)
                         {
                             return errorcode;
