@@ -1439,17 +1439,20 @@ namespace Fendetec.Forms
                 {
                     str_sql = "create table " + this.obj_db.datadb + table_name + "(form_data_id varchar(30),row_id numeric(5,0) not null,tenant_id varchar(30) not null,PRIMARY KEY(form_data_id,row_id))";
                 }
-                errorcode = obj_externaldb.GetSingleValue("select count(name) from sysobjects where name='" + table_name + "' and type='u'", 0, out str_count);
-                if (errorcode != 0)
+                if (this.obj_db.dbtype != "oracle")
                 {
-                    return errorcode;
-                }
-                if (Convert.ToInt32(str_count) == 0)
-                {
-                    errorcode = obj_externaldb.Execute_BlockWarning(str_sql);
+                    errorcode = obj_externaldb.GetSingleValue("select count(name) from sysobjects where name='" + table_name + "' and type='u'", 0, out str_count);
                     if (errorcode != 0)
                     {
                         return errorcode;
+                    }
+                    if (Convert.ToInt32(str_count) == 0)
+                    {
+                        errorcode = obj_externaldb.Execute_BlockWarning(str_sql);
+                        if (errorcode != 0)
+                        {
+                            return errorcode;
+                        }
                     }
                 }
                 if (bool_isrepeat == true)
