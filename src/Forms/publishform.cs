@@ -1483,7 +1483,7 @@ namespace Fendetec.Forms
 
                 if (this.obj_db.dbtype == "oracle")
                 {
-                    errorcode = obj_externaldb.GetSingleValue("select count(name) from user_tables where lower(table_name)='" + table_name.ToLower() + "'", 0, out str_count);
+                    errorcode = obj_externaldb.GetSingleValue("select count(table_name) from user_tables where lower(table_name)='" + table_name.ToLower() + "'", 0, out str_count);
                     if (errorcode != 0)
                     {
                         return errorcode;
