@@ -775,7 +775,7 @@ namespace Fendetec.Forms{
 						Fendetec.Util.xmlutil.getattribute(null,obj_xmlnode,"security",out str_security);
 						// An absent, empty or "0" security attribute leaves 0. Any other text must
 						// be an integer, or Convert throws and the catch below ends the loop, so
-						// later items are not inserted.
+						// later items are not inserted and -1 is returned.
 						if (str_security!=null && str_security!="" && str_security!="0"){int_deny_value=System.Convert.ToInt32(str_security);}
 						//insert into the security table
 						str_xmlvalues="('" + id.Replace("'","''")  + "','" + str_value.Replace("'","''") +"','" + str_type.Replace("'","''")  +"','"   +str_sec_instanceid +   "'";
@@ -822,6 +822,7 @@ namespace Fendetec.Forms{
 			catch(System.Exception e)
 			{
 				Fendetec.Util.errorlogger.logerror(e);
+				ret=-1;
 			}	
 			finally
 			{
@@ -832,7 +833,7 @@ namespace Fendetec.Forms{
 				obj_xmldoc=null;
 			}
 			// Returns the result of the last insert only. It stays -1 when no item was inserted,
-			// and exceptions are logged, not rethrown.
+			// and an exception is logged, not rethrown, and returns -1.
 			return ret;
 		}
 		/// <summary>
@@ -864,6 +865,7 @@ namespace Fendetec.Forms{
 			catch(System.Exception e)
 			{
 				Fendetec.Util.errorlogger.logerror(e);
+				ret=-1;
 			}
 			return ret;
 		}
@@ -898,6 +900,7 @@ namespace Fendetec.Forms{
 			catch(System.Exception e)
 			{
 				Fendetec.Util.errorlogger.logerror(e);
+				ret=-1;
 			}
 			return ret;
 		}
