@@ -953,10 +953,13 @@ namespace Fendetec.Application
                 {
                     retval = this.delete();
                 }
-                this.addrule(xmldoc, str_ruleid, str_versionid);
+                retval = this.addrule(xmldoc, str_ruleid, str_versionid);
+                if (retval != 0)
+                {
+                    return retval;
+                }
                 
-                // Only the import event's result reaches the caller. The results of delete and
-                // addrule are not passed on.
+                // The result of delete is not passed on.
                 retval=this.raisevent("21E0111");
                
                 xmldoc = null;
