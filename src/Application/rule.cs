@@ -968,8 +968,9 @@ namespace Fendetec.Application
             catch (Exception ex)
             {
                 // Unlike the public methods above, the exception is logged and not rethrown. The
-                // caller gets the last retval, or -1 if none was set.
+                // caller gets -1.
                 errorlogger.logerror(ex);
+                retval = -1;
             }
             return retval;
         }
