@@ -1825,7 +1825,7 @@ namespace Fendetec.Application
                     return 809;
                 }
 
-                str_event = "<Rule name = \"" + str_name.Replace("'", "''") + "\" id = \"" + str_id + "\"><RuleHeader><Description>" + str_descr.Replace("'", "''") + "</Description><Isactive>" + int_isactive + "</Isactive></RuleHeader><Sources><Source><Objectid>" + str_objectid + "</Objectid><Objecttype>" + str_objecttype + "</Objecttype><Triggers/></Source></Sources><Destinations/></Rule>";
+                str_event = "<Rule name = \"" + glbfunctions.encodexml(str_name) + "\" id = \"" + str_id + "\"><RuleHeader><Description>" + glbfunctions.encodexml(str_descr) + "</Description><Isactive>" + int_isactive + "</Isactive></RuleHeader><Sources><Source><Objectid>" + str_objectid + "</Objectid><Objecttype>" + str_objecttype + "</Objecttype><Triggers/></Source></Sources><Destinations/></Rule>";
                 str_sql = "insert into " + obj_db.configdb + "portal_msg_rule_master " + obj_db.rowlock + " (event_type_id,event_name,source_objectid,source_objecttype,event_help,isinternal,isactive,created_by,created_date,event_xml,relationship_id,action_id)values ('" + sqlvalue(str_id) + "',N'" + str_name.Replace("'", "''") + "','" + sqlvalue(str_objectid) + "','" + sqlvalue(str_objecttype) + "',N'" + str_descr.Replace("'", "''") + "',1," + int_isactive + ",'" + sqlvalue(str_crby) + "',getdate(),'" + str_event.Replace("'", "''") + "','" + sqlvalue(str_relationshipid) + "','" + sqlvalue(str_actionid) + "')";
                 int_retval = obj_db.Execute(str_sql);
                 if (int_retval != 0)
