@@ -2856,6 +2856,7 @@ namespace Fendetec.Application
             catch (Exception e)
             {
                 errorlogger.logerror(e);
+                int_retval = -1;
             }
             finally
             {
