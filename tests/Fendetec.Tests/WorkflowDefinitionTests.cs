@@ -52,6 +52,22 @@ namespace Fendetec.Tests
                         .Invoke(obj_validate, new object[] { obj_start, "1" }));
                 }
             }
+            // An activity of no supported type stays an error when a valid route follows it.
+            string str_xml = str_definition
+                .Replace("<Activity Id=\"1\" Name=\"Start\"><Implementation><No/></Implementation>", "<Activity Id=\"1\" Name=\"Start\"><Implementation><No/></Implementation><TransitionRestrictions><TransitionRestriction><Split Type=\"XOR\"/></TransitionRestriction></TransitionRestrictions>")
+                .Replace("<Activity Id=\"2\" Name=\"End\"><Implementation><No/></Implementation>", "<Activity Id=\"2\" Name=\"End\"><Implementation><No/></Implementation><TransitionRestrictions><TransitionRestriction><Join Type=\"XOR\"/></TransitionRestriction></TransitionRestrictions>")
+                .Replace("<Activity Id=\"3\" Name=\"Approve\"><Implementation><No/></Implementation></Activity>", "<Activity Id=\"3\" Name=\"Block\"/>"
+                    + "<Activity Id=\"4\" Name=\"Route\"><Route/><TransitionRestrictions><TransitionRestriction><Join Type=\"XOR\"/><Split Type=\"XOR\"/></TransitionRestriction></TransitionRestrictions></Activity>")
+                .Replace("<Transitions/>", "<Transitions><Transition Id=\"T1\" From=\"1\" To=\"4\"/><Transition Id=\"T2\" From=\"4\" To=\"2\"/></Transitions>");
+            using (karomidb obj_db = new karomidb("demo", UtilTests.sampledir()))
+            using (deffunction obj_function = shared(obj_db, str_xml))
+            using (defvalidate obj_validate = new defvalidate { db = obj_db, definitionid = "D1", functions = obj_function })
+            using (defactivitylist obj_list = new defactivitylist { db = obj_db, definitionid = "D1", processid = "D1", functions = obj_function })
+            {
+                obj_list.getactivities();
+                Assert.Equal(903917, typeof(defvalidate).GetMethod("checkactivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_validate, new object[] { obj_list }));
+            }
         }
 
         [Fact]

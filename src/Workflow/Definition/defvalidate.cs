@@ -634,8 +634,8 @@ namespace Fendetec.Workflow.Definition
         /// <summary>
         /// Dispatches on activity id first, then on type: "1" gets the start checks, "2" the end
         /// checks, type 2 (route) the connectivity checks, and type 3 connectivity followed by
-        /// implementation. Route and type 3 failures return at once. Start and end failures and
-        /// unknown types (903917) only log the name, and the loop goes on.
+        /// implementation. Route and type 3 failures and unknown types (903917) return at once.
+        /// Start and end failures only log the name, and the loop goes on.
         /// </summary>
         private int checkactivity(ref defactivitylist obj_activitycol)
         {
@@ -713,6 +713,7 @@ namespace Fendetec.Workflow.Definition
 
                         int_errormsg = 903917;
                         obj_db.logmessage("Activity name:" + str_actvalue);
+                        return int_errormsg;
                     }
 
                     if (bool_startactivity == false)
