@@ -73,10 +73,10 @@ namespace Fendetec.Workflow
                         if (int_status == 0)
                         {
                             int_status = obj_workflowworkitem.savemodel();
-                            if (str_transitionid != "0")
+                            if (int_status == 0 && str_transitionid != "0")
                             {
-                                // Replaces the savemodel status, so when a transition is given
-                                // only the result of complete decides the commit.
+                                // Runs only after savemodel returned 0; its status then decides
+                                // the commit.
                                 int_status = obj_workflowparticipant.complete(str_transitionid);
                             }
                         }
