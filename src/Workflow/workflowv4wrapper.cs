@@ -148,7 +148,7 @@ namespace Fendetec.Workflow
                             int_status = obj_workflowworkitem.savemodel();
                             // As in the overload above, "0" saves the forms and model without
                             // completing.
-                            if (str_transitionid != "0")
+                            if (int_status == 0 && str_transitionid != "0")
                             {
                                 int_status = obj_workflowparticipant.complete(str_transitionid);
                             }
