@@ -82,7 +82,7 @@ namespace Fendetec.Workflow
                         }
                         if (int_status == 0)
                         {
-                            obj_workflowworkitem.updatechange();
+                            int_status = obj_workflowworkitem.updatechange();
                         }
                         obj_workflowworkitem.Dispose();
                     }
@@ -155,7 +155,7 @@ namespace Fendetec.Workflow
                         }
                         if (int_status == 0)
                         {
-                            obj_workflowworkitem.updatechange();
+                            int_status = obj_workflowworkitem.updatechange();
 
                         }
                         obj_workflowworkitem.Dispose();
