@@ -3018,7 +3018,7 @@ namespace Fendetec.Forms
 
         private int adddataset(string str_formid, string str_formversionid, ref XmlDocument obj_xmldoc)
         {
-            int errorcode = -1;
+            int errorcode = 0;
             try
             {
                 formview objview = new formview();
@@ -3054,6 +3054,7 @@ namespace Fendetec.Forms
             catch (Exception e)
             {
                 Fendetec.Util.errorlogger.logerror(e);
+                errorcode = -1;
             }
 
             return errorcode;
