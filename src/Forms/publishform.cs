@@ -3067,7 +3067,7 @@ namespace Fendetec.Forms
             string str_comment = "";
             string str_userid = "";
             string str_defaultuserid = "";
-            int cnt = -1;
+            int cnt = 0;
 
             try
             {
@@ -3104,6 +3104,7 @@ namespace Fendetec.Forms
             catch (Exception e)
             {
                 Fendetec.Util.errorlogger.logerror(e);
+                cnt = -1;
             }
 
             return cnt;
