@@ -2982,7 +2982,10 @@ namespace Fendetec.Forms
                 objXmlDoc = null;
                 objNode = null;
 
-                errorcode = this.raisevent("17E0022");
+                if (errorcode == 0)
+                {
+                    errorcode = this.raisevent("17E0022");
+                }
             }
             catch (Exception e)
             {
