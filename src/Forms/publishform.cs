@@ -2990,6 +2990,7 @@ namespace Fendetec.Forms
             catch (Exception e)
             {
                 this.obj_db.logerror(e, "Fendetec.Forms.publishform.import", "");
+                errorcode = -1;
             }
             return errorcode;
         }

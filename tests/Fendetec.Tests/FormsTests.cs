@@ -99,6 +99,17 @@ namespace Fendetec.Tests
         }
 
         [Fact]
+        public void form_import_of_a_cut_off_file_fails()
+        {
+            using (Fendetec.Util.karomidb obj_db = new Fendetec.Util.karomidb("demo", UtilTests.sampledir()))
+            using (publishform obj_form = new publishform())
+            {
+                obj_form.db = obj_db;
+                Assert.Equal(-1, obj_form.import("<Object id=\"F1\" type=\"1702\"><Form name=\"order\">"));
+            }
+        }
+
+        [Fact]
         public void forum_dates_get_two_digit_days_and_months_and_a_four_digit_year()
         {
             forum obj_forum = new forum();
