@@ -3334,8 +3334,8 @@ namespace Fendetec.Forms
                 Fendetec.Util.xmlutil.getattribute(null, objFormNode, "name", out str_formname);
                 Fendetec.Util.xmlutil.getattribute(null, objFormNode, "displayname", out str_displayname);
                 Fendetec.Util.xmlutil.getattribute(null, objFormNode, "formlocaleid", out str_formlocaleid);
-                Fendetec.Util.xmlutil.getvalue(null, objFormNode, "connectionid", out str_connectionname);
-                Fendetec.Util.xmlutil.getvalue(null, objFormNode, "tablename", out str_dataset);
+                Fendetec.Util.xmlutil.getattribute(null, objFormNode, "connectionid", out str_connectionname);
+                Fendetec.Util.xmlutil.getattribute(null, objFormNode, "tablename", out str_dataset);
                 Fendetec.Util.xmlutil.getvalue(null, objFormNode, "Html", out str_formhtml);
                 Fendetec.Util.xmlutil.getvalue(null, objFormNode, "Model", out str_formmodel);
                 Fendetec.Util.xmlutil.getvalue(null, objFormNode, "Script", out str_formscript);
