@@ -2789,7 +2789,7 @@ namespace Fendetec.Forms
             string str_filename = "";
             try
             {
-                this.export(out str_xml);
+                errorcode = this.export(out str_xml);
                 str_filename = str_path + "\\" + this.versionid + ".xml";
                 this.addfile(str_filename, str_xml);
             }
