@@ -2791,7 +2791,10 @@ namespace Fendetec.Forms
             {
                 errorcode = this.export(out str_xml);
                 str_filename = str_path + "\\" + this.versionid + ".xml";
-                this.addfile(str_filename, str_xml);
+                if (this.addfile(str_filename, str_xml) != 0)
+                {
+                    errorcode = -1;
+                }
             }
             catch (Exception e)
             {
@@ -2828,6 +2831,7 @@ namespace Fendetec.Forms
             catch (Exception e)
             {
                 this.obj_db.logerror(e, "Fendetec.Forms.publishform.addfile", "");
+                errorcode = -1;
             }
             return errorcode;
         }

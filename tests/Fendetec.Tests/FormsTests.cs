@@ -99,13 +99,16 @@ namespace Fendetec.Tests
         }
 
         [Fact]
-        public void form_import_of_a_cut_off_file_fails()
+        public void form_import_of_a_cut_off_file_and_export_to_a_missing_folder_fail()
         {
             using (Fendetec.Util.karomidb obj_db = new Fendetec.Util.karomidb("demo", UtilTests.sampledir()))
             using (publishform obj_form = new publishform())
             {
                 obj_form.db = obj_db;
                 Assert.Equal(-1, obj_form.import("<Object id=\"F1\" type=\"1702\"><Form name=\"order\">"));
+                string str_file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"), "F1.xml");
+                Assert.Equal(-1, typeof(publishform).GetMethod("addfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(obj_form, new object[] { str_file, "<Object id=\"F1\"/>" }));
             }
         }
 
