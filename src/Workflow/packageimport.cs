@@ -484,8 +484,8 @@ namespace Fendetec.Workflow
                  /// <summary>
                  /// Every table step follows the same pattern. load_delete removes the rows
                  /// currently linked to the package, and the XML items are inserted only if it
-                 /// returns 0. Each insert is its own Execute call, and n keeps only the last
-                 /// result. A failed insert followed by a successful one therefore returns 0. A
+                 /// returns 0. Each insert is its own Execute call, which throws when it fails. A
+                 /// failed insert ends the step with -1, and the rows inserted before it stay. A
                  /// table with no XML items returns load_delete's 0.
                  /// </summary>
                  private int wf_mailto(ref XmlDocument obj_xmldoc)
@@ -542,6 +542,7 @@ namespace Fendetec.Workflow
                          // sqlstr holds the last statement assigned: the select on a load_delete
                          // exception, or the last built insert otherwise.
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_mailto", sqlstr);
+                         n = -1;
 
                      }
                      return n ;
@@ -586,6 +587,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_mail", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -632,6 +634,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_application_parameter", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -675,6 +678,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_workitem_tools", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -728,6 +732,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_deadline_history", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -775,6 +780,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_instance_transition", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -826,6 +832,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_application", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -866,6 +873,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_exception_mail", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -915,6 +923,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_escalate_performer", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -959,6 +968,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_exception", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1004,6 +1014,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_instance_form", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1058,6 +1069,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_deadline", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1108,6 +1120,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_instance_parameter", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1148,6 +1161,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_instance_prvform", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1193,6 +1207,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_workitem_form", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1238,6 +1253,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_workitem_replicate", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1278,6 +1294,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_workitem_dis_param", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1322,6 +1339,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_witem_his_form", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1375,6 +1393,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_participant_history", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1421,6 +1440,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_transition_history", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1506,6 +1526,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_workitem_history", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1563,6 +1584,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_participant", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1605,6 +1627,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_transition_condition", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1659,6 +1682,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_transition", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1704,6 +1728,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_scripts", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1746,6 +1771,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_subflows", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1827,6 +1853,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_workitem", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1876,6 +1903,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_instance", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1921,6 +1949,7 @@ namespace Fendetec.Workflow
                      catch (Exception e)
                      {
                          obj_db.logerror(e, "Fendetec.Workflow.packageimport.wf_formdatalink", sqlstr);
+                         n = -1;
 
                      }
                      return n;
@@ -1992,6 +2021,7 @@ namespace Fendetec.Workflow
                      catch(Exception e)
                      {
                          obj_db.logerror(e,"Fendetec.Workflow.packageimport.wf_package",sqlstr);
+                         n=-1;
                      }
                      return n;
                  }
@@ -2056,7 +2086,7 @@ namespace Fendetec.Workflow
                      // The throw happens while the caller is still concatenating its insert
                      // string. The caller's catch therefore logs the previously built statement,
                      // not the one that failed. Rows already inserted by that step stay, and the
-                     // step returns the n of the last completed call.
+                     // step returns -1.
                      throw new FormatException("Invalid numeric value: " + str_value);
                  }
 
