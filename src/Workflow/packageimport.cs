@@ -1311,8 +1311,8 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_witem_his_form " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_witem_his_form " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
@@ -1357,8 +1357,8 @@ namespace Fendetec.Workflow
                      int n = -1;
                      try
                      {
-                         sqlstr = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
-                         sqlstr1 = "delete from " + obj_db.logdb + "wf_participant_history " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
+                         sqlstr1 = "delete from " + obj_db.logdb + "wf_participant_history " + obj_db.rowlock + " where workitem_history_id in (select workitem_history_id from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id=?))";
                          n = load_delete(sqlstr, sqlstr1);
                          if (n == 0)
                          {
