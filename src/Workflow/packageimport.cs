@@ -286,17 +286,17 @@ namespace Fendetec.Workflow
                      return n;
                  }
                  /// <summary>
-                 /// Imports one package document. Each step's failure is only written to
-                 /// errorlogger, and the next assignment overwrites n. The return value is
-                 /// therefore the result of the last step that ran: wf_formdatalink, or load when
-                 /// the package row is missing. If the XML is malformed, LoadXml throws before any
-                 /// table is touched, and n is still -1.
+                 /// Imports one package document. Each step's failure is written to errorlogger
+                 /// and the later steps still run. The return value is the last failed step's
+                 /// code, or else the result of the last step that ran: wf_formdatalink, or load
+                 /// when the package row is missing. If the XML is malformed, LoadXml throws before
+                 /// any table is touched, and n is still -1.
                  /// </summary>
                  public int import( string str_xml)
                  {
                      XmlDocument  obj_xmldoc=null ;
                      string strpackageid="";
-                     int n=-1;
+                     int n=-1, int_res=0;
                      try
                      {
                          obj_xmldoc=new XmlDocument();
@@ -307,11 +307,12 @@ namespace Fendetec.Workflow
                          XmlNode obj_packageid = obj_xmldoc.SelectSingleNode("(//Object/Table[@name='wf_package']/items/item)[last()]/@package_id");
                          load(obj_packageid == null ? "" : obj_packageid.Value);
                          n=wf_package(ref obj_xmldoc,out strpackageid);
-                         // A failed wf_package is only logged. load() still runs with whatever id
-                         // came back, and its result replaces n.
+                         // A failed wf_package is logged and kept in int_res. load() still runs
+                         // with whatever id came back.
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_package");
+                             int_res = n;
                          }
                          // load() replaces obj_dataset with the imported package's row. From here
                          // on, `id` returns that package's id, and every step below splices it
@@ -329,6 +330,7 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_instance");
+                             int_res = n;
                          }
                          // wf_mail must precede wf_mailto, whose delete is resolved through the
                          // wf_mail rows.
@@ -336,11 +338,13 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_mail");
+                             int_res = n;
                          }
                          n=wf_mailto(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_mailto");
+                             int_res = n;
                          }
                          // wf_application must precede wf_application_parameter, whose delete goes
                          // through wf_application.application_instance_id.
@@ -348,11 +352,13 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_application");
+                             int_res = n;
                          }
                          n=wf_application_parameter(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_application_parameter");
+                             int_res = n;
                          }
                          // wf_workitem precedes the workitem-keyed tables (wf_workitem_tools,
                          // wf_deadline, wf_workitem_form, wf_participant, wf_subflows). Their
@@ -361,21 +367,25 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_workitem");
+                             int_res = n;
                          }
                          n=wf_workitem_tools(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_workitem_tools");
+                             int_res = n;
                          }
                          n=wf_deadline_history(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_deadline_history");
+                             int_res = n;
                          }
                          n=wf_instance_transition(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_instance_transition");
+                             int_res = n;
                          }
                          // wf_exception precedes wf_exception_mail and wf_escalate_performer,
                          // which find their rows through wf_exception.exception_instance_id.
@@ -383,66 +393,79 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_exception");
+                             int_res = n;
                          }
                          n=wf_exception_mail(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_exception_mail");
+                             int_res = n;
                          }
                          n=wf_escalate_performer(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_escalate_performer");
+                             int_res = n;
                          }
                          n=wf_instance_form(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_instance_form");
+                             int_res = n;
                          }
                          n=wf_deadline(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_deadline");
+                             int_res = n;
                          }
                          n=wf_instance_parameter(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_instance_parameter");
+                             int_res = n;
                          }
                          n=wf_instance_prvform(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_instance_prvform");
+                             int_res = n;
                          }
                          n=wf_workitem_form(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_workitem_form");
+                             int_res = n;
                          }
                          n=wf_workitem_history(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_workitem_history");
+                             int_res = n;
                          }
                          n=wf_witem_his_form(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_witem_his_form");
+                             int_res = n;
                          }
                          n =wf_participant_history(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_participant_history");
+                             int_res = n;
                          }
                          n =wf_transition_history(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_transition_history");
+                             int_res = n;
                          }
                          n =wf_participant(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_participant");
+                             int_res = n;
                          }
                          // wf_transition_condition runs before wf_transition. Its delete therefore
                          // matches conditions under the wf_transition rows that were stored before
@@ -451,16 +474,19 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_transition_condition");
+                             int_res = n;
                          }
                          n=wf_transition(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_transition");
+                             int_res = n;
                          }
                          n=wf_subflows(ref obj_xmldoc);
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_subflows");
+                             int_res = n;
                          }
                          // wf_formdatalink runs last. Its filter uses the package id directly, not
                          // the instance chain.
@@ -468,9 +494,11 @@ namespace Fendetec.Workflow
                          if (n != 0)
                          {
                              errorlogger.logmessage("Import Failed in wf_formdatalink");
+                             int_res = n;
                          }
                          
                          }
+                         if (int_res != 0) n = int_res;
                      }
                      catch (Exception err)
                      {
