@@ -2059,8 +2059,8 @@ namespace Fendetec.Workflow
                  /// nothing to replace costs one select and no delete. It returns the select's
                  /// nonzero code at once, or the delete's code if it fails, and otherwise 0.
                  /// If the select reports 0 but yields no dataset, nothing is deleted and 0 is
-                 /// returned. On an exception, both statements are logged joined by " -- ", and the
-                 /// last n is returned.
+                 /// returned. On an exception, both statements are logged joined by " -- ", and -1
+                 /// is returned.
                  /// </summary>
                  private int load_delete(string str_selectsql, string str_deletesql)
                  {
@@ -2092,6 +2092,7 @@ namespace Fendetec.Workflow
                      catch(Exception e)
                      {
                          obj_db.logerror(e,"Fendetec.Workflow.packageimport.load_delete",str_selectsql + " -- " + str_deletesql);
+                         n = -1;
 
                      }
                      return n;
