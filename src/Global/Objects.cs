@@ -694,7 +694,7 @@ namespace Fendetec.Global
                     obj_search.db = this.obj_db;
                     obj_search.loggedinuser = this.obj_user;
                     obj_search.load(str_objectid);
-                    obj_search.getsearchparameter_screen(out obj_objectds);
+                    int_result = obj_search.getsearchparameter_screen(out obj_objectds);
                     obj_search.Dispose();
                 }
                 else if (object_type == "2101")
@@ -708,7 +708,7 @@ namespace Fendetec.Global
                 }
                 else
                 {
-                    this.getparameters(str_objectid, object_type, out obj_objectds);
+                    int_result = this.getparameters(str_objectid, object_type, out obj_objectds);
                 }
             }
             catch (Exception e)
