@@ -1339,6 +1339,7 @@ namespace Fendetec.Global
             catch (Exception e)
             {
                 this.obj_db.logerror(e, "Fendetec.Global.objects.getobjectxml", "");
+                int_result = -1;
             }
             return int_result;
         }
