@@ -1373,6 +1373,7 @@ namespace Fendetec.Global
             catch (Exception e)
             {
                 this.obj_db.logerror(e, "Fendetec.Global.objects.getformxml", "");
+                int_result = -1;
             }
             return int_result;
         }
