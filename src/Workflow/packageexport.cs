@@ -1005,9 +1005,9 @@ namespace Fendetec.Workflow
 
             try
             {
-                // History forms are read from logdb but filtered through wf_workitem_history in
-                // datadb, which is exported as its own section later.
-                str_query = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb +
+                // History forms are read from logdb and filtered through wf_workitem_history in
+                // logdb, which is exported as its own section later.
+                str_query = "select * from " + obj_db.logdb + "wf_witem_his_form " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.logdb +
                     "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
                 int_retval = obj_db.GetDataSet(str_query, out obj_dataset);
                 if (int_retval != 0)
@@ -1040,8 +1040,8 @@ namespace Fendetec.Workflow
 
             try
             {
-                // Also read from logdb and filtered through wf_workitem_history in datadb.
-                str_query = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.datadb +
+                // Also read from logdb and filtered through wf_workitem_history in logdb.
+                str_query = "select * from " + obj_db.logdb + "wf_participant_history " + obj_db.nolock + " where workitem_history_id in (select workitem_history_id from " + obj_db.logdb +
                             "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " + obj_db.nolock + " where package_id='" + id + "'))";
                 int_retval = obj_db.GetDataSet(str_query, out obj_dataset);
                 if (int_retval != 0)
@@ -1107,9 +1107,9 @@ namespace Fendetec.Workflow
 
             try
             {
-                // wf_workitem_history is read from datadb, although the two tables keyed by it,
-                // wf_witem_his_form and wf_participant_history, are read from logdb.
-                str_query = "select * from " + obj_db.datadb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " +
+                // wf_workitem_history is read from logdb, as are the two tables keyed by it,
+                // wf_witem_his_form and wf_participant_history.
+                str_query = "select * from " + obj_db.logdb + "wf_workitem_history " + obj_db.nolock + " where instance_id in (select instance_id from " + obj_db.datadb + "wf_instance " +
                     obj_db.nolock + " where package_id='" + id + "')";
                 int_retval = obj_db.GetDataSet(str_query, out obj_dataset);
                 if (int_retval != 0)
